@@ -1,0 +1,14 @@
+using System.Xml.Serialization;
+
+namespace Evvovik.Acquisition.Common.Defines.DataProcessing
+{
+  /// <summary>
+  /// Default means the setting is read from DataProcessor.Default.xml when processing runs.
+  /// </summary>
+  public enum ReconstructionMode
+  {
+    Default = 0, // Use DataProcessor.Default.xml to determine state on-the-fly
+    PatientScan = 1,
+    TechnicalScan = 2
+  }
+}

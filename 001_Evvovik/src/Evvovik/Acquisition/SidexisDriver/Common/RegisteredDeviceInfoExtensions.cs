@@ -1,0 +1,140 @@
+using System.Collections.Generic;
+using System.Linq;
+using Evvovik.Api.AppServices.Latest.Types.Device;
+
+namespace Evvovik.Acquisition.SidexisDriver.Common
+{
+    /// <summary>
+    /// Stores device details as key and value strings in a registration's user defined information,
+    /// and reads them back from a registered device.
+    /// </summary>
+    public static class RegisteredDeviceInfoExtensions
+    {
+        public static void SetIpAdress(this DeviceRegistrationInfo deviceRegistrationInfo, string ipAdress)
+        {
+            AddUserDefinedInfo(deviceRegistrationInfo, Constants.DeviceInfoKeys.IPAddress, ipAdress);
+        }
+
+        /// <summary>
+        /// Throws KeyNotFoundException when the array is null or holds no entry with the key; a
+        /// present entry with a null value is returned as null.
+        /// </summary>
+        public static string GetIpAddress(this RegisteredDeviceInfo deviceInfo)
+        {
+            var userDefinedInformation = deviceInfo.UserDefinedInformation;
+
+            var informationEntry = userDefinedInformation?.FirstOrDefault(info => info.Key == Constants.DeviceInfoKeys.IPAddress);
+            if (informationEntry == null)
+            {
+                throw new KeyNotFoundException(Constants.DeviceInfoKeys.IPAddress + "is missing in DeviceInfo");
+            }
+
+            return informationEntry.Value;
+        }
+
+        public static string GetAcquisitionServerIp(this RegisteredDeviceInfo deviceInfo)
+        {
+            var userDefinedInformation = deviceInfo.UserDefinedInformation;
+            var informationEntry = userDefinedInformation?.FirstOrDefault(info => info.Key == Constants.DeviceInfoKeys.AcquisitionServerIp);
+            if (informationEntry == null)
+            {
+                throw new KeyNotFoundException(Constants.DeviceInfoKeys.AcquisitionServerIp + "is missing in DeviceInfo");
+            }
+
+            return informationEntry.Value;
+        }
+
+        public static void SetDeviceType(this DeviceRegistrationInfo deviceRegistrationInfo, string deviceType)
+        {
+            AddUserDefinedInfo(deviceRegistrationInfo, Constants.DeviceInfoKeys.DeviceType, deviceType);
+        }
+
+        public static void SetAcquisitionServerIp(this DeviceRegistrationInfo deviceRegistrationInfo, string ip)
+        {
+            AddUserDefinedInfo(deviceRegistrationInfo, Constants.DeviceInfoKeys.AcquisitionServerIp, ip);
+        }
+
+        public static void SetAcquisitionServerHostName(this DeviceRegistrationInfo deviceRegistrationInfo, string hostName)
+        {
+            AddUserDefinedInfo(deviceRegistrationInfo, Constants.DeviceInfoKeys.AcquisitionServerHostName, hostName);
+        }
+
+        /// <summary>
+        /// Ports are stored as text in the current culture's integer format and must be parsed back
+        /// by the reader.
+        /// </summary>
+        public static void SetAcquisitionServerPatientPort(this DeviceRegistrationInfo deviceRegistrationInfo, int port)
+        {
+            AddUserDefinedInfo(deviceRegistrationInfo, Constants.DeviceInfoKeys.AcquisitionServerPatientPort, port.ToString());
+        }
+
+        public static void SetAcquisitionServerServicePort(this DeviceRegistrationInfo deviceRegistrationInfo, int port)
+        {
+            AddUserDefinedInfo(deviceRegistrationInfo, Constants.DeviceInfoKeys.AcquisitionServerServicePort, port.ToString());
+        }
+
+        public static void SetHttpsScheme(this DeviceRegistrationInfo deviceRegistrationInfo)
+        {
+            AddUserDefinedInfo(deviceRegistrationInfo, Constants.DeviceInfoKeys.AcquisitionServerScheme, "https");
+        }
+
+        public static string GetDeviceType(this RegisteredDeviceInfo deviceInfo)
+        {
+            var userDefinedInformation = deviceInfo.UserDefinedInformation;
+            var informationEntry = userDefinedInformation?.FirstOrDefault(info => info.Key == Constants.DeviceInfoKeys.DeviceType);
+            if (informationEntry == null)
+            {
+                throw new KeyNotFoundException(Constants.DeviceInfoKeys.DeviceType + "is missing in DeviceInfo");
+            }
+
+            return informationEntry.Value;
+        }
+
+        /// <summary>
+        /// Builds a new array with the new entry first and every existing entry after it, then
+        /// replaces the registration's array.
+        /// </summary>
+        public static void AddUserDefinedInfo(DeviceRegistrationInfo deviceRegistrationInfo, string key, string value)
+        {
+            var userDefinedInformations = new List<UserDefinedInformation>();
+            UserDefinedInformation item = new UserDefinedInformation()
+            {
+                Key = key,
+                Value = value
+            };
+
+            // Setting a key twice keeps both entries; the readers below take the first match, so
+            // the most recent value wins.
+            userDefinedInformations.Add(item);
+
+            // A null array is treated as empty, so the result then holds only the new entry.
+            if (deviceRegistrationInfo.UserDefinedInformation != null)
+            {
+                userDefinedInformations.AddRange(deviceRegistrationInfo.UserDefinedInformation);
+            }
+
+            deviceRegistrationInfo.UserDefinedInformation = userDefinedInformations.ToArray();
+        }
+
+        /// <summary>
+        /// Returns null both when the key is absent and when its stored value is null, so the two
+        /// cases cannot be told apart.
+        /// </summary>
+        public static string GetUserDefinedInformationOrDefault(this RegisteredDeviceInfo deviceInfo, string key)
+        {
+            if (deviceInfo.UserDefinedInformation == null)
+            {
+                return null;
+            }
+
+            // Keys are compared with ordinal, case sensitive string equality.
+            var informationEntry = deviceInfo.UserDefinedInformation.FirstOrDefault(info => info.Key == key);
+            if (informationEntry == null)
+            {
+                return null;
+            }
+
+            return informationEntry.Value;
+        }
+    }
+}

@@ -1,0 +1,63 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Evvovik.Acquisition.Common;
+using Evvovik.Acquisition.Common.Defines;
+using Evvovik.Acquisition.Common.Defines.Media;
+using Evvovik.Acquisition.Common.Defines.Order.OrderParams;
+using Evvovik.Api.AppServices.Latest.Types.Media;
+using Evvovik.Api.AppServices.Latest.Types.Order;
+using xlILGCh8eMUOGarfwX5;
+using EvvovikClient;
+
+namespace Evvovik.Acquisition.SidexisDriver
+{
+  /// <summary>
+  /// ServiceFacade exposes the underlying client directly, so callers can reach the server without
+  /// passing through this wrapper.
+  /// </summary>
+  public interface ISidexisServerWrapper
+  {
+    EvvovikApiClient ServiceFacade { get; }
+
+    Task<OrderInfo> CreateOrderModel( Patient patient, string logicalName );
+
+    Task UpdateOrderModel( System.Guid orderId, AcquisitionOrderParams orderParams, DeviceProgram deviceProgram );
+
+    /// <summary>
+    /// This overload takes the acquisition OrderState from Evvovik.Acquisition.Common.Defines, not
+    /// the API OrderState used by ISidexisServerClient.
+    /// </summary>
+    Task SetOrderState( System.Guid guid, Evvovik.Acquisition.Common.Defines.OrderState orderState );
+
+    Task AddDevice ( Device device );
+
+
+    Task DeleteDevice ( string deviceUid );
+
+    /// <summary>
+    /// Two Acquire overloads exist, one for raster images and one for volumes. Both take the raw
+    /// data as a byte array alongside its description.
+    /// </summary>
+    Task<RasterImageAcquiredInfo> Acquire ( RasterImageAcquisitionInfo rasterImageAcquisitionInfo, byte[] pixelData );
+
+    Task StoreMetadata ( object metadataObject, System.Guid anchorGuid, string metadataNamespace, string metadataKey );
+
+    Task<VolumeAcquiredInfo> Acquire( VolumeAcquisitionInfo volumeAcquisitionInfo, byte[] volume );
+
+    Task<List<string>> GetSidexisStations();
+
+    Task<DriverOptions> GetGlobalConfiguration();
+
+    Task SetGlobalConfiguration( DriverOptions configuration );
+
+    Task UpdateDeviceFingerprint( string deviceUid );
+
+    /// <summary>
+    /// Registration and unregistration take no arguments, so the identity of the server has to come
+    /// from the implementation.
+    /// </summary>
+    Task RegisterAcquisitionServer();
+
+    Task UnregisterAcquisitionServer();
+  }
+}

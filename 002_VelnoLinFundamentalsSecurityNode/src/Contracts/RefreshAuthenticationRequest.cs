@@ -1,0 +1,8 @@
+namespace VelnoLin.Fundamentals.Security.NodeAuthenticationClient.Contracts
+{
+    internal class RefreshAuthenticationRequest
+    {
+        public string AccessToken { get; set; }
+        public string RefreshToken { get; set; }
+    }
+}

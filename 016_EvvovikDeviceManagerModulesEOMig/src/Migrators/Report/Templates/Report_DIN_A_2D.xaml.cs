@@ -1,0 +1,15 @@
+using System.Windows.Controls;
+
+namespace Evvovik.DeviceManager.Modules.EO.MigrationModule.Migrators.Report.Templates
+{
+    public partial class Report_DIN_A_2D : Grid
+    {
+        /// <summary>
+        /// Fills the page layout from the markup.
+        /// </summary>
+        public Report_DIN_A_2D()
+        {
+            InitializeComponent();
+        }
+    }
+}

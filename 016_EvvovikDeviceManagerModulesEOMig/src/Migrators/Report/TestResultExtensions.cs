@@ -1,0 +1,27 @@
+using System;
+using Evvovik.Acquisition.Common.Defines;
+
+namespace Evvovik.DeviceManager.Modules.EO.MigrationModule.Migrators.Report
+{
+    internal static class TestResultExtensions
+    {
+        /// <summary>
+        /// Ignored maps to null, so only Passed and Failed give a definite verdict. Any other value
+        /// throws.
+        /// </summary>
+        public static bool? ToNullableBoolean(this TestResult testResult)
+        {
+            switch (testResult)
+            {
+                case TestResult.Ignored:
+                    return null;
+                case TestResult.Failed:
+                    return false;
+                case TestResult.Passed:
+                    return true;
+                default:
+                    throw new ArgumentOutOfRangeException(nameof(testResult), testResult, null);
+            }
+        }
+    }
+}

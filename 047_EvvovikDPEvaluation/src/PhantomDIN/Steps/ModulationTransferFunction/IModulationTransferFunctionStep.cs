@@ -1,0 +1,23 @@
+using Evvovik.DataProcessing.Base.Interfaces;
+using Evvovik.DPEvaluation.Shared;
+using Evvovik.Phobos.Common;
+
+namespace Evvovik.DPEvaluation.PhantomDIN.Steps.ModulationTransferFunction
+{
+    /// <summary>
+    /// Interface for the modulation transfer function calculation
+    /// </summary>
+    public interface IModulationTransferFunctionStep
+    {
+        /// <summary>
+        ///  Computes the Modulation Transfer Function 10% (and 50%) cutoff frequency.
+        /// </summary>
+        /// <param name="axialSlice">Volume slice for the evaluation.</param>
+        /// <param name="mtfSearchRange">Defines mtf search range for the given volume size.<value>One ROI with Lower and Upper position ROIs.</value></param>
+        /// <param name="defaultParamMtf10">Default volume size dependant parameter for MTF at 10%.</param>
+        /// <param name="defaultParamMtf50">Default volume size dependant parameter for MTF at 50%.</param>
+        /// <param name="renderRegionsOfInterest">True to render Regions of Interest in given image.</param>
+        ModulationTransferFunctionResult ComputeModulationTransferFunction(IVolumeSlice<float> axialSlice, RegionOfInterestBounds mtfSearchRange,
+            ParamBaseClass defaultParamMtf10, ParamBaseClass defaultParamMtf50, bool renderRegionsOfInterest = false);
+    }
+}

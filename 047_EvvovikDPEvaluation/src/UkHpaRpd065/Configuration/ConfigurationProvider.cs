@@ -1,0 +1,53 @@
+namespace Evvovik.DPEvaluation.UkHpaRpd065.Configuration
+{
+    using System;
+    using Phobos.Common.DefinitionTypes;
+
+    /// <summary>
+    /// Provides step parameter settings for the dedicated acceptance test
+    /// </summary>
+    public sealed class ConfigurationProvider : IConfigurationProvider
+    {
+        /// <summary>
+        /// Provides the step parameters for the current test using the given volume size.
+        /// </summary>
+        /// <param name="volumeSize">Current <see cref="VolumeSize"/>.</param>
+        /// <returns>The step parameter settings for current test for the provided volume size.</returns>
+        /// <exception cref="NotSupportedException">If the <see cref="VolumeSize"/> is not valid</exception>
+        public IStepsSettings GetUKStepsSettingsFor(VolumeSize volumeSize)
+        {
+            // The diameter equals the nominal volume size in mm. Only V170 crops pixels from each
+            // side in sagittal or coronal analysis; the others crop 0.
+            IVolumeSizeDependantSettings configuration;
+            switch (volumeSize)
+            {
+                case VolumeSize.V80:
+                    {
+                        configuration = new VolumeSizeDependantSettings(VolumeSize.V80, 80, 0);
+                    }
+                    break;
+                case VolumeSize.V110:
+                    {
+                        configuration = new VolumeSizeDependantSettings(VolumeSize.V110, 110, 0);
+                    }
+                    break;
+                case VolumeSize.V170:
+                    {
+                        configuration = new VolumeSizeDependantSettings(VolumeSize.V170, 170, 100);
+                    }
+                    break;
+                // Any other size is rejected here, so later steps never see unconfigured sizes.
+                default: throw new NotSupportedException($"Unsupported volume size: {volumeSize}");
+            }
+            return new StepsSettings(configuration);
+        }
+
+        /// <summary>
+        /// Provides the <see cref="IInspectionSlicePositions"/> for the different volume sizes.
+        /// </summary>
+        /// <param name="volumeSize">The given volume size of the phantom data set.</param>
+        /// <returns>An IInspectionSlicePositions object, which contains the positions of the inspection images.</returns>
+        public IInspectionSlicePositions GetInspectionSlicePositions(VolumeSize volumeSize) =>
+            new SlicePositions(volumeSize);
+    }
+}

@@ -1,0 +1,29 @@
+namespace Evvovik.Acquisition.Common.Defines
+{
+    /// <summary>
+    /// Values must stay fixed. Values 0 to 5 are calibration kinds, 1000 opens the adjustment range
+    /// at 1001 to 1004, and UNKNOWN is 1005.
+    /// </summary>
+    public enum CALIB_MAIN_TYPE
+    {
+        /* ORDER also in PMC5 !! */
+        /* NEVER change values in this types!!!! */
+
+        /* Xchange mode */
+        CALIB_2D_FP= 0x00,        /* 2D panoramic flat panel. */
+        CALIB_2D_DCS= 0x01,        /* 2D panoramic line sensor */
+        CALIB_3D= 0x02,        /* 3D */
+        CALIB_2D_PCS= 0x03,        /* 2D panoramic line sensor */
+
+        /* SIDEXIS 4 mode */
+        CALIB_2D_HPCS_PAN = 0x04,        /* 2D panoramic line sensor from PCS */
+        CALIB_2D_HPCS_CEPH = 0x05,       /* 2D cepahlometric line sensor from PCS */
+
+        CALIB_ADJUST_FIRST= 0x3E8,       /* 1000 *//* Range for adjustment calibration */
+        CALIB_ADJUST_2D_PAN= 0x3E9,      /* 1001 */
+        CALIB_ADJUST_2D_PANFP= 0x3EA,    /* 1002 */
+        CALIB_ADJUST_2D_CEPH= 0x3EB,     /* 1003 */
+        CALIB_ADJUST_3D= 0x3EC,          /* 1004 */
+        CALIB_MAIN_TYPE_UNKNOWN= 0x3ED
+    }
+}

@@ -1,0 +1,10 @@
+namespace Evvovik.Acquisition.Common.Defines.DataProcessing
+{
+    public enum ArtefactReductionMode
+    {
+        Default,
+        Off,
+        MAR,
+        CBAR
+    }
+}

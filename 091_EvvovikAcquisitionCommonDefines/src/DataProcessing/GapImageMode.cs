@@ -1,0 +1,9 @@
+namespace Evvovik.Acquisition.Common.Defines.DataProcessing
+{
+    public enum GapImageMode
+    {
+        Default,
+        On,
+        Off
+    }
+}

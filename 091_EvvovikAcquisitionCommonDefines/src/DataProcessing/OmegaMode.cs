@@ -1,0 +1,10 @@
+namespace Evvovik.Acquisition.Common.Defines.DataProcessing
+{
+    public enum OmegaMode
+    {
+        Default,
+        Off,
+        PatientScan,
+        TechnicalScan
+    }
+}

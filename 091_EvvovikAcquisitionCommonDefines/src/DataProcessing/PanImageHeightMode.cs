@@ -1,0 +1,8 @@
+namespace Evvovik.Acquisition.Common.Defines.DataProcessing
+{
+    public enum PanImageHeightMode
+    {
+        Default,
+        SensorHeight
+    }
+}

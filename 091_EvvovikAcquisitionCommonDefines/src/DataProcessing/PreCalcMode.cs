@@ -1,0 +1,9 @@
+namespace Evvovik.Acquisition.Common.Defines.DataProcessing
+{
+    public enum PreCalcMode
+    {
+        Default,
+        On,
+        Off
+    }
+}

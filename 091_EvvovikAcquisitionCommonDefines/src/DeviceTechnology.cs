@@ -1,0 +1,101 @@
+namespace Evvovik.Acquisition.Common.Defines
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Xml.Serialization;
+
+    /// <summary>
+    /// A technology and the normal and service programs a device offers for it.
+    /// </summary>
+    [Serializable]
+    public class DeviceTechnology
+    {
+        [XmlElement(ElementName = "Name")]
+        public DEVICE_TECHNOLOGY_DESCRIPTION TechnologyDesc { get; set; }
+
+        [XmlElement(ElementName = "DeviceProgram")]
+        public List<DeviceProgram> ProgramList;
+
+        [XmlElement(ElementName = "DeviceServiceProgram")]
+        public List<DeviceProgram> ServiceProgramList;
+
+        /// <summary>
+        /// Used by XmlSerializer. Marks the technology as invalid until a real one is set.
+        /// </summary>
+        public DeviceTechnology()
+        {
+            TechnologyDesc = DEVICE_TECHNOLOGY_DESCRIPTION.P2K_DEVICE_TECHNOLOGY_INVALID;
+            ProgramList = new List<DeviceProgram>();
+            ServiceProgramList = new List<DeviceProgram>();
+        }
+
+        public DeviceTechnology(DEVICE_TECHNOLOGY_DESCRIPTION technologyDesc)
+        {
+            TechnologyDesc = technologyDesc;
+            ProgramList = new List<DeviceProgram>();
+            ServiceProgramList = new List<DeviceProgram>();
+        }
+
+        /// <summary>
+        /// ServiceProgramList stays null here, so ToString would throw until AddServiceProgram is
+        /// called.
+        /// </summary>
+        public DeviceTechnology(DEVICE_TECHNOLOGY_DESCRIPTION technologyDesc, List<DeviceProgram> programList)
+        {
+            TechnologyDesc = technologyDesc;
+            ProgramList = programList;
+        }
+
+        public DeviceTechnology(DEVICE_TECHNOLOGY_DESCRIPTION technologyDesc, List<DeviceProgram> programList,
+                                List<DeviceProgram> serviceProgramList)
+        {
+            TechnologyDesc = technologyDesc;
+            ProgramList = programList;
+            ServiceProgramList = serviceProgramList;
+        }
+
+        public void AddProgram(DeviceProgram program)
+        {
+            if (ProgramList == null)
+            {
+                ProgramList = new List<DeviceProgram>();
+            }
+
+            ProgramList.Add(program);
+        }
+
+        public void AddServiceProgram(DeviceProgram serviceProgram)
+        {
+            if (ServiceProgramList == null)
+            {
+                ServiceProgramList = new List<DeviceProgram>();
+            }
+
+            ServiceProgramList.Add(serviceProgram);
+        }
+
+        /// <summary>
+        /// Unlike DeviceProgram.ToString, this throws if either list is null.
+        /// </summary>
+        public override string ToString()
+        {
+            string str0 = string.Format("Technology: {0}\r\nPrograms:", TechnologyDesc);
+            string str1 = "";
+
+            foreach (var v in ProgramList)
+            {
+                str1 += string.Format("{0}\r\n", v);
+            }
+            str1 += "----------------------";
+
+            string str2 = "";
+            foreach (var v in ServiceProgramList)
+            {
+                str2 += string.Format("{0}\r\n", v);
+            }
+            str2 += "----------------------";
+
+            return string.Format("{0}\r\n{1}\r\n{2}", str0, str1, str2);
+        }
+    }
+}

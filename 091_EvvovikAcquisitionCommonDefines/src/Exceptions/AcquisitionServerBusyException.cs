@@ -1,0 +1,14 @@
+using System;
+
+namespace Evvovik.Acquisition.Common.Defines.Exceptions
+{
+	/// <summary>
+	/// Same code, message and details as its base, so a caller can catch the busy case separately.
+	/// </summary>
+	[Serializable]
+	public class AcquisitionServerBusyException : AcquisitionServerException
+	{
+		public AcquisitionServerBusyException(int errorCode, string message, string details) : 
+											 base(errorCode, message, details) { }
+	}
+}

@@ -1,0 +1,13 @@
+namespace Evvovik.Acquisition.Common.Defines.Media
+{
+    public enum VolumeSliceOrientation
+    {
+        Axial,
+        Coronal,
+        Sagittal,
+        /// <summary>
+        /// Custom is last (3).
+        /// </summary>
+        Custom
+    }
+}

@@ -1,0 +1,28 @@
+namespace Evvovik.Api.AppServices.Latest.Types.Media
+{
+    /// <summary>
+    /// Typed filter setting; the non-generic base lets a list hold parameters of mixed T.
+    /// </summary>
+    public class FilterParameter<T> : FilterParameterBase
+    {
+        public FilterParameter(string key, string displayText, T defaultValue = default(T), T parameterValue = default(T))
+        {
+            Key = key;
+            DisplayText = displayText;
+            DefaultValue = defaultValue;
+            // A null value falls back to the default; for value types a zero value is kept and is
+            // not replaced.
+            Value = parameterValue == null ? defaultValue : parameterValue;
+        }
+
+        public string DisplayText { get; set; }
+        public T Value { get; set; }
+        public T DefaultValue { get; }
+        public string Key { get; }
+    }
+
+    /// <summary>
+    /// Empty marker base so FilterOption can list every FilterParameter&lt;T&gt; in one collection.
+    /// </summary>
+    public abstract class FilterParameterBase { }
+}

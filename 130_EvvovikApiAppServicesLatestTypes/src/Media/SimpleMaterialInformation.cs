@@ -1,0 +1,7 @@
+namespace Evvovik.Api.AppServices.Latest.Types.Media
+{
+    public class SimpleMaterialInformation
+    {
+        public int StructureOffset { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Evvovik.Api.AppServices.Latest.Types.Media
+{
+    public class VolumeUploadInfo
+    {
+        public string UploadUrl { get; set; }
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Xml.Serialization;
+
+
+namespace Evvovik.DataProcessing.Plugins.Utilities
+{
+    // Parameter Class
+    [Serializable]
+    [XmlRoot(ElementName="Params")]
+    public class EchoDataSinkParams
+    {
+        public EchoDataSinkParams()
+        {
+        }
+    }
+}

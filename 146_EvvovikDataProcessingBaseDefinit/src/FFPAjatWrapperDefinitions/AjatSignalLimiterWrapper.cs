@@ -1,0 +1,10 @@
+namespace Evvovik.DataProcessing.Base.Definitions.FFPAjatWrapperDefinitions
+{
+    public enum AjatSignalLimiterWrapper : uint
+    {
+        AJAT_SL_NONE = 0u,
+        AJAT_SL_FROM_CALIB = 1u,
+        AJAT_SL_SPECIFIED = 2u,
+        AJAT_SL_DUMMY = 4294967295u,
+    }
+}

@@ -1,0 +1,171 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Evvovik.Acquisition.Common.Defines;
+
+namespace Evvovik.DataProcessing.Tools.CommonUtils
+{
+    public static class MiscStaticTools
+    {
+        public static bool CheckStringIsASCII(string value)
+        {
+            return value == null || (Encoding.UTF8.GetByteCount(value) == value.Length);
+        }
+
+        public static CultureInfo GetCulture(int culture, out string warning)
+        {
+            warning = null;
+
+            if (culture == -1)
+            {
+                return CultureInfo.CreateSpecificCulture("en-US");
+            }
+
+            try
+            {
+                return CultureInfo.GetCultureInfo(culture);
+            }
+            catch (CultureNotFoundException ex)
+            {
+                warning = string.Format("Unknown culture string, setting it to {0}. Exception: {1}", "en-US", ex);
+                return CultureInfo.CreateSpecificCulture("en-US");
+            }
+        }
+
+        /// <summary>
+        /// Atomically extracts a thread-shared object, then disposes it.
+        /// This is intended to prevent races between Dispose and use on objects shared across threads.  
+        /// </summary>
+        /// <typeparam name="T">Type of object to dispose</typeparam>
+        /// <param name="objIn">Reference to thread-shared object to dispose</param>
+        public static void SafeDispose<T>(ref T objIn) where T : class, IDisposable
+        {
+            T localObj = Interlocked.Exchange(ref objIn, null);
+            if (localObj != null)
+            {
+                localObj.Dispose();
+            }
+        }
+
+        public static void WaitForCancelledTask(Task task, string context)
+        {
+            if (task == null)
+            {
+                return;
+            }
+
+            try
+            {
+                task.Wait();
+            }
+            catch (AggregateException e)
+            {
+                e = GetExceptionsWithoutCancellation(e);
+
+                if (e != null)
+                {
+                    throw new AggregateException(
+                        string.Format(
+                            "WaitAndDisposeCancelledTask ({0}): Task failed (status={1})",
+                            context,
+                            task.Status),
+                        e.InnerExceptions);
+                }
+            }
+            finally
+            {
+                task.Dispose();
+            }
+        }
+
+        public static List<Exception> GetExceptionEnumerable(Exception ex, Predicate<Exception> filter = null)
+        {
+            List<Exception> listResult = new List<Exception>();
+            AggregateException aggEx = ex as AggregateException;
+
+            if (aggEx == null)
+            {
+                listResult.Add(ex);
+            }
+            else
+            {
+                listResult.AddRange(aggEx.Flatten().InnerExceptions);
+            }
+
+            return filter == null ? listResult : listResult.FindAll(filter);
+        }
+
+        public static AggregateException GetExceptionsWithoutCancellation(Exception ex, string errMessage = null)
+        {
+            List<Exception> listResult = GetExceptionEnumerable(ex, e => !(e is OperationCanceledException));
+            return listResult.Count == 0 ? null : new AggregateException(errMessage, listResult);
+        }
+
+        public static Dictionary<string, object> GetDeviceMetaDataList(RecordingBeginV2.DeviceType device)
+        {
+            if (device == null)
+            {
+                throw new ArgumentNullException("device");
+            }
+
+            //Note we do not care if one (or more) of the fields are missing
+            Dictionary<string, object> rawMetaDataList = new Dictionary<string, object>(18, StringComparer.Ordinal)
+                                                             {
+                                                                 {"Device_SerialNo", device.DeviceSerialNo},
+                                                                 {"Device_SensorSerialNo", device.SensorSerialNo},
+                                                                 {"Device_SensorType", device.SensorType},
+                                                                 {"Device_SensorTypeLong", device.SensorTypeLong},
+                                                                 {"Device_TubeSerialNo", device.TubeSerialNo},
+                                                                 {"Device_TubeType", device.TubeType},
+                                                                 {"Device_HWVersionSensor", device.HWVersionSensor},
+                                                                 {"Device_HWRevisionSensor", device.HWRevisionSensor},
+                                                                 {"Device_SWVersionSensor", device.SWVersionSensor},
+                                                                 {"Device_SWRevisionSensor", device.SWRevisionSensor},
+                                                                 {
+                                                                     "Device_SWSubRevisionSensor",
+                                                                     device.SWSubRevisionSensor
+                                                                 },
+                                                                 {"Device_FWVersionSensor", device.FWVersionSensor},
+                                                                 {"Device_FWRevisionSensor", device.FWRevisionSensor},
+                                                                 {"Device_SWVersionDevice", device.SWVersionDevice},
+                                                                 {"Device_SWRevisionDevice", device.SWRevisionDevice},
+                                                                 {"Device_CephArm", device.CephArm},
+                                                                 {"Device_ScintillatorType", device.ScintillatorType},
+                                                                 {"Device_ScintillatorTypeLong", device.ScintillatorTypeLong}
+                                                             };
+            return rawMetaDataList;
+        }
+
+        /// <summary>
+        /// Checks if value is valid using given bool parameter or throws an informative exception.
+        /// Intended use is in property setters for asserting new property value.
+        /// </summary>
+        /// <example> MyValue = PropertyCheck(value, validExpression, ValueErrorMessage) </example>
+        /// <typeparam name="T">Type of the value being checked</typeparam>
+        /// <param name="value">Value to check. Intended use is a property's value.</param>
+        /// <param name="valid">Expression yielding a bool value of if the value if valid.</param>
+        /// <param name="message">Message to include in an ArgumentOutOfRangeException on failure.</param>
+        /// <returns>Value if valid</returns>
+        public static T PropertyCheck<T>(T value, bool valid, string message)
+        {
+            if (!valid)
+            {
+                throw new ArgumentOutOfRangeException("value", value, message);
+            }
+            return value;
+        }
+
+        /// <summary>
+        /// Sets the OpenMP wait policy of the current process to PASSIVE.
+        /// </summary>
+        public static void SetOmpWaitPolicyPassive()
+        {
+            string str = Environment.GetEnvironmentVariable("OMP_WAIT_POLICY");
+            if (str == null || !(str == "PASSIVE"))
+                Environment.SetEnvironmentVariable("OMP_WAIT_POLICY", "PASSIVE", EnvironmentVariableTarget.Process);
+        }
+    }
+}
