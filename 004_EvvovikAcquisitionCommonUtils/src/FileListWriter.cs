@@ -25,9 +25,8 @@ namespace Evvovik.Acquisition.Common.Utils
                 fileDoc.XmlResolver = null;
                 XmlElement el;
 
-                // A trailing backslash is trimmed first, so "C:\dir\" and "C:\dir" both give
-                // "C:\dir\name".
-                var fileFullName = filePath.TrimEnd('\\') + '\\' + fileName;
+                // Path.Combine joins with one separator, with or without a trailing one on filePath.
+                var fileFullName = Path.Combine(filePath, fileName);
                 if (!File.Exists(fileFullName))
                 {
                     // If not exist, create it
@@ -97,7 +96,7 @@ namespace Evvovik.Acquisition.Common.Utils
         /// <param name="fileName">Name of the file.</param>
         /// <param name="filter">The filter.</param>
         /// <returns>DataPackage instance</returns>
-        public static List<DataPackage> GetDataPackagesFromList(string path, string fileName, FileType filter = FileType.None)
+        public static List<DataPackage> GetDataPackagesFromList(string path, string fileName, FileType filter = FileType.FILE_TYPE_UNKNOWN)
         {
             try
             {
@@ -134,11 +133,9 @@ namespace Evvovik.Acquisition.Common.Utils
                         var sender = el.Attributes["Sender"];
                         var lFileTypeAttr = el.Attributes["FileType"];
 
-                        var packet = default(DataPackage);
+                        var packet = new DataPackage();
 
-                        // Dest is joined with a backslash here, while
-                        // GetFileListWithSpecificFileType uses Path.Combine.
-                        packet.Dest = path.TrimEnd('\\') + '\\' + dest.Value;
+                        packet.Dest = Path.Combine(path, dest.Value);
                         packet.FileName = lFileNameAttr.Value;
 
                         // A missing or non-numeric FileType attribute throws, and the rethrow
@@ -146,9 +143,9 @@ namespace Evvovik.Acquisition.Common.Utils
                         var lFileType = Convert.ToInt32(lFileTypeAttr.Value);
 
                         // Check request Filters
-                        if (filter != FileType.None)
+                        if (filter != FileType.FILE_TYPE_UNKNOWN)
                         {
-                            // FileType.None means no filtering. Any other value keeps only entries
+                            // FILE_TYPE_UNKNOWN means no filtering. Any other value keeps only entries
                             // with the same integer type.
                             if ((int)filter != lFileType)
                             {

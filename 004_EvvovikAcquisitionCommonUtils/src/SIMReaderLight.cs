@@ -155,12 +155,12 @@ namespace Evvovik.Acquisition.Common.Utils
             int bytesPerPixel;
             switch (fh.BitDepth)
             {
-                case SIMFormat.SIMFormat_V16I:
-                case SIMFormat.SIMFormat_V16X:
+                case SIMFormat.BIT_16:
+                case SIMFormat.BIT_12:
                     bytesPerPixel = 2;
                     break;
 
-                case SIMFormat.SIMFormat_F:
+                case SIMFormat.FLOAT_FORMAT:
                     bytesPerPixel = 4;
                     break;
 
@@ -387,7 +387,7 @@ namespace Evvovik.Acquisition.Common.Utils
             }
 
             GenericMetaData dataProcessingDTOContainer = new GenericMetaData();
-            dataProcessingDTOContainer.Key = MetaDataKind.DataProcessingDTO;
+            dataProcessingDTOContainer.Key = MetaDataKind.DataProcessing;
             dataProcessingDTOContainer.Value = GetDataProcessingDTO(recoXVersion);
             result.AddMetaData(dataProcessingDTOContainer);
 
@@ -545,7 +545,7 @@ namespace Evvovik.Acquisition.Common.Utils
             }
             var volumeParams = XmlHelper<VolumeParameter>.DeserializeFromXml(volParam);
 
-            imageMetaData.MediaClassification = MediaClassification.Volume;
+            imageMetaData.MediaClassification = MediaClassification.ExtraoralXRayVolume;
 
             VolumeSliceMetaData volumeSliceMetaData = new VolumeSliceMetaData();
             volumeSliceMetaData.VoxelCountX = volumeParams.VolSizeX;
@@ -594,7 +594,7 @@ namespace Evvovik.Acquisition.Common.Utils
             }
 
             var volumeMetaDataContainer = new GenericMetaData();
-            volumeMetaDataContainer.Key = MetaDataKind.VolumeMetaDataDTO;
+            volumeMetaDataContainer.Key = MetaDataKind.VolumeSliceMetaData;
             volumeMetaDataContainer.Value = SerializeToBlob(volumeSliceMetaData);
             result.AddMetaData(volumeMetaDataContainer);
 
@@ -608,14 +608,14 @@ namespace Evvovik.Acquisition.Common.Utils
                     doc.Load(newReader);
                     var scanData = XmlHelper<ScanDataDTO>.DeserializeFromXml(doc);
                     var scanDataContainer = new GenericMetaData();
-                    scanDataContainer.Key = MetaDataKind.ScanDataDTO;
+                    scanDataContainer.Key = MetaDataKind.ScanData;
                     scanDataContainer.Value = SerializeToBlob(scanData);
                     result.AddMetaData(scanDataContainer);
                 }
             }
 
             var imageMetaDataKey = new GenericMetaData();
-            imageMetaDataKey.Key = MetaDataKind.ImageMetaDataDTO;
+            imageMetaDataKey.Key = MetaDataKind.GeneralImageMetaData;
             var newReader1 = SerializeToBlob(imageMetaData);
             imageMetaDataKey.Value = newReader1;
             result.AddMetaData(imageMetaDataKey);

@@ -16,6 +16,7 @@ namespace Evvovik.Acquisition.Common.Defines
         public static readonly string AXEOS = "{" + string.Format("{0}", "ccb0054f-a8d5-4251-a7ff-d6f961974a2d") + "}";
         public static readonly string OPS = "{" + string.Format("{0}", "E10553A8-54A0-429D-9A50-093364E1C35C") + "}";
         public static readonly string OPSL = "{" + string.Format("{0}", "b7b71f75-f771-4f72-8294-ec5f260abaec") + "}";
+        public static readonly string AS_LEGACY = "{" + string.Format("{0}", "21AAAFBD-5B4A-4040-AA6A-376BF64F223B") + "}";
         public static readonly string OPE = "{" + string.Format("{0}", "90015230-73C9-41C8-86DD-EB5479FA4202") + "}";
     }
 }

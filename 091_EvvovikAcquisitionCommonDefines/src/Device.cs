@@ -280,22 +280,22 @@ namespace Evvovik.Acquisition.Common.Defines
 
                     switch (dtd)
                     {
-                        case DEVICE_TECHNOLOGY_DESCRIPTION.P2K_PAN_TECHNOLOGY_AJAT:
+                        case DEVICE_TECHNOLOGY_DESCRIPTION.P2K_PAN_TECHNOLOGY_AJAT_TYPE1:
                             result = SensorType.Ajat;
                             return result;
-                        case DEVICE_TECHNOLOGY_DESCRIPTION.P2K_PAN_TECHNOLOGY_HAMAMATSU:
+                        case DEVICE_TECHNOLOGY_DESCRIPTION.P2K_PAN_TECHNOLOGY_FP_HAMAMATSU_TYPE1:
                             result = SensorType.Hamamatsu;
                             return result;
-                        case DEVICE_TECHNOLOGY_DESCRIPTION.P2K_PAN_TECHNOLOGY_CEPH14400:
+                        case DEVICE_TECHNOLOGY_DESCRIPTION.P2K_PAN_TECHNOLOGY_FP_HAMAMATSU_TYPE2:
                             result = SensorType.Hamamatsu2;
                             return result;
-                        case DEVICE_TECHNOLOGY_DESCRIPTION.P2K_PAN_TECHNOLOGY_CEPH14402:
+                        case DEVICE_TECHNOLOGY_DESCRIPTION.P2K_PAN_TECHNOLOGY_FP_HAMAMATSU_TYPE3:
                             result = SensorType.Hamamatsu3;
                             return result;
-                        case DEVICE_TECHNOLOGY_DESCRIPTION.P2K_PAN_TECHNOLOGY_SPCS:
+                        case DEVICE_TECHNOLOGY_DESCRIPTION.P2K_PAN_TECHNOLOGY_SPCS_TYPE1:
                             result = SensorType.PCS;
                             return result;
-                        case DEVICE_TECHNOLOGY_DESCRIPTION.P2K_PAN_TECHNOLOGY_SIRONATDI:
+                        case DEVICE_TECHNOLOGY_DESCRIPTION.P2K_PAN_TECHNOLOGY_TDI_TYPE1:
                             result = SensorType.TDI;
                             return result;
                         case DEVICE_TECHNOLOGY_DESCRIPTION.P2K_PAN_TECHNOLOGY_HPCS:
@@ -350,13 +350,13 @@ namespace Evvovik.Acquisition.Common.Defines
 
                     switch (dtd)
                     {
-                        case DEVICE_TECHNOLOGY_DESCRIPTION.P2K_VOL3D_TECHNOLOGY_KV70:
+                        case DEVICE_TECHNOLOGY_DESCRIPTION.P2K_VOL3D_TECHNOLOGY_FP_HAMAMATSU_TYPE1:
                             result = SensorType.Hamamatsu;
                             return result;
-                        case DEVICE_TECHNOLOGY_DESCRIPTION.P2K_VOL3D_TECHNOLOGY_KV70XI:
+                        case DEVICE_TECHNOLOGY_DESCRIPTION.P2K_VOL3D_TECHNOLOGY_FP_HAMAMATSU_TYPE2:
                             result = SensorType.Hamamatsu2;
                             return result;
-                        case DEVICE_TECHNOLOGY_DESCRIPTION.P2K_VOL3D_TECHNOLOGY_XI:
+                        case DEVICE_TECHNOLOGY_DESCRIPTION.P2K_VOL3D_TECHNOLOGY_FP_HAMAMATSU_TYPE3:
                             result = SensorType.Hamamatsu3;
                             return result;
                         // The generic 3D technology stops the search and reports None, so later

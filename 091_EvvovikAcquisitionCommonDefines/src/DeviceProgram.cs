@@ -136,5 +136,39 @@ namespace Evvovik.Acquisition.Common.Defines
 
             return false;
         }
+    
+        #region Equality functions
+
+        /// <summary>
+        /// Lists are compared item by item in order. A null list on either side throws inside
+        /// SequenceEqual, so both lists must be set.
+        /// </summary>
+        protected bool Equals(DeviceProgram other)
+        {
+            return Technology == other.Technology && Program == other.Program && OptionList.SequenceEqual(other.OptionList) && PreselectionParamList.SequenceEqual(other.PreselectionParamList);
+        }
+
+        public override bool Equals(object obj)
+        {
+            if (ReferenceEquals(null, obj)) return false;
+            if (ReferenceEquals(this, obj)) return true;
+            if (obj.GetType() != GetType()) return false;
+            return Equals((DeviceProgram)obj);
+        }
+
+        /// <summary>
+        /// Only Technology and Program are hashed, so programs that Equals finds equal share a hash.
+        /// </summary>
+        public override int GetHashCode()
+        {
+            unchecked
+            {
+                var hashCode = (int)Technology;
+                hashCode = (hashCode * 397) ^ (int)Program;
+                return hashCode;
+            }
+        }
+
+        #endregion
     }
 }

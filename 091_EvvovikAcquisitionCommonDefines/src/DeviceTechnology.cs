@@ -2,6 +2,7 @@ namespace Evvovik.Acquisition.Common.Defines
 {
     using System;
     using System.Collections.Generic;
+    using System.Linq;
     using System.Xml.Serialization;
 
     /// <summary>
@@ -97,5 +98,30 @@ namespace Evvovik.Acquisition.Common.Defines
 
             return string.Format("{0}\r\n{1}\r\n{2}", str0, str1, str2);
         }
+    
+        #region Equality functions
+
+        protected bool Equals(DeviceTechnology other)
+        {
+            return ProgramList.SequenceEqual(other.ProgramList) && ServiceProgramList.SequenceEqual(other.ServiceProgramList) && TechnologyDesc == other.TechnologyDesc;
+        }
+
+        public override bool Equals(object obj)
+        {
+            if (ReferenceEquals(null, obj)) return false;
+            if (ReferenceEquals(this, obj)) return true;
+            if (obj.GetType() != GetType()) return false;
+            return Equals((DeviceTechnology) obj);
+        }
+
+        /// <summary>
+        /// Only TechnologyDesc is hashed, so technologies that Equals finds equal share a hash.
+        /// </summary>
+        public override int GetHashCode()
+        {
+            return (int) TechnologyDesc;
+        }
+
+        #endregion
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Xml.Serialization;
-using Evvovik.Acquisition.Common.Defines.Dicom;
 using Evvovik.Acquisition.Common.Defines.Interfaces;
 
 namespace Evvovik.Acquisition.Common.Defines

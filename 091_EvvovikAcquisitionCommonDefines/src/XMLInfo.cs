@@ -80,9 +80,9 @@ namespace Evvovik.Acquisition.Common.Defines
                 
                 // Define dependency
                 if (
-                    ((int)subType >= (int)CALIB_SUB_TYPE.DOSE_WIDERANGE
+                    ((int)subType >= (int)CALIB_SUB_TYPE.SHADING_FIRST
                     &&
-                    (int)subType <= (int)CALIB_SUB_TYPE.DARKCURRENT_WIDERANGE)
+                    (int)subType <= (int)CALIB_SUB_TYPE.DARKCURRENT)
                   )
                 {
                     Dependency = EDependency.SENSOR;

@@ -4,7 +4,7 @@ namespace Evvovik.Acquisition.Common.Utils.Weak
     using System.ComponentModel;
     using System.Diagnostics;
     using System.Linq.Expressions;
-    using Evvovik.Acquisition.Common.Exceptions;
+    using Evvovik.Acquisition.Common.Defines.Exceptions;
 
     /// <summary>
     /// Class implements Tuple of target and method <see cref="WeakMulticastDelegateOfType{TDelegate}"/>

@@ -183,34 +183,34 @@ namespace Evvovik.Phobos.Common.StatusCodes
             #region ------------------   STATIC FIELDS   ------------------
 
             public static StatusCode UnknownException { get; } =
-                new StatusCode(Category.Technical, 0x000000);
+                new StatusCode(Category.TechnicalException, 0x000000);
 
             public static StatusCode CommandLineParserException { get; } =
-                new StatusCode(Category.Technical, 0x000001);
+                new StatusCode(Category.TechnicalException, 0x000001);
 
             public static StatusCode DataContainerParserException { get; } =
-                new StatusCode(Category.Technical, 0x000002);
+                new StatusCode(Category.TechnicalException, 0x000002);
 
             public static StatusCode QualityCheckDin6868Exception { get; } =
-                new StatusCode(Category.Technical, 0x000003);
+                new StatusCode(Category.TechnicalException, 0x000003);
 
             public static StatusCode QualityCheck21CFR1020Exception { get; } =
-                new StatusCode(Category.Technical, 0x000004);
+                new StatusCode(Category.TechnicalException, 0x000004);
 
             public static StatusCode QualityCheckEvvovikException { get; } =
-                new StatusCode(Category.Technical, 0x000005);
+                new StatusCode(Category.TechnicalException, 0x000005);
 
             public static StatusCode VolumeSlicingException { get; } =
-                new StatusCode(Category.Technical, 0x000006);
+                new StatusCode(Category.TechnicalException, 0x000006);
 
             public static StatusCode RoiDetectionException { get; } =
-                new StatusCode(Category.Technical, 0x000007);
+                new StatusCode(Category.TechnicalException, 0x000007);
 
             public static StatusCode StartupOptionsException { get; } =
-                new StatusCode(Category.Technical, 0x000008);
+                new StatusCode(Category.TechnicalException, 0x000008);
 
             public static StatusCode QualityCheckUkException { get; } =
-                new StatusCode(Category.Technical, 0x000009);
+                new StatusCode(Category.TechnicalException, 0x000009);
 
             #endregion
         }
@@ -224,7 +224,7 @@ namespace Evvovik.Phobos.Common.StatusCodes
             #region ------------------   STATIC FIELDS   ------------------
 
             public static StatusCode UnknownException { get; } =
-                new StatusCode(Category.Business, 0x000000);
+                new StatusCode(Category.BusinessException, 0x000000);
             
             #endregion
         }

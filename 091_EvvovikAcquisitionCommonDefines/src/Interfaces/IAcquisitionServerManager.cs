@@ -1,4 +1,4 @@
-using ObserverInterfaces;
+using static Evvovik.Acquisition.Common.Defines.Interfaces.ObserverInterfaces;
 using Evvovik.Acquisition.Common.Defines;
 using System;
 

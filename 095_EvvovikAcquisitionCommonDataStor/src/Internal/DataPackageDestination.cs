@@ -19,16 +19,16 @@ namespace Evvovik.Acquisition.Common.DataStorage.Internal
         {
             switch (dataPackage.Origin)
             {
-                case DataPackageOrigin.DP_API:
-                case DataPackageOrigin.SCAN_API:
+                case DataPackageOrigin.NetApi:
+                case DataPackageOrigin.DeviceApi:
                     // The session id is written as 16 uppercase hex digits, e.g. 255 gives
                     // "00000000000000FF_raw".
                     return String.Format("{0:X16}_raw", dataPackage.SessionId);
                 // Corrected data gets its own "_corr" folder so it never overwrites raw data from
                 // the same session.
-                case DataPackageOrigin.INTERSURPISE:
+                case DataPackageOrigin.DataProcessing:
                     return String.Format("{0:X16}_corr", dataPackage.SessionId);
-                case DataPackageOrigin.DP_EVAL_PREPROCESSOR:
+                case DataPackageOrigin.DataProcessingEvaluation:
                     return "qualityCheckResult";
                 default:
                     return "Other";

@@ -65,14 +65,14 @@ namespace Evvovik.Acquisition.Common.DataStorage.Internal
 
         public IList<DataPackage> Get(DataPackageOrigin origin)
         {
-            // FileType.Unknown acts as "no filter" and returns every entry of the origin.
-            return Get(origin, FileType.Unknown);
+            // FileType.FILE_TYPE_UNKNOWN acts as "no filter" and returns every entry of the origin.
+            return Get(origin, FileType.FILE_TYPE_UNKNOWN);
         }
 
         public IList<DataPackage> Get(DataPackageOrigin origin, FileType fileTypeFilter)
         {
             return _packageIndex.GetEntries(origin)
-                .Where(it => it.FileType == fileTypeFilter || fileTypeFilter==FileType.Unknown)
+                .Where(it => it.FileType == fileTypeFilter || fileTypeFilter==FileType.FILE_TYPE_UNKNOWN)
                 .Select(it => GetDataPackage(origin, it))
                 .ToList();
         }
@@ -111,14 +111,14 @@ namespace Evvovik.Acquisition.Common.DataStorage.Internal
         public IList<DataPackage> GetEmpty(DataPackageOrigin origin, FileType fileType)
         {
             return _packageIndex.GetEntries(origin)
-                .Where(it => it.FileType == fileType || fileType == FileType.Unknown)
+                .Where(it => it.FileType == fileType || fileType == FileType.FILE_TYPE_UNKNOWN)
                 .Select(it => GetEmptyDataPackage(origin, it))
                 .ToList();
         }
 
         public IList<DataPackage> GetEmpty(DataPackageOrigin origin)
         {
-            return GetEmpty(origin, FileType.Unknown);
+            return GetEmpty(origin, FileType.FILE_TYPE_UNKNOWN);
         }
 
         private DataPackage GetEmptyDataPackage(DataPackageOrigin origin, FileListEntry entry)
@@ -140,10 +140,10 @@ namespace Evvovik.Acquisition.Common.DataStorage.Internal
             // Entries are collected before the index is changed, because afterwards their
             // destinations are no longer known.
             var entries = _packageIndex.GetEntries(origin)
-                .Where(it => it.FileType == fileType || fileType == FileType.Unknown)
+                .Where(it => it.FileType == fileType || fileType == FileType.FILE_TYPE_UNKNOWN)
                 .ToList();
 
-            // With FileType.Unknown only entries of exactly that type are removed from the index,
+            // With FileType.FILE_TYPE_UNKNOWN only entries of exactly that type are removed from the index,
             // while the files of every type were collected above and are deleted below.
             await _packageIndex.DeleteAll(origin, fileType);
 

@@ -41,15 +41,15 @@ namespace Evvovik.Acquisition.Common.DataStorage.Internal
         {
             switch (origin)
             {
-                case DataPackageOrigin.DP_API:
+                case DataPackageOrigin.NetApi:
                     // These index file names are the on-disk format; origins without a case share
                     // "FileList_Unknown.xml".
                     return "FileList_NetApi.xml";
-                case DataPackageOrigin.SCAN_API:
+                case DataPackageOrigin.DeviceApi:
                     return "FileList_Dev.xml";
-                case DataPackageOrigin.INTERSURPISE:
+                case DataPackageOrigin.DataProcessing:
                     return "FileList_DP.xml";
-                case DataPackageOrigin.DP_EVAL_PREPROCESSOR:
+                case DataPackageOrigin.DataProcessingEvaluation:
                     return "FileList_DPEval.xml";
                 default:
                     return "FileList_Unknown.xml";

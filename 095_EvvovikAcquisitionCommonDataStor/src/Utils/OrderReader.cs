@@ -70,17 +70,16 @@ namespace Evvovik.Acquisition.Common.DataStorage.Utils
         }
 
         /// <summary>
-        /// Only the four listed order types map to acquisition parameters; any other type throws
+        /// Only the three listed order types map to acquisition parameters; any other type throws
         /// ArgumentOutOfRangeException.
         /// </summary>
         private OrderParamsBase DeserializeOrderParams(AcqSrvOrder order)
         {
             switch (order.Type)
             {
-                case OrderType.FreeMeasurement:
-                case OrderType.OrderedMeasurement:
-                case OrderType.FreeMeasurementWithOrderedDiagnostics:
-                case OrderType.Validation:
+                case OrderType.StandardExposure:
+                case OrderType.StandardExposureWithPreselection:
+                case OrderType.Import:
                     return DeserializeOrderParamsBlob<AcquisitionOrderParams>(order.ObsoleteOrderParams);
             }
             throw new ArgumentOutOfRangeException();

@@ -34,7 +34,7 @@ namespace Evvovik.Acquisition.Common.DataStorage.Utils
         }
 
         /// <summary>
-        /// Keeps only the patient's Guid so the stored order still links to the patient without
+        /// Keeps only the patient's PatientId so the stored order still links to the patient without
         /// holding personal details.
         /// </summary>
         private AcqSrvOrder RemovePatientData(AcqSrvOrder order)
@@ -42,7 +42,7 @@ namespace Evvovik.Acquisition.Common.DataStorage.Utils
             if (order.OrderParameters is AcquisitionOrderParams acquisitionOrderParams)
             {
                 // This throws if the parameters hold no patient.
-                acquisitionOrderParams.Patient = new Defines.Patient() {Guid = acquisitionOrderParams.Patient.Guid};
+                acquisitionOrderParams.Patient = new Defines.Patient() {PatientId = acquisitionOrderParams.Patient.PatientId};
                 return order;
             }
             return order;

@@ -3,8 +3,6 @@ namespace Evvovik.Acquisition.Common.Defines.Order.OrderParams
   using System;
   using System.Xml.Schema;
   using System.Xml.Serialization;
-  using BackupRestore;
-  using Evvovik.Acquisition.Common.HelperServices;
 
   /// <summary>
   /// Parameters for a calibration backup. CalibFile can hold a whole calibration file.

@@ -1,7 +1,6 @@
 namespace Evvovik.Acquisition.Common.Defines.Order.OrderParams
 {
   using Evvovik.Acquisition.Common.Defines.Order.OrderInfos;
-  using Evvovik.Acquisition.Common.HelperServices;
   using System.Xml.Serialization;
 
   /// <summary>
