@@ -7,6 +7,7 @@ using Evvovik.DataProcessing.Base.Interfaces;
 using Evvovik.DataProcessing.Tools.CommonUtils;
 
 #endregion
+using FFPAjatWrapperDefinitions = Evvovik.DataProcessing.Base.Definitions.FFPAjatWrapperDefinitions;
 
 namespace Evvovik.DataProcessing.Base.DataTypes
 {
@@ -121,8 +122,8 @@ namespace Evvovik.DataProcessing.Base.DataTypes
         {
             // FrameTypeSi is another view of FrameType, so setting either one changes what both
             // return.
-            get => FrameType;
-            set => FrameType = value;
+            get => (FRAME_TYPE)FrameType;
+            set => FrameType = (FFPAjatWrapperDefinitions.AjatFrameTypeWrapper)value;
         }
 
         /// <inheritdoc/>

@@ -1,3 +1,4 @@
+using FFPAjatWrapperDefinitions = Evvovik.DataProcessing.Base.Definitions.FFPAjatWrapperDefinitions;
 namespace Evvovik.DataProcessing.Base.DataTypes
 {
     using Base.Definitions;
@@ -154,7 +155,7 @@ namespace Evvovik.DataProcessing.Base.DataTypes
         /// </summary>
         public override FRAME_TYPE FrameTypeSi
         {
-            get { return _frametype; }
+            get { return (FRAME_TYPE)_frametype; }
             set { _frametype = (FFPAjatWrapperDefinitions.AjatFrameTypeWrapper)value; }
         }
 

@@ -1,8 +1,9 @@
 using Evvovik.DataProcessing.Base.Definitions;
 
+using Evvovik.DataProcessing.Base.Interfaces;
 namespace Evvovik.DataProcessing.Base.DataTypes
 {
-    public class BasicCephImage<T> : BasicImage<T>, ICephImage<T>
+    public class BasicCephImage<T> : ReconstructedImage<T>, ICephImage<T>
     {
         #region constructors
 
@@ -27,8 +28,8 @@ namespace Evvovik.DataProcessing.Base.DataTypes
         {
             LRDescription = rhs.LRDescription;
             DoseAreaProduct = rhs.DoseAreaProduct;
-            VoltageKV = rhs.VoltageKV;
-            ElectricCurrentMA = rhs.ElectricCurrentMA;
+            VoltageKV = rhs.ExposurekV;
+            ElectricCurrentMA = rhs.ExposuremA;
         }
 
         /// <summary>
@@ -77,8 +78,8 @@ namespace Evvovik.DataProcessing.Base.DataTypes
         {
             LRDescription = new LRDescriptionType
                             {
-                                Position = LRDescriptionType.PositionType.NoLeftRight,
-                                Letter = LRDescriptionType.LetterType.NoLetter
+                                Position = LRDescriptionType.PositionType.UNKNOWN,
+                                Letter = LRDescriptionType.LetterType.NO_MARKER
                             };
 
             DoseAreaProduct = -1;

@@ -7,13 +7,14 @@ namespace Evvovik.DataProcessing.Base.DataTypes
     using System.Runtime.InteropServices;
     using System.Threading;
     using Exceptions;
+    using Evvovik.DataProcessing.Base.Interfaces;
     using Evvovik.DataProcessing.Tools.CommonUtils;
 
     /// <summary>
     /// Generic image
     /// </summary>
     /// <typeparam name="T">Datatype of the image: ushort or float</typeparam>
-    public class BasicImage<T> : IImage<T>
+    public class BasicImage<T> : DPDataObject, IImage<T>
     {
         #region variables
 
@@ -33,15 +34,11 @@ namespace Evvovik.DataProcessing.Base.DataTypes
         private int _height;
         private T[] _imgData;
 
-        /// <summary>
-        /// dictionary containing the meta data with their indices
-        /// </summary>
-        private Dictionary<string, int> _metaData;
         private int _originalHeight;
         private int _originalWidth;
         private float _pixelSizeX;
         private float _pixelSizeY;
-        private int _referenceCounter; //counts the number of claims on the image (where myimage.Claim() is called)
+        private int _dataOffset;
         /// <summary>
         /// location and size in pixel of image part
         /// </summary>
@@ -162,7 +159,8 @@ namespace Evvovik.DataProcessing.Base.DataTypes
                 Data = new T[Width * Height];
                 if (rhs.Data != null)
                 {
-                    rhs.Data.CopyTo(Data, 0);
+                    var rhsView = rhs.DataView;
+                    Array.Copy(rhsView.Array, rhsView.Offset, Data, 0, rhsView.Count);
                 }
 
                 Allocated = true;
@@ -177,7 +175,10 @@ namespace Evvovik.DataProcessing.Base.DataTypes
             if (rhs is IDPDataObject)
             {
                 var metaDataobject = (IDPDataObject)rhs;
-                _metaData = metaDataobject.MetaDataIndices.ToDictionary(r => r.Key, r => r.Value);
+                foreach (var entry in metaDataobject.MetaDataIndices)
+                {
+                    SetMetaDataIndex(entry.Key, entry.Value);
+                }
             }
         }
 
@@ -187,11 +188,8 @@ namespace Evvovik.DataProcessing.Base.DataTypes
         protected BasicImage()
         { 
             _guid = Guid.NewGuid();
-            _metaData = new Dictionary<string, int>();
+            // Every image starts with one claim owned by its creator (set by DPDataObject).
             IsPostProcessed = false;
-
-            // Every image starts with one claim owned by its creator.
-            Claim();
         }
 
         #endregion constructors
@@ -267,6 +265,7 @@ namespace Evvovik.DataProcessing.Base.DataTypes
                 if (value != null && value.Length == imgSize)
                 {
                     _imgData = value;
+                    _dataOffset = 0;
                     _crc = 0;
                     _allocated = true;
                 }
@@ -298,16 +297,6 @@ namespace Evvovik.DataProcessing.Base.DataTypes
         }
 
         public bool IsPostProcessed { get; set; }
-
-        public IReadOnlyDictionary<string, int> MetaDataIndices
-        {
-            get
-            {
-                // A read-only view over the live dictionary, so later SetMetaDataIndex calls show
-                // through it.
-                return new ReadOnlyDictionary<string, int>(_metaData);
-            }
-        }
 
         public T Offset
         { get; set; }
@@ -370,11 +359,6 @@ namespace Evvovik.DataProcessing.Base.DataTypes
             }
         }
 
-        public int ReferenceCounter
-        {
-            get { return _referenceCounter; }
-        }
-
         public IRoi Roi
         {
             get
@@ -402,6 +386,79 @@ namespace Evvovik.DataProcessing.Base.DataTypes
                 _width = MiscStaticTools.PropertyCheck(value, value >= 0, 
                     string.Format("{0} : Width must be >= 0", _guid));
             }
+        }
+
+        public int DataOffset
+        {
+            get { return _dataOffset; }
+        }
+
+        public ArraySegment<T> DataView
+        {
+            get
+            {
+                return new ArraySegment<T>(Data, _dataOffset, Width * Height);
+            }
+            set
+            {
+                // A view must hold exactly one image; it may lie inside a larger array (stack blob).
+                if (value.Array == null || value.Count != Width * Height)
+                {
+                    throw new DataProcessingException(string.Format(
+                        "{0} : Image data view has not the correct size {1}",
+                        _guid, Width * Height));
+                }
+                _imgData = value.Array;
+                _dataOffset = value.Offset;
+                _crc = 0;
+                _allocated = true;
+            }
+        }
+
+        public IPixelSize PixelSize
+        {
+            get { return new PixelSize(PixelSizeX, PixelSizeY); }
+            set
+            {
+                if (value == null)
+                {
+                    throw new ArgumentNullException("value");
+                }
+                PixelSizeX = value.Width;
+                PixelSizeY = value.Height;
+            }
+        }
+
+        public T At(int x, int y)
+        {
+            return Data[_dataOffset + y * Width + x];
+        }
+
+        public void Set(int x, int y, T value)
+        {
+            Data[_dataOffset + y * Width + x] = value;
+            _crc = 0;
+        }
+
+        public IPixelAccessor<T> Lock()
+        {
+            return _allocated ? new PixelAccessor<T>(this) : null;
+        }
+
+        public virtual Dictionary<string, object> GetOutputInformation()
+        {
+            return new Dictionary<string, object>
+            {
+                { "Width", Width },
+                { "Height", Height },
+                { "BitDepth", BitDepth },
+                { "Offset", Offset },
+                { "OriginalWidth", OriginalWidth },
+                { "OriginalHeight", OriginalHeight },
+                { "PixelSizeX", PixelSizeX },
+                { "PixelSizeY", PixelSizeY },
+                { "Roi", Roi }
+            };
         }
 
         #endregion IImage<T> Members
@@ -489,34 +546,24 @@ namespace Evvovik.DataProcessing.Base.DataTypes
                 }
             }
 
+            _dataOffset = 0;
             _allocated = true;
-        }
-
-        /// <summary>
-        /// claims a reference to the image
-        /// </summary>
-        public int Claim()
-        {
-            int retVal = 0;
-            // Keeps incrementing until the result is positive, so a counter that was driven below
-            // zero by extra Release calls is first brought back to 1. For example, from -2 it
-            // takes three increments to reach 1.
-            while (retVal <= 0)
-            {
-                retVal = Interlocked.Increment(ref _referenceCounter);
-            }
-
-            return retVal;
         }
 
         /// <summary>
         /// deletes the image memory (e.g. to save memory space)
         /// </summary>
-        public virtual void Clean()
+        void IImageInfo.Clean()
+        {
+            Clean();
+        }
+
+        protected override void Clean()
         {
             // Leaves the size and ROI as they were; Data and CRC throw until Allocate or the Data
             // setter runs again.
             _imgData = null;
+            _dataOffset = 0;
             _allocated = false;
         }
 
@@ -528,39 +575,12 @@ namespace Evvovik.DataProcessing.Base.DataTypes
         {
             // Throws InvalidOperationException through Data when unallocated. The byte count is
             // length times element size, for example 4 float pixels give 16 bytes.
-            var buffer = new byte[Data.Length * Marshal.SizeOf(typeof(T))];
-            Buffer.BlockCopy(Data, 0, buffer, 0, buffer.Length);
+            var elementSize = Marshal.SizeOf(typeof(T));
+            var view = DataView;
+            var buffer = new byte[view.Count * elementSize];
+            Buffer.BlockCopy(view.Array, view.Offset * elementSize, buffer, 0, buffer.Length);
 
             return buffer;
-        }
-
-        /// <summary>
-        /// Returns an MetaData Index for the given key in MetaData. Returns -1 if key is not in Metadata
-        /// </summary>
-        /// <param name="key">key</param>
-        /// <returns>index</returns>
-        public int GetMetaDataIndex(string key)
-        {
-            return GetMetaDataIndex(_metaData, key);
-        }
-
-        /// <summary>
-        /// releases a claimed reference to the image
-        /// </summary>
-        public int Release()
-        {
-            // The counter itself may go negative, but the returned value never drops below 0.
-            return Math.Max(Interlocked.Decrement(ref _referenceCounter), 0);
-        }
-
-        /// <summary>
-        /// Store an MetaData Index for based on the given key
-        /// </summary>
-        /// <param name="key">key</param>
-        /// <param name="index">index</param>
-        public void SetMetaDataIndex(string key, int index)
-        {
-            SetMetaDataIndex(_metaData, key, index);
         }
 
         #endregion methods

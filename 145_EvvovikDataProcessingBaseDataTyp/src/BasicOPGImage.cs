@@ -1,8 +1,9 @@
 using Evvovik.DataProcessing.Base.Definitions;
 
+using Evvovik.DataProcessing.Base.Interfaces;
 namespace Evvovik.DataProcessing.Base.DataTypes
 {
-    public class BasicOPGImage<T> : BasicImage<T>, IOPGImage<T>
+    public class BasicOPGImage<T> : ReconstructedImage<T>, IOPGImage<T>
     {
         #region constructors
 
@@ -25,7 +26,7 @@ namespace Evvovik.DataProcessing.Base.DataTypes
         public BasicOPGImage(IOPGImage<T> rhs)
             : base(rhs)
         {
-            ProjectionsComplete = rhs.ProjectionsComplete;
+            ProjectionsComplete = rhs.ReconstructionComplete;
             IsAutoFocus = rhs.IsAutoFocus;
             IsGapImage = rhs.IsGapImage;
             IsConstantProjectionRatio = rhs.IsConstantProjectionRatio;
@@ -103,8 +104,8 @@ namespace Evvovik.DataProcessing.Base.DataTypes
             AutoCorrFactorY = 0.0;
             LRDescription = new LRDescriptionType()
             {
-                Position = LRDescriptionType.PositionType.NoLeftRight,
-                Letter = LRDescriptionType.LetterType.NoLetter
+                Position = LRDescriptionType.PositionType.UNKNOWN,
+                Letter = LRDescriptionType.LetterType.NO_MARKER
             };
         }
         #endregion private

@@ -2,6 +2,7 @@ using Evvovik.DataProcessing.Base.Definitions;
 using Evvovik.DataProcessing.Tools.CommonUtils;
 using System;
 
+using Evvovik.DataProcessing.Base.Interfaces;
 namespace Evvovik.DataProcessing.Base.DataTypes
 {
     /// <summary>
@@ -229,7 +230,7 @@ namespace Evvovik.DataProcessing.Base.DataTypes
             ExposurekV_Upper = 0;
             ExposuremA = 0;
 
-            FrameTypeSi = FRAME_TYPE.UnknownOrigin;
+            FrameTypeSi = FRAME_TYPE.FT_UNKNOWN;
         }
     }
 }

@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 using Evvovik.Acquisition.Common.Defines.Media;
 using Evvovik.DataProcessing.Tools.TaskQueue;
 
+using Evvovik.DataProcessing.Base.Interfaces;
 namespace Evvovik.DataProcessing.Base.DataTypes
 {
 	/// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Evvovik.Acquisition.Common.Defines.Media;
 
+using Evvovik.DataProcessing.Base.Interfaces;
 namespace Evvovik.DataProcessing.Base.DataTypes
 {
     /// <summary>
@@ -25,7 +26,7 @@ namespace Evvovik.DataProcessing.Base.DataTypes
         /// <param name="sliceNr">Number of image slices</param>
         /// <param name="volSliceOrientation">Orientation of slice inside Volume</param>
         public BasicVolumeSlice(int width, int height, T[] data, int sliceNr = 0,
-                                VolumeSliceOrientation volSliceOrientation = VolumeSliceOrientation.Transversal)
+                                VolumeSliceOrientation volSliceOrientation = VolumeSliceOrientation.Axial)
             : base(width, height, data)
         {
             _sliceNr = sliceNr;
@@ -33,7 +34,7 @@ namespace Evvovik.DataProcessing.Base.DataTypes
             SetOrientationProperties(volSliceOrientation);
         }
 
-        public BasicVolumeSlice(Int32 width, Int32 height, IntPtr data, int sliceNr = 0, VolumeSliceOrientation volSliceOrientation = VolumeSliceOrientation.Transversal)
+        public BasicVolumeSlice(Int32 width, Int32 height, IntPtr data, int sliceNr = 0, VolumeSliceOrientation volSliceOrientation = VolumeSliceOrientation.Axial)
             : base(width, height, data)
         {
             _sliceNr = sliceNr;
@@ -48,7 +49,7 @@ namespace Evvovik.DataProcessing.Base.DataTypes
 		/// <param name="sliceNr">Volume index of slice</param>
 		/// <param name="volSliceOrientation">Orientation of slice inside Volume</param>
 		public BasicVolumeSlice(int width, int height, int sliceNr, 
-								VolumeSliceOrientation volSliceOrientation = VolumeSliceOrientation.Transversal)
+								VolumeSliceOrientation volSliceOrientation = VolumeSliceOrientation.Axial)
 			: base(width, height)
 		{
 			_sliceNr = sliceNr;
@@ -179,11 +180,11 @@ namespace Evvovik.DataProcessing.Base.DataTypes
                 }
                 switch (Orientation)
                 {
-                    case VolumeSliceOrientation.Transversal:
+                    case VolumeSliceOrientation.Axial:
                         return _param.VolSizeZ;
                     case VolumeSliceOrientation.Sagittal:
                         return _param.VolSizeY;
-                    case VolumeSliceOrientation.Frontal:
+                    case VolumeSliceOrientation.Coronal:
                         return _param.VolSizeX;
                     default:
                         return 1;
@@ -249,7 +250,7 @@ namespace Evvovik.DataProcessing.Base.DataTypes
         {
             switch (volSliceOrientation)
             {
-                case VolumeSliceOrientation.Transversal:
+                case VolumeSliceOrientation.Axial:
                     _widthVector = new[] {1.0, 0.0, 0.0, 1.0};
                     _heightVector = new[] {0.0, 1.0, 0.0, 1.0};
                     break;
@@ -257,7 +258,7 @@ namespace Evvovik.DataProcessing.Base.DataTypes
                     _widthVector = new[] {1.0, 0.0, 0.0, 1.0};
                     _heightVector = new[] {0.0, 0.0, 1.0, 1.0};
                     break;
-                case VolumeSliceOrientation.Frontal:
+                case VolumeSliceOrientation.Coronal:
                     _widthVector = new[] {0.0, 1.0, 0.0, 1.0};
                     _heightVector = new[] {0.0, 0.0, 1.0, 1.0};
                     break;

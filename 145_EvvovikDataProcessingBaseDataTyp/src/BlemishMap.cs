@@ -57,7 +57,7 @@ namespace Evvovik.DataProcessing.Base.DataTypes
                             Row = h,
                             Col = start % width,
                             ClusterIndex = currentCluster,
-                            BlemishType = BlemishMapItem.BlemishTypes.Blemish_Row,
+                            BlemishType = BlemishMapItem.BlemishTypes.RowBlemish,
                             Origin = BlemishMapItem.BlemishOrigin.Calculated,
                             Reason = BlemishMapItem.BlemishReason.Unknown
                         };
@@ -81,7 +81,7 @@ namespace Evvovik.DataProcessing.Base.DataTypes
                         Row = h,
                         Col = start % width,
                         ClusterIndex = currentCluster,
-                        BlemishType = BlemishMapItem.BlemishTypes.Blemish_Row,
+                        BlemishType = BlemishMapItem.BlemishTypes.RowBlemish,
                         Origin = BlemishMapItem.BlemishOrigin.Calculated,
                         Reason = BlemishMapItem.BlemishReason.Unknown
                     };
@@ -110,7 +110,7 @@ namespace Evvovik.DataProcessing.Base.DataTypes
                             Col = w,
                             Len = noRun,
                             ClusterIndex = currentCluster,
-                            BlemishType = BlemishMapItem.BlemishTypes.Blemish_Col,
+                            BlemishType = BlemishMapItem.BlemishTypes.ColBlemish,
                             Origin = BlemishMapItem.BlemishOrigin.Calculated,
                             Reason = BlemishMapItem.BlemishReason.Unknown
                         };
@@ -134,7 +134,7 @@ namespace Evvovik.DataProcessing.Base.DataTypes
                         Col = w,
                         Len = noRun,
                         ClusterIndex = currentCluster,
-                        BlemishType = BlemishMapItem.BlemishTypes.Blemish_Col,
+                        BlemishType = BlemishMapItem.BlemishTypes.ColBlemish,
                         Origin = BlemishMapItem.BlemishOrigin.Calculated,
                         Reason = BlemishMapItem.BlemishReason.Unknown
                     };
@@ -156,7 +156,7 @@ namespace Evvovik.DataProcessing.Base.DataTypes
                     Col = offset % width,
                     Len = 1,
                     ClusterIndex = currentCluster,
-                    BlemishType = BlemishMapItem.BlemishTypes.Blemish_Single,
+                    BlemishType = BlemishMapItem.BlemishTypes.SingleBlemish,
                     Origin = BlemishMapItem.BlemishOrigin.Calculated,
                     Reason = BlemishMapItem.BlemishReason.Unknown
                 };
@@ -246,7 +246,7 @@ namespace Evvovik.DataProcessing.Base.DataTypes
                     {
                         int blemishMatrixOffset = (r - offsetRow) * width + (c - offsetCol);
                         blemishMatrix[blemishMatrixOffset] = EncodeBlemishMapItem(bmi);
-                        if (bmi.BlemishType == BlemishMapItem.BlemishTypes.Blemish_Col)
+                        if (bmi.BlemishType == BlemishMapItem.BlemishTypes.ColBlemish)
                             r++;
                         else
                             c++;
@@ -291,7 +291,7 @@ namespace Evvovik.DataProcessing.Base.DataTypes
                         int blemishOffset = (r - imageOffsetRow) * imageWidth + (c - imageOffsetCol);
                         offsets.Add(blemishOffset);
                     }
-                    if (bmi.BlemishType == BlemishMapItem.BlemishTypes.Blemish_Col)
+                    if (bmi.BlemishType == BlemishMapItem.BlemishTypes.ColBlemish)
                         r++;
                     else
                         c++;
@@ -393,7 +393,7 @@ namespace Evvovik.DataProcessing.Base.DataTypes
 
             for (int offset = 0; offset < width * height; offset++)
             {
-                //BlemishTypes.Blemish_Col has priority
+                //BlemishTypes.ColBlemish has priority
                 if (matrixA[offset] >= 0)
                 {
                     if (matrixB[offset] >= 0)
@@ -403,11 +403,11 @@ namespace Evvovik.DataProcessing.Base.DataTypes
                         BlemishMapItem.BlemishTypes typeB; BlemishMapItem.BlemishReason reasonB; BlemishMapItem.BlemishOrigin originB;
                         DecodeBlemishMapItem(matrixB[offset], out typeB, out reasonB, out originB);
                         //higher lines- and col-priority
-                        if (typeA == BlemishMapItem.BlemishTypes.Blemish_Col || typeA == BlemishMapItem.BlemishTypes.Blemish_Row)
+                        if (typeA == BlemishMapItem.BlemishTypes.ColBlemish || typeA == BlemishMapItem.BlemishTypes.RowBlemish)
                             mergedMatrix[offset] = matrixA[offset];
-                        else if (typeB == BlemishMapItem.BlemishTypes.Blemish_Col || typeB == BlemishMapItem.BlemishTypes.Blemish_Row)
+                        else if (typeB == BlemishMapItem.BlemishTypes.ColBlemish || typeB == BlemishMapItem.BlemishTypes.RowBlemish)
                             mergedMatrix[offset] = matrixB[offset];
-                        else if (typeA == BlemishMapItem.BlemishTypes.Blemish_Single)
+                        else if (typeA == BlemishMapItem.BlemishTypes.SingleBlemish)
                             mergedMatrix[offset] = matrixA[offset];
                         else
                             mergedMatrix[offset] = matrixB[offset];
@@ -568,7 +568,7 @@ namespace Evvovik.DataProcessing.Base.DataTypes
                 blemishmap = new BlemishMap(-1, -1, 0, 0);
                 char[] header;
                 ushort cbCalibType = ReadCHHeader(binRead, out header);
-                if (!((TagP2K_CB_CALIBRATION_TYPE)cbCalibType == TagP2K_CB_CALIBRATION_TYPE.BlemishData))
+                if (!((TagP2K_CB_CALIBRATION_TYPE)cbCalibType == TagP2K_CB_CALIBRATION_TYPE.P2K_CALIBRATION_3D_BLEMISHMAP))
                 {
                     throw new InvalidDataException(String.Format("No Blemishmap data: {0}", (TagP2K_CB_CALIBRATION_TYPE)cbCalibType));
                 }
@@ -653,10 +653,10 @@ namespace Evvovik.DataProcessing.Base.DataTypes
         // Counts the number of blemishes grouped by their type
         public int CountBlemishes(out int noCol, out int noRow, out int noSingle, out int noBlinker)
         {
-            noCol = (from x in _blemishes where x.BlemishType == BlemishMapItem.BlemishTypes.Blemish_Col select x).Count();
-            noRow = (from x in _blemishes where x.BlemishType == BlemishMapItem.BlemishTypes.Blemish_Row select x).Count();
-            noSingle = (from x in _blemishes where x.BlemishType == BlemishMapItem.BlemishTypes.Blemish_Single select x).Count();
-            noBlinker = (from x in _blemishes where x.BlemishType == BlemishMapItem.BlemishTypes.Blemish_Blinker select x).Count();
+            noCol = (from x in _blemishes where x.BlemishType == BlemishMapItem.BlemishTypes.ColBlemish select x).Count();
+            noRow = (from x in _blemishes where x.BlemishType == BlemishMapItem.BlemishTypes.RowBlemish select x).Count();
+            noSingle = (from x in _blemishes where x.BlemishType == BlemishMapItem.BlemishTypes.SingleBlemish select x).Count();
+            noBlinker = (from x in _blemishes where x.BlemishType == BlemishMapItem.BlemishTypes.BlinkerBlemish select x).Count();
             return _blemishes.Count;
         }
 
@@ -760,7 +760,7 @@ namespace Evvovik.DataProcessing.Base.DataTypes
                         {
                             Offset = start,
                             Len = currentCol,
-                            BlemishType = BlemishMapItem.BlemishTypes.Blemish_Row,
+                            BlemishType = BlemishMapItem.BlemishTypes.RowBlemish,
                             Col = start % width,
                             Row = h,
                             ClusterIndex = clusterIndex,
@@ -788,7 +788,7 @@ namespace Evvovik.DataProcessing.Base.DataTypes
                     {
                         Offset = start,
                         Len = currentCol,
-                        BlemishType = BlemishMapItem.BlemishTypes.Blemish_Row,
+                        BlemishType = BlemishMapItem.BlemishTypes.RowBlemish,
                         Col = start % width,
                         Row = h,
                         ClusterIndex = clusterIndex,
@@ -825,7 +825,7 @@ namespace Evvovik.DataProcessing.Base.DataTypes
                         {
                             Offset = start,
                             Len = currentRow,
-                            BlemishType = BlemishMapItem.BlemishTypes.Blemish_Col,
+                            BlemishType = BlemishMapItem.BlemishTypes.ColBlemish,
                             Col = w,
                             Row = start / width,
                             ClusterIndex = clusterIndex,
@@ -853,7 +853,7 @@ namespace Evvovik.DataProcessing.Base.DataTypes
                     {
                         Offset = start,
                         Len = currentRow,
-                        BlemishType = BlemishMapItem.BlemishTypes.Blemish_Col,
+                        BlemishType = BlemishMapItem.BlemishTypes.ColBlemish,
                         Col = w,
                         Row = start / width,
                         ClusterIndex = clusterIndex,

@@ -8,6 +8,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Evvovik.Acquisition.Common.Defines.Media;
 
+using Evvovik.DataProcessing.Base.Interfaces;
 namespace Evvovik.DataProcessing.Base.DataTypes
 {
     /// <summary>

@@ -3,6 +3,7 @@ using System.IO;
 using System.Security.Cryptography;
 using Evvovik.Acquisition.Common.Defines;
 using Evvovik.DataProcessing.Base.Exceptions;
+using Evvovik.DataProcessing.Base.Interfaces;
 using Evvovik.DataProcessing.Tools.CommonUtils;
 
 namespace Evvovik.DataProcessing.Base.DataTypes
@@ -12,7 +13,7 @@ namespace Evvovik.DataProcessing.Base.DataTypes
     /// version and XML length as byte-swapped ushorts, a 20-byte SHA-1 of XML plus calibration
     /// data, and 6 reserved bytes.
     /// </summary>
-    public class DeviceCalibrationFile
+    public class DeviceCalibrationFile : IDeviceCalibrationFile
     {
         private static readonly ushort MAGICNUMBER = 0xAFFE;
 

@@ -1,4 +1,5 @@
 using Evvovik.DataProcessing.Base.Definitions;
+using FFPAjatWrapperDefinitions = Evvovik.DataProcessing.Base.Definitions.FFPAjatWrapperDefinitions;
 
 namespace Evvovik.DataProcessing.Base.DataTypes
 {

@@ -1,3 +1,5 @@
+using Evvovik.DataProcessing.Base.Interfaces;
+
 namespace Evvovik.DataProcessing.Base.DataTypes
 {
     /// <summary>

@@ -1,12 +1,12 @@
 using Evvovik.DataProcessing.Base.Definitions;
 
-namespace Evvovik.DataProcessing.Base.DataTypes
+namespace Evvovik.DataProcessing.Base.Interfaces
 {
     /// <summary>
     ///     General interface for a Ceph image data.
     /// </summary>
     /// <typeparam name="T">determine the pixel data type</typeparam>
-    public interface ICephImage<T> : IImage<T>
+    public interface ICephImage<T> : IReconstructedImage<T>
     {
         /// <summary>
         /// Stored as an int, with no unit shown here.
@@ -14,18 +14,8 @@ namespace Evvovik.DataProcessing.Base.DataTypes
         int DoseAreaProduct { get; set; }
 
         /// <summary>
-        /// Anode current in milliamperes.
-        /// </summary>
-        float ElectricCurrentMA { get; set; }
-
-        /// <summary>
         /// Left/right marker for the image.
         /// </summary>
         LRDescriptionType LRDescription { get; set; }
-
-        /// <summary>
-        /// Anode voltage in kV.
-        /// </summary>
-        float VoltageKV { get; set; }
     }
 }

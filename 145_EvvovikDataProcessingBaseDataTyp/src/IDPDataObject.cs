@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace Evvovik.DataProcessing.Base.DataTypes
+namespace Evvovik.DataProcessing.Base.Interfaces
 {
     /// <summary>
     /// Defines a evolved pipeline data object. Pipeline data objects should only be written by the pipeline elements in the
@@ -22,7 +22,7 @@ namespace Evvovik.DataProcessing.Base.DataTypes
         /// Increments the reference counter of the object.
         /// </summary>
         /// <returns>the new reference count</returns>
-        int Claim();
+        int Claim(string callerName = null);
 
         /// <summary>
         /// Returns the index of the meta data item for a given key. If the key is not found, -1 will be returned.
@@ -35,7 +35,7 @@ namespace Evvovik.DataProcessing.Base.DataTypes
         /// Releases the object.
         /// </summary>
         /// <returns>The new reference count of the object.</returns>
-        int Release();
+        int Release(string callerName = null);
 
         /// <summary>
         /// Sets the index for a string in the meta data.
@@ -43,5 +43,15 @@ namespace Evvovik.DataProcessing.Base.DataTypes
         /// <param name="key">The key, use enumerations or constant fields for static keys</param>
         /// <param name="index">The index in the meta data dictionary.</param>
         void SetMetaDataIndex(string key, int index);
+
+        /// <summary>
+        /// True while other holders share the object, so a writer must work on a copy.
+        /// </summary>
+        bool NeedsCopy { get; }
+
+        /// <summary>
+        /// Returns a claimed object the caller may write: a copy when shared, else this object.
+        /// </summary>
+        IDPDataObject GetWriteableInstance();
     }
 }

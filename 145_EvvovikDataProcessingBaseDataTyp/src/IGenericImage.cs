@@ -1,11 +1,13 @@
 using System;
+using System.Collections.Generic;
+using Evvovik.DataProcessing.Base.DataTypes;
 
-namespace Evvovik.DataProcessing.Base.DataTypes
+namespace Evvovik.DataProcessing.Base.Interfaces
 {
     /// <summary>
     /// Common properties and memory control for every image, whatever its pixel type.
     /// </summary>
-    public interface IGenericImage : IDPDataObject
+    public interface IImageInfo : IDPDataObject
     {
         /// <summary>
         /// Shows whether Allocate has been called and Clean has not yet released the data.
@@ -46,6 +48,11 @@ namespace Evvovik.DataProcessing.Base.DataTypes
 
         int Width { get; set; }
 
+        /// <summary>
+        ///     Physical pixel size, the same values as PixelSizeX and PixelSizeY.
+        /// </summary>
+        IPixelSize PixelSize { get; set; }
+
         void Allocate();
 
         /// <summary>
@@ -54,5 +61,10 @@ namespace Evvovik.DataProcessing.Base.DataTypes
         void Clean();
 
         byte[] GetDataAsByteArray();
+
+        /// <summary>
+        ///     Name/value pairs describing the image for the output writers.
+        /// </summary>
+        Dictionary<string, object> GetOutputInformation();
     }
 }

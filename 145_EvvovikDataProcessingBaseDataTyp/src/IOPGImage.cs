@@ -1,12 +1,12 @@
 using Evvovik.DataProcessing.Base.Definitions;
 
-namespace Evvovik.DataProcessing.Base.DataTypes
+namespace Evvovik.DataProcessing.Base.Interfaces
 {
     /// <summary>
     /// OPG image
     /// </summary>
     /// <typeparam name="T">Generic paramater, pixel type of OPG image</typeparam>
-    public interface IOPGImage<T> : IImage<T>
+    public interface IOPGImage<T> : IReconstructedImage<T>
     {
         /// <summary>
         /// Translation correction factor (between 0.9 and 1.1) derived from the autofocus run.
@@ -44,10 +44,5 @@ namespace Evvovik.DataProcessing.Base.DataTypes
         /// Left/right indicator only for use in rendering workflow.
         /// </summary>
         LRDescriptionType LRDescription { get; set; }
-
-        /// <summary>
-        /// Shows whether all projections have been added to the image.
-        /// </summary>
-        bool ProjectionsComplete { get; set; }
     }
 }

@@ -1,4 +1,4 @@
-namespace Evvovik.DataProcessing.Base.DataTypes
+namespace Evvovik.DataProcessing.Base.Interfaces
 {
     /// <summary>
     /// OPG image with a calculated value for the layer shift.

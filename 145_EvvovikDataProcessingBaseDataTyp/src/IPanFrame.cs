@@ -1,5 +1,6 @@
 using Evvovik.DataProcessing.Base.Definitions;
 
+using Evvovik.DataProcessing.Base.Interfaces;
 namespace Evvovik.DataProcessing.Base.DataTypes
 {
     /// <summary>

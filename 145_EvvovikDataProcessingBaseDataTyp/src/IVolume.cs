@@ -2,13 +2,13 @@ using System.Collections.Generic;
 
 using Evvovik.Acquisition.Common.Defines.Media;
 
-namespace Evvovik.DataProcessing.Base.DataTypes
+namespace Evvovik.DataProcessing.Base.Interfaces
 {
     /// <summary>
     /// Volume interface
     /// </summary>
     /// <typeparam name="T">The pixel data type</typeparam>
-    public interface IVolume<T> : IDPDataObject
+    public interface IVolume<T> : IImageStack<T, IVolumeSlice<T>>
     {
         /// <summary>
         /// Get the current reference point of the volume.
@@ -65,11 +65,6 @@ namespace Evvovik.DataProcessing.Base.DataTypes
         T At(int x, int y, int z);
 
         /// <summary>
-        /// Clears the data buffers (all or part of it) within this volume.
-        /// </summary>
-        void Clean();
-
-        /// <summary>
         /// Gets a slice of the volume.
         /// </summary>
         /// <param name="sliceNo">the slice number to return</param>
@@ -103,17 +98,5 @@ namespace Evvovik.DataProcessing.Base.DataTypes
         /// <param name="sliceNo">the slice number</param>
         /// <param name="slice">the slice</param>
         void SetSlice(int sliceNo, IVolumeSlice<T> slice);
-
-        /// <summary>
-        /// Gets the complete volume data as one field.
-        /// </summary>
-        /// <returns>the complete data</returns>
-        T[] VolumeData();
-
-        /// <summary>
-        /// Gets the complete volume data as one field copied into an array supplied by the user.
-        /// </summary>
-        /// <param name="existingArray">an existing array</param>
-        void VolumeData(T[] existingArray);
     }
 }

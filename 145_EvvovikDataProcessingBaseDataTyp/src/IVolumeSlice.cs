@@ -1,6 +1,6 @@
 using Evvovik.Acquisition.Common.Defines.Media;
 
-namespace Evvovik.DataProcessing.Base.DataTypes
+namespace Evvovik.DataProcessing.Base.Interfaces
 {
     public interface IVolumeSlice<T> : IImage<T>
     {

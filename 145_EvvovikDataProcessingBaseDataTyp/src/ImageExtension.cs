@@ -9,6 +9,7 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using System.Threading.Tasks;
 
+using Evvovik.DataProcessing.Base.Interfaces;
 namespace Evvovik.DataProcessing.Base.DataTypes
 {
     /// <summary>
@@ -199,7 +200,7 @@ namespace Evvovik.DataProcessing.Base.DataTypes
                 // to (120, 80) with Roi at (100, 50) becomes (20, 30).
                 DenseMatrix offsetPmat = offsetMat * pmat.GetMatrix();
 
-                proj.ProjMat = new ProjectionMatrix(offsetPmat.ToRowWiseArray());
+                proj.ProjMat = new ProjectionMatrix(offsetPmat.ToRowMajorArray());
             }
 
             return outImage;

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Reflection;
 
+using Evvovik.DataProcessing.Base.Interfaces;
 namespace Evvovik.DataProcessing.Base.DataTypes
 {
     /// <summary>
@@ -59,7 +60,7 @@ namespace Evvovik.DataProcessing.Base.DataTypes
                 return null;
             }
 
-            var propertyBlackList = new string[] { "Data" };
+            var propertyBlackList = new string[] { "Data", "DataView" };
             Type srcType = srcImage.GetType();
 
             // The target is a new instance of the same generic class closed over Tout; that class

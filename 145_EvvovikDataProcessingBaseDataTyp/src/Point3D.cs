@@ -1,4 +1,5 @@
 using System;
+using Evvovik.DataProcessing.Base.Interfaces;
 
 namespace Evvovik.DataProcessing.Base.DataTypes
 {
@@ -7,7 +8,7 @@ namespace Evvovik.DataProcessing.Base.DataTypes
     /// default type name.
     /// </summary>
     [Serializable]
-    public class Point3D
+    public class Point3D : IPoint3D
     {
         public Point3D() { }
 

@@ -215,7 +215,7 @@ namespace Evvovik.DataProcessing.Base.DataTypes
       ExposurekV = 0f;
       ExposurekV_Upper = 0f;
       ExposuremA = 0f;
-      FrameTypeSi = FRAME_TYPE.UNSPECIFIED_ACQ_IMAGE;
+      FrameTypeSi = FRAME_TYPE.FT_UNKNOWN;
       TDIFrequency = 0.0f;
     }
   }

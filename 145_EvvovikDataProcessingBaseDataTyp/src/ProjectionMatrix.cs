@@ -10,6 +10,7 @@ using MathNet.Numerics.LinearAlgebra;
 using MathNet.Numerics.LinearAlgebra.Double;
 using MathNet.Numerics.LinearAlgebra.Factorization;
 using Evvovik.DataProcessing.Base.Exceptions;
+using Evvovik.DataProcessing.Base.Interfaces;
 
 namespace Evvovik.DataProcessing.Base.DataTypes
 {
@@ -20,7 +21,7 @@ namespace Evvovik.DataProcessing.Base.DataTypes
     /// (like fdd, skewParam, BildmittelPunktShiftU/V), RMat the rotation matrix and WTransMat the world coordinate system translation matrix.
     /// </summary>
     [XmlRoot(ElementName = "ProjectionMatrix")]
-    public class ProjectionMatrix : IXmlSerializable
+    public class ProjectionMatrix : IXmlSerializable, IProjectionMatrix
     {
         /// <summary>
         /// The matrix representing the projection data.
@@ -280,7 +281,7 @@ namespace Evvovik.DataProcessing.Base.DataTypes
             var fact = base3 * base4 * projectionMat * @delta;
             // The result is written out column-wise and read back with rowmajor false, so the
             // element layout is kept. The constructor then normalises it.
-            return new ProjectionMatrix(fact.ToColumnWiseArray(), false);
+            return new ProjectionMatrix(fact.ToColumnMajorArray(), false);
         }
 
         /// <summary>
@@ -321,8 +322,8 @@ namespace Evvovik.DataProcessing.Base.DataTypes
             {
                 throw new ArgumentNullException((focusPointIn == null) ? "focusPointIn" : "detectorPoint");
             }
-            var focusPoint = new[] { focusPointIn.X, focusPointIn.Y, focusPointIn.Z };
-            var detectorPoint = new[] { detectorPointIn.X, detectorPointIn.Y, detectorPointIn.Z };
+            var focusPoint = new double[] { focusPointIn.X, focusPointIn.Y, focusPointIn.Z };
+            var detectorPoint = new double[] { detectorPointIn.X, detectorPointIn.Y, detectorPointIn.Z };
             return Create(focusPoint, detectorPoint, pixelSizeU, pixelSizeV, sensorWidth, sensorHeight, fdd, roll, nick);
         }
 
@@ -525,8 +526,8 @@ namespace Evvovik.DataProcessing.Base.DataTypes
             var matr = DenseMatrix.OfMatrix(tmpMat.SubMatrix(0, 3, 0, 3));
             var projVec = DenseVector.OfVector(tmpMat.Column(3));
             // All three outputs are column-major, matching what the K, R, t constructor expects.
-            matK = matk.ToColumnWiseArray();
-            matR = matr.ToColumnWiseArray();
+            matK = matk.ToColumnMajorArray();
+            matR = matr.ToColumnMajorArray();
             vecT = projVec.ToArray();
         }
 
@@ -602,7 +603,7 @@ namespace Evvovik.DataProcessing.Base.DataTypes
         /// </summary>
         public double[] MatrixDataColWise()
         {
-            return _matrixData.ToColumnWiseArray();
+            return _matrixData.ToColumnMajorArray();
         }
 
         /// <summary>
@@ -610,7 +611,7 @@ namespace Evvovik.DataProcessing.Base.DataTypes
         /// </summary>
         public double[] MatrixDataRowWise()
         {
-            return _matrixData.ToRowWiseArray(); ;
+            return _matrixData.ToRowMajorArray(); ;
         }
 
         /// <summary>

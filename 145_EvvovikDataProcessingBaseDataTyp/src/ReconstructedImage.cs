@@ -171,7 +171,7 @@ namespace Evvovik.DataProcessing.Base.DataTypes
 		private void Initialize()
 		{
 			LRDescription = new LRDescriptionType
-			{ Position = LRDescriptionType.PositionType.Unspecified, Letter = LRDescriptionType.LetterType.Unspecified };
+			{ Position = LRDescriptionType.PositionType.UNKNOWN, Letter = LRDescriptionType.LetterType.UNKNOWN };
 			// -1 marks a dose area product that has not been set, because a real value is never
 			// negative.
 			DoseAreaProduct = -1;

@@ -124,12 +124,12 @@ namespace Evvovik.DataProcessing.Base.DataTypes
 
         public double[] MatrixDataColWise()
         {
-            return _matrixData.ToColumnWiseArray();
+            return _matrixData.ToColumnMajorArray();
         }
 
         public double[] MatrixDataRowWise()
         {
-            return _matrixData.ToRowWiseArray();
+            return _matrixData.ToRowMajorArray();
         }
 
         /// <summary>

@@ -40,6 +40,20 @@ namespace Evvovik.DataProcessing.Base.DataTypes
       _orientation = VolumeSliceOrientation.Custom;
     }
 
+    /// <summary>
+    /// Copy constructor (used by GetWriteableInstance and stack copies).
+    /// </summary>
+    public VolumeSlice(IVolumeSlice<T> rhs)
+      : base((IImage<T>)rhs)
+    {
+      SliceNr = rhs.SliceNr;
+      _widthVector = (double[])rhs.WidthVector?.Clone();
+      _heightVector = (double[])rhs.HeightVector?.Clone();
+      _orientation = rhs.Orientation;
+      VolumeParameter = rhs.VolumeParameter;
+      PixelSize = rhs.PixelSize;
+    }
+
     #endregion Constructor Code
 
     #region IVolumeSlice<T> Members

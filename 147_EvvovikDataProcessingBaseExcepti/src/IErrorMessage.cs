@@ -1,7 +1,7 @@
 using System;
 using Evvovik.DataProcessing.Base.Definitions;
 
-namespace Evvovik.DataProcessing.Base.Exceptions
+namespace Evvovik.DataProcessing.Base.Interfaces
 {
     /// <summary>
     /// Pairs an exception with extra text and a log severity; every member is writable.

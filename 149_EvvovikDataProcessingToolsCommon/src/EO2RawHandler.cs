@@ -138,7 +138,7 @@ namespace Evvovik.DataProcessing.Tools.CommonUtils
             {
                 // Mono16 stays the format whenever the header revision is below 3 and carries no
                 // pixel format field.
-                PixelFormat = (int)GigEVPixelFormat.Mono16;
+                PixelFormat = (int)GigEVPixelFormat.MONO16;
             }
         }
 
@@ -186,7 +186,7 @@ namespace Evvovik.DataProcessing.Tools.CommonUtils
             Header header = new Header();
             if (AjatDataWithoutHeader)
             {
-                header.VendorDeviceByte = (byte)VendorDeviceID.AVS;
+                header.VendorDeviceByte = (byte)VendorDeviceID.AJAT;
             }
             else
             {
@@ -203,7 +203,7 @@ namespace Evvovik.DataProcessing.Tools.CommonUtils
                 // word (4 bytes) for MEDIRAY, otherwise 9 words (36 bytes).
                 if (header.Revision <= 1)
                 {
-                    if ((VendorDeviceID)header.Vendor == VendorDeviceID.MEDIRAY)
+                    if ((VendorDeviceID)header.Vendor == VendorDeviceID.AJAT)
                     {
                         header.HeaderLength = 1;
                     }
@@ -428,7 +428,7 @@ namespace Evvovik.DataProcessing.Tools.CommonUtils
             {
                 // No extended header, assume 1 frame and no header for the image
                 // This is a special case for Ajat because AVS protocol isn't finished.
-                if (_header.Vendor == VendorDeviceID.MEDIRAY && frameIndex == 0)
+                if (_header.Vendor == VendorDeviceID.AJAT && frameIndex == 0)
                 {
                     // In this case only frame 0 exists, and everything after the header is pixel
                     // data.
@@ -464,14 +464,14 @@ namespace Evvovik.DataProcessing.Tools.CommonUtils
 
             switch (pixelFormat)
             {
-                case GigEVPixelFormat.Mono12Packed:
+                case GigEVPixelFormat.MONO12_PACKED:
                     return ExtractMono12Packed(segment, imageData);
 
                 // These formats are stored in 16-bit containers, so a plain 2-byte copy per pixel
                 // works.
-                case GigEVPixelFormat.Mono12:
-                case GigEVPixelFormat.Mono14:
-                case GigEVPixelFormat.Mono16:
+                case GigEVPixelFormat.MONO12:
+                case GigEVPixelFormat.MONO14:
+                case GigEVPixelFormat.MONO16:
                     return ExtractArray(segment, imageData);
 
                 // Any other format returns false and leaves imageData untouched.

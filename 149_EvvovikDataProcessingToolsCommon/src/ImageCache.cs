@@ -41,5 +41,22 @@ namespace Evvovik.DataProcessing.Tools.CommonUtils
         {
             _maxCount = maxCount;
         }
+
+        /// <summary>
+        /// Adds the image; with a maximum count the oldest image is dropped when the cache is full.
+        /// </summary>
+        public void Add(TI image)
+        {
+            if (_maxCount.HasValue && _cache.Count >= _maxCount.Value && _cache.Count > 0)
+            {
+                _cache.RemoveAt(0);
+            }
+            _cache.Add(image);
+        }
+
+        public void Clear()
+        {
+            _cache.Clear();
+        }
     }
 }

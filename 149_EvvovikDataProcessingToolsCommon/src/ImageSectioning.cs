@@ -50,6 +50,11 @@ namespace Evvovik.DataProcessing.Tools.CommonUtils
                     : false;
             }
 
+            public static bool operator !=(ImageSectioning<T, TSlice>.Section? lhs, ImageSectioning<T, TSlice>.Section? rhs)
+            {
+                return !(lhs == rhs);
+            }
+
             public bool Equals(ImageSectioning<T, TSlice>.Section other) => this == other;
 
             public override bool Equals(object obj)

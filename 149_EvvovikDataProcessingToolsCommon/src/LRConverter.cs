@@ -9,19 +9,19 @@ namespace Evvovik.DataProcessing.Tools.CommonUtils
         {
             Acq.LeftRightDescriptionType result;
 
-            result.Position = Acq.LeftRightDescriptionType.PositionType.Unknown;
-            result.Letter = Acq.LeftRightDescriptionType.LetterType.Unknown;
+            result.Position = Acq.LeftRightDescriptionType.PositionType.UNKNOWN;
+            result.Letter = Acq.LeftRightDescriptionType.LetterType.UNKNOWN;
             switch (dpLR.Position)
             {
-                case Dp.LRDescriptionType.PositionType.Left:
-                    result.Position = Acq.LeftRightDescriptionType.PositionType.Left;
+                case Dp.LRDescriptionType.PositionType.LEFT:
+                    result.Position = Acq.LeftRightDescriptionType.PositionType.LEFT;
                     break;
-                case Dp.LRDescriptionType.PositionType.Right:
-                    result.Position = Acq.LeftRightDescriptionType.PositionType.Right;
+                case Dp.LRDescriptionType.PositionType.RIGHT:
+                    result.Position = Acq.LeftRightDescriptionType.PositionType.RIGHT;
                     break;
-                case Dp.LRDescriptionType.PositionType.Unknown:
+                case Dp.LRDescriptionType.PositionType.UNKNOWN:
                 default:
-                    result.Position = Acq.LeftRightDescriptionType.PositionType.Unknown;
+                    result.Position = Acq.LeftRightDescriptionType.PositionType.UNKNOWN;
                     break;
             }
 
@@ -33,12 +33,12 @@ namespace Evvovik.DataProcessing.Tools.CommonUtils
                 case Dp.LRDescriptionType.LetterType.R:
                     result.Letter = Acq.LeftRightDescriptionType.LetterType.R;
                     break;
-                case Dp.LRDescriptionType.LetterType.Unknown:
+                case Dp.LRDescriptionType.LetterType.UNKNOWN:
                 default:
-                    result.Letter = Acq.LeftRightDescriptionType.LetterType.Unknown;
+                    result.Letter = Acq.LeftRightDescriptionType.LetterType.UNKNOWN;
                     break;
-                case Dp.LRDescriptionType.LetterType.SingleL:
-                    result.Letter = Acq.LeftRightDescriptionType.LetterType.SingleL;
+                case Dp.LRDescriptionType.LetterType.NO_MARKER:
+                    result.Letter = Acq.LeftRightDescriptionType.LetterType.NO_MARKER;
                     break;
             }
 

@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Evvovik.Acquisition.Common.Defines;
+using Evvovik.DataProcessing.Base.Interfaces;
 
 namespace Evvovik.DataProcessing.Tools.CommonUtils
 {
@@ -166,6 +168,70 @@ namespace Evvovik.DataProcessing.Tools.CommonUtils
             string str = Environment.GetEnvironmentVariable("OMP_WAIT_POLICY");
             if (str == null || !(str == "PASSIVE"))
                 Environment.SetEnvironmentVariable("OMP_WAIT_POLICY", "PASSIVE", EnvironmentVariableTarget.Process);
+        }
+
+        /// <summary>
+        /// True for any IImageStack&lt;,&gt; (whatever its pixel and slice types).
+        /// </summary>
+        public static bool IsImageStack(this object dataObject)
+        {
+            return dataObject != null && dataObject.GetType().GetInterfaces()
+                .Any(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(IImageStack<,>));
+        }
+
+        /// <summary>
+        /// True for an image stack with pixel type T.
+        /// </summary>
+        public static bool IsImageStack<T>(object dataObject)
+        {
+            return dataObject != null && dataObject.GetType().GetInterfaces()
+                .Any(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(IImageStack<,>) && i.GetGenericArguments()[0] == typeof(T));
+        }
+
+        /// <summary>
+        /// True for a single TSlice image or an IImageStack&lt;T, TSlice&gt;.
+        /// </summary>
+        public static bool IsImageOrStack<T, TSlice>(object dataObject)
+        {
+            return dataObject is TSlice || dataObject is IImageStack<T, TSlice>;
+        }
+
+        /// <summary>
+        /// The first slice of the stack (default when the stack has none).
+        /// </summary>
+        public static TSlice ExtractFirstSliceFromStack<T, TSlice>(IImageStack<T, TSlice> imageStack)
+        {
+            if (imageStack == null)
+            {
+                throw new ArgumentNullException("imageStack");
+            }
+            return imageStack.GetSlices().FirstOrDefault();
+        }
+
+        /// <summary>
+        /// Throws when width * height * count elements of T do not fit into one array.
+        /// </summary>
+        public static void CheckArraySize<T>(int width, int height, int count)
+        {
+            long elements = (long)width * height * count;
+            if (width < 0 || height < 0 || count < 0 || elements > 0x7FFFFFC7)
+            {
+                throw new OverflowException(string.Format("Array of {0}x{1}x{2} elements of {3} is too large", width, height, count, typeof(T).Name));
+            }
+        }
+
+        public static T Clamp<T>(T value, T min, T max) where T : IComparable<T>
+        {
+            if (value.CompareTo(min) < 0)
+            {
+                return min;
+            }
+            return value.CompareTo(max) > 0 ? max : value;
+        }
+
+        public static double ConvertByteToGigaByte(ulong bytes)
+        {
+            return bytes / 1073741824.0;
         }
     }
 }

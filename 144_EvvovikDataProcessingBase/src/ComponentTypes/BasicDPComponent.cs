@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using System.Xml.Linq;
 using Evvovik.DataProcessing.Base.DataTypes;
 using Evvovik.DataProcessing.Base.Definitions;
+using Evvovik.DataProcessing.Base.Interfaces;
 using Evvovik.DataProcessing.Tools.CommonUtils;
 using Evvovik.DataProcessing.Tools.DPMetaDataStorage;
 using Evvovik.DataProcessing.Tools.TaskQueue;
@@ -18,18 +19,6 @@ namespace Evvovik.DataProcessing.Base.ComponentTypes
     /// </summary>
     public abstract class BasicDPComponent<T> : BasicDPComponent
     {
-        /// <summary>
-        /// Outcome of FilterDataObject. Only PROCESSOBJECT queues the object; the other three
-        /// release it, differing in whether a warning, an error or nothing is reported.
-        /// </summary>
-        protected enum FilterDataObjectResultType
-        {
-            PROCESSOBJECT = 0,
-            UNEXPECTED_WARN,
-            UNEXPECTED_ERROR,
-            OMIT_OBJECT
-        }
-
         /// <summary>
         /// Continuation that runs after FinishProcessing. Stop and Release wait on it before the
         /// component is torn down.
@@ -62,7 +51,7 @@ namespace Evvovik.DataProcessing.Base.ComponentTypes
                 if (ex != null)
                 {
                     Logger.Error("CancelTaskQ: taskQ.WaitForFinish failed");
-                    OnError(ex, LogLevel.Error, GetTranslator().GENERAL_INTERNALERROR);
+                    OnError(ex, LogLevel.ERROR, GetTranslator().GENERAL_INTERNALERROR);
                 }
             }
         }
@@ -89,7 +78,7 @@ namespace Evvovik.DataProcessing.Base.ComponentTypes
                 _finisherTask = t.ContinueWith(task =>
                                                {
                                                    if (task.IsFaulted)
-                                                       OnError(task.Exception, LogLevel.Error, GetTranslator().GENERAL_INTERNALERROR);
+                                                       OnError(task.Exception, LogLevel.ERROR, GetTranslator().GENERAL_INTERNALERROR);
 
                                                    else OnDataCompleted();
                                                });
@@ -161,11 +150,15 @@ namespace Evvovik.DataProcessing.Base.ComponentTypes
                 case FilterDataObjectResultType.UNEXPECTED_ERROR:
                     (dataObject as IDPDataObject)?.Release();
                     string strLog = Logger.Format("dataObject of unexpected Type {0} was sent to ProcessdataObject. Caller Type = {1}", dataObject.GetType(), caller?.GetType().Name);
-                    OnError(new ArgumentException(strLog), LogLevel.Error, GetTranslator().GENERAL_INTERNALERROR);
+                    OnError(new ArgumentException(strLog), LogLevel.ERROR, GetTranslator().GENERAL_INTERNALERROR);
                     break;
 
                 case FilterDataObjectResultType.OMIT_OBJECT:
                     (dataObject as IDPDataObject)?.Release();
+                    break;
+
+                case FilterDataObjectResultType.FORWARD:
+                    ForwardDataObject(dataObject);
                     break;
 
                 default:
@@ -300,7 +293,7 @@ namespace Evvovik.DataProcessing.Base.ComponentTypes
                 if (ex != null)
                 {
                     Logger.Error("FinishProcessing: _taskQ.WaitForFinish failed");
-                    OnError(ex, LogLevel.Error, GetTranslator().GENERAL_INTERNALERROR);
+                    OnError(ex, LogLevel.ERROR, GetTranslator().GENERAL_INTERNALERROR);
                 }
             }
             finally

@@ -73,7 +73,7 @@ namespace Evvovik.DataProcessing.Base.ComponentTypes
             catch (AggregateException ae)
             {
                 Logger.Error("CancelTaskQ: taskQ.WaitForFinish failed");
-                OnError(ae, LogLevel.Error, GetTranslator().GENERAL_INTERNALERROR);
+                OnError(ae, LogLevel.ERROR, GetTranslator().GENERAL_INTERNALERROR);
             }
         }
 
@@ -149,15 +149,15 @@ namespace Evvovik.DataProcessing.Base.ComponentTypes
             {
                 // Reports the error through OnError but still goes on to create the GPU-locked
                 // queue below.
-                if ((bool)globalMetaData.GetPersistentMetaData("Global_GPU_Disabled", -1))
+                if (GetMetaData("Global_GPU_Disabled", -1, false))
                 {
                     Logger.Error("GPU disabled but mandatory for component {0}", GetUniqueName());
                     OnError(new DataProcessingException("GPU disabled but mandatory"),
-                        LogLevel.Error, GetTranslator().GENERAL_INITIALIZATION);
+                        LogLevel.ERROR, GetTranslator().GENERAL_INITIALIZATION);
                 }
                 // Mandatory-GPU components share GPU_LOCK so their jobs run under that lock.
                 _taskQ = new TaskQueue(
-                    ex => OnError(ex, LogLevel.Error, GetTranslator().GENERAL_INTERNALERROR),
+                    ex => OnError(ex, LogLevel.ERROR, GetTranslator().GENERAL_INTERNALERROR),
                     workerCount, GPU_LOCK);
             }
 
@@ -166,7 +166,7 @@ namespace Evvovik.DataProcessing.Base.ComponentTypes
             {
                 // Reached when the component is not Mandatory; the queue runs without a lock.
                 _taskQ = new TaskQueue(
-                    ex => OnError(ex, LogLevel.Error, GetTranslator().GENERAL_INTERNALERROR),
+                    ex => OnError(ex, LogLevel.ERROR, GetTranslator().GENERAL_INTERNALERROR),
                     workerCount, null);
             }
             // FinishProcessing runs once the queue has finished all jobs after adding was
@@ -200,11 +200,15 @@ namespace Evvovik.DataProcessing.Base.ComponentTypes
                 case FilterDataObjectResultType.UNEXPECTED_ERROR:
                     (dataObject as IDPDataObject)?.Release("ProcessDataObject");
                     var msg = Logger.Format("dataObject of unexpected Type {0} was sent to ProcessdataObject. Caller Type = {1}", dataObject.GetType(), caller?.GetType().Name);
-                    OnError(new ArgumentException(msg), LogLevel.Error, GetTranslator().GENERAL_INTERNALERROR);
+                    OnError(new ArgumentException(msg), LogLevel.ERROR, GetTranslator().GENERAL_INTERNALERROR);
                     break;
 
                 case FilterDataObjectResultType.OMIT_OBJECT:
                     (dataObject as IDPDataObject)?.Release("ProcessDataObject");
+                    break;
+
+                case FilterDataObjectResultType.FORWARD:
+                    ForwardDataObject(dataObject);
                     break;
 
                 case FilterDataObjectResultType.PROCESSOBJECT:
@@ -253,7 +257,7 @@ namespace Evvovik.DataProcessing.Base.ComponentTypes
             catch (AggregateException ae)
             {
                 Logger.Error("ReleaseTaskQ: taskQ.WaitForFinish failed");
-                OnError(ae, LogLevel.Error, GetTranslator().GENERAL_INTERNALERROR);
+                OnError(ae, LogLevel.ERROR, GetTranslator().GENERAL_INTERNALERROR);
             }
             finally
             {

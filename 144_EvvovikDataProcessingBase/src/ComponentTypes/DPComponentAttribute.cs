@@ -21,7 +21,19 @@ namespace Evvovik.DataProcessing.Base.ComponentTypes
             ReqVersion = 1;
             ComponentType = null;
             OverwritesInput = true;
+            AcceptImageStack = true;
+            UseGpu = GPU_OPTIONS.None;
         }
+
+        /// <summary>
+        /// False: image stacks are handed to this component slice by slice.
+        /// </summary>
+        public bool AcceptImageStack { get; set; }
+
+        /// <summary>
+        /// How the component uses the GPU; Mandatory makes its jobs run under the shared GPU lock.
+        /// </summary>
+        public GPU_OPTIONS UseGpu { get; set; }
 
 
         public Type ComponentType { get; set; }

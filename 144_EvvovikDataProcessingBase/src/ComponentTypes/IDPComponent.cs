@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
-using Evvovik.DataProcessing.Base.Exceptions;
+using Evvovik.DataProcessing.Base.Interfaces;
 using Evvovik.DataProcessing.Tools.DPMetaDataStorage;
 
 

@@ -19,5 +19,11 @@ namespace Evvovik.DataProcessing.Base.ComponentTypes
 
         [DefaultValue(1)]
         int ReqVersion { get; }
+
+        [DefaultValue(true)]
+        bool AcceptImageStack { get; }
+
+        [DefaultValue(GPU_OPTIONS.None)]
+        GPU_OPTIONS UseGpu { get; }
     }
 }

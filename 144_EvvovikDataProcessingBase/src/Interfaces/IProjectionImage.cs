@@ -1,0 +1,6 @@
+namespace Evvovik.DataProcessing.Base.Interfaces
+{
+    public interface IProjectionImage<T> : IImage<T>, IProjectionInfo
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Evvovik.DataProcessing.Base.Interfaces
+{
+    public interface ISurface : IDPDataObject
+    {
+        byte[] Data { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Evvovik.DataProcessing.Base.Interfaces
+{
+    public interface IViaResult : IDPDataObject
+    {
+        byte[] Data { get; }
+    }
+}
