@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using Evvovik.Api.AppServices.Latest.Types.Messaging;
 using Newtonsoft.Json;
 
 namespace Evvovik.Api.AppServices.Latest.Types.Media

@@ -1,5 +1,4 @@
 using System.Diagnostics;
-using Evvovik.Api.Kernel.Types.Media;
 
 namespace Evvovik.Api.AppServices.V4.Types.Media
 {

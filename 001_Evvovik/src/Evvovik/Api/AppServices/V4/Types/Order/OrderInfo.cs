@@ -92,7 +92,7 @@ namespace Evvovik.Api.AppServices.V4.Types.Order
         /// <summary>
         /// Scanmode (Used to filter proceduresteps in web/pims ui) [Orthopantomography, Tomo ...]
         /// </summary>
-        public ScanMode ScanMode
+        public Latest.Types.Order.ScanMode ScanMode
         { get; set; }
     }
 }

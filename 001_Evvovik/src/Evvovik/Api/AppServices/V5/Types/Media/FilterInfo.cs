@@ -1,4 +1,4 @@
-using Evvovik.Api.AppServices.V5.Enums;
+using Evvovik.Api.AppServices.Latest.Types.Media;
 
 namespace Evvovik.Api.AppServices.V5.Types.Media
 {

@@ -1,5 +1,5 @@
 using System;
-using Evvovik.Api.AppServices.V5.Enums;
+using Evvovik.Api.AppServices.Latest.Types.Media;
 
 namespace Evvovik.Api.AppServices.V5.Types.Media
 {

@@ -81,6 +81,6 @@ namespace Evvovik.Api.AppServices.V5.Types.Order
       /// <summary>
       /// Scan mode of the order, kept separate from the execution mode.
       /// </summary>
-      public ScanMode ScanMode { get; set; }
+      public Latest.Types.Order.ScanMode ScanMode { get; set; }
    }
 }

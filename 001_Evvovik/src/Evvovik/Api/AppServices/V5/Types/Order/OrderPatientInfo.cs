@@ -41,7 +41,7 @@ namespace Evvovik.Api.AppServices.V5.Types.Order
       /// <summary>
       /// The sex of the patient
       /// </summary>
-      public Evvovik.Api.AppServices.V5.Types.Patient.Sex Sex { get; set; }
+      public Evvovik.Api.AppServices.Latest.Types.Patient.Sex Sex { get; set; }
 
       /// <summary>
       /// If the birthdate is not set by the ordering system, the tooling sets it to the current system date of the decration station.
