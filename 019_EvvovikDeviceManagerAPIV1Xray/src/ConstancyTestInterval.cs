@@ -10,6 +10,8 @@ namespace Evvovik.DeviceManager.API.V1.Xray
         /// </summary>
         None = 0,
 
+        Weekly = 7,
+
         /// <summary>
         /// Constant for: Monthly With 30 Days.
         /// </summary>

@@ -66,7 +66,7 @@ namespace Evvovik.DataProcessing.Tools.RCUCommon
                     {
                         var exc = new DataProcessingException(comp.Logger.Format("Missing geofile: {0}",
                                                                                  geoFileKey));
-                        comp.OnError(exc, LogLevel.Error, comp.GetTranslator().GENERAL_MISSINGPREREQ);
+                        comp.OnError(exc, LogLevel.ERROR, comp.GetTranslator().GENERAL_MISSINGPREREQ);
                         Error = true;
                     }
                     else
@@ -77,7 +77,7 @@ namespace Evvovik.DataProcessing.Tools.RCUCommon
                         }
                         catch (ArgumentException exc)
                         {
-                            comp.OnError(exc, LogLevel.Error, comp.GetTranslator().PROJMAT_DECODEERROR);
+                            comp.OnError(exc, LogLevel.ERROR, comp.GetTranslator().PROJMAT_DECODEERROR);
                             Error = true;
                         }
 
@@ -105,7 +105,7 @@ namespace Evvovik.DataProcessing.Tools.RCUCommon
             // and level in both cases.
             DataProcessingException exception = new DataProcessingException(comp.Logger.Format("Missing geofile: {0}",
                                                                                                geoFileKey));
-            comp.OnError(exception, LogLevel.Error, comp.GetTranslator().GENERAL_MISSINGPREREQ);
+            comp.OnError(exception, LogLevel.ERROR, comp.GetTranslator().GENERAL_MISSINGPREREQ);
             return null;
         }
 
@@ -159,7 +159,7 @@ namespace Evvovik.DataProcessing.Tools.RCUCommon
             }
 
             DataProcessingException exception = new DataProcessingException("Missing RecordingDataBeginV2");
-            comp.OnError(exception, LogLevel.Error, comp.GetTranslator().GENERAL_MISSINGPREREQ);
+            comp.OnError(exception, LogLevel.ERROR, comp.GetTranslator().GENERAL_MISSINGPREREQ);
             return null;
         }
 
@@ -224,7 +224,7 @@ namespace Evvovik.DataProcessing.Tools.RCUCommon
             DataProcessingException exception = new DataProcessingException("Missing RecordingDataEnd");
             // A missing recording end is reported as a warning, unlike the missing begin, which is
             // an error.
-            comp.OnError(exception, LogLevel.Warning, comp.GetTranslator().GENERAL_MISSINGPREREQ);
+            comp.OnError(exception, LogLevel.WARN, comp.GetTranslator().GENERAL_MISSINGPREREQ);
             return null;
         }
 
@@ -387,7 +387,7 @@ namespace Evvovik.DataProcessing.Tools.RCUCommon
             {
                 DataProcessingException exception =
                     new DataProcessingException(comp.Logger.Format("TrackData not received, partialExposureNumber = {0}", partialExposureNumber));
-                comp.OnError(exception, LogLevel.Error, comp.GetTranslator().GENERAL_MISSINGPREREQ);
+                comp.OnError(exception, LogLevel.ERROR, comp.GetTranslator().GENERAL_MISSINGPREREQ);
             }
             return trackData;
         }
@@ -432,7 +432,7 @@ namespace Evvovik.DataProcessing.Tools.RCUCommon
             {
                 // The error is reported here and then rethrown, so callers see the failure after
                 // it has already been logged.
-                c.OnError(e, LogLevel.Error, c.GetTranslator().RECORDINGBEGIN_DECODEERROR);
+                c.OnError(e, LogLevel.ERROR, c.GetTranslator().RECORDINGBEGIN_DECODEERROR);
                 throw;
             }
         }
@@ -452,7 +452,7 @@ namespace Evvovik.DataProcessing.Tools.RCUCommon
             {
                 // The error is reported here and then rethrown, so callers see the failure after
                 // it has already been logged.
-                c.OnError(e, LogLevel.Error, c.GetTranslator().RECORDINGEND_DECODEERROR);
+                c.OnError(e, LogLevel.ERROR, c.GetTranslator().RECORDINGEND_DECODEERROR);
                 throw;
             }
         }
@@ -491,7 +491,7 @@ namespace Evvovik.DataProcessing.Tools.RCUCommon
             {
                 // The error is reported here and then rethrown, so callers get the original
                 // exception type.
-                c.OnError(e, LogLevel.Error, c.GetTranslator().TRACKDATA_DECODEERROR);
+                c.OnError(e, LogLevel.ERROR, c.GetTranslator().TRACKDATA_DECODEERROR);
                 throw;
             }
         }

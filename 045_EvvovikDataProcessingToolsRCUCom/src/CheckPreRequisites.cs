@@ -462,7 +462,7 @@ namespace Evvovik.DataProcessing.Tools.RCUCommon
                         blemishMapFileType = CALIB_SUB_TYPE.SLIPRING_EDENTEC_DE_SHADING_2X2;
                         break;
                 }
-                blemishMapFile = (DeviceCalibrationFile)getMetaData.Invoke(DPDataObjectMetadataKeys.GetMetadataKey(CALIB_MAIN_TYPE.SLIPRING, blemishMapFileType), -1);
+                blemishMapFile = (DeviceCalibrationFile)getMetaData.Invoke(DeviceCalibrationFile.GetMetadataKey(CALIB_MAIN_TYPE.SLIPRING, blemishMapFileType), -1);
             }
 
             else if (recordingBegin.Image.RecordingKind == P2K_EO_FCTID_TYPE.ACQ_PANO)
@@ -473,11 +473,11 @@ namespace Evvovik.DataProcessing.Tools.RCUCommon
                     case DEVICE_TECHNOLOGY_DESCRIPTION.APHELIOS:
                     case DEVICE_TECHNOLOGY_DESCRIPTION.APHELIOS_EDENTEC:
                     case DEVICE_TECHNOLOGY_DESCRIPTION.EXTERNAL_EDENTEC:
-                        blemishMapFile = (DeviceCalibrationFile)getMetaData.Invoke(DPDataObjectMetadataKeys.GetMetadataKey(CALIB_MAIN_TYPE.APHELIOS, CALIB_SUB_TYPE.SLIPRING_EDENTEC_DE_SHADING_1X1),
+                        blemishMapFile = (DeviceCalibrationFile)getMetaData.Invoke(DeviceCalibrationFile.GetMetadataKey(CALIB_MAIN_TYPE.APHELIOS, CALIB_SUB_TYPE.SLIPRING_EDENTEC_DE_SHADING_1X1),
                             -1);
                         break;
                     case DEVICE_TECHNOLOGY_DESCRIPTION.APHELIOS_HPT:
-                        blemishMapFile = (DeviceCalibrationFile)getMetaData.Invoke(DPDataObjectMetadataKeys.GetMetadataKey(CALIB_MAIN_TYPE.LATERAL, CALIB_SUB_TYPE.SLIPRING_EDENTEC_DE_SHADING_1X1),
+                        blemishMapFile = (DeviceCalibrationFile)getMetaData.Invoke(DeviceCalibrationFile.GetMetadataKey(CALIB_MAIN_TYPE.LATERAL, CALIB_SUB_TYPE.SLIPRING_EDENTEC_DE_SHADING_1X1),
                             -1);
                         break;
                 }
@@ -541,7 +541,7 @@ namespace Evvovik.DataProcessing.Tools.RCUCommon
                 return string.Empty;
             }
 
-            return DPDataObjectMetadataKeys.GetMetadataKey(CALIB_MAIN_TYPE.SLIPRING, GetGeoCalibSubType(geoCalibID));
+            return DeviceCalibrationFile.GetMetadataKey(CALIB_MAIN_TYPE.SLIPRING, GetGeoCalibSubType(geoCalibID));
         } //GetGeoFile
 
 

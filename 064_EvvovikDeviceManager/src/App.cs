@@ -28,7 +28,6 @@ using Evvovik.DeviceManager.API.V1.Common.Modularity;
 using Evvovik.DeviceManager.API.V1.Common.Settings;
 using Evvovik.DeviceManager.Common.Tools.IO;
 using Evvovik.DeviceManager.Configuration;
-using Evvovik.DeviceManager.Extensions;
 using Evvovik.DeviceManager.Logging;
 using Evvovik.DeviceManager.Modularity;
 using Evvovik.DeviceManager.RegionBehaviours;
@@ -96,8 +95,8 @@ namespace Evvovik.DeviceManager
         {
             try
             {
-                string template = Properties.Resources.ErrorEncounteredMessage;
-                string caption = Properties.Resources.Error;
+                string template = DeviceManager.Properties.Resources.ErrorEncounteredMessage;
+                string caption = DeviceManager.Properties.Resources.Error;
 
                 MessageBox.Show($"{template}: {ex.Message}", caption, MessageBoxButton.OK, MessageBoxImage.Error);
 
@@ -148,7 +147,7 @@ namespace Evvovik.DeviceManager
 
                 if (dialogService != null)
                 {
-                    dialogService.ShowErrorDialog(Properties.Resources.ErrorEncounteredMessage ?? "", ex.Message);
+                    dialogService.ShowErrorDialog(DeviceManager.Properties.Resources.ErrorEncounteredMessage ?? "", ex.Message);
                 }
                 else
                 {

@@ -12,7 +12,6 @@ using Evvovik.DataProcessing.Base.Interfaces;
 using Evvovik.DataProcessing.Tools.CommonUtils;
 using Evvovik.DataProcessing.Tools.Logging;
 
-using Evvovik.DataProcessing.Plugins.AjatCorrections.Wrappers;
 
 namespace Evvovik.DataProcessing.Tools.CalibrationFileHandler
 {

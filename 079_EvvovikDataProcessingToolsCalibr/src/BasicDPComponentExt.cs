@@ -31,7 +31,7 @@ namespace Evvovik.DataProcessing.Tools.CalibrationFileHandler
 			{
 				try
 				{
-					string ajatCalibMetaDataSubType = DPDataObjectMetadataKeys.GetMetadataKey(CALIB_MAIN_TYPE.CALIB_OTHER, CALIB_SUB_TYPE.CALIB_SENSOR_THAIO);
+					string ajatCalibMetaDataSubType = DeviceCalibrationFile.GetMetadataKey(CALIB_MAIN_TYPE.CALIB_2D_FP, CALIB_SUB_TYPE.NVRAM);
 					var calibFile = comp.GetMetaData<DeviceCalibrationFile>(ajatCalibMetaDataSubType, -1, null);
 					
 					if (calibFile != null)
@@ -39,7 +39,7 @@ namespace Evvovik.DataProcessing.Tools.CalibrationFileHandler
 						// The blob is stored before decoding, so later calls can use it even if no
 						// calibration file is attached.
 						comp.SetMetaData("NVRAMBlob", calibFile.CalibData, false);
-						CalibrationFileHandler.ReadNVRAM(calibFile, out ajatSensorParameter, VendorDeviceID.VENDOR_SENSOR_AJAT);
+						CalibrationFileHandler.ReadNVRAM(calibFile, out ajatSensorParameter, VendorDeviceID.AJAT_XS150);
 					}
 					else
 					{

@@ -46,7 +46,7 @@ namespace Evvovik.DataProcessing.Tools.CalibrationFileHandler
                 Current = 700;
                 PulseWidth = 160;
                 FPS = 2043;
-                FilterType = P2K_EO_FCTID_TYPE.COPPER;
+                FilterType = P2K_EO_FCTID_TYPE.P2K_EO_FCTID_COLL_FILTER_ID_3D_1CU;
 
             }
         }
@@ -125,9 +125,9 @@ namespace Evvovik.DataProcessing.Tools.CalibrationFileHandler
             {
                 throw new InvalidDataException("No calibration file found");
             }
-            // Accepts the 18 consecutive subtypes starting at SHADING_MATRIX.
-            if (devCalibFile.Info.CalibType.SubType < CALIB_SUB_TYPE.SHADING_MATRIX
-                || devCalibFile.Info.CalibType.SubType > (CALIB_SUB_TYPE.SHADING_MATRIX+17))
+            // Accepts the 18 consecutive subtypes starting at SHADING_B1x1.
+            if (devCalibFile.Info.CalibType.SubType < CALIB_SUB_TYPE.SHADING_B1x1
+                || devCalibFile.Info.CalibType.SubType > (CALIB_SUB_TYPE.SHADING_B1x1+17))
             {
                 throw new InvalidDataException(string.Format("Not a Shading Matrix file, found subtype {0}", devCalibFile.Info.CalibType.SubType));
             }
@@ -201,9 +201,9 @@ namespace Evvovik.DataProcessing.Tools.CalibrationFileHandler
         /// <param name="sensorParams"></param>
         /// <param name="sensorID"></param>
         public static void ReadNVRAM(DeviceCalibrationFile devCalibNVRAM, out FFPAjatWrapperSensorParams sensorParams, 
-            VendorDeviceID sensorID = VendorDeviceID.GC_INTEROS_EO_SENSOR)
+            VendorDeviceID sensorID = VendorDeviceID.AJAT_XS150)
         {
-            if (devCalibNVRAM.Info.CalibType.MainType == CALIB_MAIN_TYPE.SENSOR
+            if (devCalibNVRAM.Info.CalibType.MainType == CALIB_MAIN_TYPE.CALIB_2D_FP
                 && devCalibNVRAM.Info.CalibType.SubType == CALIB_SUB_TYPE.NVRAM)
             {
                 // The file is decoded only if its sensor ID equals the expected ID, which by
@@ -661,9 +661,9 @@ namespace Evvovik.DataProcessing.Tools.CalibrationFileHandler
 
                 switch (versionOfContentHeader)
                 {
-                    case (ushort)TagP2K_CB_CALIBRATION_TYPE.NONE:
-                    case (ushort)TagP2K_CB_CALIBRATION_TYPE.SHADING:
-                    case (ushort)TagP2K_CB_CALIBRATION_TYPE.SHADING_SSC:
+                    case (ushort)default(TagP2K_CB_CALIBRATION_TYPE):
+                    case (ushort)TagP2K_CB_CALIBRATION_TYPE.P2K_CALIBRATION_SHADING:
+                    case (ushort)TagP2K_CB_CALIBRATION_TYPE.P2K_CALIBRATION_3D_SHADING:
                         // Skips 8 bytes that come before the content tag's data.
                         br.ReadInt64(); // Should be 0, if it is defined with Offset
                         if ((header[0] != 'S') || (header[1] != 'M') || (header[2] != '1'))
@@ -712,16 +712,4 @@ namespace Evvovik.DataProcessing.Tools.CalibrationFileHandler
         #endregion ShadingHelperFunctions
         #endregion ReadShading
     } //class
-
-    public enum CalibrationOrigin
-    {
-        /// <summary>
-        /// Calibration file comes from the AJAT factory
-        /// </summary>
-        AJAT_FACTORY,
-        /// <summary>
-        /// Calibration file comes directly from the site
-        /// </summary>
-        ON_SITE
-    }
 }

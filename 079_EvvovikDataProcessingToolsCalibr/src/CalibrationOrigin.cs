@@ -8,7 +8,6 @@ using Evvovik.Acquisition.Common.Defines;
 
 using Evvovik.DataProcessing.Tools.CommonUtils;
 
-using Evvovik.DataProcessing.Plugins.AjatCorrections.Wrappers;
 
 namespace Evvovik.DataProcessing.Tools.CalibrationFileHandler
 {

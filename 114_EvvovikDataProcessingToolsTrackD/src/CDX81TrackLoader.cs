@@ -5,7 +5,7 @@ namespace Evvovik.DataProcessing.Tools.TrackDataStorage {
     /// <summary>
     /// DX81修复轨迹数据加载类
     /// </summary>
-    public class CDX81TrackLoader : CTrackLoaderBase {
+    public partial class CDX81TrackLoader : CTrackLoaderBase {
         private uint m_udwIndex;
         private uint m_udwTrackPartIndex;
         private float m_rCycleTime;

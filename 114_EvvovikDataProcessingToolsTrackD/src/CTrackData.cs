@@ -342,7 +342,7 @@ namespace Evvovik.DataProcessing.Tools.TrackDataStorage
 
             var kernelDistance = CXGConstants.Get(m_spProgPars.GetTrackType()).GetSensorFocusDist();
 
-            return ProjectionMatrix.Create(focalPoint, sensorPoint, pixelSize,
+            return ProjectionMatrix.Create(focalPoint, sensorPoint, pixelSize.Width, pixelSize.Height,
                 sensorHeight, sensorWidth, kernelDistance, 0.0f, 0.0f);
         }
 

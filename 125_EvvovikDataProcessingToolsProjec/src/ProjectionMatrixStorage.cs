@@ -13,7 +13,7 @@ using Evvovik.DataProcessing.Base.DataTypes;
 using Evvovik.DataProcessing.Base.Interfaces;
 using Evvovik.DataProcessing.Tools.Logging;
 using Evvovik.DataProcessing.Tools.TrackDataStorage;
-using static Evvovik.DataProcessing.Base.CS_RichData.Conversions.ReadGeometricTools;
+using static Evvovik.DataProcessing.Tools.ProjectionMatrixStorage.ReadGeometricTools;
 
 
 namespace Evvovik.DataProcessing.Tools.ProjectionMatrixStorage
@@ -72,7 +72,7 @@ namespace Evvovik.DataProcessing.Tools.ProjectionMatrixStorage
 			QualityFactor = 0;
 			// Only acquisition-geometry calibrations are accepted; anything else throws before any
 			// blob is read.
-			if (calibration.Info.CalibType.MainType != CALIB_MAIN_TYPE.CALIB_MAIN_TYPE_ACQUISITION_GEOMETRY)
+			if (calibration.Info.CalibType.MainType != CALIB_MAIN_TYPE.CALIB_3D)
 			{
 				throw new ArgumentOutOfRangeException("MainType", calibration.Info.CalibType.MainType, "Not a 3D Calibration File");
 			}
@@ -716,16 +716,16 @@ namespace Evvovik.DataProcessing.Tools.ProjectionMatrixStorage
 			var used = CalibrationCount == 0 ? _generated : _original;
 			XElement root = new XElement("EoAdjustDataResult");
 			root.Add(new XElement("RecordingDateTime", string.Format("{0:yyyyMMdd-HHmmss}", CalibrationDate)));
-			root.Add(new XElement("AdjustParamKind", DEVICE_ADJUSTMENT.DEVICE_ADJUSTMENT_ALL));
-			// A mean quality of 0.7 or higher is reported as OK; anything lower is reported as a
-			// warning.
+			root.Add(new XElement("AdjustParamKind", DEVICE_ADJUSTMENT.P2K_EO_ADJ_ID_3D_FIRST));
+			// A mean quality of 0.7 or higher is reported as OK; anything lower is reported as an
+			// error (the result set has no warning).
 			if (QualityFactor >= 0.7)
 			{
-				root.Add(new XElement("AdjustResult", ADJUSTMENT_RESULT.ADJUST_RESULT_OK));
+				root.Add(new XElement("AdjustResult", ADJUSTMENT_RESULT.P2K_EO_ADJ_RESULT_OK));
 			}
 			else
 			{
-				root.Add(new XElement("AdjustResult", ADJUSTMENT_RESULT.ADJUST_RESULT_WARN));
+				root.Add(new XElement("AdjustResult", ADJUSTMENT_RESULT.P2K_EO_ADJ_RESULT_ERROR));
 			}
 			root.Add(new XElement("Quality", QualityFactor));
 			root.Add(new XElement("NoValid", NoValid));

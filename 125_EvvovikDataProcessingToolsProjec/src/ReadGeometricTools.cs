@@ -40,11 +40,11 @@ namespace Evvovik.DataProcessing.Tools.ProjectionMatrixStorage
                 Definitions.TagP2K_CB_CALIBRATION_TYPE calibType = (Definitions.TagP2K_CB_CALIBRATION_TYPE)formatIdx;
                 switch (calibType)
                 {
-                    case Definitions.TagP2K_CB_CALIBRATION_TYPE.TAG_P2K_CB_GEO_3D_PROJ_MATRIX_4x3_GEO_TYPE: // Vision
-                    case Definitions.TagP2K_CB_CALIBRATION_TYPE.TAG_P2K_CB_GEO_3D_PROJ_MATRIX_4x3_GEO_TYPE_ALPHA: // Primus M, V2+ ECO
+                    case Definitions.TagP2K_CB_CALIBRATION_TYPE.P2K_CALIBRATION_3D_GEO_1: // Vision
+                    case Definitions.TagP2K_CB_CALIBRATION_TYPE.P2K_CALIBRATION_3D_GEO_2: // Primus M, V2+ ECO
                     // Every type value in this closed range is accepted, so new enum members added
                     // inside it are accepted too.
-                    case Definitions.TagP2K_CB_CALIBRATION_TYPE t when t >= Definitions.TagP2K_CB_CALIBRATION_TYPE.TAG_P2K_CB_GEO_3D_PROJ_MATRIX_4x3_GEO_TYPE_ALPHA_IORT && t <= Definitions.TagP2K_CB_CALIBRATION_TYPE.TAG_P2K_CB_GEO_MATRIX_180_PROGRAM_ARC_6x1_FREE_ARC_CRANIAL_CAR: // Orbit V2++ IORT
+                    case Definitions.TagP2K_CB_CALIBRATION_TYPE t when t >= Definitions.TagP2K_CB_CALIBRATION_TYPE.P2K_CALIBRATION_3D_GEO_3 && t <= Definitions.TagP2K_CB_CALIBRATION_TYPE.P2K_CALIBRATION_3D_GEO_20: // Orbit V2++ IORT
                         break;
 
                     default:
@@ -104,11 +104,11 @@ namespace Evvovik.DataProcessing.Tools.ProjectionMatrixStorage
                 {
                     // GP11 files hold no timestamps, so fixed start and end values are chosen by
                     // calibration type.
-                    if (calibType >= Definitions.TagP2K_CB_CALIBRATION_TYPE.TAG_P2K_CB_GEO_3D_PROJ_MATRIX_4x3_GEO_TYPE_ALPHA_IORT && calibType <= Definitions.TagP2K_CB_CALIBRATION_TYPE.TAG_P2K_CB_GEO_MATRIX_180_PROGRAM_ARC_6x1_FREE_ARC_CRANIAL_CAR)
+                    if (calibType >= Definitions.TagP2K_CB_CALIBRATION_TYPE.P2K_CALIBRATION_3D_GEO_3 && calibType <= Definitions.TagP2K_CB_CALIBRATION_TYPE.P2K_CALIBRATION_3D_GEO_20)
                     {
                         startTimeStamp = 3.49757906;
                         endTimeStamp = 17.71184854;
-                    }else if (calibType == Definitions.TagP2K_CB_CALIBRATION_TYPE.TAG_P2K_CB_GEO_3D_PROJ_MATRIX_4x3_GEO_TYPE)
+                    }else if (calibType == Definitions.TagP2K_CB_CALIBRATION_TYPE.P2K_CALIBRATION_3D_GEO_1)
                     {
                         startTimeStamp = 0.14628746;
                         endTimeStamp = 14.3609323;
@@ -131,7 +131,7 @@ namespace Evvovik.DataProcessing.Tools.ProjectionMatrixStorage
                     // they are stored.
                     Buffer.BlockCopy(projData, i * szMatByte, matdat, 0, szMatByte);
 
-                    temp.Add(new DataTypes.ProjectionMatrix(matdat, isRowMajor: true));
+                    temp.Add(new DataTypes.ProjectionMatrix(matdat, rowmajor: true));
                 }
 
                 return formatIdx;

@@ -2,6 +2,8 @@ using Evvovik.DataProcessing.Base.Definitions;
 using System;
 using System.Xml.Serialization;
 
+using FFPAjatWrapperDefinitions = Evvovik.DataProcessing.Base.Definitions.FFPAjatWrapperDefinitions;
+
 namespace Evvovik.DataProcessing.Plugins.AjatCorrections.Interop
 {
     /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -104,6 +105,21 @@ namespace Evvovik.DataProcessing.Tools.CommonUtils
         {
             List<Exception> listResult = GetExceptionEnumerable(ex, e => !(e is OperationCanceledException));
             return listResult.Count == 0 ? null : new AggregateException(errMessage, listResult);
+        }
+
+        public static Dictionary<string, object> GetVersionList(string version)
+        {
+            return new Dictionary<string, object>(StringComparer.Ordinal) { { "RecoXVersion", version } };
+        }
+
+        /// <summary>
+        /// Strips version, culture and key from an assembly-qualified type name, and maps the former base assemblies
+        /// that are now built as one (Evvovik.DataProcessing.Base) to it, so Type.GetType resolves the name.
+        /// </summary>
+        public static string GetFullType(this string typeName)
+        {
+            var name = Regex.Replace(typeName, @", (Version|Culture|PublicKeyToken)=[^,\]]+", String.Empty);
+            return Regex.Replace(name, @", Evvovik\.DataProcessing\.(Base\.\w+|Tools\.(CommonUtils|DPMetaDataStorage|TaskQueue))\b", ", Evvovik.DataProcessing.Base");
         }
 
         public static Dictionary<string, object> GetDeviceMetaDataList(RecordingBeginV2.DeviceType device)

@@ -10,8 +10,9 @@ using System.Xml.Linq;
 using System.Xml.Serialization;
 
 using Evvovik.Acquisition.Common.Defines.Media;
-using Evvovik.Acquisition.Common.DTOs;
+using Evvovik.Acquisition.Common.Defines.DTOs;
 using Evvovik.DataProcessing.Base.DataTypes;
+using Evvovik.DataProcessing.Base.Interfaces;
 using Evvovik.DataProcessing.Base.Definitions;
 using Evvovik.DataProcessing.Base.Definitions.FFPAjatWrapperDefinitions;
 using Evvovik.DataProcessing.Base.Exceptions;
@@ -98,7 +99,7 @@ namespace Evvovik.DataProcessing.Tools.SIMHandler
                     }
                 }
             }
-            var v = new BasicVolume<T>(volumeSlices.ToArray());
+            var v = new Volume<T>(volumeSlices.ToArray());
 
             if (metaDataStorage != null)
             {
@@ -242,7 +243,7 @@ namespace Evvovik.DataProcessing.Tools.SIMHandler
             return headerXML;
         }
 
-        public IGenericImage GetPart(int partNo = 0)
+        public IImageInfo GetPart(int partNo = 0)
         {
             if (_header.NumberOfFramesInFile - 1 < partNo) return null;
 
@@ -288,21 +289,21 @@ namespace Evvovik.DataProcessing.Tools.SIMHandler
 
             switch (frameHeader.BitDepth)
             {
-                case SIMFormat.FMT_USHORT:
-                case SIMFormat.FMT_USHORTFILTER:
+                case SIMFormat.BIT_16:
+                case SIMFormat.BIT_12:
                     imageData = new ushort[imgWidth * imgHeight];
                     break;
-                case SIMFormat.FMT_FLOAT:
+                case SIMFormat.FLOAT_FORMAT:
                     imageData = new float[imgWidth * imgHeight];
                     break;
 
-                case SIMFormat.FMT_BYTE:
-                case SIMFormat.FMT_LINE:
+                case SIMFormat.BIT_8:
+                case SIMFormat.BIT_32:
                     throw new NotImplementedException();
 
             }
 
-            if (frameHeader.BitDepth == SIMFormat.FMT_HALF)
+            if (frameHeader.BitDepth == SIMFormat.HALF_FLOAT)
             {
                 var imgData = new ushort[imgWidth * imgHeight];
                 Buffer.BlockCopy(_dataBytes, (int) dataPos, imgData, 0, Buffer.ByteLength(imgData));
@@ -314,7 +315,7 @@ namespace Evvovik.DataProcessing.Tools.SIMHandler
                 Buffer.BlockCopy(_dataBytes, (int) dataPos, imageData, 0, Buffer.ByteLength(imageData));
             }
 
-            IGenericImage img = null;
+            IImageInfo img = null;
 
             if (imgClass.GetInterface(typeof (IAjatFrame<>).FullName) != null)
                 img = ReadAjatFrame(metaData, imageData, imgWidth, imgHeight, imgClass);
@@ -372,7 +373,7 @@ namespace Evvovik.DataProcessing.Tools.SIMHandler
 
             var dataCasing = new GenericMetaData
             {
-                Key = MetaDataKind.DataProcessingVersion,
+                Key = MetaDataKind.DataProcessing,
                 Value = GetDataProcessingDTO(recoXVersion),
             };
             result.AddMetaData(dataCasing);
@@ -535,7 +536,7 @@ namespace Evvovik.DataProcessing.Tools.SIMHandler
             var projectionMatrix = GetMetaDataArray<double>(metaData, "ProjectionMatrix");
             proj.ProjMat = new ProjectionMatrix(projectionMatrix, true);
             proj.Total = GetMetaData(metaData, "Total", proj.Index);
-            proj.FrameTypeSi = GetMetaData(metaData, "FrameTypeSi", FRAME_TYPE.FRAME_TYPE_UNKNOWN);
+            proj.FrameTypeSi = GetMetaData(metaData, "FrameTypeSi", FRAME_TYPE.FT_UNKNOWN);
         }
 
         private IAjatFrame<T> ReadAjatFrame<T>(XElement metaData, T[] imageData, int width, int height, Type imageType)
@@ -545,8 +546,8 @@ namespace Evvovik.DataProcessing.Tools.SIMHandler
             ajatImage.DepthInBytes = GetMetaData(metaData, "DepthInBytes", 2);
             ajatImage.Exposure = GetMetaData(metaData, "Exposure", 0);
             ajatImage.FrameNumber = GetMetaData(metaData, "FrameNumber", 0);
-            ajatImage.FrameState = GetMetaData(metaData, "FrameState", AjatReorderFrameStateWrapper.AjatReorderFrameStateIdle);
-            ajatImage.FrameType = GetMetaData(metaData, "FrameType", AjatFrameTypeWrapper.AjatUnknownFrame);
+            ajatImage.FrameState = GetMetaData(metaData, "FrameState", AjatReorderFrameStateWrapper.AJAT_RFS_EMPTY);
+            ajatImage.FrameType = GetMetaData(metaData, "FrameType", AjatFrameTypeWrapper.AJAT_FT_UNKNOWN);
             ajatImage.PacketsMap = GetMetaData(metaData, "PacketsMap", 0ul);
             ajatImage.PacketsReceived = GetMetaData(metaData, "PacketsReceived", 0);
             ajatImage.PitchInBytes = GetMetaData(metaData, "PitchInBytes", 0);
@@ -582,14 +583,14 @@ namespace Evvovik.DataProcessing.Tools.SIMHandler
 
             opg.AutoCorrFactorX = GetMetaData(metaData, "AutoCorrFactorX", 0.0F);
             opg.AutoCorrFactorY = GetMetaData(metaData, "AutoCorrFactorY", 0.0F);
-            opg.ProjectionsComplete = GetMetaData(metaData, "ProjectionsComplete", true);
+            opg.ReconstructionComplete = GetMetaData(metaData, "ProjectionsComplete", true);
             opg.IsAutoFocus = GetMetaData(metaData, "IsAutoFocus", false);
             opg.IsGapImage = GetMetaData(metaData, "IsGapImage", false);
             opg.IsConstantProjectionRatio = GetMetaData(metaData, "IsConstantProjectionRatio", false);
             opg.IsReferenceLayer = GetMetaData(metaData, "IsReferenceLayer", true);
             var lrDesc = new LRDescriptionType();
             lrDesc.Letter = GetMetaData(metaData, "LRDescriptionLetter", LRDescriptionType.LetterType.L);
-            lrDesc.Position = GetMetaData(metaData, "LRDescriptionPosition", LRDescriptionType.PositionType.Left);
+            lrDesc.Position = GetMetaData(metaData, "LRDescriptionPosition", LRDescriptionType.PositionType.LEFT);
             opg.LRDescription = lrDesc;
 
             AddIImageSharedData(metaData, opg);
@@ -611,7 +612,7 @@ namespace Evvovik.DataProcessing.Tools.SIMHandler
         {
             IPanFrame<T> img = (IPanFrame<T>) Activator.CreateInstance(imageType, width, height, imageData);
 
-            img.FrameTypeSi = GetMetaData(metaData, "FrameTypeSi", FRAME_TYPE.FRAME_TYPE_UNKNOWN);
+            img.FrameTypeSi = GetMetaData(metaData, "FrameTypeSi", FRAME_TYPE.FT_UNKNOWN);
             img.PixelSizeX = GetMetaData(metaData, "PixelSizeX", 0.12F);
             img.PixelSizeY = GetMetaData(metaData, "PixelSizeY", 0.12F);
 
@@ -623,13 +624,13 @@ namespace Evvovik.DataProcessing.Tools.SIMHandler
             Type imageType)
         {
             var sliceNumber = GetMetaData(metaData, "SliceNumber", 0);
-            var orientation = GetMetaData(metaData, "Orientation", VolumeSliceOrientation.XY);
+            var orientation = GetMetaData(metaData, "Orientation", VolumeSliceOrientation.Axial);
             var img = (IVolumeSlice<T>) Activator.CreateInstance(imageType, width, height, imageData, sliceNumber,
                 orientation);
             img.BitDepth = GetMetaData(metaData, "BitDepth", 16);
             img.IsPostProcessed = GetMetaData(metaData, "IsPostProcessed", false);
 
-            if (img.Orientation == VolumeSliceOrientation.Other)
+            if (img.Orientation == VolumeSliceOrientation.Custom)
             {
                 img.HeightVector = GetMetaDataArray<double>(metaData, "HeightVector");
                 img.WidthVector = GetMetaDataArray<double>(metaData, "WidthVector");

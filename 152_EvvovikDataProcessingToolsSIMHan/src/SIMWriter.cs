@@ -61,7 +61,7 @@ namespace Evvovik.DataProcessing.Tools.SIMHandler
 
 			// For IndividualImages every call finishes its own file; finalize forces the current
 			// package to close even if fewer than FrameCount frames arrived.
-			bool storeImmediatly = parameters.StorageMode == ImageStorageMode.IndividualImages && !finalize;
+			bool storeImmediatly = parameters.StorageMode == ImageStorageMode.SINGLEFRAME && !finalize;
 			return ToSIMFormat(frameHeader, metaData, gmeta, imageIn.DataView, parameters.StorageMode,
 				parameters.FrameCount, ref pkgCounter, storeImmediatly || finalize);
 		}
@@ -95,7 +95,7 @@ namespace Evvovik.DataProcessing.Tools.SIMHandler
 					SensorParameters = null,
 					IsRecoDataComplete =
 						(recordingDataEnd.Dose.TerminationState ==
-						 P2K_TAKE_TERMINATION_STATE.P2K_TERMINATION_STATE_COMPLETED) &&
+						 P2K_TAKE_TERMINATION_STATE.P2K_TERMINATION_OK) &&
 						isVolumeComplete,
 					DoseAreaProduct = recordingDataEnd.Dose.DoseAreaProduct,
 					ElectricCurrentMA = recordingData.Image.MA/100F,
@@ -120,7 +120,7 @@ namespace Evvovik.DataProcessing.Tools.SIMHandler
 				XElement metaData;
 				StoreImageMeta(slice, parameters.Use16BitFloat, recordingData?.Device, out frameHeader, out metaData, callerVersion, sliceMetaData);
 				bool storeImmediatly;
-				if (parameters.StorageMode == ImageStorageMode.IndividualImages)
+				if (parameters.StorageMode == ImageStorageMode.SINGLEFRAME)
 				{
 					storeImmediatly = true;
 					DPTempFile data = ToSIMFormat(frameHeader, metaData, gmeta, slice.DataView, parameters.StorageMode, parameters.FrameCount,
@@ -167,9 +167,9 @@ namespace Evvovik.DataProcessing.Tools.SIMHandler
 			if (typeof (T) == typeof (ushort))
 			{
 				if (imageIn.BitDepth == 12)
-					frameHeader.BitDepth = SIMFormat.SIM12BitData;
+					frameHeader.BitDepth = SIMFormat.BIT_12;
 				else
-					frameHeader.BitDepth = SIMFormat.SIM16BitData;
+					frameHeader.BitDepth = SIMFormat.BIT_16;
 				// Two bytes per pixel; a 512x512 image gives 524288 bytes.
 				frameHeader.DataLength = imageIn.Width*imageIn.Height*2;
 			}
@@ -177,13 +177,13 @@ namespace Evvovik.DataProcessing.Tools.SIMHandler
 			{
 				if (use16BitFloat)
 				{
-					frameHeader.BitDepth = SIMFormat.SIM16BitHalfFloatData;
+					frameHeader.BitDepth = SIMFormat.HALF_FLOAT;
 					// Half floats also take two bytes per pixel, against four for full floats.
 					frameHeader.DataLength = imageIn.Width*imageIn.Height*2;
 				}
 				else
 				{
-					frameHeader.BitDepth = SIMFormat.SIM32BitFloatData;
+					frameHeader.BitDepth = SIMFormat.FLOAT_FORMAT;
 					frameHeader.DataLength = imageIn.Width*imageIn.Height*4;
 				}
 			}
@@ -192,6 +192,7 @@ namespace Evvovik.DataProcessing.Tools.SIMHandler
 				throw new ArgumentOutOfRangeException("T", typeof (T), "StoreImageMeta: Unknown IImage Datatype");
 			}
 
+			OutputMetaData.AddMetaData(ref metaData, "ObjectType", imageIn.GetType().AssemblyQualifiedName);
 			OutputMetaData.ConvertMetaData(imageIn.GetOutputInformation(), metaData);
 			OutputMetaData.ConvertMetaData(MiscStaticTools.GetVersionList(callerVersion), metaData);
 
@@ -223,13 +224,13 @@ namespace Evvovik.DataProcessing.Tools.SIMHandler
 
 			switch (storeMode)
 			{
-				case ImageStorageMode.IndividualImages:
+				case ImageStorageMode.SINGLEFRAME:
 					// One frame per file, so the package finalizes after this frame.
 					header.NumberOfFramesInFile = 1;
 					break;
 
-				case ImageStorageMode.Slice:
-				case ImageStorageMode.Projection:
+				case ImageStorageMode.MULTIFRAME:
+				case ImageStorageMode.PACKAGE:
 					// Counts the frame only when a package is already open; the opening frame is
 					// counted by the reset to 1 below.
 					if (_outTmpFile != null && dataIn.Array.Any())
@@ -323,7 +324,7 @@ namespace Evvovik.DataProcessing.Tools.SIMHandler
 			// frame count minus one.
 			_table[_framesInPkg - 1] = _outTmpFile.Stream.Position;
 			byte[] floatData = null;
-			if (frameHead.BitDepth == SIMFormat.SIM16BitHalfFloatData)
+			if (frameHead.BitDepth == SIMFormat.HALF_FLOAT)
 			{
 				float[] dataCopy = new float[dataIn.Count];
 				Array.Copy(dataIn.Array, dataIn.Offset, dataCopy, 0, dataCopy.Length);

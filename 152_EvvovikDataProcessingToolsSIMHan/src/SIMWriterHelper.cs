@@ -10,9 +10,10 @@ using System.Threading;
 using System.Xml.Linq;
 using Evvovik.Acquisition.Common.Defines;
 using Evvovik.Acquisition.Common.Defines.Media;
-using Evvovik.Acquisition.Common.DTOs;
+using Evvovik.Acquisition.Common.Defines.DTOs;
 using Evvovik.DataProcessing.Base.ComponentTypes;
 using Evvovik.DataProcessing.Base.DataTypes;
+using Evvovik.DataProcessing.Base.Interfaces;
 using Evvovik.DataProcessing.Base.Exceptions;
 using Evvovik.DataProcessing.Base.Definitions;
 using Evvovik.DataProcessing.Tools.CommonUtils;
@@ -98,7 +99,7 @@ namespace Evvovik.DataProcessing.Tools.SIMHandler
             // metadata block.
             XElement globalMetaDataDoc = ConvertMetaData(globalMetaData, "GlobalMetaData");
 
-            bool singleSlice = parameters.StorageMode == ImageStorageMode.Object;
+            bool singleSlice = parameters.StorageMode == ImageStorageMode.SINGLEFRAME;
             // In Object mode every call closes its own package. Otherwise the package stays open
             // until FrameCount frames are stored, or until the caller sets finalize to close it
             // early.
@@ -137,7 +138,7 @@ namespace Evvovik.DataProcessing.Tools.SIMHandler
             StoreOPGImageMeta(imageIn, parameters.Use16BitFloat, recordingDataDevice, out frameHead, out entryMetaDataDoc);
             XElement globalMetaDataDoc = ConvertMetaData(globalMetaData, "GlobalMetaData");
 
-            bool singleSlice = parameters.StorageMode == ImageStorageMode.Object;
+            bool singleSlice = parameters.StorageMode == ImageStorageMode.SINGLEFRAME;
             return ToSIMFormat(frameHead, entryMetaDataDoc, globalMetaDataDoc, imageIn.Data, parameters.StorageMode, parameters.FrameCount, ref pkgCounter, singleSlice | finalize);
         }
 
@@ -169,7 +170,7 @@ namespace Evvovik.DataProcessing.Tools.SIMHandler
             StorePanFrameMeta(frameIn, parameters.Use16BitFloat, recordingDataDevice, out frameHead, out entryMetaDataDoc);
             XElement globalMetaDataDoc = ConvertMetaData(globalMetaData, "GlobalMetaData");
 
-            bool singleSlice = parameters.StorageMode == ImageStorageMode.Object;
+            bool singleSlice = parameters.StorageMode == ImageStorageMode.SINGLEFRAME;
             // No finalize flag here, so a package in Package or File mode closes only when
             // FrameCount frames have been stored.
             return ToSIMFormat(frameHead, entryMetaDataDoc, globalMetaDataDoc, frameIn.Data, parameters.StorageMode, parameters.FrameCount, ref pkgCounter, singleSlice);
@@ -220,7 +221,7 @@ namespace Evvovik.DataProcessing.Tools.SIMHandler
                 StoreVolumeSliceMeta(slice, parameters.Use16BitFloat, recordingData, recordingDataEnd, trackgen, out frameHead, out sliceMetaDocHeader, xraycountvalid: xraycountvalid);
 
                 bool singleSlice;
-                if (parameters.StorageMode == ImageStorageMode.Object)
+                if (parameters.StorageMode == ImageStorageMode.SINGLEFRAME)
                 {
                     singleSlice = true;
                     var retOneFramePackage = ToSIMFormat(frameHead, sliceMetaDocHeader, globalMetaDataDoc, slice.Data, parameters.StorageMode, parameters.FrameCount, ref pkgCounter, singleSlice);
@@ -291,7 +292,7 @@ namespace Evvovik.DataProcessing.Tools.SIMHandler
                 StoreVolumeSliceMeta(slice, parameters.Use16BitFloat, recordingData, recordingDataEnd, trackgen, out frameHead, out sliceMetaDocHeader, sliceMetaData, xraycountvalid: xraycountvalid);
 
                 bool singleSlice;
-                if (parameters.StorageMode == ImageStorageMode.Object)
+                if (parameters.StorageMode == ImageStorageMode.SINGLEFRAME)
                 {
                     singleSlice = true;
                     var retOneFramePackage = ToSIMFormat(frameHead, sliceMetaDocHeader, globalMetaDataDoc, slice.Data, parameters.StorageMode, parameters.FrameCount, ref pkgCounter, singleSlice);
@@ -347,13 +348,13 @@ namespace Evvovik.DataProcessing.Tools.SIMHandler
             header.FirstFramePos = header.TablePos + header.TableByteSize;
             switch (storeMode)
             {
-                case ImageStorageMode.Object:
+                case ImageStorageMode.SINGLEFRAME:
                     // Object mode always stores exactly one frame per package, whatever FrameCount
                     // says.
                     header.NumberOfFramesInFile = 1;
                     break;
-                case ImageStorageMode.Package:
-                case ImageStorageMode.File:
+                case ImageStorageMode.PACKAGE:
+                case ImageStorageMode.MULTIFRAME:
                     // The counter only advances when a package is already open. The first frame of
                     // a package is counted when the stream is created below.
                     if ((_outMS != null) && (dataIn != null))
@@ -427,7 +428,7 @@ namespace Evvovik.DataProcessing.Tools.SIMHandler
         /// Numbers are formatted under the invariant culture, so decimals always use '.', whatever
         /// the thread's culture. The previous culture is restored afterwards.
         /// </summary>
-        private static void AddMetaData<T>(ref XElement metaDataDoc, string tagName, T value)
+        internal static void AddMetaData<T>(ref XElement metaDataDoc, string tagName, T value)
         {
             var tempCult = Thread.CurrentThread.CurrentCulture;
             Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
@@ -465,7 +466,7 @@ namespace Evvovik.DataProcessing.Tools.SIMHandler
         /// A null input gives null, not an empty element. Callers treat null as "no metadata
         /// block".
         /// </summary>
-        private static XElement ConvertMetaData(IEnumerable<KeyValuePair<string, object>> metaData, string mainKey)
+        internal static XElement ConvertMetaData(IEnumerable<KeyValuePair<string, object>> metaData, string mainKey)
         {            
             if (metaData == null)
             {
@@ -479,7 +480,7 @@ namespace Evvovik.DataProcessing.Tools.SIMHandler
             return xelementMetaData;
         }
 
-        private static void ConvertMetaData(IEnumerable<KeyValuePair<string, object>> metaData, XElement xelementMetaData)
+        internal static void ConvertMetaData(IEnumerable<KeyValuePair<string, object>> metaData, XElement xelementMetaData)
         {
             if (metaData == null)
             {
@@ -545,11 +546,11 @@ namespace Evvovik.DataProcessing.Tools.SIMHandler
             {
                 if (imageIn.BitDepth == 12)
                 {
-                    frameHeader.BitDepth = SIMFormat.UnsInt12;
+                    frameHeader.BitDepth = SIMFormat.BIT_12;
                 }
                 else
                 {
-                    frameHeader.BitDepth = SIMFormat.UnsInt16;
+                    frameHeader.BitDepth = SIMFormat.BIT_16;
                 }
                 frameHeader.DataLength = imageIn.Width * imageIn.Height * 2;
             }
@@ -557,14 +558,14 @@ namespace Evvovik.DataProcessing.Tools.SIMHandler
             {
                 if (use16BitFloat)
                 {
-                    frameHeader.BitDepth = SIMFormat.Float16;
+                    frameHeader.BitDepth = SIMFormat.HALF_FLOAT;
                     // A half float is 2 bytes per pixel, and the floats are converted when
                     // written.
                     frameHeader.DataLength = imageIn.Width * imageIn.Height * 2;                    
                 }
                 else
                 {
-                    frameHeader.BitDepth = SIMFormat.Float32;
+                    frameHeader.BitDepth = SIMFormat.FLOAT_FORMAT;
                     // Full float is 4 bytes per pixel, for example 1000x800 gives 3,200,000 bytes.
                     frameHeader.DataLength = imageIn.Width * imageIn.Height * 4;                    
                 }                
@@ -603,7 +604,7 @@ namespace Evvovik.DataProcessing.Tools.SIMHandler
             AddMetaData(ref metaData, "RecoXVersion", codeBase);
             if (device != null)
             {
-                var deviceKeyValuePairs = device.GetDeviceMetaDataList();
+                var deviceKeyValuePairs = MiscStaticTools.GetDeviceMetaDataList(device);
                 foreach (var dataPair in deviceKeyValuePairs)
                 {
                     AddMetaData(ref metaData, dataPair.Key, dataPair.Value);
@@ -621,7 +622,7 @@ namespace Evvovik.DataProcessing.Tools.SIMHandler
             var frameMetaData = new List<KeyValuePair<string, object>>();
             frameMetaData.Add(new KeyValuePair<string,object>("AutoCorrFactorX", frameIn.AutoCorrFactorX));
             frameMetaData.Add(new KeyValuePair<string,object>("AutoCorrFactorY", frameIn.AutoCorrFactorY));
-            frameMetaData.Add(new KeyValuePair<string,object>("ProjectionsComplete", frameIn.ProjectionsComplete));
+            frameMetaData.Add(new KeyValuePair<string,object>("ProjectionsComplete", frameIn.ReconstructionComplete));
             frameMetaData.Add(new KeyValuePair<string,object>("IsAutoFocus", frameIn.IsAutoFocus));
             frameMetaData.Add(new KeyValuePair<string,object>("IsGapImage", frameIn.IsGapImage));
             frameMetaData.Add(new KeyValuePair<string,object>("IsConstantProjectionRatio", frameIn.IsConstantProjectionRatio));
@@ -691,11 +692,11 @@ namespace Evvovik.DataProcessing.Tools.SIMHandler
             {
                 if (volSlice.BitDepth == 12)
                 {
-                    frameHeader.BitDepth = SIMFormat.UnsInt12;
+                    frameHeader.BitDepth = SIMFormat.BIT_12;
                 }
                 else
                 {
-                    frameHeader.BitDepth = SIMFormat.UnsInt16;
+                    frameHeader.BitDepth = SIMFormat.BIT_16;
                 }
                 // The same byte sizes apply as for images: 2 bytes per pixel for ushort and
                 // Float16, 4 for Float32.
@@ -705,12 +706,12 @@ namespace Evvovik.DataProcessing.Tools.SIMHandler
             {
                 if (use16BitFloat)
                 {
-                    frameHeader.BitDepth = SIMFormat.Float16;
+                    frameHeader.BitDepth = SIMFormat.HALF_FLOAT;
                     frameHeader.DataLength = volSlice.Width * volSlice.Height * 2;
                 }
                 else
                 {
-                    frameHeader.BitDepth = SIMFormat.Float32;
+                    frameHeader.BitDepth = SIMFormat.FLOAT_FORMAT;
                     frameHeader.DataLength = volSlice.Width * volSlice.Height * 4;
                 }
             }
@@ -745,7 +746,7 @@ namespace Evvovik.DataProcessing.Tools.SIMHandler
 
             if (recordingData != null)
             {
-                var deviceKeyValuePairs = recordingData.Device.GetDeviceMetaDataList();
+                var deviceKeyValuePairs = MiscStaticTools.GetDeviceMetaDataList(recordingData.Device);
                 foreach (var dataPair in deviceKeyValuePairs)
                 {
                     AddMetaData(ref sliceMetaData, dataPair.Key, dataPair.Value);
@@ -762,7 +763,7 @@ namespace Evvovik.DataProcessing.Tools.SIMHandler
                 {
                     Trackgen = trackgen,
                     SensorParameters = null,
-                    IsRecoDataComplete = recordingDataEnd.Dose.TerminationState == P2K_TAKE_TERMINATION_STATE.DATA_COMPLETE 
+                    IsRecoDataComplete = recordingDataEnd.Dose.TerminationState == P2K_TAKE_TERMINATION_STATE.P2K_TERMINATION_OK 
                         && volSlice.VolumeParameter != null && volSlice.VolumeParameter.Complete > 0,
                     DoseAreaProduct = recordingDataEnd.Dose.DoseAreaProduct,
                     ElectricCurrentMA = recordingData.Image.MA / 100.0f,
@@ -840,7 +841,7 @@ namespace Evvovik.DataProcessing.Tools.SIMHandler
             _table[_framesInPkg - 1] = _outMS.Position;
 
             byte[] bytesOutHalfFloat = null;
-            if (frameHead.BitDepth == SIMFormat.Float16)
+            if (frameHead.BitDepth == SIMFormat.HALF_FLOAT)
             {
                 bytesOutHalfFloat = ToHalfFloatByteArray(dataIn as float[]);
             }
@@ -966,7 +967,7 @@ namespace Evvovik.DataProcessing.Tools.SIMHandler
                 // Defaults: one frame per file in Object mode, with floats stored as 16-bit half
                 // floats.
                 _use16BitFloat = true;
-                _storageMode = ImageStorageMode.Object;
+                _storageMode = ImageStorageMode.SINGLEFRAME;
                 _frameCount = 1;
             }
 
@@ -989,7 +990,7 @@ namespace Evvovik.DataProcessing.Tools.SIMHandler
                 {
                     // DicomDir is an ImageStorageMode value but is rejected here. Any other
                     // unknown mode is rejected later by ToSIMFormat.
-                    if (value == ImageStorageMode.DicomDir)
+                    if (value == ImageStorageMode.DICOMDIR)
                     {
                         throw new ArgumentException("DICOMDIR Mode not allowed for SIM Format Storage");
                     }

@@ -22,7 +22,7 @@ namespace Evvovik.DataProcessing.Tools.SIMHandler
 			public SIMWriterParameter()
 			{
 				_use16BitFloat = true;
-				_storageMode = ImageStorageMode.IndividualImages;
+				_storageMode = ImageStorageMode.SINGLEFRAME;
 				_frameCount = 1;
 			}
 

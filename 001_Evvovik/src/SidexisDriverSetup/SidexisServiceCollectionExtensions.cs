@@ -26,10 +26,10 @@ namespace SidexisDriverSetup
             {
                 c.VolumeGarbageCollection = volumeGarbageCollection;
             });
-            // Both are singletons, so every consumer shares one wrapper and one client for the
-            // process lifetime.
+            // A singleton, so every consumer shares one wrapper for the process lifetime.
+            // SidexisServerClient (ISidexisServerClient) is not registered: it stays out of the build,
+            // because its service clients are absent or stand behind the hidden string table.
             services.AddSingleton<ISidexisServerWrapper, SidexisServerWrapper>();
-            services.AddSingleton<ISidexisServerClient, SidexisServerClient>();
             return services;
         }
     }

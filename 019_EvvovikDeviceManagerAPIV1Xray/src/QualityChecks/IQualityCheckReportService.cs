@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using Evvovik.DeviceManager.API.V1.Xray.Types.DeviceService;
 using Evvovik.DeviceManager.API.V1.Xray.Types.Media;
+using MediaInfo = Evvovik.DeviceManager.API.V1.Xray.Types.DeviceService.MediaInfo;
 
 namespace Evvovik.DeviceManager.API.V1.Xray.QualityChecks
 {
@@ -64,7 +65,9 @@ namespace Evvovik.DeviceManager.API.V1.Xray.QualityChecks
             SortByField? sortByField = null,
             SortDirection? sortDirection = null,
             Guid? standardType = null,
-            QualityCheckType? type = null);
+            QualityCheckType? type = null,
+            bool? onlyCheckLeaveOvers = null,
+            bool? returnTotalResultCount = null);
         
         /// <summary>
         /// Deletes a quality check. Stores the quality check in the object store and retains its Guid.

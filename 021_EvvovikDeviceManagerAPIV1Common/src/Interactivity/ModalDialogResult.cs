@@ -23,6 +23,8 @@ namespace Evvovik.DeviceManager.API.V1.Common.Interactivity
         /// <summary>
         /// (Cancel)
         /// </summary>
-        Cancel
+        Cancel,
+
+        Yes
     }
 }

@@ -17,7 +17,14 @@ namespace Evvovik.DeviceManager.API.V1.Common.PluginServices
         DeviceConfiguration,
         DeviceDiagnosis,
         DeviceStatistics,
-        Custom
+        Custom,
+        Check,
+        Connector,
+        FittingDeviceModel,
+        Reset,
+        ReInstall,
+        Deactivate,
+        View
     }
 
     /// <summary>

@@ -1,5 +1,5 @@
 using Prism.Mvvm;
-using XraySiteInformation = Evvovik.DeviceManager.API.V1.Xray.Types.Environment.SiteInformation;
+using XraySiteInformation = Evvovik.Api.AppServices.Latest.Types.Environment.SiteInformation;
 
 namespace Evvovik.DeviceManager.API.Internal.Xray
 {

@@ -4,7 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using NLog;
-using VelnoLin.Fundamentals.UI.Controls.Extensions;
+using Evvovik.DeviceManager.Common.Tools.Extensions;
 
 namespace Evvovik.DeviceManager.Modularity
 {

@@ -21,7 +21,7 @@ namespace Evvovik.DeviceManager.Modularity
             _container = container;
         }
 
-        public void RegisterSingleton<TFrom, TTo>() where TTo : TFrom
+        public void RegisterSingleton<TFrom, TTo>()
         {
             // Singleton: the container creates one instance and returns it for every later
             // resolve.
@@ -33,7 +33,7 @@ namespace Evvovik.DeviceManager.Modularity
             _container.Register(fromType, toType, Reuse.Singleton);
         }
 
-        public void RegisterSingleton<TFrom, TTo>(string name) where TTo : TFrom
+        public void RegisterSingleton<TFrom, TTo>(string name)
         {
             // The name becomes the DryIoc service key. Resolve it with the same name through
             // Resolve<T>(name).
@@ -45,7 +45,7 @@ namespace Evvovik.DeviceManager.Modularity
             _container.Register(fromType, toType, Reuse.Singleton, serviceKey: name);
         }
 
-        public void Register<TFrom, TTo>() where TTo : TFrom
+        public void Register<TFrom, TTo>()
         {
             // No reuse is given, so the container's default reuse applies.
             _container.Register(typeof(TFrom), typeof(TTo));
@@ -56,7 +56,7 @@ namespace Evvovik.DeviceManager.Modularity
             _container.Register(fromType, toType);
         }
 
-        public void Register<TFrom, TTo>(string name) where TTo : TFrom
+        public void Register<TFrom, TTo>(string name)
         {
             _container.Register(typeof(TFrom), typeof(TTo), serviceKey: name);
         }
@@ -66,7 +66,7 @@ namespace Evvovik.DeviceManager.Modularity
             _container.Register(fromType, toType, serviceKey: name);
         }
 
-        public void RegisterMapping<TFrom, TTo>() where TTo : TFrom
+        public void RegisterMapping<TFrom, TTo>()
         {
             // TFrom resolves through the existing registration of TTo and shares its reuse, so TTo
             // must already be registered.

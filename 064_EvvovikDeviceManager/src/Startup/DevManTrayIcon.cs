@@ -25,7 +25,7 @@ namespace Evvovik.DeviceManager.Startup
                 ContextMenu = new WinForms.ContextMenu(new[]
                                                    {
                                                        new WinForms.MenuItem(Properties.Resources.Open, OnOpenClick),
-                                                       new WinForms.MenuItem(Common.Controls.Resources.Resources.Close, OnExitClick)
+                                                       new WinForms.MenuItem(Properties.Resources.Close, OnExitClick)
                                                    })
             };
 

@@ -38,7 +38,7 @@ namespace Evvovik.DataProcessing.Plugins.AjatCorrections.Interop.Exception
         /// <summary>
         /// Critical, unlike the initialization and decode errors, which are logged as errors.
         /// </summary>
-        public AjatXrayFrameException(string message) : base(LogLevel.CRITICAL, message) { }
+        public AjatXrayFrameException(string message) : base(LogLevel.FATAL, message) { }
 
         public override string GetTranslatedMessage(Translator translator)
         {
@@ -51,7 +51,7 @@ namespace Evvovik.DataProcessing.Plugins.AjatCorrections.Interop.Exception
         /// <summary>
         /// Logged at the same critical level as X-ray frame failures.
         /// </summary>
-        public AjatDarkFrameException(string message) : base(LogLevel.CRITICAL, message) { }
+        public AjatDarkFrameException(string message) : base(LogLevel.FATAL, message) { }
 
         public override string GetTranslatedMessage(Translator translator)
         {

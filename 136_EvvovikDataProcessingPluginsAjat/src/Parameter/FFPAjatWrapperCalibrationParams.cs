@@ -2,6 +2,8 @@ using System;
 using System.Xml.Serialization;
 using Evvovik.DataProcessing.Base.Definitions;
 
+using FFPAjatWrapperDefinitions = Evvovik.DataProcessing.Base.Definitions.FFPAjatWrapperDefinitions;
+
 namespace Evvovik.DataProcessing.Plugins.AjatCorrections.Interop.Parameter
 {
     [XmlRoot(ElementName = "FFPAjatWrapperCalibrationParams")]

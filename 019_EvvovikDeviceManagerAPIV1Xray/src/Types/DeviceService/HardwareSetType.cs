@@ -45,6 +45,10 @@ namespace Evvovik.DeviceManager.API.V1.Xray.Types.DeviceService
         /// <summary>
         /// Reserved value.
         /// </summary>
-        RESERVED_7
+        RESERVED_7,
+
+        PhantomHolder_Pan_Trig,
+
+        Phantom_FH
     }
 }

@@ -1,6 +1,11 @@
 using System;
 using System.Collections.Generic;
 using Evvovik.DeviceManager.API.V1.Xray.Types.Patient;
+using ExposureQuality = Evvovik.Api.AppServices.Latest.Types.Media.ExposureQuality;
+using VolumeHeader = Evvovik.Api.AppServices.Latest.Types.Media.VolumeHeader;
+using Vector3D = Evvovik.Api.AppServices.Latest.Types.Media.Vector3D;
+using ViewboxInstanceInfo = Evvovik.Api.AppServices.Latest.Types.Media.ViewboxInstanceInfo;
+using ViewboxTemplateInfo = Evvovik.Api.AppServices.Latest.Types.Media.ViewboxTemplateInfo;
 
 namespace Evvovik.DeviceManager.API.V1.Xray.Types.Media
 {

@@ -7,18 +7,15 @@ using Evvovik.Acquisition.Common.Defines.Order.OrderParams;
 using Evvovik.Api.AppServices.Latest.Types.Media;
 using Evvovik.Api.AppServices.Latest.Types.Order;
 using xlILGCh8eMUOGarfwX5;
-using EvvovikClient;
 
 namespace Evvovik.Acquisition.SidexisDriver
 {
   /// <summary>
-  /// ServiceFacade exposes the underlying client directly, so callers can reach the server without
-  /// passing through this wrapper.
+  /// The ServiceFacade member (the underlying EvvovikClient.EvvovikApiClient) is left out: that client
+  /// stands behind the hidden string table and is not in the build.
   /// </summary>
   public interface ISidexisServerWrapper
   {
-    EvvovikApiClient ServiceFacade { get; }
-
     Task<OrderInfo> CreateOrderModel( Patient patient, string logicalName );
 
     Task UpdateOrderModel( System.Guid orderId, AcquisitionOrderParams orderParams, DeviceProgram deviceProgram );

@@ -5,12 +5,10 @@ using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;
 using Newtonsoft.Json;
 using NLog;
-using Evvovik.Acquisition.AcquisitionServer.Core;
-using Evvovik.Acquisition.Common.Configuration;
 using Evvovik.Acquisition.Common.DataStorage;
 using Evvovik.Acquisition.Common.Defines;
 using Evvovik.Acquisition.Common.Logging;
-using Evvovik.Acquisition.Common.Options;
+using xlILGCh8eMUOGarfwX5;
 using Evvovik.Acquisition.Common.Utils;
 using Evvovik.Acquisition.Localization;
 using Evvovik.Api.AppServices.Latest.Types.Device;
@@ -77,13 +75,13 @@ namespace Evvovik.Acquisition.SidexisDriver
                 var applicationData = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
                 // The launcher settings are looked up under the current user's local application
                 // data folder.
-                var servicesTrusted = Path.Combine(applicationData, @"Sidexis 4\ServicesTrusted");
+                var servicesTrusted = Path.Combine(applicationData, "Sidexis 4", "ServicesTrusted");
                 var sidexisServerLauncher = Path.Combine(servicesTrusted, @"SidexisServerLauncher.ini");
                 var sidexisServerLauncherContent = File.ReadAllLines(sidexisServerLauncher);
                 // Only the second line (index 1) is overwritten, with the executable path in
                 // quotes. A file with fewer than two lines throws here, and the catch below only
                 // prints the message.
-                sidexisServerLauncherContent[1] = "SidexisServer.exe = \"" + Path.Combine(applicationData, @"Sidexis 4\SidexisServer.exe") + "\"";
+                sidexisServerLauncherContent[1] = "SidexisServer.exe = \"" + Path.Combine(applicationData, "Sidexis 4", "SidexisServer.exe") + "\"";
                 File.WriteAllLines(sidexisServerLauncher, sidexisServerLauncherContent);
             }
             catch (Exception ex)

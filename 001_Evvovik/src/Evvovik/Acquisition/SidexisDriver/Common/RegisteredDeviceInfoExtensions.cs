@@ -12,7 +12,7 @@ namespace Evvovik.Acquisition.SidexisDriver.Common
     {
         public static void SetIpAdress(this DeviceRegistrationInfo deviceRegistrationInfo, string ipAdress)
         {
-            AddUserDefinedInfo(deviceRegistrationInfo, Constants.DeviceInfoKeys.IPAddress, ipAdress);
+            AddUserDefinedInfo(deviceRegistrationInfo, RegisteredDeviceInfoKeys.IP_ADDRESS_KEY, ipAdress);
         }
 
         /// <summary>
@@ -23,10 +23,10 @@ namespace Evvovik.Acquisition.SidexisDriver.Common
         {
             var userDefinedInformation = deviceInfo.UserDefinedInformation;
 
-            var informationEntry = userDefinedInformation?.FirstOrDefault(info => info.Key == Constants.DeviceInfoKeys.IPAddress);
+            var informationEntry = userDefinedInformation?.FirstOrDefault(info => info.Key == RegisteredDeviceInfoKeys.IP_ADDRESS_KEY);
             if (informationEntry == null)
             {
-                throw new KeyNotFoundException(Constants.DeviceInfoKeys.IPAddress + "is missing in DeviceInfo");
+                throw new KeyNotFoundException(RegisteredDeviceInfoKeys.IP_ADDRESS_KEY + "is missing in DeviceInfo");
             }
 
             return informationEntry.Value;
@@ -35,10 +35,10 @@ namespace Evvovik.Acquisition.SidexisDriver.Common
         public static string GetAcquisitionServerIp(this RegisteredDeviceInfo deviceInfo)
         {
             var userDefinedInformation = deviceInfo.UserDefinedInformation;
-            var informationEntry = userDefinedInformation?.FirstOrDefault(info => info.Key == Constants.DeviceInfoKeys.AcquisitionServerIp);
+            var informationEntry = userDefinedInformation?.FirstOrDefault(info => info.Key == RegisteredDeviceInfoKeys.ACQUISTION_SERVER_IP_KEY);
             if (informationEntry == null)
             {
-                throw new KeyNotFoundException(Constants.DeviceInfoKeys.AcquisitionServerIp + "is missing in DeviceInfo");
+                throw new KeyNotFoundException(RegisteredDeviceInfoKeys.ACQUISTION_SERVER_IP_KEY + "is missing in DeviceInfo");
             }
 
             return informationEntry.Value;
@@ -46,17 +46,17 @@ namespace Evvovik.Acquisition.SidexisDriver.Common
 
         public static void SetDeviceType(this DeviceRegistrationInfo deviceRegistrationInfo, string deviceType)
         {
-            AddUserDefinedInfo(deviceRegistrationInfo, Constants.DeviceInfoKeys.DeviceType, deviceType);
+            AddUserDefinedInfo(deviceRegistrationInfo, RegisteredDeviceInfoKeys.DEVICE_TYPE_KEY, deviceType);
         }
 
         public static void SetAcquisitionServerIp(this DeviceRegistrationInfo deviceRegistrationInfo, string ip)
         {
-            AddUserDefinedInfo(deviceRegistrationInfo, Constants.DeviceInfoKeys.AcquisitionServerIp, ip);
+            AddUserDefinedInfo(deviceRegistrationInfo, RegisteredDeviceInfoKeys.ACQUISTION_SERVER_IP_KEY, ip);
         }
 
         public static void SetAcquisitionServerHostName(this DeviceRegistrationInfo deviceRegistrationInfo, string hostName)
         {
-            AddUserDefinedInfo(deviceRegistrationInfo, Constants.DeviceInfoKeys.AcquisitionServerHostName, hostName);
+            AddUserDefinedInfo(deviceRegistrationInfo, RegisteredDeviceInfoKeys.ACQUISTION_SERVER_HOST_NAME_KEY, hostName);
         }
 
         /// <summary>
@@ -65,26 +65,26 @@ namespace Evvovik.Acquisition.SidexisDriver.Common
         /// </summary>
         public static void SetAcquisitionServerPatientPort(this DeviceRegistrationInfo deviceRegistrationInfo, int port)
         {
-            AddUserDefinedInfo(deviceRegistrationInfo, Constants.DeviceInfoKeys.AcquisitionServerPatientPort, port.ToString());
+            AddUserDefinedInfo(deviceRegistrationInfo, RegisteredDeviceInfoKeys.ACQUISTION_SERVER_PATIENT_PORT_KEY, port.ToString());
         }
 
         public static void SetAcquisitionServerServicePort(this DeviceRegistrationInfo deviceRegistrationInfo, int port)
         {
-            AddUserDefinedInfo(deviceRegistrationInfo, Constants.DeviceInfoKeys.AcquisitionServerServicePort, port.ToString());
+            AddUserDefinedInfo(deviceRegistrationInfo, RegisteredDeviceInfoKeys.ACQUISTION_SERVER_SERVICE_PORT_KEY, port.ToString());
         }
 
         public static void SetHttpsScheme(this DeviceRegistrationInfo deviceRegistrationInfo)
         {
-            AddUserDefinedInfo(deviceRegistrationInfo, Constants.DeviceInfoKeys.AcquisitionServerScheme, "https");
+            AddUserDefinedInfo(deviceRegistrationInfo, RegisteredDeviceInfoKeys.ACQUISTION_SERVER_SCHEME_KEY, "https");
         }
 
         public static string GetDeviceType(this RegisteredDeviceInfo deviceInfo)
         {
             var userDefinedInformation = deviceInfo.UserDefinedInformation;
-            var informationEntry = userDefinedInformation?.FirstOrDefault(info => info.Key == Constants.DeviceInfoKeys.DeviceType);
+            var informationEntry = userDefinedInformation?.FirstOrDefault(info => info.Key == RegisteredDeviceInfoKeys.DEVICE_TYPE_KEY);
             if (informationEntry == null)
             {
-                throw new KeyNotFoundException(Constants.DeviceInfoKeys.DeviceType + "is missing in DeviceInfo");
+                throw new KeyNotFoundException(RegisteredDeviceInfoKeys.DEVICE_TYPE_KEY + "is missing in DeviceInfo");
             }
 
             return informationEntry.Value;

@@ -4,7 +4,6 @@ using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Logging.Abstractions;
 using NLog.Extensions.Logging;
-using Evvovik.Acquisition.Common.Configuration;
 using Evvovik.Acquisition.Common.Options.DatacontainerManagement;
 using Evvovik.Acquisition.SidexisDriver;
 using Evvovik.Acquisition.Tools.Common.Extensions;
@@ -13,10 +12,9 @@ using System;
 using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
-using Evvovik.Acquisition.Common.Options;
 using Evvovik.Acquisition.Tools.Common.Helpers.Processes;
 using Evvovik.Acquisition.Web.Core.Common.NodeAuthentication;
-using Evvovik.Acquisition.Tools.Acquisition.Extensions;
+using SidexisDriverSetup;
 
 namespace Evvovik.Acquisition.Tools.UnProvisioning
 {
@@ -48,7 +46,7 @@ namespace Evvovik.Acquisition.Tools.UnProvisioning
                 _environment = host.Services.GetService<IHostEnvironment>();
 
                 var config = host.Services.GetService<IConfiguration>();
-                // Binds after the host is built, so Username and the other options also see values
+                // Binds after the host is built, so User and the other options also see values
                 // from the per-user settings file.
                 config.Bind(_options);
 
@@ -56,13 +54,9 @@ namespace Evvovik.Acquisition.Tools.UnProvisioning
                 _logger.LogInformation("Unprovisioning started.");
 
                 ISidexisServerWrapper sidexisServerWrapper = host.Services.GetRequiredService<ISidexisServerWrapper>();
-                EvvovikClient.EvvovikApiClient serviceFacade = new EvvovikClient.EvvovikApiClient(sidexisServerWrapper);
-                serviceFacade.OnInitialized += (sender, eventArgs) =>
-                {
-                    // The semaphore's maximum count is 1, so a second Release before a wait would
-                    // throw SemaphoreFullException.
-                    _sidexiClientInit.Release();
-                };
+                // The client that would report its initialization here (EvvovikClient.EvvovikApiClient)
+                // stands behind the hidden string table and is not in the build, so nothing releases
+                // the semaphore and the wait below runs into its timeout.
 
                 // before doing anything else, wait for the client initialization
                 await _sidexiClientInit.WaitAsync(2000);
@@ -71,7 +65,7 @@ namespace Evvovik.Acquisition.Tools.UnProvisioning
                 // these steps run even if the client never reports initialization.
                 await RemoveAcquisitionServerRegistration(sidexisServerWrapper);
                 await RemoveServices();
-                await RemoveDevice(serviceFacade, config);
+                await RemoveDevice(config);
                 // Runs last, after the steps that may still depend on the account's services and
                 // settings.
                 RemoveServiceUser(host.Services.GetRequiredService<UserHandler>());
@@ -112,7 +106,7 @@ namespace Evvovik.Acquisition.Tools.UnProvisioning
                         return;
                     }
 
-                    // Builds the sources added so far only to read Username, because the per-user
+                    // Builds the sources added so far only to read User, because the per-user
                     // file below can only be located once the account name is known.
                     var configuration = builder.Build();
                     var options = new ProvisioningOptions();
@@ -121,12 +115,12 @@ namespace Evvovik.Acquisition.Tools.UnProvisioning
                     var userHandler = new UserHandler(NullLogger<UserHandler>.Instance);
                     // If the account or its home directory is missing, only the default sources
                     // are used and no per-user settings file is added.
-                    if (!userHandler.Exists(options.Username))
+                    if (!userHandler.Exists(options.User))
                     {
                         return;
                     }
 
-                    var userHomeDir = userHandler.GetUserHomeDir(options.Username);
+                    var userHomeDir = userHandler.GetUserHomeDir(options.User);
                     if (string.IsNullOrEmpty(userHomeDir))
                     {
                         return;
@@ -171,7 +165,7 @@ namespace Evvovik.Acquisition.Tools.UnProvisioning
         {
             try
             {
-                await sidexisServerWrapper.RemoveRegistration();
+                await sidexisServerWrapper.UnregisterAcquisitionServer();
 
                 _logger.LogInformation("Reference to acquisition server removed.");
             }
@@ -181,7 +175,7 @@ namespace Evvovik.Acquisition.Tools.UnProvisioning
             }
         }
 
-        private static async Task RemoveDevice(EvvovikClient.EvvovikApiClient serviceFacade, IConfiguration configuration)
+        private static async Task RemoveDevice(IConfiguration configuration)
         {
             try
             {
@@ -195,7 +189,9 @@ namespace Evvovik.Acquisition.Tools.UnProvisioning
 
                 _logger.LogInformation("Removing device " + deviceUrl);
 
-                await serviceFacade.DeleteNodeClient(deviceUrl);
+                // The device is revoked through EvvovikClient.EvvovikApiClient.DeleteNodeClient; that
+                // client is not in the build (hidden string table), so this step fails here.
+                throw new NotSupportedException("EvvovikClient.EvvovikApiClient (DeleteNodeClient) is not in this build.");
             }
             catch (Exception ex)
             {
@@ -241,8 +237,8 @@ namespace Evvovik.Acquisition.Tools.UnProvisioning
 
             try
             {
-                // Uses the Username bound in Main, which may come from the per-user settings file.
-                userHandler.DeleteUser(_options.Username);
+                // Uses the User bound in Main, which may come from the per-user settings file.
+                userHandler.DeleteUser(_options.User);
 
                 _logger.LogInformation("User removed.");
             }
