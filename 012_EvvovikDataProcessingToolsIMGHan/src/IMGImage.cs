@@ -4,7 +4,6 @@ namespace Evvovik.DataProcessing.Tools.IMGHandler
     using Evvovik.DataProcessing.Base.DataTypes;
     using Evvovik.DataProcessing.Base.Exceptions;
     using Evvovik.DataProcessing.Base.Interfaces;
-    using Evvovik.DataProcessing.Tools.IMGHandlerWrapper;
 
     /// <summary>
     /// The IMGReader data type

@@ -24,7 +24,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfig
         /// <param name="isLeaf">If true, component is the only component in this block, not just the last in a chain of components</param>
         public ChainBlock(
                     IComponentConfig component,
-                    bool isLeaf)
+                    bool isLeaf = false)
         {
             this.m_components = new List<IComponentConfig>
             {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Evvovik.DataProcessing.Base.ComponentTypes;
 using Evvovik.DataProcessing.Base.Interfaces;
 using Evvovik.DataProcessing.Tools.ChainConfig;
+using Evvovik.DataProcessing.Tools.ChainConfigInterfaces;
 using Evvovik.DataProcessing.Tools.DPMetaDataStorage;
 
 namespace Evvovik.DataProcessing.Server.Interfaces

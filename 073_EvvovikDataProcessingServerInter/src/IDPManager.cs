@@ -2,6 +2,7 @@ using System;
 using Evvovik.DataProcessing.Base.Definitions;
 using Evvovik.DataProcessing.Base.Interfaces;
 using Evvovik.DataProcessing.Tools.ChainConfig;
+using Evvovik.DataProcessing.Tools.ChainConfigInterfaces;
 
 namespace Evvovik.DataProcessing.Server.Interfaces
 {

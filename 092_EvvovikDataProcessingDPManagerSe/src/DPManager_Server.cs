@@ -7,6 +7,7 @@ using Evvovik.DataProcessing.Base.Interfaces;
 using Evvovik.DataProcessing.Server.DPManager;
 using Evvovik.DataProcessing.Server.Interfaces;
 using Evvovik.DataProcessing.Tools.ChainConfig;
+using Evvovik.DataProcessing.Tools.ChainConfigInterfaces;
 using Evvovik.DataProcessing.Tools.CommonUtils;
 using Evvovik.DataProcessing.Tools.DPMetaDataStorage;
 using Evvovik.DataProcessing.Tools.Logging;
@@ -94,7 +95,7 @@ namespace Evvovik.DataProcessing.DPManagerServer
             {
                 // Falls back to the Plugins folder under RecoXRuntimeDir when no catalog path is
                 // given. This throws if that environment variable is not set.
-                _catalogPath = Path.Combine(Environment.GetEnvironmentVariable("RecoXRuntimeDir"), @"x64\Release\Plugins");
+                _catalogPath = Path.Combine(Environment.GetEnvironmentVariable("RecoXRuntimeDir"), "x64", "Release", "Plugins");
             }
 
             //init local state to not initialized
@@ -331,7 +332,7 @@ namespace Evvovik.DataProcessing.DPManagerServer
 
                 _statusHandler.SetTotalComponents(this._chainBuilder.Chain.Count);
 
-                var data = new DataAvailableEventArguments(chain.XMLString, DataObjectResultType.RECORDINGDATABEGINV2, "");
+                var data = new DataAvailableEventArguments(chain.XMLString, DataObjectResultType.CHAIN_CONFIG_XML, "");
 
                 HandleDataAvailable(this, data);
                 // Blocks the calling thread until the chain reports DP_INITIALIZED or the wait is
@@ -363,7 +364,7 @@ namespace Evvovik.DataProcessing.DPManagerServer
 
                 _statusHandler.SetTotalComponents(this._chainBuilder.Chain.Count);
 
-                var data = new DataAvailableEventArguments(chain.XMLString, DataObjectResultType.RECORDINGDATABEGINV2, "");
+                var data = new DataAvailableEventArguments(chain.XMLString, DataObjectResultType.CHAIN_CONFIG_XML, "");
 
                 HandleDataAvailable(this, data);
             }
@@ -385,7 +386,7 @@ namespace Evvovik.DataProcessing.DPManagerServer
                 _statusHandler.SetTotalComponents(this._chainBuilder.Chain.Count);
                 this._chainBuilder.Reset(chain);
 
-                var data = new DataAvailableEventArguments(chain.XMLString, DataObjectResultType.RECORDINGDATABEGINV2, "");
+                var data = new DataAvailableEventArguments(chain.XMLString, DataObjectResultType.CHAIN_CONFIG_XML, "");
 
                 HandleDataAvailable(this, data);
             }
@@ -474,7 +475,7 @@ namespace Evvovik.DataProcessing.DPManagerServer
                     File.Copy(logFileName, tmpFile, true);
 
                     var args = new DataAvailableEventArguments(await File.ReadAllTextAsync(tmpFile),
-                        DataObjectResultType.TEXTDATA, "RecoLog");
+                        DataObjectResultType.LOG_FILE, "RecoLog");
 
                     HandleDataAvailable(this, args);
                     File.Delete(tmpFile);
@@ -570,23 +571,22 @@ namespace Evvovik.DataProcessing.DPManagerServer
         {
             switch (type)
             {
-                case FileType.RECORDINGDATABEGINV1:
+                case FileType.FILE_TYPE_RECORDINGDATA_BEGINV1:
                     _logger.Info("Received recording data begin V1 - ignored");
                     break;
 
-                case FileType.RECORDINGDATABEGINV2:
+                case FileType.FILE_TYPE_RECORDINGDATA_BEGINV2:
                     Interlocked.Increment(ref _recordingBeginReceived);
                     _inputBuffer.Add(Tuple.Create(type, data));
                     break;
 
-                case FileType.TRACK:
-                    // The track blob is stored into an existing field (createNew: false) rather
-                    // than a new one.
-                    _dPMetaDataStorage.SetMetaData("TrackDataBlob", data, createNew: false);
+                case FileType.FILE_TYPE_TRACKDATA:
+                    // The track blob goes to the global (not persistent) meta data.
+                    _dPMetaDataStorage.SetMetaData("TrackDataBlob", data, persistent: false);
                     break;
 
-                case FileType.RECORDINGDATAEND:
-                    _dPMetaDataStorage.SetMetaData("RecordingDataEndBlob", data, createNew: false);
+                case FileType.FILE_TYPE_RECORDINGDATA_END:
+                    _dPMetaDataStorage.SetMetaData("RecordingDataEndBlob", data, persistent: false);
                     // Raises an error when an end record arrives with no earlier V2 begin, and
                     // throws it to the caller after reporting it.
                     if (_recordingBeginReceived == 0)
@@ -598,19 +598,19 @@ namespace Evvovik.DataProcessing.DPManagerServer
 
                     break;
 
-                case FileType.DEVICEDATA:
+                case FileType.FILE_TYPE_DEVICEDATA:
                     _logger.Info("Received device data - ignored");
                     break;
 
-                case FileType.CALIB:
+                case FileType.FILE_TYPE_CALIBDATA:
                     try
                     {
                         var file = DataProcessing.Base.DataTypes.DeviceCalibrationFile.ConvertFromByteArray(data);
                         var calibType = file.Info.CalibType;
-                        var key = DPDataObjectMetadataKeys.GetMetadataKey(calibType.MainType, calibType.SubType);
+                        var key = DataProcessing.Base.DataTypes.DeviceCalibrationFile.GetMetadataKey(calibType.MainType, calibType.SubType);
                         var deviceCalibFile = file as IDeviceCalibrationFile;
 
-                        _dPMetaDataStorage.SetMetaData(key, deviceCalibFile, createNew: false);
+                        _dPMetaDataStorage.SetMetaData(key, deviceCalibFile, persistent: false);
                         _logger.Info($"Received Calib File {key}");
                     }
                     catch (Exception ex)
@@ -621,7 +621,7 @@ namespace Evvovik.DataProcessing.DPManagerServer
                     }
                     break;
 
-                case FileType.IMAGE:
+                case FileType.FILE_TYPE_RAWIMAGEDATA:
                     _logger.Info("Received Image data");
                     switch (this.CurrentState.DPState)
                     {
@@ -638,8 +638,7 @@ namespace Evvovik.DataProcessing.DPManagerServer
 
                     break;
 
-                case FileType.RECORDINGDATA:     // compile warning: We want to catch it, eg. in old data collection software
-                case FileType.UNKNOWN:
+                case FileType.FILE_TYPE_UNKNOWN:
                 default:
                     _logger.Info($"Unknwon data type encountered, ignoring");
                     break;
@@ -657,6 +656,7 @@ namespace Evvovik.DataProcessing.DPManagerServer
                 if (_mmfList.TryRemove(Id, out var mmf))
                 {
                     mmf.Dispose();
+                    File.Delete(ServerStatics.GetMMFPath(Id));
                 }
                 else
                 {
@@ -676,10 +676,12 @@ namespace Evvovik.DataProcessing.DPManagerServer
             var token = Guid.NewGuid();
             int size = data.Length;
             var id = token.ToString();
-            // Each payload gets a fresh GUID as its name, so names never collide. The mapping
+            // Each payload gets a fresh GUID as its name, so names never collide. The map is
+            // backed by a file of that name in the temp folder (named maps do not exist on every
+            // platform); readers open the same path (ServerStatics.GetMMFPath). The mapping
             // stays in _mmfList, alive for readers, until the client acknowledges the id. An empty
-            // data array makes CreateNew throw, because capacity must be greater than zero.
-            var mmf = MemoryMappedFile.CreateNew(id, size);
+            // data array makes CreateFromFile throw, because capacity must be greater than zero.
+            var mmf = MemoryMappedFile.CreateFromFile(ServerStatics.GetMMFPath(id), FileMode.CreateNew, null, size);
             var arg = new MMFAvailable
             {
                 Id = id,
@@ -719,7 +721,7 @@ namespace Evvovik.DataProcessing.DPManagerServer
                 {
                     switch (message.Item1)
                     {
-                        case FileType.IMAGE:
+                        case FileType.FILE_TYPE_RAWIMAGEDATA:
                             dataList.Add(message.Item2);
                             // Compares DPState by enum order, so every state at or after
                             // DP_INITIALIZED counts as ready. Images that arrive before that are
@@ -737,9 +739,9 @@ namespace Evvovik.DataProcessing.DPManagerServer
 
                             break;
 
-                        case FileType.RECORDINGDATABEGINV2:
+                        case FileType.FILE_TYPE_RECORDINGDATA_BEGINV2:
                             {
-                                var iField = _dPMetaDataStorage.SetMetaData("RecordingDataBeginV2Blob", message.Item2, createNew: false);
+                                var iField = _dPMetaDataStorage.SetMetaData("RecordingDataBeginV2Blob", message.Item2, persistent: false);
                                 _logger.Info($"Received recordingdatabeginv2Blob {iField}");
 
                                 // A begin message arriving in any state other than DP_READY only

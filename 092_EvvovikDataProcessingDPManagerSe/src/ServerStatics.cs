@@ -13,6 +13,14 @@ namespace Evvovik.DataProcessing.DPManagerServer
         public const int UPLOAD_CHUNK_SIZE = 1024 * 1024 * 25;
 
         /// <summary>
+        /// Path of the file that backs the memory mapped file with the given name
+        /// </summary>
+        public static string GetMMFPath(string name)
+        {
+            return System.IO.Path.Combine(System.IO.Path.GetTempPath(), name);
+        }
+
+        /// <summary>
         /// Returns the first match from the store; throws InvalidOperationException when nothing
         /// matches, so callers can tell "absent" from a found certificate.
         /// </summary>
@@ -64,56 +72,44 @@ namespace Evvovik.DataProcessing.DPManagerServer
         }
 
         /// <summary>
-        /// Several result types share one file type (OPTE, OPRC3DS, CRC3D), so the mapping cannot
-        /// be reversed. OP_MODEL maps to UNKNOWN, while any unlisted value maps to NONE.
+        /// Several result types share one file type (the 2D images all go out as processed image
+        /// data), so the mapping cannot be reversed. Any unlisted value maps to FILE_TYPE_UNKNOWN.
         /// </summary>
         public static FileType ConvertDORTToFileType(DataObjectResultType dort)
         {
             switch (dort)
             {
-                case DataObjectResultType.OP:
-                    return FileType.OP3D;
-                case DataObjectResultType.OP_MODEL:
-                    return FileType.UNKNOWN;
-                case DataObjectResultType.OP_ARCHED:
-                    return FileType.OPRC3D;
-                case DataObjectResultType.OP_ARCHED_SEPERATE_TEETH:
-                    return FileType.OPRC3DS;
-                case DataObjectResultType.OP_ARCHED_SPLIT_TEETH:
-                    return FileType.OPRC3DP;
-                case DataObjectResultType.OP_COLOR_SEGMENT_MAP:
-                    return FileType.OPCL3D;
-                case DataObjectResultType.OP_TEXTURE_MAP:
-                    return FileType.OPTE;
-                case DataObjectResultType.OP_CLINICAL_AIDS:
-                    return FileType.OPTE;
-                case DataObjectResultType.FUSION:
-                    return FileType.SFUS3D; 
-                case DataObjectResultType.XRAY_SET:
-                    return FileType.SRAW3D;
-                case DataObjectResultType.OP_SEGMENTATION:
-                    return FileType.SEG3D;
-                case DataObjectResultType.OP_SEGMENTATION_SCREEN:
-                    return FileType.MD3D;
-                case DataObjectResultType.IMPLANT_VOLUME:
-                    return FileType.OPIM;
-                case DataObjectResultType.IMPLANT_VARIANT:
-                    return FileType.OPRC3DS;
-                case DataObjectResultType.SET_DESIGN_SEGMENTATION_INPUT:
-                    return FileType.SD3DSEG;
-                case DataObjectResultType.SET_DESIGN_GINGIVAL_PARAMETER:
-                    return FileType.SD3DGG;
-                case DataObjectResultType.CEREC3D_IMAGE:
-                case DataObjectResultType.SURFACE_DESCRIPTION:
-                    return FileType.CRC3D;
-                case DataObjectResultType.MODAiImages:
-                    return FileType.MODAi;
-                case DataObjectResultType.SCHEMA3D:
-                    return FileType.S3D;
-                case DataObjectResultType.VPC_TRANSFORM_BET_ONOFF:
-                    return FileType.VPC;
+                case DataObjectResultType.BYTE_ARRAY:
+                    return FileType.FILE_TYPE_BYTE_ARRAY;
+                case DataObjectResultType.PROJECTION:
+                    return FileType.FILE_TYPE_PROJECTION;
+                case DataObjectResultType.CORRECTED_RAW_DATA:
+                    return FileType.FILE_TYPE_CORRECTEDRAWIMAGEDATA;
+                case DataObjectResultType.VOLUME_COMPLETE:
+                    return FileType.FILE_TYPE_VOLUMEDATABLOB;
+                case DataObjectResultType.VOLUME_SLICE:
+                    return FileType.FILE_TYPE_VOLUMESLICE;
+                case DataObjectResultType.VOLUME_ROTATE:
+                    return FileType.FILE_TYPE_VOLUMESLICE_ROTATED;
+                case DataObjectResultType.VOLUME_SLICE_IMAGE:
+                    return FileType.FILE_TYPE_VOLUMESLICE_TIFF;
+                case DataObjectResultType.VOLUME_META_DATA:
+                    return FileType.FILE_TYPE_VOLUMEMETADATA;
+                case DataObjectResultType.IMAGE_OPG:
+                case DataObjectResultType.IMAGE_CEPH:
+                case DataObjectResultType.TIF_IMAGE:
+                    return FileType.FILE_TYPE_PROCESSEDIMAGEDATA;
+                case DataObjectResultType.CALIBRATION_DATA:
+                    return FileType.FILE_TYPE_CALIBDATA;
+                case DataObjectResultType.DICOM_FILE:
+                    return FileType.FILE_TYPE_DICOM;
+                case DataObjectResultType.PRECALC_LAYER:
+                case DataObjectResultType.PRECALC_ANGLES:
+                    return FileType.FILE_TYPE_PAN_PRECALC;
+                case DataObjectResultType.VIA_RESULT:
+                    return FileType.FILE_TYPE_VIA_RESULT;
                 default:
-                    return FileType.NONE;
+                    return FileType.FILE_TYPE_UNKNOWN;
             }
         }
     }

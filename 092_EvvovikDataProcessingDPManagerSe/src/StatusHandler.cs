@@ -169,8 +169,8 @@ namespace Evvovik.DataProcessing.DPManagerServer
             DataProcessingStatus status;
             switch (errorMessage.Severity)
             {
-                case LogLevel.Error:
-                case LogLevel.Fatal:
+                case LogLevel.ERROR:
+                case LogLevel.FATAL:
                     _logger.Error($"{nameof(sender)}: {errorMessage}");
                     status = GenerateStatus(ref totalComponents, DPState.DP_ERROR);
                     break;
@@ -211,7 +211,7 @@ namespace Evvovik.DataProcessing.DPManagerServer
                 // dropped and recorded as a warning instead of being retried.
                 if (!_componentProgress.TryUpdate(key, newProgress, oldProgress))
                 {
-                    _errorQueue.Enqueue(new ErrorMessage(new ArithmeticException("Updating status for component " + key + " failed"),LogLevel.Warn));
+                    _errorQueue.Enqueue(new ErrorMessage(new ArithmeticException("Updating status for component " + key + " failed"),LogLevel.WARN));
                 }
                 else
                 {
@@ -245,7 +245,7 @@ namespace Evvovik.DataProcessing.DPManagerServer
             if (_totalComponents <= 0)
             {
                 var status = DataProcessingStatus.Error();
-                status.Messages.Add(new ErrorMessage(new DataProcessingException($"{nameof(StatusHandler)} error: Number of expected components not set"), LogLevel.Error));
+                status.Messages.Add(new ErrorMessage(new DataProcessingException($"{nameof(StatusHandler)} error: Number of expected components not set"), LogLevel.ERROR));
                 return status;
             }
 
@@ -261,14 +261,14 @@ namespace Evvovik.DataProcessing.DPManagerServer
                 // give 150 / 100 / 3 = 0.5.
                 status.Progress = _totalProgress / 100.0f / _totalComponents;
 
-                foreach (var message in _errorQueue.Where(msg => msg.Severity >= LogLevel.Warn))
+                foreach (var message in _errorQueue.Where(msg => msg.Severity >= LogLevel.WARN))
                 {
                     status.Messages.Add(message);
                 }
 
                 // Any queued Error or Fatal message overrides the requested state, so once an
                 // error is recorded every completed phase reports DP_ERROR.
-                if (_errorQueue.Any(message => message.Severity >= LogLevel.Error))
+                if (_errorQueue.Any(message => message.Severity >= LogLevel.ERROR))
                 {
                     status.DPState = DPState.DP_ERROR;
                 }
@@ -287,7 +287,7 @@ namespace Evvovik.DataProcessing.DPManagerServer
             {
                 foreach (var message in state.Messages)
                 {
-                    if (message.Severity == LogLevel.Error)
+                    if (message.Severity == LogLevel.ERROR)
                     {
                         _logger.Error($"\tMessage : {message.Severity} {message.Exception} {message.AdditionalInformation}");
                     }

@@ -15,6 +15,8 @@ using System.Collections;
 using Evvovik.DataProcessing.Base.Definitions;
 using Evvovik.DataProcessing.Tools.Logging;
 using Evvovik.DataProcessing.Tools.DPMetaDataStorage;
+using Evvovik.DataProcessing.Base.Interfaces;
+using Evvovik.DataProcessing.Server.Interfaces;
 
 namespace Evvovik.DataProcessing.Server.DPManager
 {
@@ -25,7 +27,7 @@ namespace Evvovik.DataProcessing.Server.DPManager
     /// including relevant meta data (if any was specified in the 
     /// configuration file)
     /// </summary>
-    public class DPChainBuilder : IDPChainBuilder, IDisposable
+    public partial class DPChainBuilder : IDPChainBuilder, IDisposable
     {
         /// <summary>
         /// Plug-ins declaring a ReqVersion above this value are never matched. For example, a
@@ -394,12 +396,12 @@ namespace Evvovik.DataProcessing.Server.DPManager
                     // First(). A class name matches either the short or the full type name,
                     // ignoring case. Types whose ReqVersion exceeds DPRequiredVersion are left
                     // out, so such a plug-in is reported as not found rather than as too new.
-                    var matchedTypes = from comp in _availComponents
+                    var matchedTypes = from availComp in _availComponents
                                        where (
-                                        comp.Metadata.ComponentType.Name.ToLowerInvariant() == className.ToLowerInvariant() || comp.Metadata.ComponentType.FullName.ToLowerInvariant() == className.ToLowerInvariant()
+                                        availComp.Metadata.ComponentType.Name.ToLowerInvariant() == className.ToLowerInvariant() || availComp.Metadata.ComponentType.FullName.ToLowerInvariant() == className.ToLowerInvariant()
                                        )
-                                       && comp.Metadata.ReqVersion <= DPRequiredVersion
-                                       select comp.Metadata.ComponentType;
+                                       && availComp.Metadata.ReqVersion <= DPRequiredVersion
+                                       select availComp.Metadata.ComponentType;
 
                     // Two plug-ins with the same short name in different namespaces land here.
                     // Naming the class by its full name selects just one of them.
@@ -433,7 +435,7 @@ namespace Evvovik.DataProcessing.Server.DPManager
                         ));
 
                         _logger.Fatal(exc.Message);
-                        _errorHandler?.Invoke(sender: this, e: new ErrorMessage(exc, LogLevel.Fatal));
+                        _errorHandler?.Invoke(sender: this, e: new ErrorMessage(exc, LogLevel.FATAL));
 
                         throw exc;
                     }
@@ -497,7 +499,7 @@ namespace Evvovik.DataProcessing.Server.DPManager
                         // counted as initialization failures.
                         initErrorHandler = new EventHandler<IErrorMessage>((sender, args) =>
                         {
-                            if (args.Severity == LogLevel.Error || args.Severity == LogLevel.Fatal)
+                            if (args.Severity == LogLevel.ERROR || args.Severity == LogLevel.FATAL)
                             {
                                 errorMessage = args;
                                 compErrorOccurred = true;
@@ -519,7 +521,7 @@ namespace Evvovik.DataProcessing.Server.DPManager
                         AggregateException aggExc = new AggregateException(genericExc, errorMessage.Exception);
 
                         _logger.Fatal(aggExc.Message);
-                        _errorHandler?.Invoke(sender: this, e: new ErrorMessage(aggExc, LogLevel.Fatal));
+                        _errorHandler?.Invoke(sender: this, e: new ErrorMessage(aggExc, LogLevel.FATAL));
 
                         throw (aggExc);
                     }

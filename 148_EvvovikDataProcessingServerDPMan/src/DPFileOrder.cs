@@ -1,5 +1,6 @@
 using System.IO;
 using Evvovik.Acquisition.Common.Defines;
+using Evvovik.DataProcessing.Tools.ChainConfig;
 using Evvovik.DataProcessing.Tools.Logging;
 
 namespace Evvovik.DataProcessing.Server.DPManager

@@ -5,6 +5,7 @@ using Evvovik.DataProcessing.Tools.CommonUtils;
 using Evvovik.DataProcessing.Tools.DPMetaDataStorage;
 using Evvovik.DataProcessing.Tools.Logging;
 using Evvovik.DataProcessing.Tools.Translation;
+using Evvovik.DataProcessing.Server.Interfaces;
 
 #endregion
 

@@ -10,13 +10,18 @@ namespace Evvovik.DataProcessing.Server.DPManager
     using System.Threading.Tasks;
     using System.Xml.Linq;
 
+    using Evvovik.Acquisition.Common.Defines;
     using Evvovik.Acquisition.Common.Defines.DataProcessing;
     using Evvovik.Acquisition.Common.Defines.Order.OrderInfos;
-    using Evvovik.Acquisition.Common.Defines.XMLInfo;
+    using static Evvovik.Acquisition.Common.Defines.XMLInfo;
     using Evvovik.DataProcessing.Base.ComponentTypes;
     using Evvovik.DataProcessing.Base.DataTypes;
     using Evvovik.DataProcessing.Base.Definitions;
     using Evvovik.DataProcessing.Base.Exceptions;
+    using Evvovik.DataProcessing.Base.Interfaces;
+    using Evvovik.DataProcessing.Server.Interfaces;
+    using Evvovik.DataProcessing.Tools.ChainConfig;
+    using Evvovik.DataProcessing.Tools.ChainConfigInterfaces;
     using Evvovik.DataProcessing.Tools.CommonUtils;
     using Evvovik.DataProcessing.Tools.DPMetaDataStorage;
     using Evvovik.DataProcessing.Tools.Logging;
@@ -25,7 +30,7 @@ namespace Evvovik.DataProcessing.Server.DPManager
     /// <summary>
     /// Manages the data processing chain
     /// </summary>
-    public class DPManager : IDPManager, IDisposable
+    public partial class DPManager : IDPManager, IDisposable
     {
         /// <summary>
         /// instance of DPChainBuilder
@@ -134,7 +139,7 @@ namespace Evvovik.DataProcessing.Server.DPManager
             // arrives.
             if (_statusHandler != null)
             {
-                _statusHandler.HandleSecondInitStatusChanged(this.SecondInitStatus);
+                (_statusHandler as DPStatusHandler)?.HandleSecondInitStatusChanged(this.SecondInitStatus);
             }
             
             _secondInitQueue = new Queue<DataPackage>();
@@ -238,7 +243,7 @@ namespace Evvovik.DataProcessing.Server.DPManager
             }
 
             _statusHandler = new DPStatusHandler();
-            _statusHandler.HandleSecondInitStatusChanged(this.SecondInitStatus);
+            (_statusHandler as DPStatusHandler)?.HandleSecondInitStatusChanged(this.SecondInitStatus);
         }
 
         /// <summary>
@@ -353,7 +358,7 @@ namespace Evvovik.DataProcessing.Server.DPManager
                 string msgforuser = "DataComplete: No second order received. No data package was sent to queue";
                 DataProcessingException exception = new DataProcessingException(msgforuser);
                 _logger.Error(msgforuser);
-                _statusHandler.HandleError(this, new ErrorMessage(exception, LanguageManager.GetTranslator().DPMANAGER_NO2NDORDER_RECEIVED, LogLevel.Fatal));
+                _statusHandler.HandleError(this, new ErrorMessage(exception, LanguageManager.GetTranslator().DPMANAGER_NO2NDORDER_RECEIVED, LogLevel.FATAL));
                 throw exception;
             }
 
@@ -376,7 +381,7 @@ namespace Evvovik.DataProcessing.Server.DPManager
                     // chain. The caller gets an exception instead.
                     DataProcessingException exception = new DataProcessingException(msg);
                     _logger.Error(msg);
-                    ErrorMessage dpmError = new ErrorMessage(exception, LanguageManager.GetTranslator().DPMANAGER_NO_DATA_BEFORE_DC, LogLevel.Error);
+                    ErrorMessage dpmError = new ErrorMessage(exception, LanguageManager.GetTranslator().DPMANAGER_NO_DATA_BEFORE_DC, LogLevel.ERROR);
                     _statusHandler.HandleError(this, dpmError);
                     throw exception;
                 }
@@ -416,7 +421,7 @@ namespace Evvovik.DataProcessing.Server.DPManager
                                     string msg = "DPManager.DataComplete (freeToSend): No Image Data received before data complete, not sending data complete to chain"; 
                                     DataProcessingException exception = new DataProcessingException(msg);
                                     _logger.Error(msg);
-                                    ErrorMessage dpmError = new ErrorMessage(exception, LanguageManager.GetTranslator().DPMANAGER_NO_DATA_BEFORE_DC, LogLevel.Error);
+                                    ErrorMessage dpmError = new ErrorMessage(exception, LanguageManager.GetTranslator().DPMANAGER_NO_DATA_BEFORE_DC, LogLevel.ERROR);
                                     _statusHandler.HandleError(this, dpmError);
                                     throw exception;
                                 }
@@ -635,7 +640,7 @@ namespace Evvovik.DataProcessing.Server.DPManager
                         // remaining components are still released.
                         AggregateException releaseException = new AggregateException(string.Format("An exception occurred while releasing component {0}", component.GetUniqueName()), ex);
                         _logger.Warn(releaseException.Message);
-                        ErrorMessage dpmError = new ErrorMessage(releaseException, LanguageManager.GetTranslator().GENERAL_INTERNALERROR, LogLevel.Warn);
+                        ErrorMessage dpmError = new ErrorMessage(releaseException, LanguageManager.GetTranslator().GENERAL_INTERNALERROR, LogLevel.WARN);
                         _statusHandler.HandleError(this, dpmError);
                     }
                 }
@@ -666,16 +671,16 @@ namespace Evvovik.DataProcessing.Server.DPManager
                 this.SecondInitStatus = ESecondInitStatus.STARTED;
                 // Status changes are reported in order: STARTED here, then INITIALIZED once the
                 // chain is ready.
-                _statusHandler.HandleSecondInitStatusChanged(this.SecondInitStatus);
+                (_statusHandler as DPStatusHandler)?.HandleSecondInitStatusChanged(this.SecondInitStatus);
 
                 // Read new Recording Begin V2
-                OrderPicker picker = new OrderPicker(recordingBeginXML, OrderPicker.XMLFormat.RECORDINGBEGIN);
+                RecordingBeginV2 recordingBegin = XmlHelper<RecordingBeginV2>.DeserializeFromBlob(recordingBeginXML);
                 // DataProcessingConfiguration must already be in the global metadata when the
                 // recording-begin message arrives.
                 DataProcessingConfiguration dpConfig = 
                     (DataProcessingConfiguration)GlobalMetaData.GetMetaData("DataProcessingConfiguration", -1);
 
-                IDPOrder newOrder = picker.GetOrder(dpConfig);
+                IDPOrder newOrder = _chainBuilder.ConfigCreator.GetOrder(recordingBegin, dpConfig, this.SystemOptions);
 
                 // Reinitialize chain if new order file is different
                 if (_order.Differ(newOrder))
@@ -702,7 +707,7 @@ namespace Evvovik.DataProcessing.Server.DPManager
 
                 // Set new init status
                 this.SecondInitStatus = ESecondInitStatus.INITIALIZED;
-                _statusHandler.HandleSecondInitStatusChanged(this.SecondInitStatus);
+                (_statusHandler as DPStatusHandler)?.HandleSecondInitStatusChanged(this.SecondInitStatus);
                 _logger.Debug("Second initialization done");
 
                 // not available in constructor because of tests
@@ -727,7 +732,7 @@ namespace Evvovik.DataProcessing.Server.DPManager
                 // STARTED. Later packages then keep queueing, and a pending DataComplete keeps
                 // waiting until Release cancels it.
                 _logger.Fatal("SecondInitialize: Exception \"{0}\"", ex);
-                ErrorMessage dpmError = new ErrorMessage(ex, LanguageManager.GetTranslator().GENERAL_INTERNALERROR, LogLevel.Fatal);
+                ErrorMessage dpmError = new ErrorMessage(ex, LanguageManager.GetTranslator().GENERAL_INTERNALERROR, LogLevel.FATAL);
                 _statusHandler.HandleError(this, dpmError);
                 return;
             }
@@ -772,7 +777,7 @@ namespace Evvovik.DataProcessing.Server.DPManager
 
             _statusHandler.HandleDataAvailable(
                 this, 
-                new DataAvailableEventArguments(bytes, DataObjectResultType.ChainConfigXml, string.Empty));
+                new DataAvailableEventArguments(bytes, DataObjectResultType.CHAIN_CONFIG_XML, string.Empty));
         }
 
         private SchemeGlobalParams GetGlobalParams(IDPOrder order)
@@ -918,7 +923,7 @@ namespace Evvovik.DataProcessing.Server.DPManager
 
             // Build and initialize the chain
             _logger.Debug("Starting Chain Initialization");
-            _chainBuilder.Initialize(sgp);
+            _chainBuilder.Initialize(new ChainConfig(order));
             _statusHandler.NumberOfComponents = _chainBuilder.Chain.Count;
 
             // Create chain graph in the base directory if requested in the order file
@@ -985,7 +990,7 @@ namespace Evvovik.DataProcessing.Server.DPManager
                     outmsg = LanguageManager.GetTranslator().GENERAL_INTERNALERROR;
                 }
 
-                var plcError = new ErrorMessage(aex, outmsg, LogLevel.Fatal);
+                var plcError = new ErrorMessage(aex, outmsg, LogLevel.FATAL);
 
                 // A fault in a manager created without a status handler is only logged.
                 if (_statusHandler == null)

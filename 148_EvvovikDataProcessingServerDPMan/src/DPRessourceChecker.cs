@@ -1,9 +1,9 @@
 namespace Evvovik.DataProcessing.Server.DPManager {
 	using System.IO;
-	using Microsoft.VisualBasic.Devices;
 	using Evvovik.DataProcessing.Base.Exceptions;
 	using Evvovik.DataProcessing.Tools.CommonUtils;
 	using Evvovik.DataProcessing.Tools.Logging;
+	using Evvovik.DataProcessing.Server.Interfaces;
 
 	/// <summary>
 	/// Checks memory and free disk space against configurable thresholds and throws
@@ -54,10 +54,9 @@ namespace Evvovik.DataProcessing.Server.DPManager {
 		}
 
 		public void CheckMemory() {
-			ComputerInfo ci = new ComputerInfo();
-			// TotalPhysicalMemory is the installed total, not the currently free amount, so this
-			// passes on a busy machine with enough RAM installed.
-			double freememory = ci.TotalPhysicalMemory;
+			// TotalAvailableMemoryBytes is the installed total (or the container limit), not the
+			// currently free amount, so this passes on a busy machine with enough RAM installed.
+			double freememory = System.GC.GetGCMemoryInfo().TotalAvailableMemoryBytes;
 			// Divides by 1024^3 to get GB; 8589934592 bytes gives 8.0, which passes the 7.5
 			// default.
 			freememory /= 1073741824.0;

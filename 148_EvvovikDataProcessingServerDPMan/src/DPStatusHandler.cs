@@ -10,6 +10,8 @@ using Evvovik.DataProcessing.Base.Definitions;
 using Evvovik.DataProcessing.Base.Exceptions;
 using Evvovik.DataProcessing.Tools.Logging;
 using Evvovik.DataProcessing.Tools.CommonUtils;
+using Evvovik.DataProcessing.Base.Interfaces;
+using Evvovik.DataProcessing.Server.Interfaces;
 
 namespace Evvovik.DataProcessing.Server.DPManager
 {

@@ -2,6 +2,8 @@ using System;
 using Evvovik.DataProcessing.Base.ComponentTypes;
 using Evvovik.DataProcessing.Base.Exceptions;
 using Evvovik.DataProcessing.Tools.Logging;
+using Evvovik.DataProcessing.Base.Interfaces;
+using Evvovik.DataProcessing.Server.Interfaces;
 
 namespace Evvovik.DataProcessing.Server.DPManager
 {

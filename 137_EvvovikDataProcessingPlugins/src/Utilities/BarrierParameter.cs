@@ -35,7 +35,7 @@ namespace Evvovik.DataProcessing.Plugins.Utilities
         /// </summary>
         public BarrierParameter(BarrierPreset preset) : this()
         {
-            if (preset == BarrierPreset.RCU)
+            if (preset == BarrierPreset.PREFER_FFPANAFRCU)
             {
                 PreferredTypes = new[]
                 {

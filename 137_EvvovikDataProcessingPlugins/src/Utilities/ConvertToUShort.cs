@@ -3,6 +3,7 @@ using Evvovik.DataProcessing.Base.ComponentTypes;
 using Evvovik.DataProcessing.Base.DataTypes;
 using Evvovik.DataProcessing.Base.Interfaces;
 using Evvovik.DataProcessing.Tools.CommonUtils;
+using Evvovik.DataProcessing.Plugins.Utilities.Wrapper;
 
 namespace Evvovik.DataProcessing.Plugins.Utilities
 {
@@ -32,7 +33,7 @@ namespace Evvovik.DataProcessing.Plugins.Utilities
             if (!(dataObject is IImageInfo))
                 castAttempt = MiscStaticTools.ExtractFirstSliceFromStack((dynamic)dataObject);
 
-            return castAttempt is IImage<ushort> || castAttempt is IImage<float> ? FilterDataObjectResultType.Process : FilterDataObjectResultType.Forward;
+            return castAttempt is IImage<ushort> || castAttempt is IImage<float> ? FilterDataObjectResultType.PROCESSOBJECT : FilterDataObjectResultType.FORWARD;
         }
 
         protected override void ProcessDataObjectAction(object dataObject)
@@ -66,7 +67,7 @@ namespace Evvovik.DataProcessing.Plugins.Utilities
                         // the destination buffer holds.
                         if (!success)
                         {
-                            OnError(new System.Exception("Could not convert image"));
+                            OnError(new System.Exception("Could not convert image"), Base.Definitions.LogLevel.ERROR, GetTranslator().GENERAL_INTERNALERROR);
                         }
                     }
                 }
@@ -83,7 +84,7 @@ namespace Evvovik.DataProcessing.Plugins.Utilities
             }
             else
             {
-                OnError(new System.Exception("unsupported image type, just forwarding it"), Base.Definitions.LogLevel.Warning);
+                OnError(new System.Exception("unsupported image type, just forwarding it"), Base.Definitions.LogLevel.WARN, GetTranslator().GENERAL_INTERNALERROR);
                 ForwardDataObject(image);
             }
         }

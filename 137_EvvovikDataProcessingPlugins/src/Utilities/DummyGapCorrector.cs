@@ -29,7 +29,7 @@ namespace Evvovik.DataProcessing.Plugins.Utilities
                 if (_panImagesReceived != 1)
                 {
                     string s = $"DataComplete: Wrong number of pan images received: 1 expected but {_panImagesReceived} found.";
-                    OnError(new DataProcessingException(s), Base.Definitions.LogLevel.Error, GetTranslator().GENERAL_INTERNALERROR);
+                    OnError(new DataProcessingException(s), Base.Definitions.LogLevel.ERROR, GetTranslator().GENERAL_INTERNALERROR);
                     return;
                 }
                 ForwardDataComplete();
@@ -69,7 +69,7 @@ namespace Evvovik.DataProcessing.Plugins.Utilities
                 catch (Exception e)
                 {
                     var ex = new DataProcessingException($"Error trying to find GateImage method in \"{dataObject.GetType()}\"", e);
-                    OnError(ex, Base.Definitions.LogLevel.Error, GetTranslator().GENERAL_INTERNALERROR);
+                    OnError(ex, Base.Definitions.LogLevel.ERROR, GetTranslator().GENERAL_INTERNALERROR);
                     return;
                 }
             }
@@ -81,7 +81,7 @@ namespace Evvovik.DataProcessing.Plugins.Utilities
             else
             {
                 // Anything that is not an OPGImage raises an error and is not forwarded.
-                OnError(new MissingMethodException($"Don't know how to handle {dataObject.GetType()}"), Base.Definitions.LogLevel.Error, GetTranslator().GENERAL_INTERNALERROR);
+                OnError(new MissingMethodException($"Don't know how to handle {dataObject.GetType()}"), Base.Definitions.LogLevel.ERROR, GetTranslator().GENERAL_INTERNALERROR);
             }
         }
 

@@ -31,14 +31,14 @@ namespace Evvovik.DataProcessing.Plugins.Utilities
         {
             // Only 16-bit and float OPGImages count as images and raw byte arrays as raw data;
             // everything else is reported as Unknown but still published.
-            var dorType = DataObjectResultType.Unknown;
+            var dorType = DataObjectResultType.UNKNOWN;
             if (dataObject is IOPGImage<ushort> || dataObject is IOPGImage<float>)
             {
-                dorType = DataObjectResultType.Image;
+                dorType = DataObjectResultType.IMAGE_OPG;
             }
             else if (dataObject is byte[])
             {
-                dorType = DataObjectResultType.RawData;
+                dorType = DataObjectResultType.BYTE_ARRAY;
             }
 
             OnDataAvailable(dataObject, dorType);

@@ -5,7 +5,6 @@ using System.Xml.Linq;
 using Evvovik.DataProcessing.Base.ComponentTypes;
 using Evvovik.DataProcessing.Base.DataTypes;
 using Evvovik.DataProcessing.Base.Interfaces;
-using Evvovik.DataProcessing.Tools.CommonUtils.FileUtilities;
 using Evvovik.DataProcessing.Tools.DPMetaDataStorage;
 using Evvovik.DataProcessing.Tools.RCUCommon;
 using Evvovik.DataProcessing.Tools.Translation;
@@ -39,8 +38,8 @@ namespace Evvovik.DataProcessing.Plugins.Utilities
         protected override FilterDataObjectResultType FilterDataObject(object dataObject)
         {
             if (dataObject is IVolume<float> || dataObject is IVolume<ushort>)
-                return FilterDataObjectResultType.Process;
-            return FilterDataObjectResultType.Forward;
+                return FilterDataObjectResultType.PROCESSOBJECT;
+            return FilterDataObjectResultType.FORWARD;
         }
 
         protected override async Task<bool> InitActionAsync(object dataObject)

@@ -288,7 +288,7 @@ namespace Evvovik.DataProcessing.Plugins.Utilities
         /// every-nth apply per slice. A stack where no slice passes still becomes an empty stack,
         /// and it is forwarded.
         /// </summary>
-        private IImageStack<T, TSliceType> CheckImageStackProperty<T, TSliceType>(IImageStack<T, TSliceType> candidateStack, Permit entry) where TSliceType : IDPSlice<T>
+        private IImageStack<T, TSliceType> CheckImageStackProperty<T, TSliceType>(IImageStack<T, TSliceType> candidateStack, Permit entry) where TSliceType : IImage<T>
         {
             var candidateSlices = new List<TSliceType>();
 

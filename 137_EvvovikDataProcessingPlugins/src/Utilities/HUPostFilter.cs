@@ -53,12 +53,12 @@ namespace Evvovik.DataProcessing.Plugins.Utilities
             {
 #pragma warning disable 4014
                 // Not awaited, so the parameters are set asynchronously and the object is reported
-                // Accepted before they are ready.
+                // PROCESSOBJECT before they are ready.
                 InitActionAsync(dataObject);
-                return FilterDataObjectResultType.Accepted;
+                return FilterDataObjectResultType.PROCESSOBJECT;
             }
 
-            return FilterDataObjectResultType.Unsupported;
+            return FilterDataObjectResultType.UNEXPECTED_WARN;
         }
 
         protected override bool InitAction(object dataObject)

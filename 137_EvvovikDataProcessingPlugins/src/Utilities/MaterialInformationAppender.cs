@@ -55,7 +55,7 @@ namespace Evvovik.DataProcessing.Plugins.Utilities
             // Only ushort volumes are revised; all other objects are forwarded unchanged.
             if (dataObject is IVolume<ushort>)
             {
-                return FilterDataObjectResultType.CALLREVISE;
+                return FilterDataObjectResultType.PROCESSOBJECT;
             }
             else
             {

@@ -59,11 +59,11 @@ namespace Evvovik.DataProcessing.Plugins.Utilities
             // keeps the later cast from yielding null.
             if (dataObject is IDPDataObject)
             {
-                return FilterDataObjectResultType.ProcessDataObject;
+                return FilterDataObjectResultType.PROCESSOBJECT;
             }
             else
             {
-                return FilterDataObjectResultType.NoAction;
+                return FilterDataObjectResultType.FORWARD;
             }
         }
 

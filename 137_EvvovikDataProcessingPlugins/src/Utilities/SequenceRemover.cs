@@ -27,10 +27,10 @@ namespace Evvovik.DataProcessing.Plugins.Utilities
     {
       if (dataObject is IProjectionInfo)
       {
-        return FilterDataObjectResultType.ForwardAlways;
+        return FilterDataObjectResultType.PROCESSOBJECT;
       }
 
-      return FilterDataObjectResultType.Drop;      
+      return FilterDataObjectResultType.OMIT_OBJECT;      
     }
 
     protected override void ProcessDataObjectAction(object dataObject)

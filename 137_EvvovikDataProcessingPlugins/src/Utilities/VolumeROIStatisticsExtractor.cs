@@ -51,9 +51,9 @@ namespace Evvovik.DataProcessing.Plugins.Utilities
         {
             if (dataObject is IVolume<float>)
             {
-                return FilterDataObjectResultType.Accept;
+                return FilterDataObjectResultType.PROCESSOBJECT;
             }
-            return FilterDataObjectResultType.Undefined;
+            return FilterDataObjectResultType.FORWARD;
         }
 
         //abstract methods for each TQ worker object to implement

@@ -1,0 +1,118 @@
+using System;
+using System.Collections.Concurrent;
+using System.Linq;
+using System.Threading;
+using System.Xml.Linq;
+using Evvovik.DataProcessing.Base.ComponentTypes;
+using Evvovik.DataProcessing.Base.DataTypes;
+using Evvovik.DataProcessing.Base.Interfaces;
+using Evvovik.DataProcessing.Plugins.Utilities;
+using Evvovik.DataProcessing.Tools.DPMetaDataStorage;
+using Xunit;
+
+namespace DataProcessing.Utilities.Tests
+{
+    public class UtilityPluginRoutingTests
+    {
+        private readonly DPMetaDataStorage _meta = new DPMetaDataStorage();
+        private readonly ConcurrentQueue<object> _received = new ConcurrentQueue<object>();
+        private readonly ManualResetEventSlim _completed = new ManualResetEventSlim();
+
+        public UtilityPluginRoutingTests()
+        {
+            _meta.SetMetaData("DefaultTaskNo", 1);
+        }
+
+        /// <summary>
+        /// Wires component -> EchoDataSink as the chain builder does and counts the input channels.
+        /// </summary>
+        private T Chain<T>(T component, string paramsXml) where T : BasicDPComponent, new()
+        {
+            component.Initialize(typeof(T).Name, paramsXml == null ? null : XElement.Parse(paramsXml), _meta);
+            var sink = new EchoDataSink();
+            sink.Initialize("sink", null, _meta);
+            sink.DataAvailable += (s, e) => _received.Enqueue(e.DataObject);
+            sink.DataCompleted += (s, e) => _completed.Set();
+            component.RegisterNextComponent(sink);
+            component.CountInputChannels();
+            return component;
+        }
+
+        private static ProjectionImage<ushort> Projection(int index)
+        {
+            return new ProjectionImage<ushort>(2, 2, new ushort[4]) { Index = index };
+        }
+
+        private void Finish(BasicDPComponent component)
+        {
+            component.DataComplete(null);
+            Assert.True(_completed.Wait(5000), "sink did not complete");
+        }
+
+        [Fact]
+        public void SequenceRemoverDropsIndexRangeAndNonProjections()
+        {
+            var remover = Chain(new SequenceRemover(),
+                "<Params><FirstImageIndexToRemove>1</FirstImageIndexToRemove><LastImageIndexToRemove>2</LastImageIndexToRemove></Params>");
+
+            for (int i = 0; i < 4; i++)
+                remover.ProcessDataObject(null, Projection(i));
+            remover.ProcessDataObject(null, new byte[] { 1 });
+            Finish(remover);
+
+            Assert.Equal(new[] { 0, 3 }, _received.Cast<IProjectionInfo>().Select(p => p.Index).OrderBy(i => i));
+        }
+
+        [Fact]
+        public void ObjectTaggerTagsDataObjectsAndPassesOthersOn()
+        {
+            var tagger = Chain(new ObjectTagger(), "<Params><MetaDataKey>IsTagged</MetaDataKey></Params>");
+            var bytes = new byte[] { 1, 2 };
+
+            tagger.ProcessDataObject(null, Projection(0));
+            tagger.ProcessDataObject(null, bytes);
+            Finish(tagger);
+
+            Assert.Equal(2, _received.Count);
+            var image = _received.OfType<IDPDataObject>().Single();
+            Assert.Equal(true, _meta.GetMetaData("IsTagged", image.GetMetaDataIndex("IsTagged")));
+            Assert.Contains(bytes, _received);
+        }
+
+        [Fact]
+        public void GatePassesEveryNthPermittedProjectionOnly()
+        {
+            var gate = Chain(new Gate(),
+                "<Params><AccessList><Permit>" +
+                "<MyType>Evvovik.DataProcessing.Base.Interfaces.IProjectionInfo, Evvovik.DataProcessing.Base</MyType>" +
+                "<PropertyName>index</PropertyName><PropertyValue><string>1</string><string>2</string><string>3</string></PropertyValue>" +
+                "</Permit></AccessList><Toggle>2</Toggle></Params>");
+
+            for (int i = 0; i < 5; i++)
+                gate.ProcessDataObject(null, Projection(i));
+            gate.ProcessDataObject(null, new byte[] { 1 });
+            Finish(gate);
+
+            Assert.Equal(new[] { 1, 3 }, _received.Cast<IProjectionInfo>().Select(p => p.Index));
+        }
+
+        [Fact]
+        public void BarrierHoldsOtherObjectsUntilPreferredTypeArrived()
+        {
+            var barrier = Chain(new Evvovik.DataProcessing.Plugins.Utilities.Barrier(),
+                "<Params><PreferredTypes><PreferredType>" +
+                "<TypeId>Evvovik.DataProcessing.Base.DataTypes.ProjectionImage`1[System.Single], Evvovik.DataProcessing.Base</TypeId>" +
+                "<Count>1</Count></PreferredType></PreferredTypes></Params>");
+            var first = new byte[] { 1 };
+            var ushortImage = Projection(0);
+            var floatImage = new ProjectionImage<float>(2, 2, new float[4]);
+            var last = new byte[] { 2 };
+
+            foreach (var item in new object[] { first, ushortImage, floatImage, last })
+                barrier.ProcessDataObject(null, item);
+            Finish(barrier);
+
+            Assert.Equal(new object[] { floatImage, first, ushortImage, last }, _received.ToArray());
+        }
+    }
+}
