@@ -132,7 +132,7 @@ namespace Evvovik.DPEvaluation.CLI
                                 parser = new DataContainerParser(dataContainerPath, true, options.SubFolder);
                                 qualityCheckDefinition = new QualityCheckDefinition()
                                 {
-                                    VolumeSize = VolumeSize.Unknown,
+                                    VolumeSize = VolumeSize.Unused,
                                 };
 
                                 var volumeSlicePaths = parser.GetVolumeFileNames();
@@ -172,34 +172,34 @@ namespace Evvovik.DPEvaluation.CLI
                                 switch (options.Definition)
                                 {
                                     case "UK":
-                                        qualityCheckDefinition.QADefinition = QADefinition.UK;
+                                        qualityCheckDefinition.QADefinition = QADefinition.QA_HPA_RPD0653;
                                         break;
 
                                     case "DIN":
-                                        qualityCheckDefinition.QADefinition = QADefinition.DIN6868;
+                                        qualityCheckDefinition.QADefinition = QADefinition.QA_DIN_6868;
                                         break;
 
                                     case "Evvovik":
-                                        qualityCheckDefinition.QADefinition = QADefinition.EvvovikProcess;
+                                        qualityCheckDefinition.QADefinition = QADefinition.QA_EVVOVIK;
                                         break;
                                         
                                     case "Cfr":
-                                        qualityCheckDefinition.QADefinition = QADefinition.Cfr;
+                                        qualityCheckDefinition.QADefinition = QADefinition.QA_21CFR1020;
                                         break;
                                 }
 
                                 switch (options.Check)
                                 {
                                     case "acceptance":
-                                        qualityCheckDefinition.Variant = QualityCheckVariant.Acceptance;
+                                        qualityCheckDefinition.Variant = QualityCheckVariant.AcceptanceTest;
                                         break;
 
                                     // Constancy from the dev container is always treated as
-                                    // Interval._6. For DIN this selects the annual rather than the
+                                    // Interval.Yearly. For DIN this selects the annual rather than the
                                     // monthly calculation in ExecuteQualityCheck.
                                     case "constancy":
-                                        qualityCheckDefinition.Variant = QualityCheckVariant.Constancy;
-                                        qualityCheckDefinition.Interval = Interval._6;
+                                        qualityCheckDefinition.Variant = QualityCheckVariant.ConstancyTest;
+                                        qualityCheckDefinition.Interval = Interval.Yearly;
                                         break;
                                 }
 
@@ -244,7 +244,7 @@ namespace Evvovik.DPEvaluation.CLI
 
                             QualityCheckDefinition qualityCheckDefinition = new QualityCheckDefinition()
                             {
-                                QADefinition = QADefinition.EvvovikProcess,
+                                QADefinition = QADefinition.QA_EVVOVIK,
                                 VolumeSize = options.VolumeSize
                             };
 
@@ -258,7 +258,7 @@ namespace Evvovik.DPEvaluation.CLI
 
                             QualityCheckDefinition qualityCheckDefinition = new QualityCheckDefinition()
                             {
-                                QADefinition = QADefinition.EvvovikProcess,
+                                QADefinition = QADefinition.QA_EVVOVIK,
                                 VolumeSize = options.VolumeSize,
                             };
 
@@ -272,7 +272,7 @@ namespace Evvovik.DPEvaluation.CLI
 
                             QualityCheckDefinition qualityCheckDefinition = new QualityCheckDefinition()
                             {
-                                QADefinition = QADefinition.DIN6868,
+                                QADefinition = QADefinition.QA_DIN_6868,
                                 VolumeSize = options.VolumeSize
                             };
 
@@ -286,7 +286,7 @@ namespace Evvovik.DPEvaluation.CLI
 
                             QualityCheckDefinition qualityCheckDefinition = new QualityCheckDefinition()
                             {
-                                QADefinition = QADefinition.DIN6868,
+                                QADefinition = QADefinition.QA_DIN_6868,
                                 VolumeSize = options.VolumeSize
                             };
 
@@ -300,7 +300,7 @@ namespace Evvovik.DPEvaluation.CLI
 
                             QualityCheckDefinition qualityCheckDefinition = new QualityCheckDefinition()
                             {
-                                QADefinition = QADefinition.Cfr,
+                                QADefinition = QADefinition.QA_21CFR1020,
                                 VolumeSize = options.VolumeSize
                             };
 
@@ -315,7 +315,7 @@ namespace Evvovik.DPEvaluation.CLI
 
                             QualityCheckDefinition qualityCheckDefinition = new QualityCheckDefinition()
                             {
-                                QADefinition = QADefinition.Cfr,
+                                QADefinition = QADefinition.QA_21CFR1020,
                                 VolumeSize = options.VolumeSize,
                             };
 
@@ -329,7 +329,7 @@ namespace Evvovik.DPEvaluation.CLI
 
                             QualityCheckDefinition qualityCheckDefinition = new QualityCheckDefinition()
                             {
-                                QADefinition = QADefinition.UK,
+                                QADefinition = QADefinition.QA_HPA_RPD0653,
                                 VolumeSize = options.VolumeSize
                             };
 
@@ -343,7 +343,7 @@ namespace Evvovik.DPEvaluation.CLI
 
                             QualityCheckDefinition qualityCheckDefinition = new QualityCheckDefinition()
                             {
-                                QADefinition = QADefinition.UK,
+                                QADefinition = QADefinition.QA_HPA_RPD0653,
                                 VolumeSize = options.VolumeSize
                             };
 
@@ -359,13 +359,28 @@ namespace Evvovik.DPEvaluation.CLI
             catch (StatusCodeException ex)
             {
                 Log.Error(ex);
-                return ex.Code.Value;
+                return ToExitCode(ex.Code.Value);
             }
             catch (Exception ex)
             {
                 Log.Error(ex);
-                return StatusCode.Technical.UnknownException.Value;
+                return ToExitCode(StatusCode.Technical.UnknownException.Value);
             }
+        }
+
+        /// <summary>
+        /// Outside Windows only the low byte of the exit code survives, and for the unknown
+        /// exceptions (0x01000000, 0x02000000) that byte is 0, which reads as success. Such codes
+        /// leave as 255 there.
+        /// </summary>
+        private static int ToExitCode(int statusCode)
+        {
+            if (OperatingSystem.IsWindows() || statusCode == StatusCode.Success.Value || (statusCode & 0xFF) != 0)
+            {
+                return statusCode;
+            }
+
+            return 0xFF;
         }
 
         /// <summary>
@@ -383,18 +398,18 @@ namespace Evvovik.DPEvaluation.CLI
             // no band and returns Unknown.
             if (xSize > 90 && xSize < 120 && ySize > 90 && ySize < 120)
             {
-                return VolumeSize.Standard;
+                return VolumeSize.Vol_11x10;
             }
             else if (xSize > 70 && xSize < 90 && ySize > 70 && ySize < 90)
             {
-                return VolumeSize.Small1;
+                return VolumeSize.Vol_8x8;
             }
             else if (xSize < 70 && ySize < 70)
             {
-                return VolumeSize.Small2;
+                return VolumeSize.Vol_5x5;
             }
 
-            return VolumeSize.Unknown;
+            return VolumeSize.Unused;
         }
 
         /// <summary>
@@ -406,7 +421,7 @@ namespace Evvovik.DPEvaluation.CLI
         {
             Log.Info($"Using output path '{options.OutputPath}'");
 
-            var module = new EvaluationModuleGuard(new DPEvaluation.DPEvaluation(new Infrastructure()
+            var module = new EvaluationModuleGuard(new global::Evvovik.DPEvaluation.DPEvaluation(new Infrastructure()
             {
                 Progress = new Progress<float>((progress) =>
                 {
@@ -524,9 +539,9 @@ namespace Evvovik.DPEvaluation.CLI
                     ContrastToNoiseRatioResult cnr = new ContrastToNoiseRatioResult(0.0d,
                         new ParamBaseClass(default, default, default, dinStartupOptions.PreviousCnr, 3));
 
-                    DPEvaluation.DIN6868.Steps.AcceptanceStepsParam evaluationParam =
-                        new DPEvaluation.DIN6868.Steps.AcceptanceStepsParam(mtf,
-                            new DPEvaluation.DIN6868.Steps.DoseReproducibility.DoseReproducibilityResult(
+                    global::Evvovik.DPEvaluation.DIN6868.Steps.AcceptanceStepsParam evaluationParam =
+                        new global::Evvovik.DPEvaluation.DIN6868.Steps.AcceptanceStepsParam(mtf,
+                            new global::Evvovik.DPEvaluation.DIN6868.Steps.DoseReproducibility.DoseReproducibilityResult(
                                 0.0d,
                                 new ParamBaseClass(dinStartupOptions.PreviousDoseReproducibilityValue, default, default,
                                     dinStartupOptions.PreviousDoseReproducibilityValue, 3),
@@ -534,9 +549,9 @@ namespace Evvovik.DPEvaluation.CLI
                                 0.0d),
                             cnr);
 
-                    // Interval._6 selects the annual calculation, which also uses the dose
+                    // Interval.Yearly selects the annual calculation, which also uses the dose
                     // measurement. Every other interval uses the monthly one.
-                    if (qualityCheckDefinition.Interval == Interval._6)
+                    if (qualityCheckDefinition.Interval == Interval.Yearly)
                     {
                         result = module.CalculateDIN6868AnnualConstancyResult(qualityCheckDefinition,
                             taskReadDinVolumeConstancy.Result, taskReadDinRotatedVolumeConstancy.Result,
@@ -608,20 +623,20 @@ namespace Evvovik.DPEvaluation.CLI
 
                     // Reference values from the previous constancy run, one per measured quantity.
                     // The uniformity means are passed both individually and again as a tuple.
-                    DPEvaluation.UkHpaRpd065.Steps.AcceptanceStepsParam evaluationParamUK =
-                        new DPEvaluation.UkHpaRpd065.Steps.AcceptanceStepsParam(
+                    global::Evvovik.DPEvaluation.UkHpaRpd065.Steps.AcceptanceStepsParam evaluationParamUK =
+                        new global::Evvovik.DPEvaluation.UkHpaRpd065.Steps.AcceptanceStepsParam(
                             new ModulationTransferFunctionResult(new List<double>(), new List<double>(), new ParamBaseClass(), new ParamBaseClass(default, default, default, ukStartupOptions.PreviousMtf50, 3), new RoiBaseClass(), null), 
                             new ContrastToNoiseRatioResult(0.0d, new ParamBaseClass(default, default, default, ukStartupOptions.PreviousCnr, 3)),
-                            new DPEvaluation.UkHpaRpd065.Steps.ImageNoise.ImageNoiseResult(new ParamBaseClass(default, default, default, ukStartupOptions.PreviousNoiseAboveCenter, 3),
+                            new global::Evvovik.DPEvaluation.UkHpaRpd065.Steps.ImageNoise.ImageNoiseResult(new ParamBaseClass(default, default, default, ukStartupOptions.PreviousNoiseAboveCenter, 3),
                             new ParamBaseClass(default, default, default, ukStartupOptions.PreviousNoiseBelowCenter, 3),
                             new ParamBaseClass(default, default, default, ukStartupOptions.PreviousNoiseBottom, 3)),
                             
-                            new DPEvaluation.UkHpaRpd065.Steps.Uniformity.UniformityResult(new ParamBaseClass(default, default, default, ukStartupOptions.PreviousUniformityAboveCenterMean, 3),
+                            new global::Evvovik.DPEvaluation.UkHpaRpd065.Steps.Uniformity.UniformityResult(new ParamBaseClass(default, default, default, ukStartupOptions.PreviousUniformityAboveCenterMean, 3),
                             new ParamBaseClass(default, default, default, ukStartupOptions.PreviousUniformityBelowCenterMean, 3),
                             new ParamBaseClass(default, default, default, ukStartupOptions.PreviousUniformityBottomMean, 3),
                             (ukStartupOptions.PreviousUniformityAboveCenterMean, ukStartupOptions.PreviousUniformityBelowCenterMean, ukStartupOptions.PreviousUniformityBottomMean)),
                             
-                            new DPEvaluation.UkHpaRpd065.Steps.MaterialIntensity.MaterialIntensityResult(new ParamBaseClass(default, default, default, ukStartupOptions.PreviousMaterialAir, 3),
+                            new global::Evvovik.DPEvaluation.UkHpaRpd065.Steps.MaterialIntensity.MaterialIntensityResult(new ParamBaseClass(default, default, default, ukStartupOptions.PreviousMaterialAir, 3),
                             new ParamBaseClass(default, default, default, ukStartupOptions.PreviousMaterialPMMA, 3),
                             new ParamBaseClass(default, default, default, ukStartupOptions.PreviousMaterialPVC, 3)));
 
@@ -660,6 +675,7 @@ namespace Evvovik.DPEvaluation.CLI
             Log.Info("That's all, folks!");
         }
 
+#if TEST_INFO_MODULE // needs InformationalModule (127, not built) and enum members 022/091 do not define
         /// <summary>
         /// This method is not called from Main. It serializes the exposure configuration for a
         /// fixed DIN Small1 definition to a fixed file path.
@@ -670,9 +686,9 @@ namespace Evvovik.DPEvaluation.CLI
 
             QualityCheckDefinition qualityCheckDefinition = new QualityCheckDefinition()
             {
-                QADefinition = QADefinition.DIN6868,
+                QADefinition = QADefinition.QA_DIN_6868,
                 Modality = ModalityType.PHANTOM_DIN,
-                VolumeSize = VolumeSize.Small1
+                VolumeSize = VolumeSize.Vol_8x8
             };
 
             var caps = new Acquisition.Common.Defines.DeviceCaps()
@@ -698,6 +714,7 @@ namespace Evvovik.DPEvaluation.CLI
                 xmlSerializer.Serialize(file, exposureConfiguration);
             }
         }
+#endif
 
         private static void WriteText(FileFormatsStartupOptions options)
         {

@@ -1,12 +1,6 @@
 using System;
-using Evvovik.DataProcessing.Base.DataTypes.ObjectProperties;
 using Evvovik.DataProcessing.Base.Interfaces;
-using Evvovik.DPEvaluation.Analyzer;
-using Evvovik.DPEvaluation.Analyzer.Results;
-using Evvovik.DPEvaluation.Common.Constants;
 using Evvovik.DPEvaluation.Common.Logging;
-using Evvovik.DPEvaluation.Common.Utils;
-using Evvovik.DPEvaluation.Common.Utils.IO;
 using Evvovik.DPEvaluation.Fda21Cfr1020;
 using Evvovik.DPEvaluation.DIN6868;
 using Evvovik.DPEvaluation.Shared.IO;
@@ -16,7 +10,6 @@ using Evvovik.DPEvaluation.PhantomDIN;
 using Evvovik.Phobos.Common;
 using Evvovik.Phobos.Common.DefinitionTypes;
 using Evvovik.Phobos.Common.Results;
-using static Evvovik.DataProcessing.Base.Interfaces.Decorators.IVolumeDecoratorExtensions;
   
 // Ignore Spelling: UK
 
@@ -40,7 +33,7 @@ public sealed class DPEvaluation : IEvaluationModule, IEvaluationModuleConvenien
   {
     // A null definition and a definition whose VolumeSize is NotUsed are both rejected. Both throw
     // ArgumentNullException, because every check below is built from VolumeSize.
-    if(definition == null || (definition != null && definition.VolumeSize == VolumeSize.NotUsed))
+    if(definition == null || (definition != null && definition.VolumeSize == VolumeSize.Unused))
     {
       throw new ArgumentNullException("Parameter definition cannot be null and must have a volume size.");
     }
@@ -84,7 +77,7 @@ public sealed class DPEvaluation : IEvaluationModule, IEvaluationModuleConvenien
   public UK3DEvalResult CalculateUkConstancyResult(QualityCheckDefinition definition, IVolumeWithMetaData originalVolume,
     IVolumeWithMetaData rotatedVolume, AcceptanceStepsParam previousCheckResult)
   {
-    if(definition == null || (definition != null && definition.VolumeSize == VolumeSize.NotUsed))
+    if(definition == null || (definition != null && definition.VolumeSize == VolumeSize.Unused))
     {
       throw new ArgumentNullException("Parameter definition cannot be null and must have a volume size.");
     }
@@ -127,7 +120,7 @@ public sealed class DPEvaluation : IEvaluationModule, IEvaluationModuleConvenien
     /// </summary>
     public UK3DEvalResult CalculateUKAcceptanceResult(QualityCheckDefinition definition, IVolumeWithMetaData rotatedVolume)
     {
-        if (definition == null || (definition != null && definition.VolumeSize == VolumeSize.NotUsed))
+        if (definition == null || (definition != null && definition.VolumeSize == VolumeSize.Unused))
         {
             throw new ArgumentNullException("Parameter definition cannot be null and must have a volume size.");
         }
@@ -161,7 +154,7 @@ public sealed class DPEvaluation : IEvaluationModule, IEvaluationModuleConvenien
     /// </summary>
     public UK3DEvalResult CalculateUKConstancyResult(QualityCheckDefinition definition, IVolumeWithMetaData rotatedVolume, AcceptanceStepsParam previousCheckResult)
     {
-        if (definition == null || (definition != null && definition.VolumeSize == VolumeSize.NotUsed))
+        if (definition == null || (definition != null && definition.VolumeSize == VolumeSize.Unused))
         {
             throw new ArgumentNullException("Parameter definition cannot be null and must have a volume size.");
         }
@@ -200,7 +193,7 @@ public sealed class DPEvaluation : IEvaluationModule, IEvaluationModuleConvenien
 
     public Cfr3DEvalResults Calculate21CFR1020AcceptanceResult(QualityCheckDefinition definition, IVolumeWithMetaData volume)
   {
-    if (definition != null && definition.VolumeSize == VolumeSize.NotUsed)
+    if (definition != null && definition.VolumeSize == VolumeSize.Unused)
     {
       throw new NotSupportedException("Type of volume size can not be 'unused'. Volume size is needed.");
     }
@@ -215,7 +208,7 @@ public sealed class DPEvaluation : IEvaluationModule, IEvaluationModuleConvenien
 
       return acceptanceCheck.CalculateQualityCheck(exposureData);
     }
-    throw new NotSupportedException("Only volumes with precision float are supported");
+    throw new NotSupportedException("Only volumes with precision ushort are supported");
   }
 
   /// <summary>
@@ -224,7 +217,7 @@ public sealed class DPEvaluation : IEvaluationModule, IEvaluationModuleConvenien
   /// </summary>
   public Cfr3DEvalResults Calculate21CFR1020ConstancyResult(QualityCheckDefinition definition, IVolumeWithMetaData volume)
   {
-    if(definition != null && definition.VolumeSize == VolumeSize.NotUsed)
+    if(definition != null && definition.VolumeSize == VolumeSize.Unused)
     {
       throw new NotSupportedException("Type of volume size can not be 'unused'. Volume size is needed.");
     }
@@ -236,7 +229,7 @@ public sealed class DPEvaluation : IEvaluationModule, IEvaluationModuleConvenien
 
       return acceptanceCheck.CalculateQualityCheck(exposureData);
     }
-    throw new NotSupportedException("Only volumes with precision float are supported");
+    throw new NotSupportedException("Only volumes with precision ushort are supported");
   }
 
   public DPEvaluation(Infrastructure infrastructure, ILoggingService<DPEvaluation> log = null)
@@ -259,7 +252,7 @@ public sealed class DPEvaluation : IEvaluationModule, IEvaluationModuleConvenien
   /// </summary>
   public Evvovik3DEvalResult CalculateEvvovikAcceptanceResult(QualityCheckDefinition definition, IVolumeWithMetaData volume, IProjectionInfo projectionImage)
   {
-    if (definition != null && definition.VolumeSize == VolumeSize.NotUsed)
+    if (definition != null && definition.VolumeSize == VolumeSize.Unused)
     {
       throw new NotSupportedException("Type of volume size can not be 'unused'. Volume size is needed.");
     }
@@ -276,7 +269,7 @@ public sealed class DPEvaluation : IEvaluationModule, IEvaluationModuleConvenien
   /// </summary>
   public Evvovik3DEvalResult CalculateEvvovikConstancyResult(QualityCheckDefinition definition, IVolumeWithMetaData volume, IProjectionInfo projectionImage)
   {
-    if (definition != null && definition.VolumeSize == VolumeSize.NotUsed)
+    if (definition != null && definition.VolumeSize == VolumeSize.Unused)
     {
       throw new NotSupportedException("Type of volume size can not be 'unused'. Volume size is needed.");
     }
@@ -334,7 +327,7 @@ public sealed class DPEvaluation : IEvaluationModule, IEvaluationModuleConvenien
   /// </summary>
   public DIN3DEvalResult CalculateDIN6868AcceptanceResult(QualityCheckDefinition definition, IVolumeWithMetaData originalVolume, IVolumeWithMetaData rotatedVolume, IProjectionInfo projectionImage, double measuredMeanDose)
   {
-    if (definition == null || (definition != null && definition.VolumeSize == VolumeSize.NotUsed))
+    if (definition == null || (definition != null && definition.VolumeSize == VolumeSize.Unused))
     {
       throw new ArgumentNullException("Parameter definition cannot be null and must have a volume size.");
     }
@@ -399,7 +392,7 @@ public sealed class DPEvaluation : IEvaluationModule, IEvaluationModuleConvenien
   /// </summary>
   public DIN3DEvalResult CalculateDIN6868MonthlyConstancyResult(QualityCheckDefinition definition, IVolumeWithMetaData originalVolume, IVolumeWithMetaData rotatedVolume, IProjectionInfo projectionImage, DIN6868.Steps.AcceptanceStepsParam previousQualityCheckResult)
   {
-    if (definition == null || (definition != null && definition.VolumeSize == VolumeSize.NotUsed))
+    if (definition == null || (definition != null && definition.VolumeSize == VolumeSize.Unused))
     {
       throw new ArgumentNullException("Parameter definition cannot be null and must have a volume size.");
     }
@@ -462,7 +455,7 @@ public sealed class DPEvaluation : IEvaluationModule, IEvaluationModuleConvenien
   /// </summary>
   public DIN3DEvalResult CalculateDIN6868AnnualConstancyResult(QualityCheckDefinition definition, IVolumeWithMetaData originalVolume, IVolumeWithMetaData rotatedVolume, IProjectionInfo projectionImage, DIN6868.Steps.AcceptanceStepsParam previousQualityCheckResult, double measuredDose)
   {
-    if (definition == null || (definition != null && definition.VolumeSize == VolumeSize.NotUsed))
+    if (definition == null || (definition != null && definition.VolumeSize == VolumeSize.Unused))
     {
       throw new ArgumentNullException("Parameter definition cannot be null and must have a volume size.");
     }
@@ -525,7 +518,7 @@ public sealed class DPEvaluation : IEvaluationModule, IEvaluationModuleConvenien
   /// </summary>
   public DIN3DEvalResult CalculateDIN6868AcceptanceResult(QualityCheckDefinition definition, IVolumeWithMetaData rotatedVolume, double measuredMeanDose)
   {
-    if (definition == null || (definition != null && definition.VolumeSize == VolumeSize.NotUsed))
+    if (definition == null || (definition != null && definition.VolumeSize == VolumeSize.Unused))
     {
       throw new ArgumentNullException("Parameter definition cannot be null and must have a volume size.");
     }
@@ -575,7 +568,7 @@ public sealed class DPEvaluation : IEvaluationModule, IEvaluationModuleConvenien
   /// </summary>
   public DIN3DEvalResult CalculateDIN6868MonthlyConstancyResult(QualityCheckDefinition definition, IVolumeWithMetaData rotatedVolume, DIN6868.Steps.AcceptanceStepsParam previousQualityCheckResult)
   {
-    if (definition == null || (definition != null && definition.VolumeSize == VolumeSize.NotUsed))
+    if (definition == null || (definition != null && definition.VolumeSize == VolumeSize.Unused))
     {
       throw new ArgumentNullException("Parameter definition cannot be null and must have a volume size.");
     }
@@ -628,7 +621,7 @@ public sealed class DPEvaluation : IEvaluationModule, IEvaluationModuleConvenien
   /// </summary>
   public DIN3DEvalResult CalculateDIN6868AnnualConstancyResult(QualityCheckDefinition definition, IVolumeWithMetaData rotatedVolume, DIN6868.Steps.AcceptanceStepsParam previousQualityCheckResult, double measuredDose)
   {
-    if (definition == null || (definition != null && definition.VolumeSize == VolumeSize.NotUsed))
+    if (definition == null || (definition != null && definition.VolumeSize == VolumeSize.Unused))
     {
       throw new ArgumentNullException("Parameter definition cannot be null and must have a volume size.");
     }

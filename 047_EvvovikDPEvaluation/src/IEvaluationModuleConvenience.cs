@@ -4,7 +4,6 @@ using Evvovik.DPEvaluation.Common.Logging;
 using Evvovik.DPEvaluation.DIN6868.Steps;
 using Evvovik.DPEvaluation.Shared.IO;
 using Evvovik.Phobos.Common.DefinitionTypes;
-using Evvovik.Phobos.Common.PerformanceDataTypes;
 using Evvovik.Phobos.Common.Results;
 
 namespace Evvovik.DPEvaluation

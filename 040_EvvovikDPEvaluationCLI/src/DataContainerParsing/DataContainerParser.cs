@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using Evvovik.Acquisition.Common.DataStorage;
 using Evvovik.Acquisition.Common.Defines;
+using DataContainer = Evvovik.Acquisition.Common.DataStorage.DataContainer;
 using Evvovik.Phobos.Common;
 using Evvovik.Phobos.Common.DefinitionTypes;
 using Evvovik.Phobos.Common.Results;
@@ -31,7 +32,7 @@ namespace Evvovik.DPEvaluation.CLI.DataContainerParsing
             if (!Directory.Exists(dataContainerPath))
                 throw new DirectoryNotFoundException($"The provided directory '{dataContainerPath}' was not found");
 
-            _dataContainer = new DataContainer(dataContainerPath);
+            _dataContainer = new DataContainer(Path.GetFullPath(dataContainerPath));
             _dataContainerPath = dataContainerPath;
             _allowSearch = allowSearch;
             _subFolder = subFolder;
@@ -43,7 +44,7 @@ namespace Evvovik.DPEvaluation.CLI.DataContainerParsing
         /// </summary>
         public System.Collections.Generic.IEnumerable<string> GetVolumeFileNames()
         {
-            var packages = _dataContainer.DataPackages.GetEmpty(DataPackageOrigin.InputData, FileType.SimFile_NormalVolume);
+            var packages = _dataContainer.DataPackages.GetEmpty(DataPackageOrigin.DataProcessing, FileType.FILE_TYPE_VOLUMESLICE);
 
             // The Select is lazy. Count() below enumerates it, and each later consumer enumerates
             // it again.
@@ -59,7 +60,7 @@ namespace Evvovik.DPEvaluation.CLI.DataContainerParsing
 
         public System.Collections.Generic.IEnumerable<string> GetRotatedVolumeFileNames()
         {
-            var packages = _dataContainer.DataPackages.GetEmpty(DataPackageOrigin.InputData, FileType.SimFile_RotatedVolume);
+            var packages = _dataContainer.DataPackages.GetEmpty(DataPackageOrigin.DataProcessing, FileType.FILE_TYPE_VOLUMESLICE_ROTATED);
 
             var result = packages.Select(package => Path.Combine(_dataContainerPath, package.Dest));
 
@@ -75,7 +76,7 @@ namespace Evvovik.DPEvaluation.CLI.DataContainerParsing
         /// </summary>
         public string GetProjectionImage()
         {
-            var packages = _dataContainer.DataPackages.GetEmpty(DataPackageOrigin.InputData, FileType.SimFile_Projection);
+            var packages = _dataContainer.DataPackages.GetEmpty(DataPackageOrigin.DataProcessing, FileType.FILE_TYPE_PROJECTION);
 
             var result = packages.Select(package => Path.Combine(_dataContainerPath, package.Dest));
 
@@ -124,8 +125,8 @@ namespace Evvovik.DPEvaluation.CLI.DataContainerParsing
         {
             switch (qualityCheckDefinition.QADefinition)
             {
-                case QADefinition.Evvovik:
-                    if (qualityCheckDefinition.Variant == QualityCheckVariant.Acceptance)
+                case QADefinition.QA_EVVOVIK:
+                    if (qualityCheckDefinition.Variant == QualityCheckVariant.AcceptanceTest)
                         return new EvvovikAcceptanceStartupOptions
                         {
                             OutputPath = _dataContainerPath,
@@ -133,7 +134,7 @@ namespace Evvovik.DPEvaluation.CLI.DataContainerParsing
                             Volumes = GetVolumeFileNames(),
                             VolumeSize = qualityCheckDefinition.VolumeSize
                         };
-                    if (qualityCheckDefinition.Variant == QualityCheckVariant.Constancy)
+                    if (qualityCheckDefinition.Variant == QualityCheckVariant.ConstancyTest)
                         return new EvvovikConstancyStartupOptions
                         {
                             OutputPath = _dataContainerPath,
@@ -144,8 +145,8 @@ namespace Evvovik.DPEvaluation.CLI.DataContainerParsing
                     // A variant other than acceptance or constancy breaks out to the
                     // NotSupportedException below. The same applies to the other definitions.
                     break;
-                case QADefinition.DIN6868:
-                    if (qualityCheckDefinition.Variant == QualityCheckVariant.Acceptance)
+                case QADefinition.QA_DIN_6868:
+                    if (qualityCheckDefinition.Variant == QualityCheckVariant.AcceptanceTest)
                         return new DinAcceptanceStartupOptions
                         {
                             OutputPath = _dataContainerPath,
@@ -155,7 +156,7 @@ namespace Evvovik.DPEvaluation.CLI.DataContainerParsing
                             VolumeSize = qualityCheckDefinition.VolumeSize,
                             MeanMeasuredDose = GetDoseMeasurementFromFile()
                         };
-                    if (qualityCheckDefinition.Variant == QualityCheckVariant.Constancy)
+                    if (qualityCheckDefinition.Variant == QualityCheckVariant.ConstancyTest)
                     {
                         var result = new DinConstancyStartupOptions
                         {
@@ -197,15 +198,15 @@ namespace Evvovik.DPEvaluation.CLI.DataContainerParsing
                         return result;
                     }
                     break;
-                case QADefinition.Cfr:
-                    if (qualityCheckDefinition.Variant == QualityCheckVariant.Acceptance)
+                case QADefinition.QA_21CFR1020:
+                    if (qualityCheckDefinition.Variant == QualityCheckVariant.AcceptanceTest)
                         return new CfrAcceptanceStartupOptions
                         {
                             OutputPath = _dataContainerPath,
                             Volumes = GetVolumeFileNames(),
                             VolumeSize = qualityCheckDefinition.VolumeSize
                         };
-                    if (qualityCheckDefinition.Variant == QualityCheckVariant.Constancy)
+                    if (qualityCheckDefinition.Variant == QualityCheckVariant.ConstancyTest)
                         return new CfrConstancyStartupOptions
                         {
                             OutputPath = _dataContainerPath,
@@ -213,8 +214,8 @@ namespace Evvovik.DPEvaluation.CLI.DataContainerParsing
                             VolumeSize = qualityCheckDefinition.VolumeSize
                         };
                     break;
-                case QADefinition.UK:
-                    if (qualityCheckDefinition.Variant == QualityCheckVariant.Acceptance)
+                case QADefinition.QA_HPA_RPD0653:
+                    if (qualityCheckDefinition.Variant == QualityCheckVariant.AcceptanceTest)
                         return new UkAcceptanceStartupOptions
                         {
                             OutputPath = _dataContainerPath,
@@ -222,7 +223,7 @@ namespace Evvovik.DPEvaluation.CLI.DataContainerParsing
                             VolumeSize = qualityCheckDefinition.VolumeSize,
                             RotatedVolumes = GetRotatedVolumeFileNames()
                         };
-                    if (qualityCheckDefinition.Variant == QualityCheckVariant.Constancy)
+                    if (qualityCheckDefinition.Variant == QualityCheckVariant.ConstancyTest)
                     {
                         // The previous result is loaded first, so that a missing file is logged
                         // before any volume lookup.

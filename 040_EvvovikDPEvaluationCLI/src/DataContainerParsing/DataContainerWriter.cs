@@ -1,5 +1,6 @@
 using Evvovik.Acquisition.Common.DataStorage;
 using Evvovik.Acquisition.Common.Defines;
+using DataContainer = Evvovik.Acquisition.Common.DataStorage.DataContainer;
 using Evvovik.Phobos.Common.Results;
 using System.IO;
 using System.Text;
@@ -24,11 +25,11 @@ namespace Evvovik.DPEvaluation.CLI.DataContainerParsing
                 throw new DirectoryNotFoundException(
                     $"Could not write to the data container. The provided directory '{dataContainerPath}' was not found");
 
-            _dataContainer = new DataContainer(dataContainerPath);
+            _dataContainer = new DataContainer(Path.GetFullPath(dataContainerPath));
             // Creating a writer removes all earlier output packages, and blocks until that
             // finishes. This happens even if nothing is written afterwards, so build it only once
             // results are about to be stored.
-            _dataContainer.DataPackages.DeleteAll(DataPackageOrigin.OutputData, FileType.Unknown).Wait();
+            _dataContainer.DataPackages.DeleteAll(DataPackageOrigin.DataProcessingEvaluation, FileType.FILE_TYPE_UNKNOWN).Wait();
         }
 
         /// <summary>
@@ -39,8 +40,8 @@ namespace Evvovik.DPEvaluation.CLI.DataContainerParsing
         {
             var dataPackage = new DataPackage
                               {
-                                  FileType = FileType.TiffImage,
-                                  Origin = DataPackageOrigin.OutputData,
+                                  FileType = FileType.FILE_TYPE_PREVIEWIMAGE,
+                                  Origin = DataPackageOrigin.DataProcessingEvaluation,
                                   FileName = DPEVAL_RESULT_IMAGE,
                                   Data = tiffImageBytes
                               };
@@ -55,8 +56,8 @@ namespace Evvovik.DPEvaluation.CLI.DataContainerParsing
 
             var dataPackage = new DataPackage
             {
-                FileType = FileType.DPEvalResult,
-                Origin = DataPackageOrigin.OutputData,
+                FileType = FileType.FILE_TYPE_ACCEPTANCE_RESULT,
+                Origin = DataPackageOrigin.DataProcessingEvaluation,
                 FileName = DPEVAL_RESULT_FILE,
                 Data = Encoding.UTF8.GetBytes(serializedResult)
             };

@@ -24,16 +24,16 @@ namespace Evvovik.DPEvaluation.DIN6868.Configuration
 
             switch (volumeSize)
             {
-                case VolumeSize.E17:
+                case VolumeSize.Vol_5x5:
                     volumeSizeDependant = new VolumeSizeDependantSettings(volumeSize, 50, 5);
                     break;
-                case VolumeSize.E13:
+                case VolumeSize.Vol_8x8:
                     volumeSizeDependant = new VolumeSizeDependantSettings(volumeSize, 80, 0);
                     break;
-                case VolumeSize.E19:
+                case VolumeSize.Vol_11x10:
                     volumeSizeDependant = new VolumeSizeDependantSettings(volumeSize, 110, 0);
                     break;
-                case VolumeSize.E32:
+                case VolumeSize.Vol_17x13:
                     volumeSizeDependant = new VolumeSizeDependantSettings(volumeSize, 170, 100);
                     break;
                 default:

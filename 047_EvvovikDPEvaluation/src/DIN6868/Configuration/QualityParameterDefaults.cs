@@ -13,19 +13,19 @@ namespace Evvovik.DPEvaluation.DIN6868.Configuration
         {
             // Each property is a factory, so every call returns a new ParamBaseClass and callers
             // never share or change one instance.
-            ContrastToNoiseRatio = () => new ParamBaseClass(target: 0.0, lowerSpec: 40, upperSpec: 40, min: null, precision: 3);
-            DoseConstancy = () => new ParamBaseClass(target: 0.0, lowerSpec: 40, upperSpec: 40, min: null, precision: 3);
-            DoseReproducibility = () => new ParamBaseClass(target: 0.0, lowerSpec: 10, upperSpec: 10, min: null, precision: 3);
+            ContrastToNoiseRatio = () => new ParamBaseClass(reference: 0.0, lowerTolerance: 40, upperTolerance: 40, value: null, precision: 3);
+            DoseConstancy = () => new ParamBaseClass(reference: 0.0, lowerTolerance: 40, upperTolerance: 40, value: null, precision: 3);
+            DoseReproducibility = () => new ParamBaseClass(reference: 0.0, lowerTolerance: 10, upperTolerance: 10, value: null, precision: 3);
             // The parameters with an infinite upper spec have no upper bound on the value.
-            Homogeneity = () => new ParamBaseClass(target: 5, lowerSpec: 0, upperSpec: double.PositiveInfinity, min: null, precision: 3);
+            Homogeneity = () => new ParamBaseClass(reference: 5, lowerTolerance: 0, upperTolerance: double.PositiveInfinity, value: null, precision: 3);
             // Here lowerSpec is 100 and upperSpec is 0, unlike the symmetric pairs used for the
             // other parameters.
-            IsoCenterDose = () => new ParamBaseClass(target: 50.0, lowerSpec: 100, upperSpec: 0.0, min: null, precision: 3);
-            ModulationTransferFunction10 = () => new ParamBaseClass(target: 1, lowerSpec: 0, upperSpec: double.PositiveInfinity, min: null, precision: 3);
-            ModulationTransferFunction50 = () => new ParamBaseClass(target: 0.0, lowerSpec: 40, upperSpec: 40, min: null, precision: 3);
-            QualityIndicator = () => new ParamBaseClass(target: 100, lowerSpec: 0, upperSpec: double.PositiveInfinity, min: null, precision: 3);
+            IsoCenterDose = () => new ParamBaseClass(reference: 50.0, lowerTolerance: 100, upperTolerance: 0.0, value: null, precision: 3);
+            ModulationTransferFunction10 = () => new ParamBaseClass(reference: 1, lowerTolerance: 0, upperTolerance: double.PositiveInfinity, value: null, precision: 3);
+            ModulationTransferFunction50 = () => new ParamBaseClass(reference: 0.0, lowerTolerance: 40, upperTolerance: 40, value: null, precision: 3);
+            QualityIndicator = () => new ParamBaseClass(reference: 100, lowerTolerance: 0, upperTolerance: double.PositiveInfinity, value: null, precision: 3);
             // SpatialResolution is the only parameter with precision 4; all others use 3.
-            SpatialResolution = () => new ParamBaseClass(target: 40.0, lowerSpec: 1, upperSpec: 1, min: null, precision: 4);
+            SpatialResolution = () => new ParamBaseClass(reference: 40.0, lowerTolerance: 1, upperTolerance: 1, value: null, precision: 4);
         }
 
 		/// <summary>

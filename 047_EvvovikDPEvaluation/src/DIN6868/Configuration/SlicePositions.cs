@@ -58,7 +58,7 @@ namespace Evvovik.DPEvaluation.DIN6868.Configuration
         /// </summary>
         public SlicePositions(VolumeSize volumeSize)
         {
-            if (volumeSize == VolumeSize.E17)
+            if (volumeSize == VolumeSize.Vol_5x5)
             {
                 HomogeneityAxialSlicePositionZ = 15;
                 CoronalSlicePositionY = -10;

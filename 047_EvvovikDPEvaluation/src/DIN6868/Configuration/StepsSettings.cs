@@ -33,7 +33,7 @@ namespace Evvovik.DPEvaluation.DIN6868.Configuration
 
             // Only E17 changes these flags; every other size keeps the lower edge and disallows
             // horizontal length measurement.
-            if (volumeSizeDependant.VolumeSize == Phobos.Common.DefinitionTypes.VolumeSize.E17)
+            if (volumeSizeDependant.VolumeSize == Phobos.Common.DefinitionTypes.VolumeSize.Vol_5x5)
             {
                 UseLowerEdge = false;
                 AllowHorizontalLengthMeasurement = true;

@@ -81,7 +81,7 @@ namespace Evvovik.DPEvaluation.DIN6868.InspectionImages
             {
                 // Only 60 mm volumes get the grey value remapping, and it writes over the
                 // projection image data in place.
-                if (exposureData.VolumeSize == VolumeSize.Size60mm)
+                if (exposureData.VolumeSize == VolumeSize.Vol_5x5)
                 {
                     var lut = InitializeLut();
                     LutLookup(exposureData.ProjectionImage.DataView, lut);

@@ -2,7 +2,6 @@ using Evvovik.DPEvaluation.DIN6868.Configuration;
 using Evvovik.DPEvaluation.DIN6868.Steps.AxialSlicing;
 using Evvovik.DPEvaluation.DIN6868.Steps.Homogeneity;
 using Evvovik.DPEvaluation.PhantomDIN.Steps.RoiDetection;
-using Evvovik.DPEvaluation.PhantomDIN.Exposures;
 using Evvovik.DPEvaluation.PhantomDIN.Steps;
 using Evvovik.DPEvaluation.PhantomDIN.Steps.ContrastToNoiseRatio.Constancy;
 using Evvovik.DPEvaluation.PhantomDIN.Steps.ModulationTransferFunction.Constancy;

@@ -7,7 +7,6 @@ using Evvovik.DPEvaluation.DIN6868.Steps.AxialSlicing;
 using Evvovik.DPEvaluation.DIN6868.Steps.DoseConstancy;
 using Evvovik.DPEvaluation.DIN6868.Steps.DoseReproducibility;
 using Evvovik.DPEvaluation.DIN6868.Steps.Homogeneity;
-using Evvovik.DPEvaluation.DIN6868.Steps.SpatialResolution;
 using Evvovik.DPEvaluation.PhantomDIN.Steps;
 using Evvovik.DPEvaluation.PhantomDIN.Steps.ContrastToNoiseRatio;
 using Evvovik.DPEvaluation.PhantomDIN.Steps.ModulationTransferFunction;

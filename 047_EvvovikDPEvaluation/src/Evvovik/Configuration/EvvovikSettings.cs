@@ -32,7 +32,7 @@ namespace Evvovik.DPEvaluation.Evvovik.Configuration
             this.SagittalSlicePosition = 0.5;
 
             // specialized code for specific volume sizes
-            if (volumeSize == VolumeSize.Size256x256x256)
+            if (volumeSize == VolumeSize.Vol_17x13)
             {
                 // The 256 volume moves the axial slice below centre and the coronal slice above
                 // centre.
@@ -43,7 +43,7 @@ namespace Evvovik.DPEvaluation.Evvovik.Configuration
                 return;
             }
 
-            if (volumeSize == VolumeSize.Size512x512x512)
+            if (volumeSize == VolumeSize.Vol_11x10)
             {
                 this.AxialSlicePosition = 0.5;
                 this.CoronalSlicePosition = 0.4;

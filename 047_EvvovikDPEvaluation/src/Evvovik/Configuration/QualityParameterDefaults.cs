@@ -21,49 +21,49 @@ namespace Evvovik.DPEvaluation.Evvovik.Configuration
             // Each property is a factory, so every call returns a new parameter with Value null.
             // Callers can set Value without affecting other results.
             this.Contrast = () => new ParamBaseClass(
-                nominal: 0.093,
-                min: 50.0,
-                max: 100.0,
+                reference: 0.093,
+                lowerTolerance: 50.0,
+                upperTolerance: 100.0,
                 value: null, 
                 precision: 3);
 
             // The MTF limits use an infinite max, so only the lower bound restricts them.
             this.ModulationTransferFunction10 = () => new ParamBaseClass(
-                nominal: 1.7,
-                min: 0.0,
-                max: double.PositiveInfinity,
+                reference: 1.7,
+                lowerTolerance: 0.0,
+                upperTolerance: double.PositiveInfinity,
                 value: null, 
                 precision: 3);
 
             this.ModulationTransferFunction50 = () => new ParamBaseClass(
-                nominal: 0.7,
-                min: 0.0,
-                max: double.PositiveInfinity,
+                reference: 0.7,
+                lowerTolerance: 0.0,
+                upperTolerance: double.PositiveInfinity,
                 value: null, 
                 precision: 3);
 
             this.ProjectionImageQuality = () => new ParamBaseClass(
-                nominal: 14400.0,
-                min: 15.0,
-                max: 100.0,
+                reference: 14400.0,
+                lowerTolerance: 15.0,
+                upperTolerance: 100.0,
                 value: null, 
                 precision: 3);
 
             this.SignalToNoiseRatio = () => new ParamBaseClass(
-                nominal: 22.0,
-                min: 25.0,
-                max: 100.0,
+                reference: 22.0,
+                lowerTolerance: 25.0,
+                upperTolerance: 100.0,
                 value: null, 
                 precision: 3);
 
             // Only the 512 and 128 volumes replace the projection limits, for example nominal
             // 22571 and min 30 instead of 14400 and 15. All other sizes keep the values set above.
-            if (volumeSize == VolumeSize.Size512x512x512 || volumeSize == VolumeSize.Size128x128x128)
+            if (volumeSize == VolumeSize.Vol_11x10 || volumeSize == VolumeSize.Vol_8x8)
             {
                 this.ProjectionImageQuality = () => new ParamBaseClass(
-                    nominal: 22571.0,
-                    min: 30.0,
-                    max: 100.0,
+                    reference: 22571.0,
+                    lowerTolerance: 30.0,
+                    upperTolerance: 100.0,
                     value: null, 
                     precision: 3);
             }

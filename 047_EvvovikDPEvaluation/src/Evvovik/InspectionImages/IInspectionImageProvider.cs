@@ -16,6 +16,6 @@ namespace Evvovik.DPEvaluation.Evvovik.InspectionImages
             ExposureData<T> exposureData,
             SagittalSlicingResult slices,
             IInspectionImageSettings settings)
-            where T : IComparable, IFormattable, IConvertible, IComparable<T>, IEquatable<T>;
+            where T : struct, IComparable, IFormattable, IConvertible, IComparable<T>, IEquatable<T>;
     }
 }

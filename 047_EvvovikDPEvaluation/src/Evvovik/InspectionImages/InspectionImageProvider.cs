@@ -69,7 +69,7 @@ namespace Evvovik.DPEvaluation.Evvovik.InspectionImages
             ExposureData<T> exposureData,
             SagittalSlicingResult slices,
             IInspectionImageSettings settings)
-            where T : IComparable, IFormattable, IConvertible, IComparable<T>, IEquatable<T>
+            where T : struct, IComparable, IFormattable, IConvertible, IComparable<T>, IEquatable<T>
         {
             // The order of the adds fixes the order of the parts in the combined image: sagittal,
             // coronal, axial, projection.

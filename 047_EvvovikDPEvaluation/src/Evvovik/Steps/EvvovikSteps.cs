@@ -1,6 +1,5 @@
 using System;
 using Evvovik.DataProcessing.Base.DataTypes;
-using Evvovik.DPEvaluation.DataProcessing.Shared.Interfaces;
 using Evvovik.DPEvaluation.PhantomEvvovik.Steps.ModulationTransferFunction;
 using Evvovik.DPEvaluation.PhantomEvvovik.Steps.SagittalSlicing;
 using Evvovik.DPEvaluation.Evvovik.Configuration;

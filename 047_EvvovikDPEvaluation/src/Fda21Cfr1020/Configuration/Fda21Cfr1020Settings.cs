@@ -27,12 +27,12 @@ namespace Evvovik.DPEvaluation.Fda21Cfr1020.Configuration
 
             // Large20cm uses axial 0.4 and coronal 0.6, and Medium14cm uses axial 0.5 and coronal
             // 0.4. Every other size falls through to 0.5 for both.
-            if (VolumeSize.Large20cm == volumeSize)
+            if (VolumeSize.Vol_17x13 == volumeSize)
             {
                 AxialSlicePosition = 0.4d;
                 CoronalSlicePosition = 0.6d;
             }
-            else if (VolumeSize.Medium14cm == volumeSize)
+            else if (VolumeSize.Vol_11x10 == volumeSize)
             {
                 AxialSlicePosition = 0.5d;
                 CoronalSlicePosition = 0.4d;

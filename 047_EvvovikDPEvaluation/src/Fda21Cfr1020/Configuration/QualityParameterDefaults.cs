@@ -20,7 +20,7 @@ namespace Evvovik.DPEvaluation.Fda21Cfr1020.Configuration
             // MeanReferenceMaterial1 depends on volumeSize: 1345 for Large20cm and 1246 for every
             // other size.
             ContrastScaleQuality = () => new ParamBaseClass(0.00064d, 100d, double.PositiveInfinity, null, 5);
-            MeanReferenceMaterial1 = () => new ParamBaseClass(volumeSize == VolumeSize.Large20cm ? 1345d : 1246d, 10d, 10d, null, 3);
+            MeanReferenceMaterial1 = () => new ParamBaseClass(volumeSize == VolumeSize.Vol_17x13 ? 1345d : 1246d, 10d, 10d, null, 3);
             MeanReferenceMaterial2 = () => new ParamBaseClass(859d, 100d, double.PositiveInfinity, null, 3);
             ModulationTransferFunction10 = () => new ParamBaseClass(1d, 0d, double.PositiveInfinity, null, 3);
             ModulationTransferFunction50 = () => new ParamBaseClass(0.7d, 0d, double.PositiveInfinity, null, 3);

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using JetBrains.Annotations;
+using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
 using Evvovik.DataProcessing.Base.DataTypes;
 using Evvovik.DPEvaluation.Fda21Cfr1020.Configuration;
 using Evvovik.DPEvaluation.Fda21Cfr1020.Steps.ContrastScaleAndNoise;

@@ -10,9 +10,7 @@ using Evvovik.Acquisition.Common.Defines.DTOs;
 using Evvovik.Acquisition.Common.Defines.Exceptions;
 using Evvovik.Acquisition.Common.Defines.Media;
 using Evvovik.Acquisition.Common.Utils;
-using Evvovik.DPEvaluation.Common.Extensions;
 using Evvovik.DPEvaluation.Common.Logging;
-using Evvovik.DPEvaluation.Data.Shared.Media;
 
 namespace Evvovik.DPEvaluation.Shared.IO
 {
@@ -45,10 +43,7 @@ namespace Evvovik.DPEvaluation.Shared.IO
         {
             Log = log ?? new LoggingService<MhdReader>();
 
-            // The whole path is lower-cased. Every later path and the data file extension are
-            // derived from this lower-case string, so ".RAW" or ".TIF" on disk still match the
-            // extension checks below.
-            _actualHeaderFile = fileToProcess.ToLower();
+            _actualHeaderFile = fileToProcess;
             if (!File.Exists(_actualHeaderFile))
             {
                 throw new FileNotFoundException("File not found", _actualHeaderFile);
@@ -62,11 +57,11 @@ namespace Evvovik.DPEvaluation.Shared.IO
             var headerFileDir = Path.GetDirectoryName(_actualHeaderFile);
             // ElementDataFile is taken from the header and is resolved relative to the header's
             // directory.
-            _actualDataFile = headerFileDir + @"\" + _header.ElementDataFile;
+            _actualDataFile = Path.Combine(headerFileDir, _header.ElementDataFile);
             // The trailing separator is needed for the prefix test below. Without it, a sibling
             // directory whose name starts with the same text (for example "scans2" next to
             // "scans") would also pass the check.
-            var dataFileBaseDir = Path.GetFullPath(headerFileDir + @"\");
+            var dataFileBaseDir = Path.GetFullPath(Path.Combine(headerFileDir, "." + Path.DirectorySeparatorChar));
             // Both paths are normalized with GetFullPath before comparing. A header entry
             // containing ".." that resolves outside the header's directory is therefore rejected
             // before any file access.
@@ -92,8 +87,8 @@ namespace Evvovik.DPEvaluation.Shared.IO
             }
 
             // The extension picks the reader here and is checked again in GetPart. Both checks
-            // must list the same extensions.
-            _extDataFile = Path.GetExtension(_actualDataFile);
+            // must list the same extensions. It is lower-cased, so ".RAW" or ".TIF" on disk still match.
+            _extDataFile = Path.GetExtension(_actualDataFile).ToLower();
 
             if (".raw" == _extDataFile)
             {
@@ -275,7 +270,7 @@ namespace Evvovik.DPEvaluation.Shared.IO
 
             var volParamDeserialized = XmlHelper<VolumeParameter>.DeserializeFromXml(volParam);
 
-            imageMd.MediaClassification = MediaClassification.DICOM;
+            imageMd.MediaClassification = MediaClassification.ExtraoralXRayVolume;
 
             var volMdsl = new VolumeSliceMetaData();
 
@@ -365,7 +360,7 @@ namespace Evvovik.DPEvaluation.Shared.IO
             var imageMdBlob = SerializeToBlob(imageMd);
             result.AddMetaData(new GenericMetaData
             {
-                Key = MetaDataKind.ImageMetaData,
+                Key = MetaDataKind.GeneralImageMetaData,
                 Value = imageMdBlob
             });
 
@@ -489,7 +484,7 @@ namespace Evvovik.DPEvaluation.Shared.IO
             var dataProcessingDto = GetDataProcessingDTO(recoXVersion);
             result.AddMetaData(new GenericMetaData
             {
-                Key = MetaDataKind.MigrationInfo,
+                Key = MetaDataKind.DataProcessing,
                 Value = dataProcessingDto
             });
             return true;

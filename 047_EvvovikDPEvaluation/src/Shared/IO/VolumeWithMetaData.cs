@@ -46,7 +46,7 @@ namespace Evvovik.DPEvaluation.Shared.IO
             this.MetaDataCache.Add(key, value);
         }
 
-        public (TValue Value, bool HasValue) GetMetaData<TValue>(string key, TValue defaultValue = default)
+        public (TValue value, bool found) GetMetaData<TValue>(string key, TValue defaultValue = default)
         {
             return this.MetaDataCache.Get(key, defaultValue);
         }

@@ -11,7 +11,7 @@ namespace Evvovik.DPEvaluation.Shared.InspectionImages
         {
             // slicePosition is a fraction of the volume extent; 0.5 on 400 slices picks index 200.
             // Values at or above 1.0 reach past the last index.
-            IVolumeSlice<T> slice = volume.GetSlice((int)(slicePosition * volume.VolSizeY), VolumeSliceOrientation.YZRight);
+            IVolumeSlice<T> slice = volume.GetSlice((int)(slicePosition * volume.VolSizeY), VolumeSliceOrientation.Coronal);
 
             // A float slice is returned as is; any other type is converted, and the result is cast
             // to VolumeSlice<float>.
@@ -20,7 +20,7 @@ namespace Evvovik.DPEvaluation.Shared.InspectionImages
 
         public IVolumeSlice<float> ComputeAxialSlice<T>(IVolume<T> volume, double slicePosition)
         {
-            IVolumeSlice<T> slice = volume.GetSlice((int)(slicePosition * volume.VolSizeZ), VolumeSliceOrientation.XYTop);
+            IVolumeSlice<T> slice = volume.GetSlice((int)(slicePosition * volume.VolSizeZ), VolumeSliceOrientation.Axial);
 
             return slice is IVolumeSlice<float> castSlice ? castSlice : (VolumeSlice<float>)ImageGenericConverter.ConvertImage<T, float>(slice);
         }

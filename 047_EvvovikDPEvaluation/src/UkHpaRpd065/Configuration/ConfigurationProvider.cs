@@ -21,19 +21,19 @@ namespace Evvovik.DPEvaluation.UkHpaRpd065.Configuration
             IVolumeSizeDependantSettings configuration;
             switch (volumeSize)
             {
-                case VolumeSize.V80:
+                case VolumeSize.Vol_8x8:
                     {
-                        configuration = new VolumeSizeDependantSettings(VolumeSize.V80, 80, 0);
+                        configuration = new VolumeSizeDependantSettings(VolumeSize.Vol_8x8, 80, 0);
                     }
                     break;
-                case VolumeSize.V110:
+                case VolumeSize.Vol_11x10:
                     {
-                        configuration = new VolumeSizeDependantSettings(VolumeSize.V110, 110, 0);
+                        configuration = new VolumeSizeDependantSettings(VolumeSize.Vol_11x10, 110, 0);
                     }
                     break;
-                case VolumeSize.V170:
+                case VolumeSize.Vol_17x13:
                     {
-                        configuration = new VolumeSizeDependantSettings(VolumeSize.V170, 170, 100);
+                        configuration = new VolumeSizeDependantSettings(VolumeSize.Vol_17x13, 170, 100);
                     }
                     break;
                 // Any other size is rejected here, so later steps never see unconfigured sizes.

@@ -15,12 +15,12 @@ namespace Evvovik.DPEvaluation.UkHpaRpd065.Configuration
         public SlicePositions(VolumeSize volumeSize)
         {
             // The default coronal Y of +10 applies only to V170. V80 and V110 use -10 instead.
-            if (volumeSize == VolumeSize.V110)
+            if (volumeSize == VolumeSize.Vol_11x10)
             {
                 this.CoronalSlicePositionY = -10;
             }
 
-            if (volumeSize == VolumeSize.V80)
+            if (volumeSize == VolumeSize.Vol_8x8)
             {
                 this.CoronalSlicePositionY = -10;
             }

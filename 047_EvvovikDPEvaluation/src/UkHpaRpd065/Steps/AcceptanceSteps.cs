@@ -1,7 +1,6 @@
 using System;
 using Evvovik.DataProcessing.Base.Interfaces;
 using Evvovik.DPEvaluation.PhantomDIN;
-using Evvovik.DPEvaluation.PhantomDIN.Shared;
 using Evvovik.DPEvaluation.PhantomDIN.Steps;
 using Evvovik.DPEvaluation.PhantomDIN.Steps.ContrastToNoiseRatio;
 using Evvovik.DPEvaluation.PhantomDIN.Steps.LengthMeasurement;
@@ -9,7 +8,6 @@ using Evvovik.DPEvaluation.PhantomDIN.Steps.ModulationTransferFunction;
 using Evvovik.DPEvaluation.PhantomDIN.Steps.RoiDetection;
 using Evvovik.DPEvaluation.Shared;
 using Evvovik.DPEvaluation.UkHpaRpd065.Configuration;
-using Evvovik.DPEvaluation.UkHpaRpd065.Shared;
 using Evvovik.DPEvaluation.UkHpaRpd065.Steps.AxialSlicing;
 using Evvovik.DPEvaluation.UkHpaRpd065.Steps.ImageNoise;
 using Evvovik.DPEvaluation.UkHpaRpd065.Steps.MaterialIntensity;
@@ -133,12 +131,12 @@ public sealed class AcceptanceSteps : IAcceptanceSteps
         ImageNoiseResult imageNoise =
             ImageNoiseStep.ComputeImageNoise(
                 axialSlices.AxialNoiseAboveCenter, axialSlices.AxialNoiseBelowCenter, axialSlices.AxialNoiseBottom,
-                detectedUKRois.Noise);
+                detectedUKRois.Noise, previousCheckResult: null);
 
         // A null uniformityResult marks the acceptance run, with no earlier baseline.
         var uniformity = UniformityStep.ComputeUniformityIndicator(
             axialSlices.AxialUniformityAboveCenter, axialSlices.AxialUniformityBelowCenter, axialSlices.AxialUniformityBottom,
-            detectedRois.Homogeneity, uniformityResult: null, settings.RenderRegionsOfInterest);
+            detectedRois.Homogeneity, previousResult: null, settings.RenderRegionsOfInterest);
        
 
         // The sagittal and coronal lengths use the kernels found by the UK detection, not the DIN
@@ -159,7 +157,7 @@ public sealed class AcceptanceSteps : IAcceptanceSteps
             MaterialIntensityStep.ComputeImageMeans(
                 axialSlices.AxialIntensity,
                 detectedUKRois.MaterialIntensity.Air, detectedUKRois.MaterialIntensity.PMMA,
-                detectedUKRois.MaterialIntensity.PVC, materialIntensityResult: null);
+                detectedUKRois.MaterialIntensity.PVC, previousResult: null);
         // The argument order must match the AcceptanceStepsResult constructor, because several
         // parameters share a type and a swap would still compile.
         return new(

@@ -1,7 +1,6 @@
 using System;
 using Evvovik.DataProcessing.Base.Interfaces;
 using Evvovik.DPEvaluation.PhantomDIN;
-using Evvovik.DPEvaluation.PhantomDIN.Shared;
 using Evvovik.DPEvaluation.PhantomDIN.Steps;
 using Evvovik.DPEvaluation.PhantomDIN.Steps.ContrastToNoiseRatio.Constancy;
 using Evvovik.DPEvaluation.PhantomDIN.Steps.LengthMeasurement;
@@ -100,7 +99,7 @@ public sealed class ConstancySteps : IConstancySteps
         // The tuple pairs the baseline MTF with the current ROIs. The acceptance path passes only
         // the ROIs.
         var modulationTransferFunction = ModulationTransferFunctionStep.ComputeModulationTransferFunction(
-            axialSlicesCenter: axialSlices.AxialCenter,
+            axialSlice: axialSlices.AxialCenter,
             (previousResult.ModulationTransferFunction, detectedRois.ModulationTransferFunction),
             qpd.ModulationTransferFunction10(),
             qpd.ModulationTransferFunction50(),

@@ -14,6 +14,6 @@ namespace Evvovik.DPEvaluation.DIN6868.Steps.AcceptanceIndicator
         /// <param name="params">Types of the input parameters.</param>
         /// <param name="measuredDoseMean">Measured dose mean in nAnC.</param>
         AcceptanceIndicatorResult ComputeAcceptanceIndicator(IVolumeSlice<float> averagedAxialSlice, 
-            (double threshold, double diameter, double ofov) @params, double measuredDoseMean);
+            (double DoseInRotationCenter, double ModulationTransferFunction50, double ContrastToNoiseRatio) @params, double measuredDoseMean);
     }
 }

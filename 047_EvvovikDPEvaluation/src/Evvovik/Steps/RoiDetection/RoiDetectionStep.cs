@@ -1,4 +1,5 @@
 using System;
+using Evvovik.DataProcessing.Base.DataTypes;
 using Evvovik.DataProcessing.Base.Interfaces;
 using Evvovik.DPEvaluation.Common.Interop;
 using Evvovik.DPEvaluation.Common.Logging;
@@ -56,7 +57,7 @@ namespace Evvovik.DPEvaluation.Evvovik.Steps.RoiDetection
 
                 // The threshold region depends on slice size and pixel spacing, so defaults are
                 // built per slice, not cached.
-                var defaults = RegionOfInterestDefaults.LoadDefaultsFor(volumeSize, sagittalSlice.Size, sagittalSlice.PixelSize);
+                var defaults = RegionOfInterestDefaults.LoadDefaultsFor(volumeSize, new ImageSize(sagittalSlice.Width, sagittalSlice.Height), sagittalSlice.PixelSize);
 
                 LogRoi("pa6  ", "before", defaults.Contrast.Pa6);
                 LogRoi("pom  ", "before", defaults.Contrast.Pom);
@@ -99,7 +100,7 @@ namespace Evvovik.DPEvaluation.Evvovik.Steps.RoiDetection
 
                 // Fallback to untuned defaults. This call throws again for an unsupported size,
                 // and that exception leaves this method.
-                var defaults = RegionOfInterestDefaults.LoadDefaultsFor(volumeSize, sagittalSlice.Size, sagittalSlice.PixelSize);
+                var defaults = RegionOfInterestDefaults.LoadDefaultsFor(volumeSize, new ImageSize(sagittalSlice.Width, sagittalSlice.Height), sagittalSlice.PixelSize);
 
                 var pa6Roi = defaults.Contrast.Pa6;
                 var pomRoi = defaults.Contrast.Pom;

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using JetBrains.Annotations;
+using Evvovik.DataProcessing.Base.DataTypes;
 using Evvovik.DataProcessing.Base.Interfaces;
 using Evvovik.DPEvaluation.Common.Interop;
 using Evvovik.DPEvaluation.Common.Logging;
@@ -45,7 +46,7 @@ namespace Evvovik.DPEvaluation.Fda21Cfr1020.Steps.RoiDetection
 
 				// Throws NotSupportedException for unsupported volume sizes; the catch below turns
 				// that into an invalid result.
-				var roiForVolumeSize = RegionOfInterestDefaults.LoadDefaultsFor(volumeSize, sagittalSlice.Size, sagittalSlice.PixelSize);
+				var roiForVolumeSize = RegionOfInterestDefaults.LoadDefaultsFor(volumeSize, new ImageSize(sagittalSlice.Width, sagittalSlice.Height), sagittalSlice.PixelSize);
 				LogRoi("MTF10", "before", roiForVolumeSize.ModulationTransferFunction10);
 				LogRoi("Pa6  ", "before", roiForVolumeSize.ContrastScale.Pa6);
 				LogRoi("Pom  ", "before", roiForVolumeSize.ContrastScale.Pom);

@@ -28,8 +28,8 @@ namespace Evvovik.DPEvaluation.PhantomDIN.Steps.ModulationTransferFunction
         public ModulationTransferFunctionResult ComputeModulationTransferFunction(
             IVolumeSlice<float> axialSlice,
             RegionOfInterestBounds mtfSearchRange,
-            Evvovik.Phobos.Common.ParamBaseClass defaultParamMtf10,
-            Evvovik.Phobos.Common.ParamBaseClass defaultParamMtf50,
+            global::Evvovik.Phobos.Common.ParamBaseClass defaultParamMtf10,
+            global::Evvovik.Phobos.Common.ParamBaseClass defaultParamMtf50,
             bool renderRegionsOfInterest = false)
         {
             List<string> validationMessages = null;

@@ -1,3 +1,4 @@
+using Evvovik.DataProcessing.Base.DataTypes;
 using Evvovik.DataProcessing.Base.Interfaces;
 
 namespace Evvovik.DPEvaluation.PhantomDIN.Steps.RoiDetection

@@ -1,4 +1,5 @@
 using Evvovik.DataProcessing.Base.Interfaces;
+using Evvovik.DPEvaluation.Common;
 using Evvovik.DPEvaluation.Shared;
 using Evvovik.Phobos.Common.DefinitionTypes;
 
@@ -19,7 +20,7 @@ namespace Evvovik.DPEvaluation.PhantomDIN.Steps.RoiDetection
         /// <param name="useLowerEdge">Only 2 available ROIs are located in DIN Phantom so we need to specify which one to take (edge selection).</param>
         /// <returns>Detected Steps ROIs (Spatial Resolution, Contrast To Noise Ratio, Modulation Transfer Function and Homogeneity) from given volume slices.</returns>
         RoiDetectionResult DetectDinRegionsOfInterest(IVolumeSlice<float> axialSlice, IVolumeSlice<float> averagedAxialSlice,
-            (VolumeSize volumeSize, uint numberOfPixels, double volumeDiameter) @params, double mtfThreshold = 10.0, bool useLowerEdge = true);
+            (VolumeSize volumeSize, uint numberOfPixelsToCrop, double volumeDiameterMm) @params, double mtfThreshold = 10.0, bool useLowerEdge = true);
     }
 
     /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
+using Evvovik.DataProcessing.Base.DataTypes;
 using Evvovik.DataProcessing.Base.Interfaces;
 using Evvovik.DPEvaluation.Common;
 using Evvovik.DPEvaluation.Common.Logging;
@@ -126,7 +127,7 @@ namespace Evvovik.DPEvaluation.PhantomDIN.Steps.RoiDetection
                     axialSlice,
                     averagedAxialSlice,
                     @params.numberOfPixelsToCrop,
-                    @params.volumeSize == VolumeSize.Size25MM);
+                    @params.volumeSize == VolumeSize.Vol_5x5);
 
                 var axialKernelRoi = kernelRois.axialKernelRoi;
                 var averagedAxialKernelRoi = kernelRois.averagedAxialKernelRoi;
@@ -140,7 +141,7 @@ namespace Evvovik.DPEvaluation.PhantomDIN.Steps.RoiDetection
 
                 // The kernel ROI is converted to millimetres for the result; the detection steps
                 // below still use the pixel ROI.
-                var roiKernelPositioned = axialKernelRoi.ToAxialRoiMM(
+                var roiKernelPositioned = RoiBaseClassExtensions.ToAxialRoiMM<float>(axialKernelRoi,
                     axialSlice.PixelSize,
                     axialSlice.VolumeParameter.VolSizeX,
                     axialSlice.VolumeParameter.VolSizeY);

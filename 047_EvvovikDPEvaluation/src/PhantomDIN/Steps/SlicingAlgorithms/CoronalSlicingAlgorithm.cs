@@ -11,12 +11,12 @@ namespace Evvovik.DPEvaluation.PhantomDIN.Steps.SlicingAlgorithms
     /// </summary>
     public sealed class CoronalSlicingAlgorithm : ICoronalSlicingAlgorithm
     {
-        public CoronalSlicingAlgorithm(Evvovik.DPEvaluation.Common.Logging.ILoggingService<CoronalSlicingAlgorithm> log = null)
+        public CoronalSlicingAlgorithm(global::Evvovik.DPEvaluation.Common.Logging.ILoggingService<CoronalSlicingAlgorithm> log = null)
         {
-            Log = log ?? new Evvovik.DPEvaluation.Common.Logging.LoggingService<CoronalSlicingAlgorithm>();
+            Log = log ?? new global::Evvovik.DPEvaluation.Common.Logging.LoggingService<CoronalSlicingAlgorithm>();
         }
 
-        private Evvovik.DPEvaluation.Common.Logging.ILoggingService<CoronalSlicingAlgorithm> Log { get; }
+        private global::Evvovik.DPEvaluation.Common.Logging.ILoggingService<CoronalSlicingAlgorithm> Log { get; }
 
         /// <inheritdoc />
         public IVolumeSlice<float> CreateSlice<T>(IVolume<T> volume, double slicePosition)

@@ -11,12 +11,12 @@ namespace Evvovik.DPEvaluation.PhantomDIN.Steps.SlicingAlgorithms
     /// </summary>
     public sealed class SagittalSlicingAlgorithm : ISagittalSlicingAlgorithm
     {
-        public SagittalSlicingAlgorithm(Evvovik.DPEvaluation.Common.Logging.ILoggingService<SagittalSlicingAlgorithm> log = null)
+        public SagittalSlicingAlgorithm(global::Evvovik.DPEvaluation.Common.Logging.ILoggingService<SagittalSlicingAlgorithm> log = null)
         {
-            Log = log ?? new Evvovik.DPEvaluation.Common.Logging.LoggingService<SagittalSlicingAlgorithm>();
+            Log = log ?? new global::Evvovik.DPEvaluation.Common.Logging.LoggingService<SagittalSlicingAlgorithm>();
         }
 
-        private Evvovik.DPEvaluation.Common.Logging.ILoggingService<SagittalSlicingAlgorithm> Log { get; }
+        private global::Evvovik.DPEvaluation.Common.Logging.ILoggingService<SagittalSlicingAlgorithm> Log { get; }
 
         /// <inheritdoc />
         public IVolumeSlice<float> CreateSlice<T>(IVolume<T> volume, double slicePosition)

@@ -41,7 +41,7 @@ namespace Evvovik.DPEvaluation.UkHpaRpd065.Steps.AxialSlicing
                 IVolume<T> volume,
                 double structureOffsetZ,
                 double[] noiseOffsetsZ)
-                where T : struct, IComparable, IComparable<T>, IConvertible, IEquatable<T>, IFormattable
+                where T : IComparable, IComparable<T>, IConvertible, IEquatable<T>, IFormattable
         {
             try
             {

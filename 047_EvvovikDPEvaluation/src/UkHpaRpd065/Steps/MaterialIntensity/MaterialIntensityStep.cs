@@ -39,7 +39,7 @@ namespace Evvovik.DPEvaluation.UkHpaRpd065.Steps.MaterialIntensity
         /// instead.
         /// </summary>
         public MaterialIntensityResult ComputeImageMeans(
-            Evvovik.DataProcessing.Base.Interfaces.IVolumeSlice<float> slice,
+            global::Evvovik.DataProcessing.Base.Interfaces.IVolumeSlice<float> slice,
             RoiBaseClass roiAir,
             RoiBaseClass roiPMMA,
             RoiBaseClass roiPVC,

@@ -32,7 +32,7 @@ namespace Evvovik.DPEvaluation.UkHpaRpd065.Steps.NonAxialSlicing
             IVolume<T> volume,
             RoiBaseClass kernel,
             double offset)
-            where T : struct, IComparable, IComparable<T>, IConvertible, IEquatable<T>, IFormattable
+            where T : IComparable, IComparable<T>, IConvertible, IEquatable<T>, IFormattable
         {
             try
             {

@@ -14,6 +14,6 @@ namespace Evvovik.DPEvaluation.UkHpaRpd065.Steps.RoiDetection
             IVolumeSlice<float> averagedAxialSlice,
             IVolumeSlice<float> sliceSagittal,
             IVolumeSlice<float> sliceCoronal,
-            (VolumeSize volumeSize, uint numberOfPixelsToCrop, double VolumeDiameter) @params);
+            (VolumeSize Index, uint IdxSlice, double volumeDiameter) @params);
     }
 }

@@ -71,7 +71,7 @@ namespace Evvovik.DPEvaluation.UkHpaRpd065.Steps.RoiDetection
                 var kernelRoiSagittal = KernelDetector.DetectDinKernelRoi(sliceSagittal, (int) @params.IdxSlice, false, true);
                 if (kernelRoiSagittal != null)
                 {
-                    kernelSagittal = kernelRoiSagittal.ToSagittalCoronalRoiMM(sliceSagittal.PixelSize,
+                    kernelSagittal = RoiBaseClassExtensions.ToSagittalCoronalRoiMM<float>(kernelRoiSagittal, sliceSagittal.PixelSize,
                         sliceSagittal.VolumeParameter.VolSizeX, sliceSagittal.VolumeParameter.VolSizeZ);
                 }
 
@@ -80,7 +80,7 @@ namespace Evvovik.DPEvaluation.UkHpaRpd065.Steps.RoiDetection
                 var kernelRoiCoronal = KernelDetector.DetectDinKernelRoi(sliceCoronal, (int)@params.IdxSlice, false, true);
                 if (kernelRoiCoronal != null)
                 {
-                    kernelCoronal = kernelRoiCoronal.ToSagittalCoronalRoiMM(sliceCoronal.PixelSize,
+                    kernelCoronal = RoiBaseClassExtensions.ToSagittalCoronalRoiMM<float>(kernelRoiCoronal, sliceCoronal.PixelSize,
                         sliceSagittal.VolumeParameter.VolSizeX, sliceSagittal.VolumeParameter.VolSizeZ);
                 }
 

@@ -16,10 +16,10 @@ namespace Evvovik.DPEvaluation.Evvovik.Steps.RoiDetection.Defaults
                                                         IPixelSize pixelSize) =>
             volumeSize switch
             {
-                VolumeSize._Unknown => throw new NotSupportedException(""),
-                VolumeSize._8x8 => new RoiDefaults8x8(sliceSize, pixelSize),
-                VolumeSize._11x10 => new RoiDefaults11x10(sliceSize, pixelSize),
-                VolumeSize._17x13 => new RoiDefaults17x13(sliceSize, pixelSize),
+                VolumeSize.Unused => throw new NotSupportedException(""),
+                VolumeSize.Vol_8x8 => new RoiDefaults8x8(sliceSize, pixelSize),
+                VolumeSize.Vol_11x10 => new RoiDefaults11x10(sliceSize, pixelSize),
+                VolumeSize.Vol_17x13 => new RoiDefaults17x13(sliceSize, pixelSize),
                 _ => throw new NotSupportedException(""),
             };
     }

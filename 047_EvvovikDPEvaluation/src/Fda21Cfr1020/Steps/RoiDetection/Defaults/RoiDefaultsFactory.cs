@@ -22,16 +22,15 @@ namespace Evvovik.DPEvaluation.Fda21Cfr1020.Steps.RoiDetection.Defaults
 		{
 			switch (volumeSize)
 			{
-				case VolumeSize.mmx200:
+				case VolumeSize.Unused:
 					throw new NotSupportedException();
-				case VolumeSize.mmx100:
+				case VolumeSize.Vol_8x8:
 					return new RoiDefaults8x8(sliceSize, pixelSize);
-				case VolumeSize.mmx150:
+				case VolumeSize.Vol_11x10:
 					return new RoiDefaults11x10(sliceSize, pixelSize);
-				case VolumeSize.mmx200_ORIGINAL:
+				case VolumeSize.Vol_17x13:
 					return new RoiDefaults17x13(sliceSize,pixelSize);
 
-				case VolumeSize.mmx200_M1:
 				default:
 					throw new NotSupportedException();
 			}

@@ -17,6 +17,6 @@ namespace Evvovik.DPEvaluation.PhantomDIN.Steps.ContrastToNoiseRatio.Constancy
         /// <param name="params">Types of the input parameters.</param>
         /// <param name="defaultParam">Defines the default parameter values for general contrast to noise parameter, e.g UpeprTolerance, LowerTolerance, ...</param>
         /// <param name="renderRegionsOfInterest">True to render Regions of Interest in given image.</param>
-        ContrastToNoiseRatioResult ComputeContrastToNoiseRatio(IVolumeSlice<float> averagedAxialSlice, (ContrastToNoiseRatioResult acceptance, RegionOfInterestBounds roi) @params, ParamBaseClass defaultParam, bool renderRegionsOfInterest);
+        ContrastToNoiseRatioResult ComputeContrastToNoiseRatio(IVolumeSlice<float> averagedAxialSlice, (ContrastToNoiseRatioResult acceptancePhantomCnr, RegionOfInterestBounds contrastToNoiseRatio) @params, ParamBaseClass defaultParam, bool renderRegionsOfInterest);
     }
 }

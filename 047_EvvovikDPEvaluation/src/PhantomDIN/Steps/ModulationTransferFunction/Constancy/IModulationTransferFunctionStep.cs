@@ -18,7 +18,7 @@ namespace Evvovik.DPEvaluation.PhantomDIN.Steps.ModulationTransferFunction.Const
         /// <param name="defaultParamMtf10">Default volume size dependant parameter for MTF at 10%.</param>
         /// <param name="defaultParamMtf50">Default volume size dependant parameter for MTF at 50%.</param>
         /// <param name="renderRegionsOfInterest">True to render Regions of Interest in given image.</param>
-        ModulationTransferFunctionResult ComputeModulationTransferFunction(IVolumeSlice<float> axialSlice, (ModulationTransferFunctionResult acceptance, RegionOfInterestBounds roi) @params,
+        ModulationTransferFunctionResult ComputeModulationTransferFunction(IVolumeSlice<float> axialSlice, (ModulationTransferFunctionResult Factory, RegionOfInterestBounds Bounds) @params,
             ParamBaseClass defaultParamMtf10, ParamBaseClass defaultParamMtf50, bool renderRegionsOfInterest = false);
     }
 }

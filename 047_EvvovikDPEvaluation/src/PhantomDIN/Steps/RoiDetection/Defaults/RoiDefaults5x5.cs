@@ -39,9 +39,9 @@ namespace Evvovik.DPEvaluation.PhantomDIN.Steps.RoiDetection.Defaults
             Homogeneity = new RegionOfInterestLayout(
                 center: new RoiBaseClass(-size*0.5, -size * 0.5, size, size),
                 left: new RoiBaseClass(-offset - size*0.5, -size * 0.5, size, size),
-                bottom: new RoiBaseClass(-size * 0.5, offset - size * 0.5, size, size),
+                lower: new RoiBaseClass(-size * 0.5, offset - size * 0.5, size, size),
                 right: new RoiBaseClass(offset - size * 0.5, -size * 0.5, size, size),
-                top: new RoiBaseClass(-size * 0.5, -offset - size * 0.5, size, size));
+                upper: new RoiBaseClass(-size * 0.5, -offset - size * 0.5, size, size));
         }
 
         /// <summary>

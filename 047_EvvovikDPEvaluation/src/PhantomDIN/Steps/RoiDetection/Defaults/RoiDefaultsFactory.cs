@@ -37,13 +37,13 @@ namespace Evvovik.DPEvaluation.PhantomDIN.Steps.RoiDetection.Defaults
             // homogeneity ROIs.
             switch (volumeSize)
             {
-                case VolumeSize.Size25MM:
+                case VolumeSize.Vol_5x5:
                     return new RoiDefaults5x5(volumeDiameter);
-                case VolumeSize.Size50MM:
+                case VolumeSize.Vol_8x8:
                     return new RoiDefaults8x8(volumeDiameter);
-                case VolumeSize.Size75MM:
+                case VolumeSize.Vol_11x10:
                     return new RoiDefaults11x10(volumeDiameter);
-                case VolumeSize.Size125MM:
+                case VolumeSize.Vol_17x13:
                     return new RoiDefaults17x13(volumeDiameter);
                 default:
                     // Any other volume size throws; RoiDetectionStep turns this into an invalid

@@ -13,13 +13,13 @@ namespace Evvovik.DPEvaluation.UkHpaRpd065.Steps.RoiDetection.Defaults
             switch (volumeSize)
             {
                 //11x10
-                case VolumeSize.Volume11x10:
+                case VolumeSize.Vol_11x10:
                     return new RoiDefaultsUK11x10(volumeDiameter);
                 //17x13
-                case VolumeSize.Volume17x13:
+                case VolumeSize.Vol_17x13:
                     return new RoiDefaultsUK17x13(volumeDiameter);
                 //8x8
-                case VolumeSize.Volume8x8:
+                case VolumeSize.Vol_8x8:
                     return new RoiDefaultsUK8x8(volumeDiameter);
                 
                 // Any other volume size throws NotSupportedException, which callers must expect.
