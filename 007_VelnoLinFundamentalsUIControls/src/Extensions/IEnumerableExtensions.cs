@@ -6,12 +6,12 @@ namespace VelnoLin.Fundamentals.UI.Controls.Extensions
     /// <summary>
     /// Extension helpers that run an action once per element.
     /// </summary>
-    internal static class IEnumerableExtensions
+    public static class IEnumerableExtensions
     {
         /// <summary>
         /// Counterpart of <see cref="List{T}.ForEach"/> for any enumerable.
         /// </summary>
-        internal static void ForEach<T>(this IEnumerable<T> enumerable, Action<T> action)
+        public static void ForEach<T>(this IEnumerable<T> enumerable, Action<T> action)
         {
             foreach (T element in enumerable)
             {
@@ -23,7 +23,7 @@ namespace VelnoLin.Fundamentals.UI.Controls.Extensions
         /// Counterpart of <see cref="List{T}.ForEach"/> for any enumerable.
         /// </summary>
         /// <remarks>Additionally provides an iteration count.</remarks>
-        internal static void ForEach<T>(this IEnumerable<T> enumerable, Action<T, int> action)
+        public static void ForEach<T>(this IEnumerable<T> enumerable, Action<T, int> action)
         {
             int i = 0;
 
