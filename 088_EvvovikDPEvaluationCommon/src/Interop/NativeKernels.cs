@@ -394,12 +394,14 @@ namespace Evvovik.DPEvaluation.Common.Interop
                 return (mean: ComputeMean(r), sd: ComputeStdDev(r));
             }).ToList();
 
+            // Separate regions are preferred; a search range narrower than one region compares overlapping positions.
             var best = (ratio: double.NaN, contrast: double.NaN, i: 0, j: 0);
+            for (var pass = 0; pass < 2 && double.IsNaN(best.ratio); pass++)
             for (var i = 0; i < path.Count; i++)
             {
                 for (var j = i + 1; j < path.Count; j++)
                 {
-                    if (Math.Abs(path[j].X - path[i].X) < path[i].Width && Math.Abs(path[j].Y - path[i].Y) < path[i].Height)
+                    if (pass == 0 && Math.Abs(path[j].X - path[i].X) < path[i].Width && Math.Abs(path[j].Y - path[i].Y) < path[i].Height)
                     {
                         continue;
                     }
@@ -414,7 +416,7 @@ namespace Evvovik.DPEvaluation.Common.Interop
 
             if (double.IsNaN(best.ratio))
             {
-                throw new InvalidOperationException("CNR search range holds no two separate regions");
+                throw new InvalidOperationException("CNR search range holds no two regions");
             }
             return stats[best.i].mean >= stats[best.j].mean
                 ? (best.ratio, best.contrast, path[best.i], path[best.j])
