@@ -29,10 +29,10 @@ namespace Evvovik.DataProcessing.Plugins.DarkCurrentCorrector
 
             switch (eventArgs.CurrentSection.FrameType)
             {
-                case FRAME_TYPE.DARK_FRAME:
+                case FRAME_TYPE.FT_DARK:
                     ProcessDarkFrames(eventArgs.Images);
                     break;
-                case FRAME_TYPE.XRAY_FRAME:
+                case FRAME_TYPE.FT_XRAY:
                     ProcessXRayFrames(eventArgs.Images);
                     break;
                 default:
@@ -130,7 +130,7 @@ namespace Evvovik.DataProcessing.Plugins.DarkCurrentCorrector
 
             // The cast drops any fractional part of the float Offset, so 12.7 becomes 12.
             foreach (var prj in newStack.GetSlices())
-                prj.ValueOffset = (ushort) _darkcurrParams.Offset;
+                prj.Offset = (ushort) _darkcurrParams.Offset;
 
             // Forward it
             ForwardDataObject(newStack);
@@ -150,7 +150,7 @@ namespace Evvovik.DataProcessing.Plugins.DarkCurrentCorrector
         public override void Initialize(string name, System.Xml.Linq.XElement xmlConfig,
             DPMetaDataStorage globalMetaData)
         {
-            base.Initialize(name, xmlConfig, globalMetaData,MinInputConnectors: -1, MaxInputConnectors: 1000);
+            base.Initialize(name, xmlConfig, globalMetaData,workerCount: -1, timeOut: 1000);
 
             // Load the parameters from the Params part in the pipeline configuration
             _darkcurrParams = DeserializeParams<DarkCurrentCorrectorParameter>(xmlConfig, true);
@@ -193,9 +193,9 @@ namespace Evvovik.DataProcessing.Plugins.DarkCurrentCorrector
         {
             // we accept projection (stacks) only
             if (MiscStaticTools.IsImageOrStack<ushort, IProjectionImage<ushort>>(dataObject))
-                return FilterDataObjectResultType.Original;
+                return FilterDataObjectResultType.PROCESSOBJECT;
 
-            return FilterDataObjectResultType.Filter;
+            return FilterDataObjectResultType.OMIT_OBJECT;
         }
 
         /// <summary>
@@ -237,7 +237,7 @@ namespace Evvovik.DataProcessing.Plugins.DarkCurrentCorrector
             catch (Exception e)
             {
                 // Errors here are reported rather than rethrown, so base.FinishAction still runs.
-                OnError(e, LogLevel.EMERGENCY, GetTranslator().GENERAL_INTERNALERROR);
+                OnError(e, LogLevel.FATAL, GetTranslator().GENERAL_INTERNALERROR);
             }
 
             base.FinishAction();

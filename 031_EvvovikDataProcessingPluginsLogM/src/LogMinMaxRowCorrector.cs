@@ -27,7 +27,7 @@ namespace Evvovik.DataProcessing.Plugins.LogMinMaxRowCorrector
         public override void Initialize(string name, XElement xmlConfig, DPMetaDataStorage globalMetaData,
             int workerCount = -1, int timeOut = 1000)
         {
-            base.Initialize(name, xmlConfig, globalMetaData);
+            base.Initialize(name, xmlConfig, globalMetaData, workerCount, timeOut);
             //Get parameters from XML
             _params = DeserializeParams<LogCorrectorParameter>(xmlConfig);
 
@@ -42,13 +42,13 @@ namespace Evvovik.DataProcessing.Plugins.LogMinMaxRowCorrector
 
         protected override FilterDataObjectResultType FilterDataObject(object dataObject)
         {
-            if (!dataObject.IsImageOrStack<float, IProjectionImage<float>>())
+            if (!MiscStaticTools.IsImageOrStack<float, IProjectionImage<float>>(dataObject))
             {
                 Logger.Warn($"Not an IImage<float> or an IImageStack, dropping input");
-                return FilterDataObjectResultType.DataObjectUnsupported;
+                return FilterDataObjectResultType.UNEXPECTED_WARN;
             }
 
-            return FilterDataObjectResultType.DataObjectOk;
+            return FilterDataObjectResultType.PROCESSOBJECT;
         }
 
         protected override bool InitAction(object dataObject)
@@ -82,7 +82,7 @@ namespace Evvovik.DataProcessing.Plugins.LogMinMaxRowCorrector
             }
             catch (Exception ex)
             {
-                OnError(ex, LogLevel.Error, GetTranslator().GENERAL_INITIALIZATION);
+                OnError(ex, LogLevel.ERROR, GetTranslator().GENERAL_INITIALIZATION);
                 return false;
             }
 

@@ -20,7 +20,7 @@ namespace Evvovik.DataProcessing.Plugins.LogMinMaxRowCorrector
             get => _bitDepth;
             // Rejects zero and negative depths, since BitDepth later sizes the lookup table as 1
             // << BitDepth.
-            set => _bitDepth = value.PropertyCheck(value > 0, "BitDepth has to be > 0");
+            set => _bitDepth = MiscStaticTools.PropertyCheck(value, value > 0, "BitDepth has to be > 0");
         }
     }
 }

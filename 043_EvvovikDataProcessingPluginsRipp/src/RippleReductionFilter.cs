@@ -50,9 +50,9 @@ namespace Evvovik.DataProcessing.Plugins.RippleReductionFilter
 			// is forwarded untouched.
 			if (dataObject is IImage<float> || dataObject is IImage<ushort> || MiscStaticTools.IsImageStack<float>(dataObject) || MiscStaticTools.IsImageStack<ushort>(dataObject))
 			{
-				return BasicDPComponent.FilterDataObjectResultType.Process;
+				return BasicDPComponent.FilterDataObjectResultType.PROCESSOBJECT;
 			}
-			return BasicDPComponent.FilterDataObjectResultType.Forward;
+			return BasicDPComponent.FilterDataObjectResultType.FORWARD;
 		}
 
 		/// <summary>
@@ -80,13 +80,13 @@ namespace Evvovik.DataProcessing.Plugins.RippleReductionFilter
 			{
 				using (var access = (IPixelAccessor<float>)(object)imageStack.Lock())
 				{
-					// The wrapper receives each slice's ValueOffset separately from the locked
+					// The wrapper receives each slice's Offset separately from the locked
 					// pixel data, one entry per slice in slice order.
 					float[] offset = new float[imageStack.SliceCount];
 					for (int i = 0; i < imageStack.SliceCount; i++)
 					{
 						var image = (object)imageStack.GetSlice(i) as IImage<float>;
-						offset[i] = image.ValueOffset;
+						offset[i] = image.Offset;
 					}
 					_wrapper.ProcessImageStack(access, offset);
 				}

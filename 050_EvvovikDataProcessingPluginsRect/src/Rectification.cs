@@ -2,8 +2,6 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Xml.Linq;
-using CommonUtils;
-using Interop;
 using Evvovik.DataProcessing.Base.ComponentTypes;
 using Evvovik.DataProcessing.Base.DataTypes;
 using Evvovik.DataProcessing.Base.Interfaces;
@@ -55,10 +53,10 @@ namespace Evvovik.DataProcessing.Plugins.Rectification
                 || (dataObject is IProjectionImage<ushort>)
                 || MiscStaticTools.IsImageStack(dataObject))
             {
-                return FilterDataObjectResultType.Accept;
+                return FilterDataObjectResultType.PROCESSOBJECT;
             }
 
-            return FilterDataObjectResultType.Ignore;
+            return FilterDataObjectResultType.OMIT_OBJECT;
         }
 
         protected override async Task<bool> InitActionAsync(object dataObject)

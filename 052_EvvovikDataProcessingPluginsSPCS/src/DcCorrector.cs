@@ -76,10 +76,10 @@ namespace Evvovik.DataProcessing.Plugins.SPCSFrameCorrections
             // projection segment arrives.
             switch (eventArgs.CurrentSection.FrameType)
             {
-                case FRAME_TYPE.FRAME_TYPE_OFFSET:
+                case FRAME_TYPE.FT_DARK:
                     ProcessDarkImages(eventArgs.Images);
                     break;
-                case FRAME_TYPE.FRAME_TYPE_PROJECTION:
+                case FRAME_TYPE.FT_XRAY:
                     ProcessXRayImages(eventArgs.Images);
                     break;
                 default:
@@ -91,11 +91,11 @@ namespace Evvovik.DataProcessing.Plugins.SPCSFrameCorrections
         /// <inheritdoc />
         protected override FilterDataObjectResultType FilterDataObject(object dataObject)
         {
-            if (dataObject.IsImageOrStack<ushort, IProjectionImage<ushort>>())
+            if (MiscStaticTools.IsImageOrStack<ushort, IProjectionImage<ushort>>(dataObject))
             {
-                return FilterDataObjectResultType.Accepted;
+                return FilterDataObjectResultType.PROCESSOBJECT;
             }
-            return FilterDataObjectResultType.RejectedCanPass;
+            return FilterDataObjectResultType.FORWARD;
         }
 
         private void SwitchPartialImage()
@@ -136,7 +136,7 @@ namespace Evvovik.DataProcessing.Plugins.SPCSFrameCorrections
             }
             catch (Exception ex)
             {
-                OnError(ex, LogLevel.Error, GetTranslator().FFPAN_FAILED);
+                OnError(ex, LogLevel.ERROR, GetTranslator().FFPAN_FAILED);
             }
         }
 
@@ -208,7 +208,7 @@ namespace Evvovik.DataProcessing.Plugins.SPCSFrameCorrections
             }
             catch (Exception ex)
             {
-                OnError(ex, LogLevel.Error, GetTranslator().FFPAN_FAILED);
+                OnError(ex, LogLevel.ERROR, GetTranslator().FFPAN_FAILED);
             }
 
             base.FinishAction();

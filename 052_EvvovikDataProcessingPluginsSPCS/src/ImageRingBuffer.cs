@@ -22,5 +22,26 @@ namespace Evvovik.DataProcessing.Plugins.SPCSFrameCorrections
         {
             Capacity = maxCount;
         }
+
+        /// <summary>
+        /// Keeps its own reference on the image; when full, the oldest image is dropped and released.
+        /// </summary>
+        public void Add(TI image)
+        {
+            while (_cache.Count > 0 && _cache.Count >= Capacity)
+            {
+                _cache.Dequeue().Release("ImageRingBuffer");
+            }
+            image.Claim("ImageRingBuffer");
+            _cache.Enqueue(image);
+        }
+
+        public void Clear()
+        {
+            while (_cache.Count > 0)
+            {
+                _cache.Dequeue().Release("ImageRingBuffer");
+            }
+        }
     }
 }

@@ -139,7 +139,7 @@ namespace Evvovik.DeviceManager.Internal.CoreModule
             var regionSettings = settingsService.LoadSettings<RegionSettings>();
             if (regionSettings == null || regionSettings.HasRegionInfo == false)
             {
-                dialogService.ShowDialog<RegionSelectionView>(useInverseBackgroundColor: false);
+                dialogService.ShowDialog<RegionSelectionView>();
             }
 
             // Startup runs after the region prompt, so startup commands see the region choice when

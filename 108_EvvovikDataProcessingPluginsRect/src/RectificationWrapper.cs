@@ -2,7 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 using Evvovik.DataProcessing.Base.DataTypes;
 using Evvovik.DataProcessing.Base.Interfaces;
-using Evvovik.DataProcessing.Plugins.Rectification.Interop;
 
 namespace Evvovik.DataProcessing.Plugins.Rectification
 {

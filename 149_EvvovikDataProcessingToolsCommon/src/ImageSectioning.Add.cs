@@ -16,6 +16,8 @@ namespace Evvovik.DataProcessing.Tools.CommonUtils
                 StartNewSection(section);
             }
 
+            // the section holds its own reference until it is emitted
+            image.Claim("ImageSectioning");
             _cached.Add(image);
             if (_targetSize > 0 && _cached.Count >= _targetSize)
             {

@@ -124,7 +124,11 @@ namespace Evvovik.DataProcessing.Tools.CommonUtils
             }
 
             // The cache is cleared even when nothing was emitted, so images without a current
-            // section are dropped.
+            // section are dropped; the section's own references are released.
+            foreach (var image in _cached.Cache)
+            {
+                image.Release("ImageSectioning");
+            }
             _cached.Clear();
         }
 

@@ -3,7 +3,9 @@
 // answers that script cannot run.
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.IO;
+using System.Security.Cryptography.X509Certificates;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
@@ -46,8 +48,24 @@ namespace CefSharp
     {
     }
 
+    public interface IRequest
+    {
+        string Url { get; }
+
+        NameValueCollection Headers { get; set; }
+    }
+
     public interface IRequestHandler
     {
+        /// <summary>
+        /// True lets the request go on despite the certificate error.
+        /// </summary>
+        bool OnCertificateError(CefErrorCode errorCode, string requestUrl, X509Certificate2 certificate);
+
+        /// <summary>
+        /// Headers set on the request here go out with it.
+        /// </summary>
+        void OnBeforeResourceLoad(IRequest request);
     }
 
     public interface ILifeSpanHandler

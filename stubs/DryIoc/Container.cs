@@ -1,5 +1,5 @@
 // Stand-in for the DryIoc 4.x container (package not served here): register/resolve with constructor
-// injection, singletons, service keys, instances, mappings, open generics, IEnumerable<T> and the rules
+// injection, singletons, service keys, instances, mappings, open generics, IEnumerable<T>, Func<T> and the rules
 // the Device Manager sets.
 using System;
 using System.Collections;
@@ -197,6 +197,9 @@ namespace DryIoc
             if (registration != null)
                 return Create(serviceType, registration, resolutionPath);
 
+            if (serviceType.IsGenericType && serviceType.GetGenericTypeDefinition() == typeof(Func<>))
+                return CreateFactory(serviceType.GetGenericArguments()[0], serviceKey);
+
             if (serviceKey == null && serviceType.IsGenericType && serviceType.GetGenericTypeDefinition() == typeof(IEnumerable<>))
                 return ResolveMany(serviceType.GetGenericArguments()[0], resolutionPath);
 
@@ -207,6 +210,17 @@ namespace DryIoc
                 ? $"Unable to resolve {serviceType}: it is not registered."
                 : $"Unable to resolve {serviceType} with service key '{serviceKey}': it is not registered.");
         }
+
+        /// <summary>
+        /// Func&lt;T&gt; wrapper: every call of the delegate resolves T anew.
+        /// </summary>
+        private object CreateFactory(Type resultType, object serviceKey)
+        {
+            return typeof(Container).GetMethod(nameof(CreateTypedFactory), BindingFlags.NonPublic | BindingFlags.Instance)
+                .MakeGenericMethod(resultType).Invoke(this, new[] { serviceKey });
+        }
+
+        private Func<T> CreateTypedFactory<T>(object serviceKey) => () => (T)Resolve(typeof(T), serviceKey);
 
         private Registration FindRegistration(Type serviceType, object serviceKey)
         {

@@ -305,7 +305,7 @@ namespace Evvovik.DeviceManager.Internal.XrayModule.ConstancyTestsOverview
             if (entryPoint.RequiresServiceMode && _applicationState.IsInServiceMode == false)
             {
                 ModalDialogResult dialogResult = _serviceModeModalWrapper.ShowServiceModeModal();
-                if (dialogResult != ModalDialogResult.Okay)
+                if (dialogResult != ModalDialogResult.Ok)
                 {
                     return;
                 }

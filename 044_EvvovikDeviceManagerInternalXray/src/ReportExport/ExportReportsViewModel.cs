@@ -182,14 +182,14 @@ namespace Evvovik.DeviceManager.Internal.XrayModule.ReportExport
             }
 
             string targetPath = null;
-            // Cancelling the folder dialog or choosing no path closes the dialog with Abort before
+            // Cancelling the folder dialog or choosing no path closes the dialog with Cancel before
             // any state changes.
             if (!_folderBrowserService.ShowDialog(
                     Resources.ReportListExportFolder,
-                    ref targetPath)
+                    out targetPath)
                     || string.IsNullOrEmpty(targetPath))
             {
-                ModalDialogResult = ModalDialogResult.Abort;
+                ModalDialogResult = ModalDialogResult.Cancel;
                 return;
             }
 
@@ -357,7 +357,7 @@ namespace Evvovik.DeviceManager.Internal.XrayModule.ReportExport
         {
             // Only a successful export closes with OK; failed or aborted exports close with
             // Cancel.
-            ModalDialogResult = ExportStatus == ExportStatus.Success ? ModalDialogResult.OK : ModalDialogResult.Cancel;
+            ModalDialogResult = ExportStatus == ExportStatus.Success ? ModalDialogResult.Ok : ModalDialogResult.Cancel;
         }
 
         private bool CanClose()

@@ -435,7 +435,7 @@ namespace Evvovik.DeviceManager.Internal.XrayModule.ReportList
                     // and a hardware set name. Tests without these could not be placed in the
                     // location, device and sensor tree.
                     _qualityCheckSummariesAt = (await _qualityCheckReportService.GetQualityChecksAsync(_includeDeleted,
-                        checkType: QualityCheckType.AcceptanceTest))
+                        type: QualityCheckType.Acceptance))
                         .Where(it =>
                             it.Standard != null
                             && !string.IsNullOrEmpty(it.DeviceLocation)
@@ -517,7 +517,7 @@ namespace Evvovik.DeviceManager.Internal.XrayModule.ReportList
         {
             // Runs even when _qualityCheckSummariesAt is null, unlike its neighbors, and hands the
             // null straight to the utility.
-            var items = _reportListDataUtil.GetDeviceViewItems(ReportViewType.Report, _qualityCheckSummariesAt, SelectedLocationId);
+            var items = _reportListDataUtil.GetDeviceViewItems(ReportViewType.Report, _qualityCheckSummariesAt, SelectedLocationId, null);
             DeviceViewItems = new ListCollectionView(items);
             RaisePropertyChanged(nameof(DeviceViewItems));
 
@@ -529,7 +529,7 @@ namespace Evvovik.DeviceManager.Internal.XrayModule.ReportList
             if (_qualityCheckSummariesAt != null)
             {
                 var items = _reportListDataUtil.GetSensorViewItems(ReportViewType.Report, _qualityCheckSummariesAt,
-                    SelectedLocationId, SelectedDeviceGuid);
+                    SelectedLocationId, SelectedDeviceGuid, null);
                 SensorViewItems = new ListCollectionView(items);
                 RaisePropertyChanged(nameof(SensorViewItems));
 
@@ -1345,7 +1345,7 @@ namespace Evvovik.DeviceManager.Internal.XrayModule.ReportList
             };
             var result = _dialogService.ShowDialog<ExportReportsView>(parameters);
 
-            if (result != ModalDialogResult.OK)
+            if (result != ModalDialogResult.Ok)
             {
                 return;
             }

@@ -61,7 +61,7 @@ namespace Evvovik.DeviceManager.Internal.XrayModule.ReportListNew
 
         private async Task<IEnumerable<QualityCheckSummary>> LoadAcceptanceTests()
         {
-            var result = await _qualityCheckReportService.GetQualityChecksAsync(onlyCheckLeaveOvers: true, qualityCheckType: QualityCheckType.AcceptanceTest).ConfigureAwait(false);
+            var result = await _qualityCheckReportService.GetQualityChecksAsync(onlyCheckLeaveOvers: true, type: QualityCheckType.Acceptance).ConfigureAwait(false);
 
             return result.Where(it => it.Standard != null && !String.IsNullOrEmpty(it.DeviceLocation) && !String.IsNullOrEmpty(it.DeviceName) && !String.IsNullOrEmpty(it.HardwareSetName));
         }
@@ -74,9 +74,9 @@ namespace Evvovik.DeviceManager.Internal.XrayModule.ReportListNew
         {
             var result = await _qualityCheckReportService
                 .GetQualityChecksAsync(onlyCheckLeaveOvers: true,
-                                       dateFrom: dateFrom == DateTime.MinValue ? null : dateFrom,
-                                       dateTo: dateTo == DateTime.MaxValue ? null : dateTo,
-                                       qualityCheckType: QualityCheckType.QualityCheck).ConfigureAwait(false);
+                                       startDate: dateFrom == DateTime.MinValue ? null : dateFrom,
+                                       endDate: dateTo == DateTime.MaxValue ? null : dateTo,
+                                       type: QualityCheckType.Constancy).ConfigureAwait(false);
 
             return result.Where(it => it.Standard != null && !String.IsNullOrEmpty(it.DeviceLocation) && !String.IsNullOrEmpty(it.DeviceName) && !String.IsNullOrEmpty(it.HardwareSetName));
         }

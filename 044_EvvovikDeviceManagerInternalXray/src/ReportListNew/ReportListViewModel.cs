@@ -100,7 +100,7 @@ namespace Evvovik.DeviceManager.Internal.XrayModule.ReportListNew
             DateRanges = new ObservableCollection<IDateRange>
             {
                 new RangeToday(), new RangeYesterday(), new RangeLast30Days(), new RangeLastSixMonths(),
-                new RangeLastYear(), new RangeLastThreeYears(), new RangeLastTenYears(), new RangeCustom()
+                new RangeLastYear(), new RangeLastThreeYears(), new RangeLastTenYears(), new RangeCustom(DateTime.Now, DateTime.Now)
             };
             // Setting DateRange here runs its setter, which already pushes the dates to the loader
             // and starts an asynchronous filter before any navigation has happened.
@@ -534,7 +534,7 @@ namespace Evvovik.DeviceManager.Internal.XrayModule.ReportListNew
             var reports = ExportQualityCheckSummaries.Select(it => ToViewItem(it)).ToList();
             var parameters = new NavigationParameters {{"SelectedItems", reports}};
             var result = _dialogService.ShowDialog<ExportReportsView>(parameters, false);
-            var isDialogAccepted = result == ModalDialogResult.OK;
+            var isDialogAccepted = result == ModalDialogResult.Ok;
             if (isDialogAccepted)
             {
                 // The export list is cleared only when the dialog is accepted; if it is cancelled,

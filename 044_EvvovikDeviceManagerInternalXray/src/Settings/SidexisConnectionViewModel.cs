@@ -257,7 +257,7 @@ namespace Evvovik.DeviceManager.Internal.XrayModule.Settings
         private void OnOk()
         {
             OnSave();
-            ModalDialogResult = ModalDialogResult.True;
+            ModalDialogResult = ModalDialogResult.Ok;
         }
 
         private bool CanDoOk()
@@ -268,7 +268,7 @@ namespace Evvovik.DeviceManager.Internal.XrayModule.Settings
         [UsedImplicitly]
         public void OnCancel()
         {
-            ModalDialogResult = ModalDialogResult.False;
+            ModalDialogResult = ModalDialogResult.Cancel;
         }
 
         private SidexisSettings CreateSettings()

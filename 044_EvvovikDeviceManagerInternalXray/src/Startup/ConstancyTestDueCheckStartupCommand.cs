@@ -78,7 +78,7 @@ namespace Evvovik.DeviceManager.Internal.XrayModule.Startup
                 return;
             }
 
-            if (_sidexisConnection.CurrentState == ConnectionState.IsConnected)
+            if (_sidexisConnection.CurrentState == ConnectionState.Connected)
             {
                 CheckConstancyTests();
             }
@@ -92,7 +92,7 @@ namespace Evvovik.DeviceManager.Internal.XrayModule.Startup
 
         private void SidexisConnectionOnStateChanged(StateChange stateChange)
         {
-            if (stateChange.NewState == ConnectionState.IsConnected)
+            if (stateChange.NewState == ConnectionState.Connected)
             {
                 // The check starts without being awaited; failures to load devices are caught
                 // inside GetConstancyTests.

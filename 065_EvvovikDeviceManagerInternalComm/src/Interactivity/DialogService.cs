@@ -55,7 +55,7 @@ public class DialogService : IDialogService
 
     public ModalDialogResult ShowDefaultDialog(string message, string caption)
     {
-        return ShowDefaultDialog(message, caption, DialogButton.OK);
+        return ShowDefaultDialog(message, caption, DialogButton.Ok);
     }
 
     public ModalDialogResult ShowDefaultDialog(string message, string caption, DialogButton buttons)
@@ -68,7 +68,7 @@ public class DialogService : IDialogService
     public ModalDialogResult ShowDefaultDialog(string message, string caption, DialogButton buttons,
         DialogIcon icon)
     {
-        return ShowDefaultDialog(message, caption, buttons, icon, DialogDefaultButton.OKButton);
+        return ShowDefaultDialog(message, caption, buttons, icon, DialogDefaultButton.Button1);
     }
 
     public ModalDialogResult ShowDefaultDialog(string message, string caption, DialogButton buttons,
@@ -81,7 +81,7 @@ public class DialogService : IDialogService
 
     public ModalDialogResult ShowDefaultDialog(string message, string detailedMessage, string caption)
     {
-        return ShowDefaultDialog(message, detailedMessage, caption, DialogButton.OK);
+        return ShowDefaultDialog(message, detailedMessage, caption, DialogButton.Ok);
     }
 
     public ModalDialogResult ShowDefaultDialog(string message, string detailedMessage, string caption,
@@ -92,21 +92,21 @@ public class DialogService : IDialogService
 
     public ModalDialogResult ShowErrorDialog(string message, string detailedMessage)
     {
-        return ShowDefaultDialog(message, detailedMessage, Resources.Error, DialogButton.OK, DialogIcon.Error);
+        return ShowDefaultDialog(message, detailedMessage, Resources.Error, DialogButton.Ok, DialogIcon.Error);
     }
 
     public ModalDialogResult ShowDefaultDialog(string message, string detailedMessage, string caption,
         DialogButton buttons,
         DialogIcon icon)
     {
-        return ShowDefaultDialog(message, detailedMessage, caption, buttons, icon, DialogDefaultButton.OKButton);
+        return ShowDefaultDialog(message, detailedMessage, caption, buttons, icon, DialogDefaultButton.Button1);
     }
 
     public ModalDialogResult ShowDefaultDialog(string message, string detailedMessage, string caption,
         DialogButton buttons, DialogIcon icon,
         DialogDefaultButton dialogDefaultButton)
     {
-        var modalDialogResult = ModalDialogResult.Unset;
+        var modalDialogResult = ModalDialogResult.Unknown;
         // The result is captured from inside the dispatcher call, so callers on other threads
         // still get it back.
         UIDispatcherContext.Invoke(() =>
@@ -125,7 +125,7 @@ public class DialogService : IDialogService
             };
 
             //Only show the cancel button when the buttons contain "Cancel"
-            var showCancel = buttons is DialogButton.OKCancel or DialogButton.YesNoCancel
+            var showCancel = buttons is DialogButton.OkCancel or DialogButton.YesNoCancel
                 or DialogButton.RetryCancel;
 
             modalDialogResult = ShowDialog(view, showCancel, parameters);
@@ -137,7 +137,7 @@ public class DialogService : IDialogService
     private ModalDialogResult ShowDialog(Type dialogType, bool showCancel = true,
         NavigationParameters parameters = null)
     {
-        var modalDialogResult = ModalDialogResult.Unset;
+        var modalDialogResult = ModalDialogResult.Unknown;
         UIDispatcherContext.Invoke(() =>
         {
             var view = ResolveDialog(dialogType);
@@ -168,7 +168,7 @@ public class DialogService : IDialogService
         try
         {
             //When the view model already has setted the modal result when showing, don't really open the dialog
-            if (viewModel.ModalDialogResult != ModalDialogResult.Unset)
+            if (viewModel.ModalDialogResult != ModalDialogResult.Unknown)
             {
                 dialogWindow.ShouldOpen = false;
             }
@@ -231,8 +231,8 @@ public class DialogService : IDialogService
     }
 
     /// <summary>
-    /// Any result other than Unset closes the dialog while it is open. Before it opens, such a
-    /// result only cancels the opening. Returning to Unset is ignored.
+    /// Any result other than Unknown closes the dialog while it is open. Before it opens, such a
+    /// result only cancels the opening. Returning to Unknown is ignored.
     /// </summary>
     private PropertyChangedEventHandler RegisterDialogResult(
         DialogWindow dialogWindow,
@@ -243,7 +243,7 @@ public class DialogService : IDialogService
             if (e.PropertyName == nameof(IModalDialog.ModalDialogResult))
             {
                 var modalDialog = (IModalDialog)sender;
-                if (modalDialog.ModalDialogResult == ModalDialogResult.Unset)
+                if (modalDialog.ModalDialogResult == ModalDialogResult.Unknown)
                 {
                     return;
                 }

@@ -20,6 +20,13 @@ namespace Evvovik.DeviceManager.Internal.CommonServicesModule.Workflow
             _log = logger;
         }
 
+        public void PerformWorkflowStep<TStep>()
+            where TStep : IWorkflowStep
+        {
+            var step = _workflowStepRetriever.Get<TStep>();
+            DoPerformWorkflowStep(step, step.CanPerform, step.Perform);
+        }
+
         public void PerformWorkflowStep(Type stepType)
         {
             var step = _workflowStepRetriever.Get(stepType);

@@ -33,7 +33,7 @@ namespace Evvovik.DeviceManager.Internal.CoreModule.Priravex
         /// </summary>
         private void OnOkay()
         {
-            ModalDialogResult = ModalDialogResult.OK;
+            ModalDialogResult = ModalDialogResult.Ok;
         }
 
         private void OnCopy()

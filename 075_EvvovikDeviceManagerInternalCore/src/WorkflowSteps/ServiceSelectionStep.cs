@@ -85,9 +85,8 @@ namespace Evvovik.DeviceManager.Internal.CoreModule.WorkflowSteps
         {
             _isExpertModeCache = isExpertMode;
             var navigationParameters = new NavigationParameters();
-            // The key is the view model property name, so renaming
-            // DeviceActionListViewModel.IsExpertMode changes the parameter the list reads.
-            navigationParameters.Add(nameof(DeviceActionListViewModel.IsExpertMode), isExpertMode);
+            // The key is the parameter name DeviceActionListViewModel reads in OnNavigatedTo.
+            navigationParameters.Add("IsExpertMode", isExpertMode);
             _navigationService.RequestNavigate<DeviceActionList>(navigationParameters);
         }
     }

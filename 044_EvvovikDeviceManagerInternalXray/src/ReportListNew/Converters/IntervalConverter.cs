@@ -54,7 +54,7 @@ namespace Evvovik.DeviceManager.Internal.XrayModule.ReportListNew.Converters
 			if (Enum.TryParse<ConstancyTestInterval>(interval.ToString(), out convertedInterval))
 				return convertedInterval;
 			else
-				return ConstancyTestInterval.Unset;
+				return ConstancyTestInterval.None;
 		}
 	}
 }

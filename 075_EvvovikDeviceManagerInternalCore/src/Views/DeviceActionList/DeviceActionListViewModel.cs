@@ -15,7 +15,7 @@ namespace Evvovik.DeviceManager.Internal.CoreModule.Views.DeviceActionList
     using API.V1.Common.Logging;
     using API.V1.Common.PluginServices;
     using API.V1.Common.Workflow;
-    using CoreModule.Resources.Properties;
+    using Evvovik.DeviceManager.CoreModule.Resources.Properties;
     using WorkflowSteps;
 
     #endregion
@@ -144,9 +144,9 @@ namespace Evvovik.DeviceManager.Internal.CoreModule.Views.DeviceActionList
                 IconResourceKey = "DevMan_IconDeviceStatistics",
                 AutomationId = "DeviceAction_DeviceStatistics"
             });
-            // The CustomAction entry here is reached only when a CustomAction-typed action is not
+            // The Custom entry here is reached only when a Custom-typed action is not
             // a CustomDeviceAction; real custom actions get their own model.
-            _models.Add(DeviceActionType.CustomAction, new DeviceActionModel(orderId: 90)
+            _models.Add(DeviceActionType.Custom, new DeviceActionModel(orderId: 90)
             {
                 DisplayName = "<Custom Action>", 
                 DisplayDescription = "This is a placeholder for a custom action of a module.",
@@ -188,7 +188,7 @@ namespace Evvovik.DeviceManager.Internal.CoreModule.Views.DeviceActionList
             {
                 // Each CustomDeviceAction gets a new model, since several custom actions can
                 // coexist and would otherwise share the single dictionary entry.
-                if (deviceAction.DeviceActionType == DeviceActionType.CustomAction && deviceAction is CustomDeviceAction customAction)
+                if (deviceAction.DeviceActionType == DeviceActionType.Custom && deviceAction is CustomDeviceAction customAction)
                 {
                     var model = MapToViewModel(customAction);
                     models.Add(model);

@@ -62,9 +62,9 @@ namespace Evvovik.DeviceManager.Internal.CoreModule.Views.Home
             if (mainCategory.RequiresServiceMode && !_applicationState.IsInServiceMode)
             {
                 var result = _dialogService.ShowDialog<ServiceModeModal>();
-                // Any result other than Okay, including a cancel or close, aborts the selection
+                // Any result other than Ok, including a cancel or close, aborts the selection
                 // without executing the category.
-                if (result != ModalDialogResult.Okay)
+                if (result != ModalDialogResult.Ok)
                 {
                     return;
                 }
