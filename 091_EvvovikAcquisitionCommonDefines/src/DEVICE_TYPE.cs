@@ -61,6 +61,11 @@ namespace Evvovik.Acquisition.Common.Defines
 		/*! 15 EO10 system*/
         DEVICE_TYPE_EO10,
 
+        EO_2D_TYPE,
+        EO_3D_TYPE,
+        DT_INTRAORAL,
+        DT_PANORAMIC,
+
         /*! A kap that cannot be identified*/
         DEVICE_TYPE_NONE= 0xFFFFFFF
 

@@ -20,5 +20,6 @@ namespace Evvovik.Acquisition.Common.Defines
         /// used for Constancy Yearly/Streak
         /// </summary>
         Yearly = 2,
+        Weekly = 3,
     }
 }

@@ -33,7 +33,7 @@ namespace Evvovik.DeviceManager.Modules.EO.MigrationModule.DataFetcher
                 // One query per device; the whole result is then split by hardware set and parent
                 // acceptance check.
                 var qualityChecks =
-                    await _qualityCheckReportService.GetQualityChecksAsync(true, deviceGuid: device.Guid)
+                    await _qualityCheckReportService.GetQualityChecksAsync(true, deviceId: device.Guid)
                         .ConfigureAwait(false);
 
                 foreach (var hardwareSet in device.HardwareSets)

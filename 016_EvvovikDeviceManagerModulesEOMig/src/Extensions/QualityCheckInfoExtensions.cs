@@ -18,9 +18,9 @@ namespace Evvovik.DeviceManager.Modules.EO.MigrationModule.Extensions
             var hardwareType = qualityCheckInfo?.QualityCheckType?.SubType;
             // A null info or a null QualityCheckType leaves both values null, so this test fails
             // and the null case is handled below.
-            if (hardwareType == HARDWARE_SET_TYPE.HST_DVT || hardwareType == HARDWARE_SET_TYPE.HST_PAN)
+            if (hardwareType == HARDWARE_SET_TYPE.THREEDEE || hardwareType == HARDWARE_SET_TYPE.PAN)
             {
-                // This Guid is also used for AcceptanceDin below, so both paths map to the same
+                // This Guid is also used for DIN161_6868 below, so both paths map to the same
                 // standard record.
                 return new QualityCheckStandard(new Guid("C297D00B-E8E6-4C8F-B4CF-B14AB1DBE34F"),
                     Resources.QualityCheckStandardName_DIN, false);
@@ -28,10 +28,10 @@ namespace Evvovik.DeviceManager.Modules.EO.MigrationModule.Extensions
             if (checkType != null)
                 switch (checkType.Value)
                 {
-                    case Evvovik.Acquisition.Common.Defines.QualityCheckType.CheckTypeEnum.EvvovikAcceptance:
+                    case Evvovik.Acquisition.Common.Defines.QualityCheckType.CheckTypeEnum.Evvovik:
                         return new QualityCheckStandard(new Guid("D0B441E3-C656-4C71-9DCA-E6A89188C51D"),
                             Resources.QualityCheckStandardName_Evvovik, false);
-                    case Evvovik.Acquisition.Common.Defines.QualityCheckType.CheckTypeEnum.AcceptanceDin:
+                    case Evvovik.Acquisition.Common.Defines.QualityCheckType.CheckTypeEnum.DIN161_6868:
                         return new QualityCheckStandard(new Guid("C297D00B-E8E6-4C8F-B4CF-B14AB1DBE34F"),
                             Resources.QualityCheckStandardName_DIN, false);
                     // Any check type other than the two handled above throws instead of falling

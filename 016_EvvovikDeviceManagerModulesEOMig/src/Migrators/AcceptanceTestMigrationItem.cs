@@ -18,7 +18,7 @@ namespace Evvovik.DeviceManager.Modules.EO.MigrationModule.Migrators
             MigrationObject = acceptanceQualityCheck;
             // The initial state comes from whether a Standard is already set, so running the
             // migration again skips checks already done.
-            State = acceptanceQualityCheck.IsMigrated() ? ItemMigrationState.Migrated : ItemMigrationState.MigrationNeeded;
+            State = acceptanceQualityCheck.IsMigrated() ? ItemMigrationState.Migrated : ItemMigrationState.NotMigrated;
         }
     }
 }

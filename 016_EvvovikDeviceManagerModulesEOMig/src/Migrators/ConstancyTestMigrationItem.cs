@@ -13,7 +13,7 @@ namespace Evvovik.DeviceManager.Modules.EO.MigrationModule.Migrators
             MigrationObject = constancyQualityCheckInfo;
             // As with acceptance checks, a non-null Standard marks the item Migrated, so a
             // repeated run leaves it alone.
-            State = MigrationObject.IsMigrated()? ItemMigrationState.Migrated : ItemMigrationState.MigrationNeeded;
+            State = MigrationObject.IsMigrated()? ItemMigrationState.Migrated : ItemMigrationState.NotMigrated;
         }
     }
 }

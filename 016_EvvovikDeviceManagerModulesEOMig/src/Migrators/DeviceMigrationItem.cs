@@ -18,7 +18,7 @@ namespace Evvovik.DeviceManager.Modules.EO.MigrationModule.Migrators
             MigrationObject = device;
             // Items whose device is already marked migrated start as Migrated, so the migration
             // run filters them out.
-            State = device.IsMigrated() ? ItemMigrationState.Migrated : ItemMigrationState.InProgress;
+            State = device.IsMigrated() ? ItemMigrationState.Migrated : ItemMigrationState.NotMigrated;
         }
     }
 }

@@ -16,7 +16,7 @@ namespace Evvovik.DeviceManager.Modules.EO.MigrationModule.Migrators
         {
             MigrationObject = hardwareSet;
             // An already migrated hardware set starts as Migrated and is left out of the run.
-            State = hardwareSet.IsMigrated() ? ItemMigrationState.Migrated : ItemMigrationState.InProgress;
+            State = hardwareSet.IsMigrated() ? ItemMigrationState.Migrated : ItemMigrationState.NotMigrated;
         }
     }
 }

@@ -50,7 +50,7 @@ namespace Evvovik.DeviceManager.Modules.EO.MigrationModule.Migrators
         /// <param name="success">Whether the migration item is successful.</param>
         public void SetIsSuccessful(bool success)
         {
-            // False marks the item Failed, not InProgress, so for DetermineState it counts as
+            // False marks the item Failed, not NotMigrated, so for DetermineState it counts as
             // started.
             State = success
                 ? ItemMigrationState.Migrated

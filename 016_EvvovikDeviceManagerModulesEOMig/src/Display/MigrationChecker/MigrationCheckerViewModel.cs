@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Evvovik.DeviceManager.API.V1.Common.Interactivity;
 using Evvovik.DeviceManager.API.V1.Common.Logging;
 using Evvovik.DeviceManager.API.V1.Common.Settings;
-using Evvovik.DeviceManager.API.V1.Xray.Extensions;
 using Evvovik.DeviceManager.API.V1.Xray.QualityChecks;
 using Evvovik.DeviceManager.Common.Tools.Commands;
 using Evvovik.DeviceManager.Common.Tools.Mvvm;
@@ -123,7 +122,7 @@ namespace Evvovik.DeviceManager.Modules.EO.MigrationModule.Display.MigrationChec
                 {
                     var qualityChecks =
                         await _qualityCheckReportService.GetQualityChecksAsync(true,
-                            deviceGuid: deviceInfo.Guid).ConfigureAwait(false);
+                            deviceId: deviceInfo.Guid).ConfigureAwait(false);
                     // A device with no quality check data is treated as having nothing to convert.
                     if (qualityChecks == null)
                     {

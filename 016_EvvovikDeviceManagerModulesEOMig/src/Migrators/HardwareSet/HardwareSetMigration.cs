@@ -126,7 +126,7 @@ namespace Evvovik.DeviceManager.Modules.EO.MigrationModule.Migrators.HardwareSet
                 case HardwareSetType.PAN:
                     return Resources.HardwareSetName_PAN;
 
-                case HardwareSetType.Ceph:
+                case HardwareSetType.CEPH:
                     return Resources.HardwareSetName_Ceph;
 
                 case HardwareSetType.DVT:

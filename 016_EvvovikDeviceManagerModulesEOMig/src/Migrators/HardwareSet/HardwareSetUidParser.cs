@@ -63,7 +63,7 @@ namespace Evvovik.DeviceManager.Modules.EO.MigrationModule.Migrators.HardwareSet
 
             if (hardwareSetType.IndexOf("CEPH", StringComparison.InvariantCultureIgnoreCase) >= 0)
             {
-                return HardwareSetType.Ceph;
+                return HardwareSetType.CEPH;
             }
 
             if (hardwareSetType.IndexOf("THREEDEE", StringComparison.InvariantCultureIgnoreCase) >= 0 ||

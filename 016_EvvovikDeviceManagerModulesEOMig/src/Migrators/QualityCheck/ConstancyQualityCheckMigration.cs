@@ -92,13 +92,13 @@ namespace Evvovik.DeviceManager.Modules.EO.MigrationModule.Migrators.QualityChec
         {
             switch (interval)
             {
-                case Interval.Year:
-                    return ConstancyTestInterval.Yearly;
+                case Interval.Yearly:
+                    return ConstancyTestInterval.Annually;
 
-                case Interval.Month:
+                case Interval.Monthly:
                     return ConstancyTestInterval.Monthly;
 
-                case Interval.Week:
+                case Interval.Weekly:
                     return ConstancyTestInterval.Weekly;
 
                 default:

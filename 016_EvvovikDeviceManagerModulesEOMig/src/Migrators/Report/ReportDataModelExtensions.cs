@@ -21,8 +21,8 @@ internal static class ReportDataModelExtensions
     {
         // Pan and ceph are decided independently, so a unit can be both, one, or neither. Only the
         // ceph-over-pan rule for the type name picks one.
-        var isPanReport = dataResult.XRayDeviceTypePan != DeviceType.None;
-        var isCephReport = dataResult.XRayDeviceTypeCeph != DeviceType.None;
+        var isPanReport = dataResult.XRayDeviceTypePan != DeviceType.NONE;
+        var isCephReport = dataResult.XRayDeviceTypeCeph != DeviceType.NONE;
         // These are plain copies of the flags above and carry no separate meaning.
         var xRayDeviceTypePan = isPanReport;
         var xRayDeviceTypeCeph = isCephReport;
@@ -40,7 +40,7 @@ internal static class ReportDataModelExtensions
             Operator = dataResult.Operator,
             ExecutionDate = dataResult.Date,
             DeviceName = dataResult.XrayDeviceName ?? "",
-            DeviceTypeName = GetLocalizedDeviceTypeName(dataResult.XRayDeviceTypeCeph == DeviceType.None ? dataResult.XRayDeviceTypePan : dataResult.XRayDeviceTypeCeph),
+            DeviceTypeName = GetLocalizedDeviceTypeName(dataResult.XRayDeviceTypeCeph == DeviceType.NONE ? dataResult.XRayDeviceTypePan : dataResult.XRayDeviceTypeCeph),
             SNoCompleteUnit = dataResult.Serials.SerialDevice,
             SNoGenerator = dataResult.Serials.SerialXrayRadiator,
             SNoSensorPan = dataResult.Serials.SerialPanSensor,
@@ -113,12 +113,12 @@ internal static class ReportDataModelExtensions
         // including null.
         var model = new DIN_2D_DataModel
         {
-            IsPanReport = dataResult.XRayDeviceTypePan != DeviceType.None,
-            IsCephReport = dataResult.XRayDeviceTypeCeph != DeviceType.None,
+            IsPanReport = dataResult.XRayDeviceTypePan != DeviceType.NONE,
+            IsCephReport = dataResult.XRayDeviceTypeCeph != DeviceType.NONE,
             Operator = dataResult.Operator,
             ExecutionDate = dataResult.Date,
             DeviceName = dataResult.XrayDeviceName ?? "",
-            DeviceTypeName = GetLocalizedDeviceTypeName(dataResult.XRayDeviceTypeCeph == DeviceType.None ? dataResult.XRayDeviceTypePan : dataResult.XRayDeviceTypeCeph),
+            DeviceTypeName = GetLocalizedDeviceTypeName(dataResult.XRayDeviceTypeCeph == DeviceType.NONE ? dataResult.XRayDeviceTypePan : dataResult.XRayDeviceTypeCeph),
             SNoCompleteUnit = dataResult.Serials.SerialDevice,
             SNoGenerator = dataResult.Serials.SerialXrayRadiator,
             SNoTube = dataResult.Serials.SerialXrayTube,
@@ -378,30 +378,30 @@ internal static class ReportDataModelExtensions
 
     /// <summary>
     /// Maps a device type to the name printed on the report. The pan and ceph variants of one model
-    /// share a name, so only the model family and 2D/3D show on the report. DeviceType.None and any
+    /// share a name, so only the model family and 2D/3D show on the report. DeviceType.NONE and any
     /// value not listed throw ArgumentOutOfRangeException instead of yielding an empty name.
     /// </summary>
     private static string GetLocalizedDeviceTypeName(DeviceType deviceType)
     {
         switch (deviceType)
         {
-            case DeviceType.Ortho2DPan:
+            case DeviceType.ORTHOPHOS_SL_2D:
                 return "Orthophos SL 2D";
-            case DeviceType.Ortho2DCeph:
+            case DeviceType.ORTHOPHOS_SL_2D_CEPH:
                 return "Orthophos SL 2D";
-            case DeviceType.Ortho3DPan:
+            case DeviceType.ORTHOPHOS_SL_3D:
                 return "Orthophos SL 3D";
-            case DeviceType.Ortho3DCeph:
+            case DeviceType.ORTHOPHOS_SL_3D_CEPH:
                 return "Orthophos SL 3D";
-            case DeviceType.Ortho2DPanS:
+            case DeviceType.ORTHOPHOS_S_2D:
                 return "Orthophos S 2D";
-            case DeviceType.Ortho2DCephS:
+            case DeviceType.ORTHOPHOS_S_2D_CEPH:
                 return "Orthophos S 2D";
-            case DeviceType.Ortho3DPanS:
+            case DeviceType.ORTHOPHOS_S_3D:
                 return "Orthophos S 3D";
-            case DeviceType.Ortho3DCephS:
+            case DeviceType.ORTHOPHOS_S_3D_CEPH:
                 return "Orthophos S 3D";
-            case DeviceType.None:
+            case DeviceType.NONE:
             default:
                 // None is listed explicitly only to document that it is rejected like any unknown
                 // value.

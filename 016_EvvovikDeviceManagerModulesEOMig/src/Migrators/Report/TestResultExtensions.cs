@@ -6,14 +6,14 @@ namespace Evvovik.DeviceManager.Modules.EO.MigrationModule.Migrators.Report
     internal static class TestResultExtensions
     {
         /// <summary>
-        /// Ignored maps to null, so only Passed and Failed give a definite verdict. Any other value
+        /// Undefined maps to null, so only Passed and Failed give a definite verdict. Any other value
         /// throws.
         /// </summary>
         public static bool? ToNullableBoolean(this TestResult testResult)
         {
             switch (testResult)
             {
-                case TestResult.Ignored:
+                case TestResult.Undefined:
                     return null;
                 case TestResult.Failed:
                     return false;

@@ -1,4 +1,3 @@
-using Evvovik.DeviceManager.API.V1.QualityAssurance.Types;
 
 namespace Evvovik.DeviceManager.Modules.EO.MigrationModule.Migrators.Report.Templates
 {
