@@ -27,9 +27,9 @@ namespace Evvovik.DataProcessing.Plugins.GaussianHighLowPassPostFilter
 		{
 			// Only float volumes are processed; everything else goes to the next node unchanged.
 			if (dataObject is IVolume<float>)
-				return FilterDataObjectResultType.Continue;
+				return FilterDataObjectResultType.PROCESSOBJECT;
 			else
-				return FilterDataObjectResultType.NextNode;
+				return FilterDataObjectResultType.FORWARD;
 		}
 
 		/// <summary>
@@ -66,9 +66,9 @@ namespace Evvovik.DataProcessing.Plugins.GaussianHighLowPassPostFilter
 
 					float[] oImg = slice.Data;
 					float[] oImgCopy = sliceCopy.Data;
-					// Zip stops at the shorter array, so the slice shrinks if the copy's slice
-					// holds fewer values.
-					slice.Data = oImg.Zip(oImgCopy, (x, y) => x - y).ToArray();
+					// High pass = unsmoothed copy minus smoothed slice. Zip stops at the shorter
+					// array, so the slice shrinks if the copy's slice holds fewer values.
+					slice.Data = oImg.Zip(oImgCopy, (x, y) => y - x).ToArray();
 					
 				}
 

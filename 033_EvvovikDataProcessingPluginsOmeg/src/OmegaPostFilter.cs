@@ -88,14 +88,14 @@ namespace Evvovik.DataProcessing.Plugins.OmegaPostFilter
             // ProcessDataObjectAction can assume the cast succeeds.
             if (imgc == null)
             {
-                return FilterDataObjectResultType.Drop;
+                return FilterDataObjectResultType.OMIT_OBJECT;
             }
             
             //we only support the normal offset case
-            if (imgc.ValueOffset != 0)
-                throw new ArgumentException(Logger.Format("ProcessDataObject: ValueOffset {0} is not supported, must be 0", imgc.ValueOffset), nameof(dataObject));
+            if (imgc.Offset != 0)
+                throw new ArgumentException(Logger.Format("ProcessDataObject: ValueOffset {0} is not supported, must be 0", imgc.Offset), nameof(dataObject));
             
-            return FilterDataObjectResultType.Keep;
+            return FilterDataObjectResultType.PROCESSOBJECT;
         }
 
         protected override void ProcessDataObjectAction(object dataObject)
@@ -160,7 +160,7 @@ namespace Evvovik.DataProcessing.Plugins.OmegaPostFilter
 
                 Logger.Error(msg);
 
-                OnError(new DataProcessingException(msg), LogLevel.Error, GetTranslator().OMEGAFILTER_GENERAL_ERROR);
+                OnError(new DataProcessingException(msg), LogLevel.ERROR, GetTranslator().OMEGAFILTER_GENERAL_ERROR);
 
                 // continue with original candidate instead of dropping.
                 outImgc = imgc;

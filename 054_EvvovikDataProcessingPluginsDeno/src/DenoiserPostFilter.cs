@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using Evvovik.DataProcessing.Base.ComponentTypes;
-using Evvovik.DataProcessing.Base.Helper;
 using Evvovik.DataProcessing.Base.Interfaces;
 using Evvovik.DataProcessing.Tools.DPMetaDataStorage;
 using System.Xml.Linq;
@@ -50,8 +49,8 @@ namespace Evvovik.DataProcessing.Plugins.DenoiserPostFilter
 
         protected override FilterDataObjectResultType FilterDataObject(object dataObject)
         {
-            if (!(dataObject is IVolume<float>)) return FilterDataObjectResultType.VetoObject;
-            return FilterDataObjectResultType.Ok;
+            if (!(dataObject is IVolume<float>)) return FilterDataObjectResultType.OMIT_OBJECT;
+            return FilterDataObjectResultType.PROCESSOBJECT;
         }
 
         protected override void ProcessDataObjectAction(object dataObject)
@@ -86,7 +85,7 @@ namespace Evvovik.DataProcessing.Plugins.DenoiserPostFilter
         }
         private void DisposeMembers()
         {
-            _compWrapper.SafeDispose();
+            MiscStaticTools.SafeDispose(ref _compWrapper);
         }
     }
 }

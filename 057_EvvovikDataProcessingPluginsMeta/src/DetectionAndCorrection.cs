@@ -56,21 +56,21 @@ namespace Evvovik.DataProcessing.Plugins.MetalArtifactReduction.DetectionAndCorr
         {
             if (dataObject is IVolume<float>)
             {
-                return BasicDPComponent.FilterDataObjectResultType.Forward;
+                return BasicDPComponent.FilterDataObjectResultType.PROCESSOBJECT;
             }
             if (dataObject is IProjectionImage<float>)
             {
-                return BasicDPComponent.FilterDataObjectResultType.Forward;
+                return BasicDPComponent.FilterDataObjectResultType.PROCESSOBJECT;
             }
             if(dataObject is IProjectionImage<ushort>)
             {
-                return BasicDPComponent.FilterDataObjectResultType.Forward;
+                return BasicDPComponent.FilterDataObjectResultType.PROCESSOBJECT;
             }
             if(MiscStaticTools.IsImageStack(dataObject))
             {
-                return BasicDPComponent.FilterDataObjectResultType.Forward;
+                return BasicDPComponent.FilterDataObjectResultType.PROCESSOBJECT;
             }
-            return BasicDPComponent.FilterDataObjectResultType.Drop;
+            return BasicDPComponent.FilterDataObjectResultType.OMIT_OBJECT;
         }
 
         protected override void ProcessDataObjectAction(object dataObject)
@@ -152,7 +152,7 @@ namespace Evvovik.DataProcessing.Plugins.MetalArtifactReduction.DetectionAndCorr
             if (_volume != null)
             {
                 var errorMsg = new DataProcessingException("Received more than one volume");
-                OnError(errorMsg, LogLevel.Error, this.GetTranslator().GENERAL_INTERNALERROR);
+                OnError(errorMsg, LogLevel.ERROR, this.GetTranslator().GENERAL_INTERNALERROR);
                 return; //Only process first volume
             }
 
@@ -211,7 +211,7 @@ namespace Evvovik.DataProcessing.Plugins.MetalArtifactReduction.DetectionAndCorr
             if (_volume == null)
             {
                 var errorMsg = new DataProcessingException($"No volume has been received");
-                OnError(errorMsg, LogLevel.Warning, String.Format("{0}", this.GetTranslator().MAR_DEACIVATED));
+                OnError(errorMsg, LogLevel.WARN, String.Format("{0}", this.GetTranslator().MAR_DEACIVATED));
                 allDataReceived = false;
             }
             else
@@ -223,14 +223,14 @@ namespace Evvovik.DataProcessing.Plugins.MetalArtifactReduction.DetectionAndCorr
                     if (_projections.Count == 0)
                     {
                         var errorMsg = new DataProcessingException($"No projections were received.");
-                        OnError(errorMsg, LogLevel.Warning, String.Format("{0}", this.GetTranslator().MAR_DEACIVATED));
+                        OnError(errorMsg, LogLevel.WARN, String.Format("{0}", this.GetTranslator().MAR_DEACIVATED));
                         allDataReceived = false;
                     }
                 }
                 else
                 {
                     var errorMsg = new DataProcessingException($"Volume is incomplete.");
-                    OnError(errorMsg, LogLevel.Warning, String.Format("{0}", this.GetTranslator().MAR_DEACIVATED));
+                    OnError(errorMsg, LogLevel.WARN, String.Format("{0}", this.GetTranslator().MAR_DEACIVATED));
                     allDataReceived = false;
                 }
 
@@ -250,7 +250,7 @@ namespace Evvovik.DataProcessing.Plugins.MetalArtifactReduction.DetectionAndCorr
 
                 // Correction runs only after a normal termination; every other state is reported
                 // as an incomplete exposure warning.
-                if (recEnd != null && recEnd.Dose.TerminationState == P2K_TAKE_TERMINATION_STATE.P2K_TAKE_NORMAL)
+                if (recEnd != null && recEnd.Dose.TerminationState == P2K_TAKE_TERMINATION_STATE.P2K_TERMINATION_OK)
                 {
                     if (CheckReceivedData())
                     {
@@ -265,14 +265,14 @@ namespace Evvovik.DataProcessing.Plugins.MetalArtifactReduction.DetectionAndCorr
                         }
                         catch (Exception e)
                         {
-                            OnError(e, LogLevel.Warning, string.Format("{0} {1}", this.GetTranslator().MAR_DEACIVATED, this.GetTranslator().MAR_TOOMUCHMETAL));
+                            OnError(e, LogLevel.WARN, string.Format("{0} {1}", this.GetTranslator().MAR_DEACIVATED, this.GetTranslator().MAR_TOOMUCHMETAL));
                         }
                     }
                 }
                 else
                 {
                     var errorMsg = new DataProcessingException($"Exposure incomplete.");
-                    OnError(errorMsg, LogLevel.Warning, String.Format("{0}", this.GetTranslator().MAR_DEACIVATED));
+                    OnError(errorMsg, LogLevel.WARN, String.Format("{0}", this.GetTranslator().MAR_DEACIVATED));
                 }
 
                 ((IDPDataObject)_volume)?.Release(nameof(FinishAction));
@@ -292,7 +292,7 @@ namespace Evvovik.DataProcessing.Plugins.MetalArtifactReduction.DetectionAndCorr
             }
             catch (Exception e)
             {
-                OnError(e, LogLevel.Error, this.GetTranslator().GENERAL_INTERNALERROR);
+                OnError(e, LogLevel.ERROR, this.GetTranslator().GENERAL_INTERNALERROR);
                 return;
             }
             // Reached only when nothing threw; after an exception the wrapper is kept until Stop

@@ -21,7 +21,7 @@ namespace Evvovik.DataProcessing.Plugins.ForwardProjector
     /// </summary>
     /// <seealso cref="Evvovik.DataProcessing.Base.ComponentTypes.BasicDPComponentTQ" />
     /// <seealso cref="Evvovik.DataProcessing.Base.ComponentTypes.IPostFilter" />
-    [DPComponent(ComponentType = typeof(ForwardProjector), ReqVersion = 1, OverwritesInput = false, UseGpu = GPU_OPTIONS.REQUIRED, AcceptImageStack = true)]
+    [DPComponent(ComponentType = typeof(ForwardProjector), ReqVersion = 1, OverwritesInput = false, UseGpu = GPU_OPTIONS.Mandatory, AcceptImageStack = true)]
     public class ForwardProjector : BasicDPComponentTQ, IPostFilter
     {
         /// <summary>
@@ -65,13 +65,13 @@ namespace Evvovik.DataProcessing.Plugins.ForwardProjector
             // passes by untouched.
             if (dataObject is IProjectionImage<float> || dataObject is IVolume<float>)
             {
-                return FilterDataObjectResultType.ProcessAndReturn;
+                return FilterDataObjectResultType.PROCESSOBJECT;
             }
             if (MiscStaticTools.IsImageStack(dataObject))
             {
-                return FilterDataObjectResultType.ProcessAndReturn;
+                return FilterDataObjectResultType.PROCESSOBJECT;
             }
-            return FilterDataObjectResultType.Ignore;
+            return FilterDataObjectResultType.FORWARD;
         }
 
         /// <inheritdoc/>
@@ -80,8 +80,8 @@ namespace Evvovik.DataProcessing.Plugins.ForwardProjector
             if (dataObject is IProjectionImage<float> image)
             {
                 // A single projection is wrapped in a one-slice stack so it takes the same path as
-                // stacks; disposeSlices is false, so the stack does not dispose the image.
-                var stack = new BasicImageStack<float, ProjectionImage<float>, IProjectionImage<float>>(new[] { image }, disposeSlices: false);
+                // stacks; claim is false, so the stack takes over the image's reference.
+                var stack = new BasicImageStack<float, ProjectionImage<float>, IProjectionImage<float>>(new[] { image }, claim: false);
                 HandleImageStack(stack);
             }
             else if (dataObject is IVolume<float> volume)
@@ -127,14 +127,14 @@ namespace Evvovik.DataProcessing.Plugins.ForwardProjector
         {
             //check for GPU-switch and eventually disable GPGPU usage if FPType == GPU
             bool gpuDisabled = GetMetaData<bool>("Global_GPU_Disabled", -1, false);
-            bool isGpuRequested = new ForwardProjectorType[] { ForwardProjectorType.CUDA_FLOAT, ForwardProjectorType.OPENCL_FLOAT }.Contains(_parameter.FPType);
+            bool isGpuRequested = new ForwardProjectorType[] { ForwardProjectorType.JOSEPH_AMP, ForwardProjectorType.JOSEPH_OPENCL }.Contains(_parameter.FPType);
 
             // The global switch overrides the configured type, so no GPU lock is taken when the
             // GPU is disabled.
             if (gpuDisabled && isGpuRequested)
             {
                 Logger.Warn("GPU Disabled by global switch, using CPU instead");
-                _parameter.FPType = ForwardProjectorType.CPU_FLOAT;
+                _parameter.FPType = ForwardProjectorType.JOSEPH_CPU;
             }
             else if (isGpuRequested)
             {
@@ -148,7 +148,7 @@ namespace Evvovik.DataProcessing.Plugins.ForwardProjector
                 else
                 {
                     Logger.Warn("Error while querying GPU Lock, using CPU instead");
-                    _parameter.FPType = ForwardProjectorType.CPU_FLOAT;
+                    _parameter.FPType = ForwardProjectorType.JOSEPH_CPU;
                 }
             }
 
@@ -166,6 +166,22 @@ namespace Evvovik.DataProcessing.Plugins.ForwardProjector
             _volReceived = true;
         }
 
+
+        /// <summary>
+        /// Waits for the shared GPU lock until it is held or the token is cancelled. The task queue of a
+        /// mandatory-GPU component already holds it on the job's thread, which then counts as acquired.
+        /// </summary>
+        private bool AcquireGPULock(CancellationToken token)
+        {
+            while (!Monitor.IsEntered(GPU_LOCK) && !Monitor.TryEnter(GPU_LOCK, 100))
+            {
+                if (token.IsCancellationRequested)
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
 
         /// <summary>
         /// Forwards the project stack split.
@@ -267,7 +283,7 @@ namespace Evvovik.DataProcessing.Plugins.ForwardProjector
                     IRoi roi = (IRoi)GetMetaData("FirstImageROI", -1);
                     if (roi == null)
                     {
-                        OnError(new DataProcessingException("No Projections received and no ROI set in metadata, unable to do forward projection without information"), LogLevel.CRITICAL, GetTranslator().GENERAL_METADATA_MISSING);
+                        OnError(new DataProcessingException("No Projections received and no ROI set in metadata, unable to do forward projection without information"), LogLevel.FATAL, GetTranslator().GENERAL_METADATA_MISSING);
                         return;
                     }
 
@@ -307,7 +323,7 @@ namespace Evvovik.DataProcessing.Plugins.ForwardProjector
             }
             else
             {
-                OnError(new DataProcessingException("No volume received for forward projection"), LogLevel.CRITICAL, GetTranslator().GENERAL_INTERNALERROR);
+                OnError(new DataProcessingException("No volume received for forward projection"), LogLevel.FATAL, GetTranslator().GENERAL_INTERNALERROR);
             }
 
             // The wrapper and GPU lock are freed on every path except a missing ROI, which returns

@@ -1,5 +1,6 @@
-using Evvovik.DataProcessing.Tools;
+using OpenCL = Evvovik.DataProcessing.Tools.OpenCL;
 using System;
+using System.Collections;
 using System.Diagnostics;
 using System.Management;
 using System.Text;
@@ -42,7 +43,9 @@ namespace CheckOpenCL
 
             var searcher = new ManagementObjectSearcher("select * from Win32_VideoController");
             sb.AppendLine();
-            foreach (ManagementObject obj in searcher.Get())
+            // WMI answers on Windows only (Mono's ManagementObjectSearcher.Get throws NotImplementedException),
+            // so elsewhere no adapter is listed.
+            foreach (ManagementObject obj in Environment.OSVersion.Platform == PlatformID.Win32NT ? (IEnumerable)searcher.Get() : new ManagementObject[0])
             {
                 string vidProc = "vidProc N/A";
                 if (obj["VideoProcessor"] != null)

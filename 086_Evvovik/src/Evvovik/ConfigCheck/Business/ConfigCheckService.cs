@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Xml;
 using Evvovik.Acquisition.Common.Defines;
 using Evvovik.ConfigCheck.Interfaces;
@@ -50,7 +51,7 @@ namespace Evvovik.ConfigCheck.Business
         {
             // Throws if GetPDataDirectory has not been called yet, because _pdataPath is still
             // null.
-            var deviceXmlPath = Path.Combine(_pdataPath, @"Metadata\AcqSrvDevice");
+            var deviceXmlPath = Path.Combine(_pdataPath, "Metadata", "AcqSrvDevice");
             var di = new DirectoryInfo(deviceXmlPath);
 
             _deviceDirectories = di.GetDirectories();
@@ -180,6 +181,8 @@ namespace Evvovik.ConfigCheck.Business
             {
                 Type objType;
                 objType = Type.GetTypeFromProgID("SIDEXISNG.OptionsManager");
+                // Without the COM registry (not Windows) the ProgID names a class of the interop assembly.
+                objType = objType ?? typeof(IOptionsManager).Assembly.GetTypes().FirstOrDefault(t => t.GetCustomAttribute<ProgIdAttribute>()?.Value == "SIDEXISNG.OptionsManager");
                 if (objType == null)
                 {
                     throw new Exception("unable to get type from progid \"SIDEXISNG.OptionsManager\" ");
@@ -189,7 +192,8 @@ namespace Evvovik.ConfigCheck.Business
                 // An empty string is passed as the default for DBDataPathMaster.
                 var pDataPath = optionsService.GetOption("DBDataPathMaster", "");
                 // Releases the COM object right away instead of waiting for finalization.
-                Marshal.ReleaseComObject(optionsService);
+                if (Marshal.IsComObject(optionsService))
+                    Marshal.ReleaseComObject(optionsService);
                 return pDataPath;
             }
             catch (Exception)
@@ -282,7 +286,7 @@ namespace Evvovik.ConfigCheck.Business
             // we connect with a random idconnect, a fixed station id and a connect to check
             // port of 12837
             // try to connect to the device
-            NGCBCtlHelper.Connect(err, ConnectMode.OPEN_TEXT_FILES, 12345, ipAddress, "12837");
+            NGCBCtlHelper.Connect(err, ConnectMode.Service, 12345, ipAddress, "12837");
             // Stops before sending any command if the connect reported an error.
             CheckStatusForError(err);
 

@@ -56,8 +56,8 @@ namespace Evvovik.DataProcessing.Tools.OpenCL
                 }
                 
                 // OpenCL strings end in a NUL byte, which is stripped first. Version then needs
-                // "major.minor[.build[.revision]]" text, otherwise it throws and the catch below
-                // wraps the error.
+                // "OpenCL major.minor ..." text, otherwise it throws and the catch below wraps the
+                // error.
                 return new Version(System.Text.Encoding.ASCII.GetString(buffer).Replace("\0", string.Empty));
             }
             catch (Exception ex)
