@@ -27,7 +27,7 @@ namespace Evvovik.DataProcessing.Plugins.SurfaceExtraction
 
         protected override FilterDataObjectResultType FilterDataObject(object dataObject)
         {
-            return dataObject is IVolume<float> ? FilterDataObjectResultType.ProcessDataObject : FilterDataObjectResultType.DiscardDataObject;
+            return dataObject is IVolume<float> ? FilterDataObjectResultType.PROCESSOBJECT : FilterDataObjectResultType.OMIT_OBJECT;
         }
 
         // main step: do surface extraction, forward results
@@ -67,7 +67,7 @@ namespace Evvovik.DataProcessing.Plugins.SurfaceExtraction
             {
                 // Only DataProcessingException is reported through OnError; other exception types
                 // propagate out of this method.
-                OnError(exc, LogLevel.Error, GetTranslator().GENERAL_INTERNALERROR);
+                OnError(exc, LogLevel.ERROR, GetTranslator().GENERAL_INTERNALERROR);
             }
         }
         

@@ -2,6 +2,7 @@ using System;
 using System.Threading.Tasks;
 using System.Xml.Linq;
 using Evvovik.DataProcessing.Base.ComponentTypes;
+using Evvovik.DataProcessing.Base.DataTypes;
 using Evvovik.DataProcessing.Base.Definitions;
 using Evvovik.DataProcessing.Base.Interfaces;
 using Evvovik.DataProcessing.Tools.CommonUtils;
@@ -54,9 +55,9 @@ namespace Evvovik.DataProcessing.Plugins.VolumeCropPostFilter
 			// Only float volumes are cropped; every other object is ignored.
 			if (dataObject is IVolume<float>)
 			{
-				return FilterDataObjectResultType.Process;
+				return FilterDataObjectResultType.PROCESSOBJECT;
 			}
-			return FilterDataObjectResultType.Ignore;
+			return FilterDataObjectResultType.FORWARD;
 		}
 
 		protected override async Task<bool> InitActionAsync(object dataObject)
@@ -79,7 +80,7 @@ namespace Evvovik.DataProcessing.Plugins.VolumeCropPostFilter
 					// Overwrites the configured mode for every later volume, so once the roi is
 					// missing all volumes pass through unchanged until the component is
 					// initialized again.
-					_params.CropMode = VolumeCropMode.NoCrop;
+					_params.CropMode = VolumeCropMode.CROP_NONE;
 				}
 			}
 			catch (Exception ex)
@@ -87,7 +88,7 @@ namespace Evvovik.DataProcessing.Plugins.VolumeCropPostFilter
 				Exception usrEx = MiscStaticTools.GetExceptionsWithoutCancellation(ex, (string)null);
 				if (usrEx != null)
 				{
-					this.OnError(usrEx, LogLevel.Error, GetTranslator().GENERAL_INITIALIZATION);
+					this.OnError(usrEx, LogLevel.ERROR, GetTranslator().GENERAL_INITIALIZATION);
 				}
 				// Initialization fails whether or not an error was reported; cancellation alone is
 				// not reported.
@@ -100,20 +101,20 @@ namespace Evvovik.DataProcessing.Plugins.VolumeCropPostFilter
 		protected override void ProcessDataObjectAction(object dataObject)
 		{
 			var vol = dataObject as IVolume<float>;
-			// NoCrop, and any mode without a case here, forwards the volume unchanged.
+			// CROP_NONE, and any mode without a case here, forwards the volume unchanged.
 			switch (_params.CropMode)
 			{
-				case VolumeCropMode.Cylinder:
+				case VolumeCropMode.CROP_CYL:
 					CropCylinder(vol);
 					break;
-				case VolumeCropMode.CylinderRoof:
-				case VolumeCropMode.CylinderRoofCosineSignUAmp:
+				case VolumeCropMode.CROP360_CYL_AND_ROOF:
+				case VolumeCropMode.CROP360_ROOF:
 					CropCylinderRoof(vol);
 					break;
-				case VolumeCropMode.Count:
+				case VolumeCropMode.CROP_COUNT:
 					CropCount(vol);
 					break;
-                case VolumeCropMode.Mask:
+                case VolumeCropMode.CROP_MASK:
                     CropMask(vol);
                     break;
             }
@@ -234,13 +235,13 @@ namespace Evvovik.DataProcessing.Plugins.VolumeCropPostFilter
 			double roi_h_l = 0;
 			// Fills roi_h_m and roi_h_l from the roi's top and bottom rows, using the outer radius
 			// and the shifted-detector rotation center.
-			_matrixStorage.CalculateHeights(ref roi_h_m, ref roi_h_l, radOuter, _roi.Y, _roi.Y + _roi.Height, rotCenter);
+			_matrixStorage.CalculateHeights(out roi_h_m, out roi_h_l, radOuter, _roi.Y, _roi.Y + _roi.Height, rotCenter);
 
 			using (var lck = volume.Lock())
 			{
 				// The cosine variant shares this path and differs only in the flag passed last.
 				_wrapper.CropCylinderRoof(lck, volume, rotCenter, (float)radOuter, (float)roi_h_l, (float)roi_h_m,
-					(float)_params.CropFactor, _params.CropMode == VolumeCropMode.CylinderRoofCosineSignUAmp);
+					(float)_params.CropFactor, _params.CropMode == VolumeCropMode.CROP360_ROOF);
 			}
 		}
 

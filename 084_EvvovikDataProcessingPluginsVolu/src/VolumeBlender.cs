@@ -50,8 +50,8 @@ namespace Evvovik.DataProcessing.Plugins.VolumeBlender
         /// <returns></returns>
         protected override FilterDataObjectResultType FilterDataObject(object dataObject)
         {
-            if (dataObject is IVolume<float>) return FilterDataObjectResultType.ProcessImmediately;
-            return FilterDataObjectResultType.DontProcess;
+            if (dataObject is IVolume<float>) return FilterDataObjectResultType.PROCESSOBJECT;
+            return FilterDataObjectResultType.FORWARD;
         }
         
         /// <summary>
@@ -119,7 +119,7 @@ namespace Evvovik.DataProcessing.Plugins.VolumeBlender
                     case VolumeBlenderOperationMode.RadialBlending:
                         RadialBlending(volInner, _volTwo);
                         break;
-                    case VolumeBlenderOperationMode.AddVolumes:
+                    case VolumeBlenderOperationMode.Addition:
                         AddVolumes(volInner, _volTwo);
                         break;
                 }
@@ -165,7 +165,7 @@ namespace Evvovik.DataProcessing.Plugins.VolumeBlender
                 double r1 = 0.0, r2 = 0.0;
                 var roi = GetMetaData("FirstImageROI", -1) as BasicRoi;
                 var pmStore = GetMetaData("ProjectionMatrixStore", -1) as ProjectionMatrixStorage;
-                pmStore.CalculateFoVRadiusMidPlane(ref r1, ref r2, roi);
+                pmStore.CalculateFoVRadiusMidPlane(out r1, out r2, roi);
                 Logger.Debug("radius 200 percent: {0}mm", r2.ToString());
                 w = (float)r2;
                 // With r2 taken as the width, the ramp runs from r2 to 2*r2. Example: r2=100mm

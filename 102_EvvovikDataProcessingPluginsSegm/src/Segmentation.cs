@@ -81,9 +81,9 @@ namespace Evvovik.DataProcessing.Plugins.Segmentation
                 dataObject is IImage<ushort> ||
                 dataObject is IVolume<ushort>)
             {
-                return FilterDataObjectResultType.Accept;
+                return FilterDataObjectResultType.PROCESSOBJECT;
             }
-            return FilterDataObjectResultType.NoAccept;
+            return FilterDataObjectResultType.FORWARD;
         }
 
         protected override void ProcessDataObjectAction(object dataObject)
@@ -134,12 +134,12 @@ namespace Evvovik.DataProcessing.Plugins.Segmentation
                 Logger.Info("Seperated data with thresholds{0}", sb.ToString());
             }
             else
-                OnError(new DataProcessingException("Segmentation failed"), LogLevel.Error);
+                OnError(new DataProcessingException("Segmentation failed"), LogLevel.ERROR, GetTranslator().GENERAL_INTERNALERROR);
         }
 
         private void DisposeMembers()
         {
-            _wrapper.SafeDispose();
+            MiscStaticTools.SafeDispose(ref _wrapper);
         }
 
         #endregion
