@@ -31,11 +31,11 @@ namespace Evvovik.DataProcessing.Plugins.WeightingCorrector
 			int selector = 0;
 			bool wescheHasBeenUsed = false;
 			// The selector ORs the mode values together, so each mode has to be a distinct bit
-			// flag. Only the first of Parker/Wesarg/Evvovik_Weight_Wesarg is kept, and later ones
+			// flag. Only the first of Parker/Wesarg/Parker-smooth is kept, and later ones
 			// are logged and skipped.
 			foreach (ConeBeamWeightingMode item in _params.Operation)
 			{
-				if (item == ConeBeamWeightingMode.Weight_Parker || item == ConeBeamWeightingMode.Weight_Wesarg || item == ConeBeamWeightingMode.Evvovik_Weight_Wesarg)
+				if (item == ConeBeamWeightingMode.WEIGHT_PARKER || item == ConeBeamWeightingMode.WEIGHT_WESARG || item == ConeBeamWeightingMode.WEIGHT_PARKER_SMOOTH)
 				{
 					if (wescheHasBeenUsed)
 					{
@@ -54,8 +54,8 @@ namespace Evvovik.DataProcessing.Plugins.WeightingCorrector
 
 		protected override BasicDPComponent.FilterDataObjectResultType FilterDataObject(object dataObject)
 		{
-			return MiscStaticTools.IsImageOrStack<float, IProjectionImage<float>>(dataObject) ? BasicDPComponent.FilterDataObjectResultType.ACCEPT :
-				BasicDPComponent.FilterDataObjectResultType.SKIP;
+			return MiscStaticTools.IsImageOrStack<float, IProjectionImage<float>>(dataObject) ? BasicDPComponent.FilterDataObjectResultType.PROCESSOBJECT :
+				BasicDPComponent.FilterDataObjectResultType.OMIT_OBJECT;
 		}
 
 		protected override void FinishAction()
@@ -168,7 +168,7 @@ namespace Evvovik.DataProcessing.Plugins.WeightingCorrector
 				float[] symmetryAxis = matrixStorage.GetSymmetryAxis();
 				float projRawDataDetWeightWidth = 0;
 				Logger.Info(string.Format("Symmetry axis: {0},{1},{2}", symmetryAxis[0], symmetryAxis[1], symmetryAxis[2]));
-				if (_params.Operation.Contains(ConeBeamWeightingMode.Weight_Shifted_Detector))
+				if (_params.Operation.Contains(ConeBeamWeightingMode.WEIGHT_SHIFTED_DETECTOR))
 				{
 					string roiKey = "FirstImageROI";
 					IRoi imageRoi = GetMetaData(roiKey, firstImage.GetMetaDataIndex(roiKey), firstImage.Roi);
@@ -180,7 +180,7 @@ namespace Evvovik.DataProcessing.Plugins.WeightingCorrector
 					if (projRawDataDetWeightWidth <= 0)
 					{
 						Logger.Warn("shiftedDetWeightWidth<=0 ({0}) not supported by native part --> removing WEIGHT_SHIFTED_DETECTOR operation", projRawDataDetWeightWidth);
-						_params.Operation.Remove(ConeBeamWeightingMode.Weight_Shifted_Detector);
+						_params.Operation.Remove(ConeBeamWeightingMode.WEIGHT_SHIFTED_DETECTOR);
 					}
 					// The mid-plane position is only read in shifted-detector mode and otherwise
 					// stays 0.
@@ -189,7 +189,7 @@ namespace Evvovik.DataProcessing.Plugins.WeightingCorrector
 				double[] k = null, r = null, t = null;
 				// k[7] is element (row 2, column 1) of the K matrix when K is stored 3x3
 				// row-major.
-				matrixAt0.CalcKRT(ref k, ref r, ref t);
+				matrixAt0.CalcKRT(out k, out r, out t);
 
 				_wrapper.Initialize(matrixAt0, matrixAt1, matrixAtmax1,
 					matrixAtmax, RotationCenter, symmetryAxis,

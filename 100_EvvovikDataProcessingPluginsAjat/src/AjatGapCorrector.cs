@@ -13,6 +13,8 @@ using Evvovik.DataProcessing.Plugins.AjatCorrections.Managed.Wrappers;
 using Evvovik.DataProcessing.Tools.CalibrationFileHandler;
 using Evvovik.DataProcessing.Tools.DPMetaDataStorage;
 
+using FFPAjatWrapperDefinitions = Evvovik.DataProcessing.Base.Definitions.FFPAjatWrapperDefinitions;
+
 namespace Evvovik.DataProcessing.Plugins.AjatGapCorrector
 {
     [DPComponent(ComponentType = typeof(AjatGapCorrector), ReqVersion = 1, OverwritesInput = true)]
@@ -61,8 +63,8 @@ namespace Evvovik.DataProcessing.Plugins.AjatGapCorrector
         protected override FilterDataObjectResultType FilterDataObject(object dataObject)
         {
             return dataObject is IOPGImage<ushort>
-                ? FilterDataObjectResultType.Process
-                : FilterDataObjectResultType.Ignore;
+                ? FilterDataObjectResultType.PROCESSOBJECT
+                : FilterDataObjectResultType.OMIT_OBJECT;
         }
 
 
@@ -96,7 +98,7 @@ namespace Evvovik.DataProcessing.Plugins.AjatGapCorrector
             catch (Exception ex)
             {
                 base.Logger.Error($"Error during GapCorrection: {ex}");
-                OnError(new DataProcessingException("Gap correction initialization failed. Uncorrected image is used"), LogLevel.Error, GetTranslator().GENERAL_INTERNALERROR);
+                OnError(new DataProcessingException("Gap correction initialization failed. Uncorrected image is used"), LogLevel.ERROR, GetTranslator().GENERAL_INTERNALERROR);
             }
         }
 
@@ -177,7 +179,7 @@ namespace Evvovik.DataProcessing.Plugins.AjatGapCorrector
             {
                 gapLines[index] = new AjatMaskedLine()
                 {
-                    MaskedLineType = FFPAjatWrapperDefinitions.AjatMaskedLineTypeWrapper.FOUR_NEIGHBOUR_CROSS,
+                    MaskedLineType = FFPAjatWrapperDefinitions.AjatMaskedLineTypeWrapper.AJAT_MLT_PHYSICAL_GAP,
                     EdgePerc = this._params.NormalizationSettings.EdgePerc,
                     LimiterMin = this._params.NormalizationSettings.LimiterMin,
                     LimiterMax = this._params.NormalizationSettings.LimiterMax,
@@ -245,14 +247,14 @@ namespace Evvovik.DataProcessing.Plugins.AjatGapCorrector
             {
                 // On failure, the image is still returned and forwarded, its pixels left as they
                 // arrived.
-                OnError(new DataProcessingException("Gap correction and/or boundary normalization failed. Uncorrected image is used"), LogLevel.Error, GetTranslator().GENERAL_INTERNALERROR);
+                OnError(new DataProcessingException("Gap correction and/or boundary normalization failed. Uncorrected image is used"), LogLevel.ERROR, GetTranslator().GENERAL_INTERNALERROR);
             }
             else
             {
                 var gapCorrectedImage = this._image;
                 if (gapCorrectedImage == null)
                 {
-                    OnError(new DataProcessingException("Gap corrected image is null. Uncorrected image is used"), LogLevel.Error, GetTranslator().GENERAL_INTERNALERROR);
+                    OnError(new DataProcessingException("Gap corrected image is null. Uncorrected image is used"), LogLevel.ERROR, GetTranslator().GENERAL_INTERNALERROR);
                 }
                 else
                 {

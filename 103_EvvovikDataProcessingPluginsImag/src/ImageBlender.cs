@@ -16,7 +16,7 @@ using Evvovik.DataProcessing.Tools.Logging;
 
 namespace Evvovik.DataProcessing.Plugins.ImageBlender
 {
-	[DPComponent(ComponentType = typeof(ImageBlender), ReqVersion = (uint)1, OverwritesInput = false, AcceptImageStack = true)]
+	[DPComponent(ComponentType = typeof(ImageBlender), ReqVersion = 1, OverwritesInput = false, AcceptImageStack = true)]
 	public class ImageBlender : BasicDPComponentTQ, ICorrector
 	{
 		#region fields
@@ -53,7 +53,7 @@ namespace Evvovik.DataProcessing.Plugins.ImageBlender
 		}
 		protected override BasicDPComponent.FilterDataObjectResultType FilterDataObject(object dataObject)
 		{
-			return MiscStaticTools.IsImageOrStack<float, IProjectionImage<float>>(dataObject) ? FilterDataObjectResultType.DataObject : FilterDataObjectResultType.Forward;
+			return MiscStaticTools.IsImageOrStack<float, IProjectionImage<float>>(dataObject) ? FilterDataObjectResultType.PROCESSOBJECT : FilterDataObjectResultType.FORWARD;
 		}
 		protected override bool InitAction(dynamic dataObject)
 		{
@@ -105,11 +105,11 @@ namespace Evvovik.DataProcessing.Plugins.ImageBlender
 			}
 			catch (AggregateException e)
 			{
-				e = e.GetExceptionsWithoutCancellation();
+				e = MiscStaticTools.GetExceptionsWithoutCancellation(e);
 				if (e != null)
 				{
 					Logger.Error("FinishProcessing: _taskQ.WaitForFinish failed");
-					OnError(e, LogLevel.Error, GetTranslator().GENERAL_INTERNALERROR);
+					OnError(e, LogLevel.ERROR, GetTranslator().GENERAL_INTERNALERROR);
 				}
 			}
 

@@ -15,7 +15,7 @@ using Evvovik.DataProcessing.Tools.DPMetaDataStorage;
 using Evvovik.DataProcessing.Tools.CalibrationFileHandler;
 using static Evvovik.DataProcessing.Tools.CalibrationFileHandler.BasicDPComponentExt;
 
-using static Evvovik.DataProcessing.Base.Definitions.FFPAjatWrapperDefinitions;
+using Evvovik.DataProcessing.Base.Definitions.FFPAjatWrapperDefinitions;
 
 namespace Evvovik.DataProcessing.Plugins.AjatReorderComponent
 {
@@ -43,7 +43,7 @@ namespace Evvovik.DataProcessing.Plugins.AjatReorderComponent
 
             if (_sensorParams == null)
             {
-                _sensorParams = this.GetFFPAjatWrapperSensorParams();
+                _sensorParams = this.GetFFPAjatWrapperSensorParams(true);
             }
 
             _lowestFrameIndex = 0;
@@ -76,19 +76,19 @@ namespace Evvovik.DataProcessing.Plugins.AjatReorderComponent
                     var rawHandler = EO2RawHandler.Create(bytes);
                     // A null handler also fails this check, so packets that cannot be parsed are
                     // discarded along with those from other vendors.
-                    if (rawHandler?.GetHeader().Vendor != (ushort)XRayVendorType.ELE)
+                    if (rawHandler?.GetHeader().Vendor != VendorDeviceID.AJAT)
                     {
-                        return FilterDataObjectResultType.Discard;
+                        return FilterDataObjectResultType.OMIT_OBJECT;
                     }
                 }
             }
             else
             {
                 // problem with type ...
-                return FilterDataObjectResultType.Discard;
+                return FilterDataObjectResultType.OMIT_OBJECT;
             }
 
-            return FilterDataObjectResultType.Pass;
+            return FilterDataObjectResultType.PROCESSOBJECT;
 
         }
 
@@ -102,7 +102,7 @@ namespace Evvovik.DataProcessing.Plugins.AjatReorderComponent
                     var rawHeader = rawHandler.GetHeader();
 
                     // Only set once, in case we don't set it from the outside upstream
-                    if (GetMetaData<VendorDeviceID>("VendorDeviceID", -1, VendorDeviceID.Unknown) == VendorDeviceID.Unknown)
+                    if (GetMetaData<VendorDeviceID>("VendorDeviceID", -1, VendorDeviceID.SENSOR_NONE) == VendorDeviceID.SENSOR_NONE)
                     {
                         SetMetaData("VendorDeviceID", rawHeader.VendorDevice);
                         SetMetaData("PKGRevision", rawHeader.Revision);
@@ -152,10 +152,10 @@ namespace Evvovik.DataProcessing.Plugins.AjatReorderComponent
             _outgoingSectioning.Add(frameArray.Where(ShouldBeForwarded));
         }
 
-        private static bool ShouldBeForwarded(IAjatInfo frame)
+        private static bool ShouldBeForwarded(IAjatProjectionImage<ushort> frame)
         {
             var status = frame.FrameState;
-            return !(status == AjatReorderFrameStateWrapper.AJAT_REORDER_FRAME_ERROR || status == AjatReorderFrameStateWrapper.AJAT_REORDER_FRAME_UNDEFINED);
+            return !(status == AjatReorderFrameStateWrapper.AJAT_RFS_DUMMY || status == AjatReorderFrameStateWrapper.AJAT_RFS_EMPTY);
         }
 
         /// <summary>
@@ -219,7 +219,7 @@ namespace Evvovik.DataProcessing.Plugins.AjatReorderComponent
                 string debugString = $"lowestFrameIndex={_lowestFrameIndex}, maxFrameIndex={_maxFrameIndex}";
                 Logger.Debug("Processing data package: {0}", debugString);
                 var errorMessage = $"ProcessAjatPackage error. ReorderData failed " + debugString;
-                OnError(new DataProcessingException(string.Format(errorMessage)), LogLevel.Critical, GetTranslator().AJATREORDERER_REORDERINGERROR);
+                OnError(new DataProcessingException(string.Format(errorMessage)), LogLevel.FATAL, GetTranslator().AJATREORDERER_REORDERINGERROR);
             }
 
 
@@ -230,7 +230,7 @@ namespace Evvovik.DataProcessing.Plugins.AjatReorderComponent
             {
                 string debugString = $"lowestFrameIndex={_lowestFrameIndex}, maxFrameIndex={_maxFrameIndex}";
                 var errorMessage = $"ProcessAjatPackage  _maxFrameIndex == 0. Last frames are possibly corrupted and will not be sent. " + debugString;
-                OnError(new DataProcessingException(errorMessage), LogLevel.Warning, GetTranslator().AJATREORDERER_REORDERINGERROR);
+                OnError(new DataProcessingException(errorMessage), LogLevel.WARN, GetTranslator().AJATREORDERER_REORDERINGERROR);
                 processSuccess = false;
             }
 
@@ -241,7 +241,7 @@ namespace Evvovik.DataProcessing.Plugins.AjatReorderComponent
             {
                 string debugString = $"lowestFrameIndex={_lowestFrameIndex}, maxFrameIndex={_maxFrameIndex}";
                 var errorMessage = $"ProcessAjatPackage error _maxFrameIndex == _lowestFrameIndex  == 0" + debugString;
-                OnError(new DataProcessingException(string.Format(errorMessage)), LogLevel.Critical, GetTranslator().AJATREORDERER_REORDERINGERROR);
+                OnError(new DataProcessingException(string.Format(errorMessage)), LogLevel.FATAL, GetTranslator().AJATREORDERER_REORDERINGERROR);
                 processSuccess = false;
             }
 

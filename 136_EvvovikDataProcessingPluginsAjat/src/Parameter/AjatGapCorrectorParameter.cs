@@ -2,6 +2,8 @@ using System;
 using System.Xml.Serialization;
 using Evvovik.DataProcessing.Base.Definitions;
 
+using FFPAjatWrapperDefinitions = Evvovik.DataProcessing.Base.Definitions.FFPAjatWrapperDefinitions;
+
 namespace Evvovik.DataProcessing.Plugins.AjatCorrections.Interop.Parameter
 {
     /// <summary>
@@ -25,17 +27,17 @@ namespace Evvovik.DataProcessing.Plugins.AjatCorrections.Interop.Parameter
         {
             PreProcessingSettings = new AjatPreProcessingSettings
             {
-                GapPreProcessingMethod = FFPAjatWrapperDefinitions.AjatGapPreProcessingMethodWrapper.AJAT_GPPM_NONE
+                GapPreProcessingMethod = FFPAjatWrapperDefinitions.AjatGapPreProcessingMethodWrapper.AJAT_PPM_NONE
             };
             LinearizationSettings = new AjatLinearizationSettings
             {
-                GapLinearizationMethod = FFPAjatWrapperDefinitions.AjatGapLinearizationMethodWrapper.AJAT_GLM_FROM_BOTH_SIDES
+                GapLinearizationMethod = FFPAjatWrapperDefinitions.AjatGapLinearizationMethodWrapper.AJAT_GLM_INTERPOLATE
             };
             NormalizationSettings = new AjatNormalizationSettings
             {
-                GapFillingOption = FFPAjatWrapperDefinitions.AjatGapFillingOption.AJAT_GPO_QUICK,
-                GapCorrectionMethod = FFPAjatWrapperDefinitions.AjatGapCorrectionMethodWrapper.AJAT_GCM_LINEAR_INTERPOLATION,
-                ImageType = FFPAjatWrapperDefinitions.AjatImageTypeWrapper.AJAT_IMAGE_TYPE_PANORAMIC,
+                GapFillingOption = FFPAjatWrapperDefinitions.AjatGapFillingOption.AJAT_GAPFILL_ON,
+                GapCorrectionMethod = FFPAjatWrapperDefinitions.AjatGapCorrectionMethodWrapper.AJAT_GCM_METHOD1,
+                ImageType = FFPAjatWrapperDefinitions.AjatImageTypeWrapper.AJAT_IT_NONLINEAR,
                 Lines2process = 5,
                 LimiterMin = 0.85f,
                 LimiterMax = 1.15f,
@@ -43,7 +45,7 @@ namespace Evvovik.DataProcessing.Plugins.AjatCorrections.Interop.Parameter
             };
             ConsistencyCheckSettings = new AjatConsistencyCheckSettings
             {
-                CheckConsistency = FFPAjatWrapperDefinitions.AjatCheckConsistencyWrapper.AJAT_CCM_CALIBRATION,
+                CheckConsistency = FFPAjatWrapperDefinitions.AjatCheckConsistencyWrapper.AJAT_COC_CHECK,
                 AbsCutOffPerc = 0.015f,
                 StdMult = 3.0f
             };
@@ -58,7 +60,7 @@ namespace Evvovik.DataProcessing.Plugins.AjatCorrections.Interop.Parameter
         /// </summary>
         public void InitParameterForService()
         {            
-            NormalizationSettings.ImageType = FFPAjatWrapperDefinitions.AjatImageTypeWrapper.AJAT_IMAGE_TYPE_INTRAORAL;
+            NormalizationSettings.ImageType = FFPAjatWrapperDefinitions.AjatImageTypeWrapper.AJAT_IT_LINEAR;
             NormalizationSettings.Lines2process = 8;
             // A hundredfold lower than the 0.25 and 25.0 scales are not comparable without the
             // consumer; 0.01f here against 25.0f by default.
@@ -66,7 +68,7 @@ namespace Evvovik.DataProcessing.Plugins.AjatCorrections.Interop.Parameter
             // Widens the limiter band from 0.85..1.15 to 0.5..2.0.
             NormalizationSettings.LimiterMin = 0.5f;
             NormalizationSettings.LimiterMax = 2.0f;
-            ConsistencyCheckSettings.CheckConsistency = FFPAjatWrapperDefinitions.AjatCheckConsistencyWrapper.AJAT_CCM_NONE;
+            ConsistencyCheckSettings.CheckConsistency = FFPAjatWrapperDefinitions.AjatCheckConsistencyWrapper.AJAT_COC_NONE;
         }
 
         public int NumberOfThreads { get; set; }
