@@ -36,14 +36,14 @@ namespace Evvovik.DataProcessing.Plugins.NGPrePro
         {
             errorMsg = null;
             // Null input yields an empty token array, so the result stays at the
-            // NOTAPPLICABLE/UNDECIDABLE defaults with a null errorMsg. Splitting on single spaces
+            // UNKNOWN/UNKNOWN defaults with a null errorMsg. Splitting on single spaces
             // keeps empty tokens, e.g. "A  B" gives three tokens.
             string[] arrTokens = xrayParamString?.Split(' ') ?? new string[0];
 
             // defaults valid for object like hand, knee, etc...
             LRDescriptionType resultLR = default;
-            resultLR.Position = LRDescriptionType.PositionType.NOTAPPLICABLE;
-            resultLR.Letter = LRDescriptionType.LetterType.UNDECIDABLE;
+            resultLR.Position = LRDescriptionType.PositionType.UNKNOWN;
+            resultLR.Letter = LRDescriptionType.LetterType.UNKNOWN;
 
             int cntRLTokens = 0;
             foreach (string strToken in arrTokens)
@@ -55,23 +55,23 @@ namespace Evvovik.DataProcessing.Plugins.NGPrePro
 
                     // Only the first "M," token may set a letter; the exact strings "M,0:7=L"
                     // (original) and "M,0:9=L" (mirrored) are the only accepted values, and
-                    // anything else gives NONE.
+                    // anything else gives NO_MARKER.
                     if ((strToken == "M,0:7=L") && (cntRLTokens == 1))
                     {
-                        resultLR.Position = LRDescriptionType.PositionType.ORIGINAL;
-                        resultLR.Letter = LRDescriptionType.LetterType.LEFT;
+                        resultLR.Position = LRDescriptionType.PositionType.LEFT;
+                        resultLR.Letter = LRDescriptionType.LetterType.L;
                     }
                     else if ((strToken == "M,0:9=L") && (cntRLTokens == 1))
                     {
-                        resultLR.Position = LRDescriptionType.PositionType.MIRRORED;
-                        resultLR.Letter = LRDescriptionType.LetterType.LEFT;
+                        resultLR.Position = LRDescriptionType.PositionType.RIGHT;
+                        resultLR.Letter = LRDescriptionType.LetterType.L;
                     }
                     else
                     {
-                        resultLR.Position = LRDescriptionType.PositionType.NOTAPPLICABLE;
-                        resultLR.Letter = LRDescriptionType.LetterType.NONE;
+                        resultLR.Position = LRDescriptionType.PositionType.UNKNOWN;
+                        resultLR.Letter = LRDescriptionType.LetterType.NO_MARKER;
                         // Any second or later "M," token lands here, even a valid one, so
-                        // duplicates overwrite an earlier match with NOTAPPLICABLE/NONE and append
+                        // duplicates overwrite an earlier match with UNKNOWN/NO_MARKER and append
                         // a message; messages for several tokens are concatenated without a
                         // separator.
                         if (cntRLTokens > 1)
@@ -184,15 +184,15 @@ namespace Evvovik.DataProcessing.Plugins.NGPrePro
 
             if (input == null)
             {
-                return FilterDataObjectResultType.NOT_MATCHING;
+                return FilterDataObjectResultType.OMIT_OBJECT;
             }
             else if (input.Xml == null || input.Image == null)
             {
                 Logger.Error("ProcessDataObject: null detected (Xml and Image must not be null) Xml={0} Image={1}", (input.Xml != null), (input.Image != null));
-                return FilterDataObjectResultType.FILTERING_ERROR;
+                return FilterDataObjectResultType.UNEXPECTED_ERROR;
             }
 
-            return FilterDataObjectResultType.MATCHING;
+            return FilterDataObjectResultType.PROCESSOBJECT;
         } // protected override FilterDataObjectResultType FilterDataObject(object dataObject)
 
         protected override void ProcessDataObjectAction(object dataObject)
@@ -229,7 +229,7 @@ namespace Evvovik.DataProcessing.Plugins.NGPrePro
             {
                 Logger.Error("NGPreProWrapper error: ProcessImage failed");
                 string message = Logger.Format("Image size={0}", inputImage.Data.Length);
-                OnError(new DataProcessingException("NGPreProWrapper error: ProcessImage failed" + message), LogLevel.CRIT, GetTranslator().GENERAL_INTERNALERROR);
+                OnError(new DataProcessingException("NGPreProWrapper error: ProcessImage failed" + message), LogLevel.FATAL, GetTranslator().GENERAL_INTERNALERROR);
                 return;
             }
 
@@ -253,7 +253,7 @@ namespace Evvovik.DataProcessing.Plugins.NGPrePro
             {
                 string errorMessage = Logger.Format("NGPrePro error: XGP_OK expected, Return code={0}", result.ReturnCode);
                 Logger.Error(errorMessage);
-                OnError(new DataProcessingException(errorMessage), LogLevel.CRIT, GetTranslator().GENERAL_INTERNALERROR);
+                OnError(new DataProcessingException(errorMessage), LogLevel.FATAL, GetTranslator().GENERAL_INTERNALERROR);
             }
             else // processing means NGPrePro is ok
             {
@@ -295,7 +295,7 @@ namespace Evvovik.DataProcessing.Plugins.NGPrePro
             {
                 Logger.Error("AddNGPreProXmlDataLRCeph: xml={0}", xml);
                 string ERROR_MSG_NGPREPRO_XML_STRUCTURE = "AddNGPreProXmlDataLRCeph: Unexpected number of <preproresult> or <szXRayParam> elements in xml";
-                OnError(new DataProcessingException(ERROR_MSG_NGPREPRO_XML_STRUCTURE), LogLevel.CRIT, GetTranslator().GENERAL_INTERNALERROR);
+                OnError(new DataProcessingException(ERROR_MSG_NGPREPRO_XML_STRUCTURE), LogLevel.FATAL, GetTranslator().GENERAL_INTERNALERROR);
                 return default;
             }
 
@@ -310,7 +310,7 @@ namespace Evvovik.DataProcessing.Plugins.NGPrePro
                 OnError
                 (
                     new DataProcessingException(warningMessage)
-                  , LogLevel.CRIT
+                  , LogLevel.FATAL
                   , GetTranslator().GENERAL_INTERNALERROR
                 );
             }

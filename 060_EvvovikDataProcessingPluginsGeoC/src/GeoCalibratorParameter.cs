@@ -57,10 +57,10 @@ namespace Evvovik.DataProcessing.Plugins.GeoCalibrator
     {
       switch (programNr)
       {
-        case P2K_EO_FCTID_TYPE.EO_FCTID_XRAY_SCANNER_SENSOR_ADJUST:
+        case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_SRVFCT_ADJUST_3D_SENSOR:
           CalibMode = CalibrationMode.SENSOR_ADJUST;
           break;
-        case P2K_EO_FCTID_TYPE.EO_FCTID_XRAY_SCANNER_DIAPHRAGM_ADJUST:
+        case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_SRVFCT_ADJUST_3D_DIAPHRAGM:
           CalibMode = CalibrationMode.DIAPHRAGM_ADJUST;
           break;
         default:

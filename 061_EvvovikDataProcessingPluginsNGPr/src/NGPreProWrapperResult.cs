@@ -28,7 +28,7 @@ namespace Evvovik.DataProcessing.Plugins.NGPrePro
         /// Gets or sets the result image
         /// </summary>
         /// <value>The image.</value>
-        public BasicImage<UInt16> Image { get; set; }
+        public ReconstructedImage<UInt16> Image { get; set; }
         /// <summary>
         /// Gets or sets the model output in form od XML
         /// </summary>

@@ -13,6 +13,7 @@ using Evvovik.DataProcessing.Base.Interfaces;
 using Evvovik.DataProcessing.Tools.CommonUtils;
 using Evvovik.DataProcessing.Tools.DPMetaDataStorage;
 using Evvovik.DataProcessing.Tools.ProjectionMatrixStorage;
+using Evvovik.DataProcessing.Tools.RCUCommon;
 
 namespace Evvovik.DataProcessing.Plugins.GeoCalibrator
 {
@@ -105,41 +106,41 @@ namespace Evvovik.DataProcessing.Plugins.GeoCalibrator
         {
             if (MiscStaticTools.IsImageOrStack<ushort, IProjectionImage<ushort>>(dataObject))
             {
-                return FilterDataObjectResultType.Ok;
+                return FilterDataObjectResultType.PROCESSOBJECT;
             }
 
             if (MiscStaticTools.IsImageOrStack<float, IProjectionImage<float>>(dataObject))
             {
-                return FilterDataObjectResultType.Ok;
+                return FilterDataObjectResultType.PROCESSOBJECT;
             }
             
-            return FilterDataObjectResultType.NotAccepted;
+            return FilterDataObjectResultType.UNEXPECTED_WARN;
         }
         protected override void FinishAction()
         {
             string resultString = null;
             // Diaphragm adjustment reads the rectangle straight from the wrapper and needs no
             // final calculation. The other modes need FinalCalc before their results are queried.
-            if (_params.CalibMode != GeoCalibratorParameter.CalibrationMode.AdjustDiaphragm)
+            if (_params.CalibMode != GeoCalibratorParameter.CalibrationMode.DIAPHRAGM_ADJUST)
             {
                 _wrapper.FinalCalc(_params);
             }
 
             switch (_params.CalibMode)
             {
-                case GeoCalibratorParameter.CalibrationMode.Calibration:
+                case GeoCalibratorParameter.CalibrationMode.GEOMETRY_CALIB:
                     ProjectionMatrixStorage matrixStorage = QueryProjectionMatrices(_timeStampDict);
                     ForwardDataObject(matrixStorage);
                     resultString = matrixStorage.ToAdjustXML();
                     break;
 
-                case GeoCalibratorParameter.CalibrationMode.AdjustDiaphragm:
+                case GeoCalibratorParameter.CalibrationMode.DIAPHRAGM_ADJUST:
                     CB_DiaphragmParameter diaParams = QueryDiaphragmParameter();
                     Logger.Debug("DiaParameter: sX: {0}, sY: {1}, swX: {2}, swY: {3}, Quality: {4}", diaParams.Sx, diaParams.Sy, diaParams.SwX, diaParams.SwY, diaParams.Quality);
                     resultString = ToXMLString(diaParams);
                     break;
 
-                case GeoCalibratorParameter.CalibrationMode.AdjustSensor:
+                case GeoCalibratorParameter.CalibrationMode.SENSOR_ADJUST:
                     CB_SensorParameter sensorParams = QuerySensorParameter();
                     Logger.Debug("sensorParameter: sX: {0}, sY: {1}, swX: {2}, swY: {3}, Quality: {4}", sensorParams.DeltaCirculationOffset, sensorParams.DeltaTurnUnitOffset, sensorParams.DeltaDX, sensorParams.DeltaDY, sensorParams.Quality);
                     resultString = ToXMLString(sensorParams);
@@ -150,7 +151,7 @@ namespace Evvovik.DataProcessing.Plugins.GeoCalibrator
             //Publish calibration parameter
             if (!string.IsNullOrEmpty(resultString))
             {
-                BasicResult result = new BasicResult(Encoding.UTF8.GetBytes(resultString), DataObjectResultType.DevicesAdjustData);
+                BasicResult result = new BasicResult(Encoding.UTF8.GetBytes(resultString), DataObjectResultType.ADJUST_XML);
                 ForwardDataObject(result);
             }
 
@@ -162,7 +163,7 @@ namespace Evvovik.DataProcessing.Plugins.GeoCalibrator
                 // Empty logs are skipped so no zero-length results are forwarded.
                 if (logData.Length > 0 )
                 {
-                    BasicResult resultLog = new BasicResult(logData, DataObjectResultType.LogFile, logFileKey);
+                    BasicResult resultLog = new BasicResult(logData, DataObjectResultType.LOG_FILE, logFileKey);
                     Logger.Info("Forward log file {0}", logFileKey);
                     ForwardDataObject(resultLog);
                 }
@@ -176,7 +177,8 @@ namespace Evvovik.DataProcessing.Plugins.GeoCalibrator
         protected override async Task<bool> InitActionAsync(object dataObject)
         {
             // The recording begin supplies the calibration date written into every result type.
-            _recordingBeginV2 =  await GetExpectedMetaDataValueAsync<RecordingBeginV2>(RecordingBeginV2.METADATA_NAME, true);
+            _recordingBeginV2 =  await this.GetRecordingBeginV2Async(GetCancellationToken());
+            _geoCalibID = (int)(_recordingBeginV2?.Image.GeoCalibId ?? 0);
             return true;
         }
 
@@ -195,6 +197,9 @@ namespace Evvovik.DataProcessing.Plugins.GeoCalibrator
                 // the first slice.
                 using (IPixelAccessor<ushort> pixelAccessor = stack.Lock())
                 {
+                    _imageWidth = pixelAccessor.Width;
+                    _imageHeight = pixelAccessor.Height;
+                    _pixelSize = stack.GetSlice(0).PixelSizeX;
                     //Calculate first image with index 0
                     _wrapper.ProcessSlices(pixelAccessor, stack.GetSlice(0).Index);
                 }
@@ -219,6 +224,9 @@ namespace Evvovik.DataProcessing.Plugins.GeoCalibrator
 
                 int index = xRayImage.Index;
                 double timestamp = xRayImage.TimeStamp;
+                _imageWidth = xRayImage.Width;
+                _imageHeight = xRayImage.Height;
+                _pixelSize = xRayImage.PixelSizeX;
                 using (IPixelAccessor<ushort> pixelAccessor = ((IImage<ushort>) xRayImage).Lock())
                 {
                     _wrapper.ProcessSlices(pixelAccessor, index);
@@ -242,6 +250,16 @@ namespace Evvovik.DataProcessing.Plugins.GeoCalibrator
         }   
 
         #region Results
+
+        /// <summary>
+        /// Date of TakeDate with the time of TakeTime of the recording begin.
+        /// </summary>
+        private static DateTime GetRecordingBeginDateTime(RecordingBeginV2 recordingBegin)
+        {
+            var date = DateTime.Parse(recordingBegin.Image.TakeDate, System.Globalization.CultureInfo.InvariantCulture);
+            var time = DateTime.Parse(recordingBegin.Image.TakeTime, System.Globalization.CultureInfo.InvariantCulture);
+            return new DateTime(date.Year, date.Month, date.Day, time.Hour, time.Minute, time.Second);
+        }
 
         /// <summary>
         /// Missing diaphragm settings fall back to a default parameter object rather than failing.
@@ -274,7 +292,7 @@ namespace Evvovik.DataProcessing.Plugins.GeoCalibrator
             Logger.Debug("CalculatedRect {0}", calculatedRect);
 
             CB_DiaphragmParameter param = new CB_DiaphragmParameter();
-            param.CalibrationDate = MiscStaticTools.GetRecordingBeginDateTime(_recordingBeginV2);
+            param.CalibrationDate = GetRecordingBeginDateTime(_recordingBeginV2);
             // Sx is the negated mean shift of the left and right edges, which is the centre
             // offset. With a calculated left of 12 against an expected 10, and a right of 52
             // against 50, the mean is (2+2)/2 = 2, so Sx = -2. Convert.ToInt32 rounds halves to
@@ -321,7 +339,7 @@ namespace Evvovik.DataProcessing.Plugins.GeoCalibrator
         private ProjectionMatrixStorage QueryProjectionMatrices(Dictionary<int, double> timeStampDict)
         {
             ProjectionMatrixStorage projMatrixStorage = new ProjectionMatrixStorage(_geoCalibID);
-            projMatrixStorage.CalibrationDate = MiscStaticTools.GetRecordingBeginDateTime(_recordingBeginV2);
+            projMatrixStorage.CalibrationDate = GetRecordingBeginDateTime(_recordingBeginV2);
 
             foreach (KeyValuePair<int, double> item in timeStampDict)
             {
@@ -366,7 +384,7 @@ namespace Evvovik.DataProcessing.Plugins.GeoCalibrator
             // raised, but the storage is still returned and forwarded by the caller.
             if (overallQuality < 0.7f || valid < 190)
             {
-                OnError(new DataProcessingException(string.Format("GeoCalibration returned:\n\tQualityFactor\t{0}\n\tInvalid\t{1}\n\tUnknown\t{2}\n\tValid\t{3}", overallQuality, invalid, unknown, valid)),LogLevel.Warn,GetTranslator().GEOCALIB_QUALITYFACTOR);
+                OnError(new DataProcessingException(string.Format("GeoCalibration returned:\n\tQualityFactor\t{0}\n\tInvalid\t{1}\n\tUnknown\t{2}\n\tValid\t{3}", overallQuality, invalid, unknown, valid)),LogLevel.WARN,GetTranslator().GEOCALIB_QUALITYFACTOR);
             }
             return projMatrixStorage;
         }
@@ -377,7 +395,7 @@ namespace Evvovik.DataProcessing.Plugins.GeoCalibrator
         private CB_SensorParameter QuerySensorParameter()
         {
             CB_SensorParameter param = new CB_SensorParameter();
-            param.CalibrationDate = MiscStaticTools.GetRecordingBeginDateTime(_recordingBeginV2);
+            param.CalibrationDate = GetRecordingBeginDateTime(_recordingBeginV2);
             // The wrapper fills the four deltas through ref and returns the quality. The pixel
             // size is passed so it can scale its results.
             param.Quality = _wrapper.GetSensorCalibrationResults(ref param.DeltaTurnUnitOffset, ref param.DeltaCirculationOffset, ref param.DeltaDX, ref param.DeltaDY, _pixelSize);
@@ -406,16 +424,16 @@ namespace Evvovik.DataProcessing.Plugins.GeoCalibrator
 
             XElement serverXml = new XElement("EoAdjustDataResult");
             serverXml.Add(new XElement("RecordingDateTime", string.Format("{0:yyyyMMdd-HHmmss}", param.CalibrationDate)));
-            serverXml.Add(new XElement("AdjustParamKind", DEVICE_ADJUSTMENT.DEVICE_ADJ_KIND_MECH_COLLI));
+            serverXml.Add(new XElement("AdjustParamKind", DEVICE_ADJUSTMENT.P2K_EO_ADJ_ID_3D_DIAPHRAGM));
             // Exactly 0.5 counts as success. Only quality 0 reports that adjustment is not
             // possible.
             if (quality >= 0.5)
-                serverXml.Add(new XElement("AdjustResult", ADJUSTMENT_RESULT.ADJ_SUCCEEDED));
+                serverXml.Add(new XElement("AdjustResult", ADJUSTMENT_RESULT.P2K_EO_ADJ_RESULT_OK));
             else
-                serverXml.Add(new XElement("AdjustResult", ADJUSTMENT_RESULT.ADJ_NOT_POSSIBLE));
+                serverXml.Add(new XElement("AdjustResult", ADJUSTMENT_RESULT.P2K_EO_ADJ_RESULT_ERROR));
             serverXml.Add(new XElement("Quality", quality));
             XElement xeSubParam = new XElement("AdjustParams");
-            xeSubParam.Add(new XElement("Key", Evvovik.Acquisition.Common.Defines.AdjustmentDefines.ADJUSTMENT_PARAMS.History_LEFT));
+            xeSubParam.Add(new XElement("Key", Evvovik.Acquisition.Common.Defines.AdjustmentDefines.ADJUSTMENT_PARAMS.P2K_EO_ADJ_DIAPH_BX_OFFS));
             // At quality 1 every value is written as 0, so no correction is applied even if small
             // offsets were computed.
             if (quality == 1)
@@ -424,21 +442,21 @@ namespace Evvovik.DataProcessing.Plugins.GeoCalibrator
                 xeSubParam.Add(new XElement("Value", param.Sx));
             serverXml.Add(xeSubParam);
             xeSubParam = new XElement("AdjustParams");
-            xeSubParam.Add(new XElement("Key", Evvovik.Acquisition.Common.Defines.AdjustmentDefines.ADJUSTMENT_PARAMS.History_TOP));
+            xeSubParam.Add(new XElement("Key", Evvovik.Acquisition.Common.Defines.AdjustmentDefines.ADJUSTMENT_PARAMS.P2K_EO_ADJ_DIAPH_BY_OFFS));
             if (quality == 1)
                 xeSubParam.Add(new XElement("Value", 0));
             else
                 xeSubParam.Add(new XElement("Value", param.Sy));
             serverXml.Add(xeSubParam);
             xeSubParam = new XElement("AdjustParams");
-            xeSubParam.Add(new XElement("Key", Evvovik.Acquisition.Common.Defines.AdjustmentDefines.ADJUSTMENT_PARAMS.History_WIDTH));
+            xeSubParam.Add(new XElement("Key", Evvovik.Acquisition.Common.Defines.AdjustmentDefines.ADJUSTMENT_PARAMS.P2K_EO_ADJ_DIAPH_BWX_OFFS));
             if (quality == 1)
                 xeSubParam.Add(new XElement("Value", 0));
             else
                 xeSubParam.Add(new XElement("Value", param.SwX));
             serverXml.Add(xeSubParam);
             xeSubParam = new XElement("AdjustParams");
-            xeSubParam.Add(new XElement("Key", Evvovik.Acquisition.Common.Defines.AdjustmentDefines.ADJUSTMENT_PARAMS.History_HEIGHT));
+            xeSubParam.Add(new XElement("Key", Evvovik.Acquisition.Common.Defines.AdjustmentDefines.ADJUSTMENT_PARAMS.P2K_EO_ADJ_DIAPH_BWY_OFFS));
             if (quality == 1)
                 xeSubParam.Add(new XElement("Value", 0));
             else
@@ -465,39 +483,39 @@ namespace Evvovik.DataProcessing.Plugins.GeoCalibrator
             double quality = param.Quality;
             XElement serverXml = new XElement("EoAdjustDataResult");
             serverXml.Add(new XElement("RecordingDateTime", string.Format("{0:yyyyMMdd-HHmmss}", param.CalibrationDate)));
-            serverXml.Add(new XElement("AdjustParamKind", DEVICE_ADJUSTMENT.DEVICE_ADJ_KIND_SENSOR_MATRICES));
+            serverXml.Add(new XElement("AdjustParamKind", DEVICE_ADJUSTMENT.P2K_EO_ADJ_ID_3D_SENSOR));
             // Same rule as the diaphragm result: 0.5 and above is success.
             if (quality >= 0.5)
-                serverXml.Add(new XElement("AdjustResult", ADJUSTMENT_RESULT.ADJ_SUCCEEDED));
+                serverXml.Add(new XElement("AdjustResult", ADJUSTMENT_RESULT.P2K_EO_ADJ_RESULT_OK));
             else
-                serverXml.Add(new XElement("AdjustResult", ADJUSTMENT_RESULT.ADJ_NOT_POSSIBLE));
+                serverXml.Add(new XElement("AdjustResult", ADJUSTMENT_RESULT.P2K_EO_ADJ_RESULT_ERROR));
             serverXml.Add(new XElement("Quality", quality));
             XElement xeSubParam = new XElement("AdjustParams");
             // The sensor deltas reuse the diaphragm keys. LEFT carries DeltaDX, TOP carries
             // DeltaDY, WIDTH carries DeltaCirculationOffset, and HEIGHT carries
             // DeltaTurnUnitOffset. Consumers rely on this mapping.
-            xeSubParam.Add(new XElement("Key", Evvovik.Acquisition.Common.Defines.AdjustmentDefines.ADJUSTMENT_PARAMS.History_LEFT));
+            xeSubParam.Add(new XElement("Key", Evvovik.Acquisition.Common.Defines.AdjustmentDefines.ADJUSTMENT_PARAMS.P2K_EO_ADJ_DIAPH_BX_OFFS));
             if (quality == 1)
                 xeSubParam.Add(new XElement("Value", 0));
             else
                 xeSubParam.Add(new XElement("Value", param.DeltaDX));
             serverXml.Add(xeSubParam);
             xeSubParam = new XElement("AdjustParams");
-            xeSubParam.Add(new XElement("Key", Evvovik.Acquisition.Common.Defines.AdjustmentDefines.ADJUSTMENT_PARAMS.History_TOP));
+            xeSubParam.Add(new XElement("Key", Evvovik.Acquisition.Common.Defines.AdjustmentDefines.ADJUSTMENT_PARAMS.P2K_EO_ADJ_DIAPH_BY_OFFS));
             if (quality == 1)
                 xeSubParam.Add(new XElement("Value", 0));
             else
                 xeSubParam.Add(new XElement("Value", param.DeltaDY));
             serverXml.Add(xeSubParam);
             xeSubParam = new XElement("AdjustParams");
-            xeSubParam.Add(new XElement("Key", Evvovik.Acquisition.Common.Defines.AdjustmentDefines.ADJUSTMENT_PARAMS.History_WIDTH));
+            xeSubParam.Add(new XElement("Key", Evvovik.Acquisition.Common.Defines.AdjustmentDefines.ADJUSTMENT_PARAMS.P2K_EO_ADJ_DIAPH_BWX_OFFS));
             if (quality == 1)
                 xeSubParam.Add(new XElement("Value", 0));
             else
                 xeSubParam.Add(new XElement("Value", param.DeltaCirculationOffset));
             serverXml.Add(xeSubParam);
             xeSubParam = new XElement("AdjustParams");
-            xeSubParam.Add(new XElement("Key", Evvovik.Acquisition.Common.Defines.AdjustmentDefines.ADJUSTMENT_PARAMS.History_HEIGHT));
+            xeSubParam.Add(new XElement("Key", Evvovik.Acquisition.Common.Defines.AdjustmentDefines.ADJUSTMENT_PARAMS.P2K_EO_ADJ_DIAPH_BWY_OFFS));
             if (quality == 1)
                 xeSubParam.Add(new XElement("Value", 0));
             else
