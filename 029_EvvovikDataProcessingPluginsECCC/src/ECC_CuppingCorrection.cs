@@ -36,9 +36,9 @@ namespace Evvovik.DataProcessing.Plugins.ECC_CuppingCorrection
             if (MiscStaticTools.IsImageOrStack<float, IProjectionImage<float>>(dataObject) ||
                 MiscStaticTools.IsImageOrStack<ushort, IProjectionImage<ushort>>(dataObject))
             {
-                return BasicDPComponent.FilterDataObjectResultType.Process;
+                return BasicDPComponent.FilterDataObjectResultType.PROCESSOBJECT;
             }
-            return BasicDPComponent.FilterDataObjectResultType.Forward;
+            return BasicDPComponent.FilterDataObjectResultType.FORWARD;
         }
 
         protected override void ProcessDataObjectAction(object dataObject)

@@ -1,7 +1,7 @@
 namespace Evvovik.Acquisition.Common.Defines
 {
     /// <summary>
-    /// Values must stay fixed. Values 0 to 5 are calibration kinds, 1000 opens the adjustment range
+    /// Values must stay fixed. Values 0 to 0x1C are calibration kinds, 1000 opens the adjustment range
     /// at 1001 to 1004, and UNKNOWN is 1005.
     /// </summary>
     public enum CALIB_MAIN_TYPE
@@ -18,6 +18,31 @@ namespace Evvovik.Acquisition.Common.Defines
         /* SIDEXIS 4 mode */
         CALIB_2D_HPCS_PAN = 0x04,        /* 2D panoramic line sensor from PCS */
         CALIB_2D_HPCS_CEPH = 0x05,       /* 2D cepahlometric line sensor from PCS */
+
+        /* calibration kinds named by the plugins */
+        OFFSET = 0x06,
+        SINGLE_PCD = 0x07,
+        CMtShading = 0x08,
+        CMtGeometry = 0x09,
+        CMtMetal = 0x0A,
+        NUC = 0x0B,
+        CALIBRATION = 0x0C,
+        SHADING = 0x0D,
+        FPD_CALIB_TYPE_CURVES = 0x0E,
+        FPD_CALIB_TYPE_NONE_CURVES = 0x0F,
+        CALIB_DARK_MAIN = 0x10,
+        CALIB_XRAY_MAIN_2D = 0x11,
+        CALIB_XRAY_MAIN_3D = 0x12,
+        CALIB_XRAY_SUB = 0x13,
+        CALIB_SPOTCHECK_MAIN = 0x14,
+        DEV_INFO_CALIB = 0x15,
+        CM_GEN = 0x16,
+        SLIPRING = 0x17,
+        APHELIOS = 0x18,
+        LATERAL = 0x19,
+        CALIB_PAN_BW_PRE = 0x1A,
+        CALIB_PAN_CEPH_UNI = 0x1B,
+        CALIB_PAN_SENS = 0x1C,
 
         CALIB_ADJUST_FIRST= 0x3E8,       /* 1000 *//* Range for adjustment calibration */
         CALIB_ADJUST_2D_PAN= 0x3E9,      /* 1001 */

@@ -35,6 +35,16 @@ namespace Evvovik.Acquisition.Common.Defines
         SHADING_LAST,
 
         DARKCURRENT = 30,
+        RAW1 = 31,
+        RAW2 = 32,
+        SENSOR_CHARACTERISTIC_DATA = 33,
+        LSQG_CALIB_FILES = 34,
+        CS_TILE_MAP = 35,
+        /* shading kinds of the shading corrector (the SHADING range above is full) */
+        CSt1x1x0 = 36,
+        CSt1x1x1 = 37,
+        CSt3x3x0 = 38,
+        CSt3x3x1 = 39,
 
         BLEMISH_FIRST = 40,
         BLEMISH_B1x1,
@@ -42,8 +52,21 @@ namespace Evvovik.Acquisition.Common.Defines
         BLEMISH_B4x4,
         BLEMISH_B8x8,
         BLEMISH_LAST,
+        BLEMISHMAP = 46,
+        DEFECTIVE_PIXEL_MAP = 47,
+        DCS_BLEMISH = 48,
+        FACTORY_CALIB_DCS_BLEMISH = 49,
 
         SENSOR = 50,
+        SENSOR_ORIENTATION = 51,
+        BST = 52,
+        MAX_INFLUENCE = 53,
+        FPD_CALIB_SUB_TYPE_DEFAULT = 54,
+        PROD_CALIB_PATCH_FILE = 55,
+        CBW_AVG_I_OPT = 56,
+        SUB_41_RAW = 57,
+        SUB_80_RAW = 58,
+        CATEGORY_NOT_DEFINED = 59,
         DIAPHRAGM_FIRST = 60,
         DIAPHRAGM,
         DIAPHRAGM_5x5,
@@ -54,6 +77,19 @@ namespace Evvovik.Acquisition.Common.Defines
         NVRAM = 70,
         FACTORY = 75,
         VENDOR_CALIB = 80,
+        SLIPRING_EDENTEC_DE_SHADING_1X1 = 81,
+        SLIPRING_EDENTEC_DE_SHADING_2X2 = 82,
+        SLIPRING_EDENTEC_DE_SHADING_4X4 = 83,
+        BB_P13C = 84,
+        BB_P14HC = 85,
+        BB_P15C = 86,
+        BB_P16C = 87,
+        BB_P17 = 88,
+        SPECTRUM_P14_HC = 89,
+        SPECTRUM_P15_C = 90,
+        SPECTRUM_P16 = 91,
+        SPECTRUM_P17 = 92,
+        CATEGORY_NOT_DEFINED_INT = 93,
 
         /* Gemometry CALIBS '100' */
         GEOMETRY_FIRST = 100,
@@ -79,6 +115,12 @@ namespace Evvovik.Acquisition.Common.Defines
         GEOMETRY_11x10_CENTER,
 
         GEOMETRY_17x13_CENTER = 400,
+
+        GEOMETRY_P14 = 500,
+        GEOMETRY_P15,
+        GEOMETRY_P15C,
+        GEOMETRY_P16,
+        GEOMETRY_P17,
 
         /* ADJUST CALIBS '1000' */
         ADJUST_SENSOR = 1010,

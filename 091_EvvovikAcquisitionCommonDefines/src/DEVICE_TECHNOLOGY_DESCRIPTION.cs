@@ -54,6 +54,15 @@ namespace Evvovik.Acquisition.Common.Defines
         P2K_FACE_SCAN_TECHNOLOGY_FIRST      = 0x300,
         P2K_FACE_SCAN_TECHNOLOGY_TYPE1      = P2K_FACE_SCAN_TECHNOLOGY_FIRST,  
         P2K_FACE_SCAN_TECHNOLOGY_LAST       = 0x3FF,
+        /* other technologies */
+        APHELIOS                            = 0x400,
+        APHELIOS_EDENTEC                    = 0x401,
+        EXTERNAL_EDENTEC                    = 0x402,
+        APHELIOS_HPT                        = 0x403,
+        FAKE                                = 0x404,
+        TECH_50MM_AJAT                      = 0x405,
+        TECH_50MM_HAMAMATSU                 = 0x406,
+        TECH_50MM_SPSC                      = 0x407,
 
         P2K_DEVICE_TECHNOLOGY_NONE          = 0x0FFFFFE,
         /// <summary>

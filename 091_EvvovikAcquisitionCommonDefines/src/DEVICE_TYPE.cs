@@ -65,6 +65,9 @@ namespace Evvovik.Acquisition.Common.Defines
         EO_3D_TYPE,
         DT_INTRAORAL,
         DT_PANORAMIC,
+        XIO,
+        ORTHOPHOS_750_PLUS,
+        ORTHOPHOS_XG_Plus,
 
         /*! A kap that cannot be identified*/
         DEVICE_TYPE_NONE= 0xFFFFFFF

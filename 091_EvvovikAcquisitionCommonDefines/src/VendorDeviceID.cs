@@ -41,6 +41,7 @@ namespace Evvovik.Acquisition.Common.Defines
         /// <summary>
         /// UNKNOWN is 0xFFFF. No member is 0, so a default value is unnamed.
         /// </summary>
+        AsterixY2K = 0x00000081,
         [XmlEnum("0000FFFF")]
         UNKNOWN = 0xFFFF,
     }

@@ -30,9 +30,9 @@ namespace Evvovik.DataProcessing.Plugins.MetalArtifactReduction.MetalReinsert
                 OnProgress(1);
             }
 
-            // Every input is reported as consumed and compatible, including objects that are not
-            // VoxelMaskData and so are neither forwarded nor counted toward progress.
-            return FilterDataObjectResultType.DataConsumedAndCompatible;
+            // Every input is omitted here (VoxelMaskData is no IDPDataObject, so nothing is released
+            // after the forward); objects that are not VoxelMaskData are neither forwarded nor counted toward progress.
+            return FilterDataObjectResultType.OMIT_OBJECT;
         }
 
         protected override void TaskComplete(VoxelMaskData argument)

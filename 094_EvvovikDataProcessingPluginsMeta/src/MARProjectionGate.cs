@@ -22,18 +22,18 @@ namespace Evvovik.DataProcessing.Plugins.MetalArtifactReduction.MetalReinsert
             {
                 Logger.Debug("Forward IProjection");
 
-                ForwardDataObject(dataObject);
-
                 var projection = dataObject as IProjection;
 
                 // Progress follows the projection's own Index out of Total, so it depends on the
                 // order in which projections arrive.
                 OnProgress(projection.Index, projection.Total);
+
+                // the base passes the projection on unchanged
+                return FilterDataObjectResultType.FORWARD;
             }
 
-            // Non-projection objects are also reported as consumed and compatible, but they are
-            // dropped without forwarding or any progress update.
-            return FilterDataObjectResultType.DataConsumedAndCompatible;
+            // Non-projection objects are dropped without forwarding or any progress update.
+            return FilterDataObjectResultType.OMIT_OBJECT;
         }
 
         protected override void TaskComplete(IProjection argument)

@@ -43,9 +43,9 @@ namespace Evvovik.DataProcessing.Plugins.MetalArtifactReduction.MetalReinsert
 			// Only volumes and voxel masks are accepted; every other object is rejected.
 			if ((dataObject is IVolume<float>) || 
 			    (dataObject is VoxelMaskData))
-				return FilterDataObjectResultType.Immediate;
+				return FilterDataObjectResultType.PROCESSOBJECT;
 			
-			return FilterDataObjectResultType.Reject;
+			return FilterDataObjectResultType.OMIT_OBJECT;
 		}
 
         protected override void ProcessDataObjectAction(object dataObject)
@@ -70,7 +70,7 @@ namespace Evvovik.DataProcessing.Plugins.MetalArtifactReduction.MetalReinsert
 				// process pixel data
 				using (var accessor = _volume.Lock())
 				{
-					MetalReinsertWrapper.ReInsertMetal(accessor, _volume, _voxelMaskData);
+					MetalReinsertWrapper.MetalReinsertWrapper.ReInsertMetal(accessor, _volume, _voxelMaskData);
 				}
 				
 				// add _voxelMaskData as meta data in case clients are interested
@@ -105,7 +105,7 @@ namespace Evvovik.DataProcessing.Plugins.MetalArtifactReduction.MetalReinsert
         {
             if (_counter != 1)
             {
-                OnError(new DataProcessingException("Could not complete metal reinsertion"), LogLevel.Warning, GetTranslator().GENERAL_INTERNALERROR);
+                OnError(new DataProcessingException("Could not complete metal reinsertion"), LogLevel.WARN, GetTranslator().GENERAL_INTERNALERROR);
             }
         }
 

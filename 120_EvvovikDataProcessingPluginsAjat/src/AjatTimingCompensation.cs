@@ -42,9 +42,9 @@ namespace Evvovik.DataProcessing.Plugins.AjatTimingCompensation
                 (dataObject is IAjatProjectionImage<float>) ||
                 (dataObject is IImageStack<ushort, IAjatProjectionImage<ushort>>) ||
                 (dataObject is IImageStack<float, IAjatProjectionImage<float>>))
-                return FilterDataObjectResultType.Process;
+                return FilterDataObjectResultType.PROCESSOBJECT;
 
-            return FilterDataObjectResultType.Ignore;
+            return FilterDataObjectResultType.OMIT_OBJECT;
         }
 
         protected override void ProcessDataObjectAction(object dataObject)
@@ -65,7 +65,7 @@ namespace Evvovik.DataProcessing.Plugins.AjatTimingCompensation
                     break;
                 default:
                     OnError(new DataProcessingException("Unknown datatype encountered: " + dataObject.GetType().ToString()),
-                            LogLevel.Error,
+                            LogLevel.ERROR,
                             GetTranslator().GENERAL_INTERNALERROR);
                     break;
             }
@@ -133,7 +133,7 @@ namespace Evvovik.DataProcessing.Plugins.AjatTimingCompensation
                     return (IAjatProjectionImage<T>)(object)fResult;
                 default:
                     OnError(new DataProcessingException("Unknown datatype encountered: Expected ushort or float"),
-                            LogLevel.Crit,
+                            LogLevel.FATAL,
                             GetTranslator().GENERAL_INTERNALERROR);
                     // Only the ushort and float frame types are handled; any other type is
                     // reported and returned uncorrected.
@@ -150,7 +150,7 @@ namespace Evvovik.DataProcessing.Plugins.AjatTimingCompensation
                 Logger.Error("FinishProcessing: FrameQueue contains {0} elements, 1 expected.", _frameQueue.Count);
 
                 OnError(new DataProcessingException("Found #elements != 1 in FrameQueue, this is unexpected"),
-                                LogLevel.Crit,
+                                LogLevel.FATAL,
                                 GetTranslator().GENERAL_INTERNALERROR);
             }
 

@@ -1,6 +1,7 @@
 using Evvovik.DataProcessing.Base.ComponentTypes;
 using Evvovik.DataProcessing.Base.Definitions;
 using Evvovik.DataProcessing.Base.Exceptions;
+using Evvovik.DataProcessing.Base.Interfaces;
 using Evvovik.DataProcessing.Tools.CommonUtils;
 using Evvovik.DataProcessing.Tools.RCUCommon;
 

@@ -20,6 +20,7 @@ using Evvovik.DataProcessing.Base.Interfaces;
 using Evvovik.DataProcessing.Tools.CommonUtils;
 using Evvovik.DataProcessing.Tools.DPMetaDataStorage;
 using Evvovik.DataProcessing.Tools.RCUCommon;
+using Evvovik.DataProcessing.Tools.SIMHandler;
 
 namespace Evvovik.DataProcessing.Plugins.TiffWriterDataSink
 {
@@ -161,7 +162,7 @@ namespace Evvovik.DataProcessing.Plugins.TiffWriterDataSink
             }
             catch (Exception ex)
             {
-                OnError(ex, LogLevel.Critical, GetTranslator().GENERAL_INTERNALERROR);
+                OnError(ex, LogLevel.FATAL, GetTranslator().GENERAL_INTERNALERROR);
             }
         }
 
@@ -183,9 +184,9 @@ namespace Evvovik.DataProcessing.Plugins.TiffWriterDataSink
         protected override FilterDataObjectResultType FilterDataObject(object dataObject)
         {
             if (dataObject.ImplementsAnyGenericInterface(new[] { typeof(IImage<>), typeof(IVolume<>) }))
-                return FilterDataObjectResultType.Accept;
+                return FilterDataObjectResultType.PROCESSOBJECT;
 
-            return FilterDataObjectResultType.Decline;
+            return FilterDataObjectResultType.OMIT_OBJECT;
         }
 
         protected override bool InitAction(object dataObject)
@@ -537,7 +538,7 @@ namespace Evvovik.DataProcessing.Plugins.TiffWriterDataSink
             // Defaults to memory-only, so no files are written unless the configuration turns this
             // off.
             MemoryOnly = true;
-            ResultType = DataObjectResultType.All;
+            ResultType = DataObjectResultType.TIF_IMAGE;
         }
 
         public TiffWriterDataSinkParameter(DataObjectResultType resultType) : this()

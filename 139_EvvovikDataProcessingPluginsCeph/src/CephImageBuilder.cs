@@ -79,17 +79,17 @@ namespace Evvovik.DataProcessing.Plugins.CephImageBuilder
             if (dataObject is OPGImage<ushort> && ((OPGImage<ushort>)dataObject).IsGapImage)
             {
                 Logger.Info("ProcessDataObject: GapImage (OPGImage) received. Ignored.");
-                return FilterDataObjectResultType.Ignore;
+                return FilterDataObjectResultType.OMIT_OBJECT;
             }
 
             // Raw IMG buffers and decoded 16-bit images are both accepted; every other object
             // passes through untouched.
             if (dataObject is byte[] || dataObject is IImage<UInt16>)
             {
-                return FilterDataObjectResultType.ProcessDataObject;
+                return FilterDataObjectResultType.PROCESSOBJECT;
             }
         
-            return FilterDataObjectResultType.ForwardDataObject;
+            return FilterDataObjectResultType.FORWARD;
         }
 
         protected override void ProcessDataObjectAction(object dataObject)
@@ -125,7 +125,7 @@ namespace Evvovik.DataProcessing.Plugins.CephImageBuilder
             // error, but processing still continues and forwards whatever image was stored last.
             if ((null == _inputImage) || (TaskQ.JobsProcessed != 1))
             {
-                base.OnError(new DataProcessingException("no image data or more than 1"), LogLevel.Error,
+                base.OnError(new DataProcessingException("no image data or more than 1"), LogLevel.ERROR,
                     GetTranslator().GENERAL_INTERNALERROR);
             }
 
@@ -171,7 +171,7 @@ namespace Evvovik.DataProcessing.Plugins.CephImageBuilder
             catch (Exception ex)
             {
                 Logger.Error("Invalid DataBlob, cannot Convert to XML (imgBegin or imgEnd)");
-                base.OnError(ex, LogLevel.Error, GetTranslator().GENERAL_INTERNALERROR);                
+                base.OnError(ex, LogLevel.ERROR, GetTranslator().GENERAL_INTERNALERROR);                
             }
             return string.Empty;
         }
@@ -214,7 +214,7 @@ namespace Evvovik.DataProcessing.Plugins.CephImageBuilder
                 if (inputImage == null)
                 {
                     string msg = Logger.Format("Error: no input image or Format error. Size of data in queue={0}", bufLength);
-                    base.OnError(new DataProcessingException(msg), LogLevel.Error, GetTranslator().GENERAL_INTERNALERROR);
+                    base.OnError(new DataProcessingException(msg), LogLevel.ERROR, GetTranslator().GENERAL_INTERNALERROR);
                 }
             }       
             return inputImage;
@@ -247,7 +247,7 @@ namespace Evvovik.DataProcessing.Plugins.CephImageBuilder
                         // terminate OK.
                         componentInput.DoseAreaProduct = (int)recEnd.Dose.DoseAreaProductLong;
                         // even if TerminationState is not TP_STATE_OK, we report the DAP to assess the metric
-                        componentInput.IsTerminationStateOk = (recEnd.Dose.TerminationState == P2K_TAKE_TERMINATION_STATE.P2K_TERMINATION_STATE_OK);
+                        componentInput.IsTerminationStateOk = (recEnd.Dose.TerminationState == P2K_TAKE_TERMINATION_STATE.P2K_TERMINATION_OK);
                     }
                     else
                     {
@@ -285,7 +285,7 @@ namespace Evvovik.DataProcessing.Plugins.CephImageBuilder
             catch (Exception ex)
             {
                 Logger.Info("CreateComponentInput: \"{0}\"", ex);
-                base.OnError(ex, LogLevel.Error, GetTranslator().GENERAL_INTERNALERROR);        
+                base.OnError(ex, LogLevel.ERROR, GetTranslator().GENERAL_INTERNALERROR);        
             }
             return null;
         }

@@ -29,22 +29,22 @@ namespace Evvovik.DataProcessing.Plugins.AttenuationCorrector
             // Checks for the generic interface by name so images of any pixel type are accepted.
             if (dataObject.GetType().GetInterface("IImage`1") != null)
             {
-                return FilterDataObjectResultType.Accept;
+                return FilterDataObjectResultType.PROCESSOBJECT;
             }
 
             if (dataObject is IVolume<float>)
             {
-                return FilterDataObjectResultType.Accept;
+                return FilterDataObjectResultType.PROCESSOBJECT;
             }
 
             if (MiscStaticTools.IsImageStack(dataObject))
             {
-                return FilterDataObjectResultType.Accept;
+                return FilterDataObjectResultType.PROCESSOBJECT;
             }
 
             Logger.Warn("Not an IImage or an IVolume<float>");
-            // Other types are marked as seen rather than accepted, so they are not processed here.
-            return FilterDataObjectResultType.Seen;
+            // Other types are released unprocessed with a warning.
+            return FilterDataObjectResultType.UNEXPECTED_WARN;
         }
 
         protected override void ProcessDataObjectAction(object dataObject)

@@ -51,6 +51,14 @@ namespace Evvovik.DataProcessing.Base.DataTypes
         }
 
         /// <summary>
+        /// Builds the roi from inclusive start and end indices.
+        /// </summary>
+        public static BasicRoi CreateFromStartAndEnd(int startX, int endX, int startY, int endY)
+        {
+            return new BasicRoi(startX, startY, endX - startX + 1, endY - startY + 1);
+        }
+
+        /// <summary>
         /// copy constructor
         /// </summary>
         public BasicRoi(IRoi roi)

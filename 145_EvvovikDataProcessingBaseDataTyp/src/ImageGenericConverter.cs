@@ -9,7 +9,7 @@ namespace Evvovik.DataProcessing.Base.DataTypes
     /// Converter class for generic images, converts data types from source to target image.<para />
     /// Data type changes only allowed as long as they are not converted back afterwards! IProjection and IDP infos are adjusted.
     /// </summary>
-    public class ImageGenericConverter
+    public static class ImageGenericConverter
     {
         /// <summary>
         /// Converts the src data array to a new target type using value conversion per pixel (Out = (Tout) In). All generic meta data information is preserved.
@@ -53,7 +53,7 @@ namespace Evvovik.DataProcessing.Base.DataTypes
         /// <typeparam name="Tout"></typeparam>
         /// <param name="src"></param>
         /// <returns></returns>
-        public static IImage<Tout> ConvertImageShallow<Tin, Tout>(IImage<Tin> srcImage)
+        public static IImage<Tout> ConvertImageShallow<Tin, Tout>(this IImage<Tin> srcImage)
         {
             if (srcImage == null)
             {
@@ -107,7 +107,7 @@ namespace Evvovik.DataProcessing.Base.DataTypes
         /// </summary>
         /// <param name="src"></param>
         /// <param name="dest"></param>
-        public static void CopyMetaData(IDPDataObject src, IDPDataObject dest)
+        public static void CopyMetaData(this IDPDataObject src, IDPDataObject dest)
         {
             if (src == null || src.MetaDataIndices == null || dest == null)
             {

@@ -6,8 +6,11 @@ namespace Evvovik.DataProcessing.Base.Definitions
         FT_EMPTY,
         FT_DARK,
         FT_XRAY,
+        FRAME_TYPE_FLUORO,
+        FRM_TYPE_DCS,
+        FRM_TYPE_PREDARK,
         /// <summary>
-        /// Counts the members before it, 4, so it must stay last.
+        /// Counts the members before it, 7, so it must stay last.
         /// </summary>
         FT_COUNT
     }

@@ -15,6 +15,16 @@ namespace Evvovik.DataProcessing.Base.Definitions
         PaddingModeLinearCos,
         PaddingModeCosLinear,
         PaddingModeLinear,
-        PaddingModeGaussLinear
+        PaddingModeGaussLinear,
+        Positive,
+        UpperHalf,
+        OppositeProjectionConsolidation,
+        LinearAndConstant,
+        LinearAndRampUp,
+        RampUp,
+        None,
+        Mirror,
+        OpenSlit,
+        CloseSlit
     }
 }

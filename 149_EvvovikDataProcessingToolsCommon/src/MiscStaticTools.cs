@@ -3,6 +3,7 @@ using System.Text.RegularExpressions;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -120,6 +121,116 @@ namespace Evvovik.DataProcessing.Tools.CommonUtils
         {
             var name = Regex.Replace(typeName, @", (Version|Culture|PublicKeyToken)=[^,\]]+", String.Empty);
             return Regex.Replace(name, @", Evvovik\.DataProcessing\.(Base\.\w+|Tools\.(CommonUtils|DPMetaDataStorage|TaskQueue))\b", ", Evvovik.DataProcessing.Base");
+        }
+
+        public static Dictionary<string, object> GetImageMetaData(RecordingBeginV2.ImageType image)
+        {
+            if (image == null)
+            {
+                throw new ArgumentNullException("image");
+            }
+
+            return new Dictionary<string, object>(StringComparer.Ordinal)
+            {
+                {"Image_TakeDate", image.TakeDate},
+                {"Image_TakeTime", image.TakeTime},
+                {"Image_ProgramNr", image.ProgramNr},
+                {"Image_PreselProgramNr", image.PreselProgramNr},
+                {"Image_NrOfPartialImages", image.NrOfPartialImages},
+                {"Image_GeoCalibId", image.GeoCalibId},
+                {"Image_KV", image.KV},
+                {"Image_MA", image.MA},
+                {"Image_Pulsewidth", image.Pulsewidth},
+                {"Image_ResolutionMode", image.ResolutionMode},
+                {"Image_SequenceID", image.SequenceID}
+            };
+        }
+
+        public static Dictionary<string, object> GetDoseInformationList(RecordingEnd.DoseType dose)
+        {
+            if (dose == null)
+            {
+                throw new ArgumentNullException("dose");
+            }
+
+            return new Dictionary<string, object>(StringComparer.Ordinal)
+            {
+                {"Dose_TerminationState", dose.TerminationState},
+                {"Dose_XrayDuration", dose.XrayDuration},
+                {"Dose_TotalDose", dose.TotalDose},
+                {"Dose_DoseAreaProduct", dose.DoseAreaProduct},
+                {"Dose_CRCErrorCount", dose.CRCErrorCount},
+                {"Dose_ARCCount", dose.ARCCount}
+            };
+        }
+
+        public static bool ImplementsAnyGenericInterface(this object obj, Type[] genericInterfaces)
+        {
+            return obj.GetType().GetInterfaces().Any(i => i.IsGenericType && genericInterfaces.Contains(i.GetGenericTypeDefinition()));
+        }
+
+        public static string AssemblyVersion(this Assembly assembly)
+        {
+            return AssemblyInfoHelper.AssemblyVersion(assembly);
+        }
+
+        /// <summary>
+        /// Generic program numbers carry no settings of their own; callers then use the preselected program.
+        /// </summary>
+        public static bool IsGeneric(this P2K_EO_FCTID_TYPE program)
+        {
+            return program == P2K_EO_FCTID_TYPE.P2K_EO_FCTID_SRVFCT_GENERIC_PAN
+                || program == P2K_EO_FCTID_TYPE.P2K_EO_FCTID_SRVFCT_GENERIC_CEPH
+                || program == P2K_EO_FCTID_TYPE.P2K_EO_FCTID_SRVFCT_3D_GENERIC;
+        }
+
+        /// <summary>
+        /// Widens via the shortest decimal text of the float, so 0.1f becomes 0.1 and not 0.100000001490116.
+        /// </summary>
+        public static double ConvertFloatToDouble(float value)
+        {
+            return double.Parse(value.ToString("R", CultureInfo.InvariantCulture), CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// Copper thickness in mm that a collimator filter adds; 0 for a filter without copper.
+        /// </summary>
+        public static float GetFilterThickness(this P2K_EO_FCTID_TYPE filterType)
+        {
+            switch (filterType)
+            {
+                case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_CU100:
+                    return 0.1f;
+                case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_CU300:
+                    return 0.3f;
+                case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_COLL_FILTER_ID_3D_1CU:
+                    return 1.0f;
+                case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_COLL_FILTER_ID_3D_05CU:
+                    return 0.5f;
+                default:
+                    return 0f;
+            }
+        }
+
+        public static P2K_SENSOR_TYPE ConvertVendorDeviceIDToSensorType(this VendorDeviceID vendorDeviceId)
+        {
+            switch (vendorDeviceId)
+            {
+                case VendorDeviceID.AJAT_XS150:
+                    return P2K_SENSOR_TYPE.P2K_SENSOR_EO_FF_AJATSNAP150;
+                case VendorDeviceID.HAMAMATSU_11700DK:
+                case VendorDeviceID.HAMAMATSU_14402DK:
+                case VendorDeviceID.HAMAMATSU_14400DK:
+                    return P2K_SENSOR_TYPE.P2K_SENSOR_EO_FP_HAMAMATSU;
+                case VendorDeviceID.EVVOVIK_SPCS:
+                    return P2K_SENSOR_TYPE.P2K_SENSOR_EO_FF_SIRONAPCS;
+                case VendorDeviceID.HPCS_PAN:
+                    return P2K_SENSOR_TYPE.P2K_SENSOR_EO_HPCS_PAN;
+                case VendorDeviceID.HPCS_CEPH:
+                    return P2K_SENSOR_TYPE.P2K_SENSOR_EO_HPCS_CEPH;
+                default:
+                    return P2K_SENSOR_TYPE.P2K_SENSOR_NULL;
+            }
         }
 
         public static Dictionary<string, object> GetDeviceMetaDataList(RecordingBeginV2.DeviceType device)

@@ -12,13 +12,15 @@ namespace Evvovik.Phobos.Common.DefinitionTypes
         QA_ANSIADA,
         QA_YYT0010,
         QA_YYT0795,
-        QA_BHPA
+        QA_BHPA,
+        Hitachi
     }
 
     public enum QualityCheckVariant : int
     {
         AcceptanceTest = 0,
-        ConstancyTest = 1
+        ConstancyTest = 1,
+        CollimatorCalibration = 2
     }
 
     /// <summary>
@@ -35,13 +37,19 @@ namespace Evvovik.Phobos.Common.DefinitionTypes
         Dose_voltage = 5,
         Dose_DAP_smallFoV_child = 6,
         Dose_DAP_smallFoV_adult = 7,
+        Panorama = 8,
+        Cephalogram = 9,
         Collimator = 100,
         Image = 1000,
         Image_Noise = 1001,
         Image_Resolution = 1002,
+        ImageContrast = 1003,
+        ImageHomogeneity = 1004,
         Volume = 2000,
         Volume_Noise = 2001,
-        Volume_Resolution = 2002
+        Volume_Resolution = 2002,
+        VolumeContrast = 2003,
+        VolumeHomogeneity = 2004
     }
 
     public enum ModalityType : int
@@ -65,7 +73,10 @@ namespace Evvovik.Phobos.Common.DefinitionTypes
         Vol_8x8 = 1,
         Vol_5x5 = 2,
         Vol_11x10 = 3,
-        Vol_17x13 = 4
+        Vol_17x13 = 4,
+        Small1X4 = 5,
+        Small3X4 = 6,
+        FullSize = 7
     }
 
     public enum Collimation : int

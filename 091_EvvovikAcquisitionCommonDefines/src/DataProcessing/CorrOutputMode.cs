@@ -9,6 +9,7 @@ namespace Evvovik.Acquisition.Common.Defines.DataProcessing
         /// Obsolete, so any use gives a compiler warning; the value stays for compatibility.
         /// </summary>
         [System.Obsolete]
-        PreCalcData2D
+        PreCalcData2D,
+        Save
     }
 }

@@ -6,6 +6,7 @@ namespace Evvovik.Acquisition.Common.Defines.DataProcessing
     public enum FrameType
     {
         FT_DARK = 0,
-        FT_XRAY = 1
+        FT_XRAY = 1,
+        GammaCorrected = 2
     }
 }

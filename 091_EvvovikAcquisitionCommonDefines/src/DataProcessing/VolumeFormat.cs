@@ -8,6 +8,8 @@ namespace Evvovik.Acquisition.Common.Defines.DataProcessing
         Default, 
         Raw, 
         BitDepth_12, 
-        BitDepth_16
+        BitDepth_16,
+        SIRONAV1,
+        SIRONAV2
     }
 }

@@ -52,7 +52,7 @@ namespace Evvovik.DataProcessing.Plugins.ImageContainerDataSink
 						var msg = string.Format("ImageContainerDataSink: Error while creating Directory \"{0}\" -> using Memory Only Mode: {1}", _params.TargetDir, ex.Message);
 						Logger.Warn(msg);
 						var dataProcessingException = new DataProcessingException(msg, ex);
-						OnError(dataProcessingException, LogLevel.Warning, GetTranslator().GENERAL_INITIALIZATION);
+						OnError(dataProcessingException, LogLevel.WARN, GetTranslator().GENERAL_INITIALIZATION);
 						// A directory that cannot be created does not fail initialization; the
 						// sink falls back to passing containers downstream without writing files.
 						_params.MemoryOnly = true;
@@ -71,9 +71,9 @@ namespace Evvovik.DataProcessing.Plugins.ImageContainerDataSink
 		{
 			// store only images
 			if (dataObject is IImage<ushort> || dataObject is IVolume<ushort>)
-				return FilterDataObjectResultType.Processed;
+				return FilterDataObjectResultType.PROCESSOBJECT;
 
-			return FilterDataObjectResultType.Ignoring;
+			return FilterDataObjectResultType.OMIT_OBJECT;
 		}
 
 		protected override bool InitAction(object dataObject)
@@ -88,7 +88,7 @@ namespace Evvovik.DataProcessing.Plugins.ImageContainerDataSink
 		{
 			if (dataObject is IImage<ushort>)
 			{
-				var result = StoreImage(dataObject as IImage<ushort>, DataObjectResultType.Image);
+				var result = StoreImage(dataObject as IImage<ushort>, DataObjectResultType.IMAGE_CONTAINER);
 				MakeAvailable(result);
 			}
 			else if (dataObject is IVolume<ushort>)
@@ -99,7 +99,7 @@ namespace Evvovik.DataProcessing.Plugins.ImageContainerDataSink
 					// Each slice becomes its own container and output, followed by one volume
 					// metadata entry, so a volume with N slices yields N + 1 outputs in that
 					// order.
-					var result = StoreImage(volumeSlice, DataObjectResultType.VolumeSlice);
+					var result = StoreImage(volumeSlice, DataObjectResultType.VOLUME_SLICE);
 					MakeAvailable(result);
 				}
 
@@ -130,29 +130,29 @@ namespace Evvovik.DataProcessing.Plugins.ImageContainerDataSink
 				{
 					var msg = string.Format("Error during writing to local file - {0} ", ex.Message);
 					Logger.Warn(msg);
-					OnError(new Exception(msg), LogLevel.Warning, GetTranslator().GENERAL_INTERNALERROR);
+					OnError(new Exception(msg), LogLevel.WARN, GetTranslator().GENERAL_INTERNALERROR);
 				}
 			}
 		}
 
 		/// <summary>
-		/// Returns None for null input, for XML without exactly one preproresult/taketype pair, and
+		/// Returns Void for null input, for XML without exactly one preproresult/taketype pair, and
 		/// for unknown take types.
 		/// </summary>
 		private MediaClassification ConvertCephMediaClass(String ngpreproXml)
 		{
 			if (ngpreproXml == null) // image not ceph
 			{
-				return MediaClassification.None;
+				return MediaClassification.Void;
 			}
 
 			// Ceph media class lookup table
 			// ngpreproxml   <taketype> value    MediaClassification (should be copied from CephProc.h)
 			// -------------------------------------------------------------
-			// <Pano>        "01XC"              Ceph01
-			// <AP>          "02XC"              Ceph02
-			// <LT>          "03XC"              Ceph03
-			// <Ceph>        "04XC"              Ceph04
+			// <Pano>        "01XC"              ExtraoralXRayOPG
+			// <AP>          "02XC"              ExtraoralXRayCephAP
+			// <LT>          "03XC"              ExtraoralXRayCephLateral
+			// <Ceph>        "04XC"              ExtraoralXRayCeph
 			var mediaClassificationDoc = XDocument.Parse(ngpreproXml);
 			var preproresult = mediaClassificationDoc.Elements("preproresult");
 			var takeTypeElems = preproresult.Elements("taketype");
@@ -162,8 +162,8 @@ namespace Evvovik.DataProcessing.Plugins.ImageContainerDataSink
 			{
 				var msg = "TranslateCephMediaClassification: Unexpected number of <preproresult> or <taketype> elements in xml: " + ngpreproXml.ToString() + " ";
 				Logger.Warn(msg);
-				OnError(new DataProcessingException(msg), LogLevel.Warning, GetTranslator().GENERAL_INTERNALERROR);
-				return MediaClassification.None;
+				OnError(new DataProcessingException(msg), LogLevel.WARN, GetTranslator().GENERAL_INTERNALERROR);
+				return MediaClassification.Void;
 			}
 
 			var taketype = takeTypeElems.Single().Value;
@@ -171,19 +171,19 @@ namespace Evvovik.DataProcessing.Plugins.ImageContainerDataSink
 			switch (taketype)
 			{
 			case "04XC":
-				return MediaClassification.ModalityGenericCeph04;
+				return MediaClassification.ExtraoralXRayCeph;
 
 			case "03XC":
-				return MediaClassification.ModalityGenericCeph03;
+				return MediaClassification.ExtraoralXRayCephLateral;
 
 			case "02XC":
-				return MediaClassification.ModalityGenericCeph02;
+				return MediaClassification.ExtraoralXRayCephAP;
 
 			case "01XC":
-				return MediaClassification.ModalityGenericCeph01;
+				return MediaClassification.ExtraoralXRayOPG;
 
 			default: // unknown
-				return MediaClassification.None;
+				return MediaClassification.Void;
 			}
 		}
 
@@ -284,8 +284,8 @@ namespace Evvovik.DataProcessing.Plugins.ImageContainerDataSink
 			// overwrite it.
 			imgMetaData.LeftRightDescription = new LeftRightDescriptionType
 			{
-				Position = LeftRightDescriptionType.PositionType.Undefined,
-				Letter = LeftRightDescriptionType.LetterType.U
+				Position = LeftRightDescriptionType.PositionType.UNKNOWN,
+				Letter = LeftRightDescriptionType.LetterType.UNKNOWN
 			};
 
 			if (imagein is IOPGImage<ushort>)
@@ -296,26 +296,26 @@ namespace Evvovik.DataProcessing.Plugins.ImageContainerDataSink
 				// Negative correction factors mean "not set" and are written as absent.
 				imgMetaData.AutoCorrFactorX = olpgim.AutoCorrFactorX >= 0 ? olpgim.AutoCorrFactorX : (double?)null;
 				imgMetaData.AutoCorrFactorY = olpgim.AutoCorrFactorY >= 0 ? olpgim.AutoCorrFactorY : (double?)null;
-				imgMetaData.MediaClassification = MediaClassification.ModalityGenericPanoral;
+				imgMetaData.MediaClassification = MediaClassification.ExtraoralXRayOPG;
 
 				// add score meta data
 				try
 				{
 					GenericMetaData metaData = new GenericMetaData()
 					{
-						Key = MetaDataKind.ScoreInfo,
+						Key = MetaDataKind.ScanData,
 						Value = GetScanDataDTO(imagein)
 					};
 					ic.AddMetaData(metaData);
 				} catch (System.NotImplementedException e) {
 					var msg = string.Format("Cannot build scan metadata - {0} ", e.Message);
 					Logger.Warn(msg);
-					OnError(new NotImplementedException(msg), LogLevel.Warning, GetTranslator().GENERAL_INTERNALERROR);
+					OnError(new NotImplementedException(msg), LogLevel.WARN, GetTranslator().GENERAL_INTERNALERROR);
 				}
 			}
 			else if (imagein is IVolumeSlice<ushort>)
 			{
-				imgMetaData.MediaClassification = MediaClassification.ModalityGenericVolumeSlice;
+				imgMetaData.MediaClassification = MediaClassification.ExtraoralXRayVolume;
 
 				// add volume slice meta data
 				var volumeSliceMetaData = new VolumeSliceMetaData();
@@ -333,7 +333,7 @@ namespace Evvovik.DataProcessing.Plugins.ImageContainerDataSink
 				volumeSliceMetaData.BitsPerVoxel = 16;
 				ic.AddMetaData(new GenericMetaData()
 				{
-					Key = MetaDataKind.VolumeSliceProperties,
+					Key = MetaDataKind.VolumeSliceMetaData,
 					Value = XmlHelper<VolumeSliceMetaData>.SerializeToBlob(volumeSliceMetaData)
 				});
 			}
@@ -359,7 +359,7 @@ namespace Evvovik.DataProcessing.Plugins.ImageContainerDataSink
 				{
 					var metaData = new GenericMetaData()
 					{
-						Key = MetaDataKind.ScoreInfo,
+						Key = MetaDataKind.ScanData,
 						Value = GetScanDataDTO(imagein)
 					};
 					ic.AddMetaData(metaData);
@@ -368,7 +368,7 @@ namespace Evvovik.DataProcessing.Plugins.ImageContainerDataSink
 				{
 					var msg = string.Format("ICephImage: Cannot build scan metadata - {0} ", e.Message);
 					Logger.Warn(msg);
-					OnError(new NotImplementedException(msg), LogLevel.Warning, GetTranslator().GENERAL_INTERNALERROR);
+					OnError(new NotImplementedException(msg), LogLevel.WARN, GetTranslator().GENERAL_INTERNALERROR);
 				}
 			}
 			else
@@ -379,13 +379,13 @@ namespace Evvovik.DataProcessing.Plugins.ImageContainerDataSink
 					Logger.Info("StoreImage: Unknown MediaClassification");
 
 				// don't set media classification for all other image types
-				imgMetaData.MediaClassification = MediaClassification.None;
+				imgMetaData.MediaClassification = MediaClassification.Void;
 			}
 			var imgMetaBlob = XmlHelper<ImageMetaData>.SerializeToBlob(imgMetaData);
 			// include all meta data
 			ic.AddMetaData(new GenericMetaData()
 			{
-				Key = MetaDataKind.ImageInformation,
+				Key = MetaDataKind.GeneralImageMetaData,
 				Value = imgMetaBlob
 			});
 			// Pixel data and the processing version are added to every container, whatever the
@@ -393,7 +393,7 @@ namespace Evvovik.DataProcessing.Plugins.ImageContainerDataSink
 			ic.PixelData = imagein.GetDataAsByteArray();
 			ic.AddMetaData(new GenericMetaData()
 			{
-				Key = MetaDataKind.DataProcessingContentDTO,
+				Key = MetaDataKind.DataProcessing,
 				Value = GetDataProcessingDTO()
 			});
 			var data = XmlHelper<ImageContainer>.SerializeToBlob(ic);
@@ -405,7 +405,7 @@ namespace Evvovik.DataProcessing.Plugins.ImageContainerDataSink
 			// The volume parameter is unused; the DTO is serialized with its default values.
 			var metaDataDto = new VolumeMetaDataDTO();
 			var data = XmlHelper<VolumeMetaDataDTO>.SerializeToBlob(metaDataDto);
-			return new BasicResult(data, DataObjectResultType.VolumeMetaData);
+			return new BasicResult(data, DataObjectResultType.VOLUME_META_DATA);
 		}
     }
 }
