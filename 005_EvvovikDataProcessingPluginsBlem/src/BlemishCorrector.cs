@@ -52,25 +52,25 @@ namespace Evvovik.DataProcessing.Plugins.BlemishCorrector
                 {
                     case CALIB_MAIN_TYPE.CALIBRATION:
                         tmpBlemishMapMetadataKey =
-                            DPDataObjectMetadataKeys.GetMetadataKey(CALIB_MAIN_TYPE.CALIBRATION,
+                            DeviceCalibrationFile.GetMetadataKey(CALIB_MAIN_TYPE.CALIBRATION,
                                 CALIB_SUB_TYPE.BLEMISHMAP);
                         tmpRawMetadataKey =
-                            DPDataObjectMetadataKeys.GetMetadataKey(CALIB_MAIN_TYPE.CALIBRATION,
+                            DeviceCalibrationFile.GetMetadataKey(CALIB_MAIN_TYPE.CALIBRATION,
                                 CALIB_SUB_TYPE.RAW1);
                         break;
                     case CALIB_MAIN_TYPE.OFFSET:
                         // In offset mode, BinningMode is used as the sub type of the map key. Only
                         // the BLEMISHMAP sub type pairs with RAW1; every other value uses RAW2.
-                        tmpBlemishMapMetadataKey = DPDataObjectMetadataKeys.GetMetadataKey(CALIB_MAIN_TYPE.OFFSET,
+                        tmpBlemishMapMetadataKey = DeviceCalibrationFile.GetMetadataKey(CALIB_MAIN_TYPE.OFFSET,
                             _params.BinningMode);
                         switch (_params.BinningMode)
                         {
                             case CALIB_SUB_TYPE.BLEMISHMAP:
-                                tmpRawMetadataKey = DPDataObjectMetadataKeys.GetMetadataKey(CALIB_MAIN_TYPE.OFFSET,
+                                tmpRawMetadataKey = DeviceCalibrationFile.GetMetadataKey(CALIB_MAIN_TYPE.OFFSET,
                                     CALIB_SUB_TYPE.RAW1);
                                 break;
                             default:
-                                tmpRawMetadataKey = DPDataObjectMetadataKeys.GetMetadataKey(CALIB_MAIN_TYPE.OFFSET,
+                                tmpRawMetadataKey = DeviceCalibrationFile.GetMetadataKey(CALIB_MAIN_TYPE.OFFSET,
                                     CALIB_SUB_TYPE.RAW2);
                                 break;
                         }
@@ -78,13 +78,13 @@ namespace Evvovik.DataProcessing.Plugins.BlemishCorrector
                         break;
                     case CALIB_MAIN_TYPE.SHADING:
                         tmpBlemishMapMetadataKey =
-                            DPDataObjectMetadataKeys.GetMetadataKey(CALIB_MAIN_TYPE.SHADING, CALIB_SUB_TYPE.BLEMISHMAP);
-                        tmpRawMetadataKey = DPDataObjectMetadataKeys.GetMetadataKey(CALIB_MAIN_TYPE.SHADING,
+                            DeviceCalibrationFile.GetMetadataKey(CALIB_MAIN_TYPE.SHADING, CALIB_SUB_TYPE.BLEMISHMAP);
+                        tmpRawMetadataKey = DeviceCalibrationFile.GetMetadataKey(CALIB_MAIN_TYPE.SHADING,
                             CALIB_SUB_TYPE.RAW1);
                         break;
                     default:
                         OnError(new DataProcessingException("Invalid Operation Mode for BlemishCorrection"),
-                            LogLevel.Error, GetTranslator().GENERAL_INITIALIZATION);
+                            LogLevel.ERROR, GetTranslator().GENERAL_INITIALIZATION);
                         return;
                 }
 
@@ -106,10 +106,10 @@ namespace Evvovik.DataProcessing.Plugins.BlemishCorrector
                     CalibrationFileHandler.ShadingAcqParameter tmpInfo = default(CalibrationFileHandler.ShadingAcqParameter);
                     CalibrationFileHandler.ReadShading(
                         GetMetaData<DeviceCalibrationFile>(tmpRawMetadataKey),
-                        ref tmpImage,
-                        ref tmpBlemishMap,
-                        ref tmpCorrection,
-                        ref tmpInfo);
+                        out tmpImage,
+                        out tmpBlemishMap,
+                        out tmpCorrection,
+                        out tmpInfo);
                     if (tmpBlemishMap != null)
                     {
                         int countCol, countRow, countSingle, countBlinker;
@@ -140,7 +140,7 @@ namespace Evvovik.DataProcessing.Plugins.BlemishCorrector
             else
             {
                 OnError(new DataProcessingException("Missing BlemishMaps or an outdated Blemishmap format"),
-                    LogLevel.Error, GetTranslator().GENERAL_MISSINGPREREQ);
+                    LogLevel.ERROR, GetTranslator().GENERAL_MISSINGPREREQ);
             }
         }
 
@@ -159,10 +159,10 @@ namespace Evvovik.DataProcessing.Plugins.BlemishCorrector
             // passed on unchanged.
             if (dataObject is IImage<float> || dataObject is IImage<ushort> || MiscStaticTools.IsImageStack(dataObject))
             {
-                return FilterDataObjectResultType.Process;
+                return FilterDataObjectResultType.PROCESSOBJECT;
             }
 
-            return FilterDataObjectResultType.PassThrough;
+            return FilterDataObjectResultType.FORWARD;
         }
 
         /// <summary>
@@ -204,21 +204,21 @@ namespace Evvovik.DataProcessing.Plugins.BlemishCorrector
                 // coordinates onto the padded frame before the offsets are built.
                 int xOffset = GetMetaData("FramePaddingX", dataObject2.GetMetaDataIndex("FramePaddingX"), 0);
                 int yOffset = GetMetaData("FramePaddingY", dataObject2.GetMetaDataIndex("FramePaddingY"), 0);
-                int[] blemishOffsets = BlemishMap.BuildBlemishOffsets(_blemishMap, dataObject2.Width, dataObject2.Height, yOffset, xOffset);
+                BlemishMap.BuildBlemishOffsets(out int[] blemishOffsets, _blemishMap, dataObject2.Width, dataObject2.Height, yOffset, xOffset);
                 // The offset count becomes the gate in ProcessDataObjectAction. With zero defects,
                 // images are forwarded without any correction.
                 _blemishCount = blemishOffsets.Length;
 
                 // 255 and 253 are passed as the two marker values for matrix entries. Only the
                 // region of interest bounds, given as start and end per axis, go in as limits.
-                blemishMatrix = BlemishMap.BuildBlemishMatrix(blemishOffsets, dataObject2.Width, dataObject2.Height, 255, 253,
+                BlemishMap.BuildBlemishMatrix(out blemishMatrix, blemishOffsets, dataObject2.Width, dataObject2.Height, 255, 253,
                     dataObject2.Roi.X, dataObject2.Roi.X + dataObject2.Roi.Width, dataObject2.Roi.Y, dataObject2.Roi.Y + dataObject2.Roi.Height);
             }
             else
             {
                 // This is only a warning. Initialization still succeeds with a null matrix and a
                 // zero count, so every image passes through uncorrected.
-                OnError(new DataProcessingException("No Blemishmap found"), LogLevel.Warning, GetTranslator().BLEMISHCORRECTOR_INITERROR);
+                OnError(new DataProcessingException("No Blemishmap found"), LogLevel.WARN, GetTranslator().BLEMISHCORRECTOR_INITERROR);
             }
 
             Logger.Debug(string.Format("DoBlemishCorrection: Initialize blemishMatrix length = {0}", blemishMatrix?.Length));

@@ -74,10 +74,10 @@ namespace Evvovik.DataProcessing.Plugins.BlemishExtractor
             if ((MiscStaticTools.IsImageOrStack<ushort, IProjectionImage<ushort>>(dataObject)) ||
                 (MiscStaticTools.IsImageOrStack<float, IProjectionImage<float>>(dataObject)))
             {
-                return FilterDataObjectResultType.Accept;
+                return FilterDataObjectResultType.PROCESSOBJECT;
             }
 
-            return FilterDataObjectResultType.Ignore;
+            return FilterDataObjectResultType.OMIT_OBJECT;
         }
 
         protected override void FinishAction()
@@ -92,12 +92,12 @@ namespace Evvovik.DataProcessing.Plugins.BlemishExtractor
             }
             catch (InvalidOperationException ex)
             {
-                OnError(ex, LogLevel.Fatal, GetTranslator().GENERAL_NO_XRAY_FRAMES);
+                OnError(ex, LogLevel.FATAL, GetTranslator().GENERAL_NO_XRAY_FRAMES);
                 return;
             }
             catch (Exception ex)
             {
-                OnError(ex, LogLevel.Fatal, GetTranslator().GENERAL_INTERNALERROR);
+                OnError(ex, LogLevel.FATAL, GetTranslator().GENERAL_INTERNALERROR);
                 return;
             }
 
@@ -112,7 +112,7 @@ namespace Evvovik.DataProcessing.Plugins.BlemishExtractor
             }
             catch (Exception e)
             {
-                OnError(e, LogLevel.Fatal, GetTranslator().GENERAL_INTERNALERROR);
+                OnError(e, LogLevel.FATAL, GetTranslator().GENERAL_INTERNALERROR);
                 return;
             }
 
@@ -145,7 +145,7 @@ namespace Evvovik.DataProcessing.Plugins.BlemishExtractor
             if (blemishMap.CountBlemishes() > _parameter.MaxBlemishCount)
             {
                 var message = $"Found {blemishMap.CountBlemishes()} Blemishes, allowed are only {_parameter.MaxBlemishCount}";
-                OnError(new DataProcessingException(message), LogLevel.Fatal, GetTranslator().BLEMISHDETECT_MAXNUMBEREXCEEDED);
+                OnError(new DataProcessingException(message), LogLevel.FATAL, GetTranslator().BLEMISHDETECT_MAXNUMBEREXCEEDED);
                 return;
             }
 
@@ -156,7 +156,7 @@ namespace Evvovik.DataProcessing.Plugins.BlemishExtractor
 
         protected override bool InitAction(object dataObject)
         {
-            var rb = GetRecordingBeginV2();
+            var rb = this.GetRecordingBeginV2();
             if (rb?.Device.SensorType == (P2K_SENSOR_TYPE)13 && _parameter.BlockSize == 48)
             {
                 _parameter.BlockSize = 1344;

@@ -57,11 +57,11 @@ namespace Evvovik.DataProcessing.Plugins.SPCSFrameCorrections
         /// <inheritdoc />
         protected override FilterDataObjectResultType FilterDataObject(object dataObject)
         {
-            if (dataObject.IsImageOrStack<float, IProjectionImage<float>>())
+            if (MiscStaticTools.IsImageOrStack<float, IProjectionImage<float>>(dataObject))
             {
-                return FilterDataObjectResultType.Accepted;
+                return FilterDataObjectResultType.PROCESSOBJECT;
             }
-            return FilterDataObjectResultType.RejectedCanPass;
+            return FilterDataObjectResultType.FORWARD;
         }
 
         /// <inheritdoc />
@@ -106,7 +106,7 @@ namespace Evvovik.DataProcessing.Plugins.SPCSFrameCorrections
         /// <returns>tuple containing Vendor Serial Number and BinaryCalibrationFile</returns>
         private Tuple<string, byte[]> ReadFactoryCalibData()
         {
-            var metaKey = DPDataObjectMetadataKeys.GetMetadataKey(Acquisition.Common.Defines.CALIB_MAIN_TYPE.DEV_INFO_CALIB,
+            var metaKey = DeviceCalibrationFile.GetMetadataKey(Acquisition.Common.Defines.CALIB_MAIN_TYPE.DEV_INFO_CALIB,
                 Acquisition.Common.Defines.CALIB_SUB_TYPE.SENSOR_CHARACTERISTIC_DATA);
 
             var calibFile = GetMetaData<DeviceCalibrationFile>(metaKey);
@@ -145,7 +145,7 @@ namespace Evvovik.DataProcessing.Plugins.SPCSFrameCorrections
             }
             catch (Exception ex)
             {
-                OnError(ex, LogLevel.Error, GetTranslator().FFPAN_FAILED);
+                OnError(ex, LogLevel.ERROR, GetTranslator().FFPAN_FAILED);
             }
         }
 
@@ -157,7 +157,7 @@ namespace Evvovik.DataProcessing.Plugins.SPCSFrameCorrections
         {
             for (var i = 0; i < image.Data.Length; i++)
             {
-                image.Data[i] += image.ValueOffset;
+                image.Data[i] += image.Offset;
             }
 
             return ImageGenericConverter.ConvertImage<float, ushort>(image);
@@ -225,7 +225,7 @@ namespace Evvovik.DataProcessing.Plugins.SPCSFrameCorrections
             var outStack = new BasicImageStack<ushort, PanProjectionImage<ushort>, IProjectionImage<ushort>>(imageList, true);
             // All slices are assumed to share the first slice's ValueOffset; an empty segment
             // would make GetSlice(0) throw, which sends that segment to fallback mode.
-            var valueOffset = imageStack.GetSlice(0).ValueOffset;
+            var valueOffset = imageStack.GetSlice(0).Offset;
 
             using (var input = imageStack.Lock())
             using (var output = outStack.Lock())
@@ -253,7 +253,7 @@ namespace Evvovik.DataProcessing.Plugins.SPCSFrameCorrections
             }
             catch (Exception ex)
             {
-                OnError(ex, LogLevel.Error, GetTranslator().FFPAN_FAILED);
+                OnError(ex, LogLevel.ERROR, GetTranslator().FFPAN_FAILED);
             }
 
             base.FinishAction();

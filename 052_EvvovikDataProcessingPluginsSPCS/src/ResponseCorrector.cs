@@ -32,10 +32,10 @@ namespace Evvovik.DataProcessing.Plugins.SPCSFrameCorrections
 		{
 			if (MiscStaticTools.IsImageOrStack<float, IProjectionImage<float>>(dataObject))
 			{
-				return FilterDataObjectResultType.Process;
+				return FilterDataObjectResultType.PROCESSOBJECT;
 			}
 
-			return FilterDataObjectResultType.Forward;
+			return FilterDataObjectResultType.FORWARD;
 		}
 
 		/// <summary>
@@ -85,7 +85,7 @@ namespace Evvovik.DataProcessing.Plugins.SPCSFrameCorrections
 		{
 			// This disposes the wrapper from Initialize even when fallback mode skipped creating a
 			// new one.
-			_responseCorrWrapper.SafeDispose();
+			MiscStaticTools.SafeDispose(ref _responseCorrWrapper);
 		}
 
 		/// <summary>
@@ -98,14 +98,14 @@ namespace Evvovik.DataProcessing.Plugins.SPCSFrameCorrections
 			if (imageStack != null)
 				return imageStack.Size;
 			if (image != null)
-				return image.Size;
+				return new ImageSize(image.Width, image.Height);
 
 			throw new InvalidArgumentException(string.Format(CultureInfo.InvariantCulture, "Cannot Process Object of type '{0}'", dataObject.GetType()));
 		}
 
 		private BlemishMap ReadBlemishMap()
 		{
-			var key = DPDataObjectMetadataKeys.GetMetadataKey(CALIB_MAIN_TYPE.CM_GEN,
+			var key = DeviceCalibrationFile.GetMetadataKey(CALIB_MAIN_TYPE.CM_GEN,
 				CALIB_SUB_TYPE.CS_TILE_MAP);
 
 			// Passing -1 and a null default makes a missing tile map come back as null here
@@ -120,7 +120,7 @@ namespace Evvovik.DataProcessing.Plugins.SPCSFrameCorrections
 
 		private byte[] ReadFactoryCalibData()
 		{
-			var nuproCalibKey = DPDataObjectMetadataKeys.GetMetadataKey(CALIB_MAIN_TYPE.CM_GEN,
+			var nuproCalibKey = DeviceCalibrationFile.GetMetadataKey(CALIB_MAIN_TYPE.CM_GEN,
 				CALIB_SUB_TYPE.LSQG_CALIB_FILES);
 
 			var nuproCalibFile = GetMetaData(nuproCalibKey, -1, (DeviceCalibrationFile)null);

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Xml.Linq;
 using Evvovik.DataProcessing.Base.ComponentTypes;
 using Evvovik.DataProcessing.Base.DataTypes;
@@ -37,11 +38,37 @@ namespace Evvovik.DataProcessing.Plugins.FilterCorrector
             _filterCorrectorParams = DeserializeParams<FilterCorrectorParameter>(xmlConfig, true);
             OnInitialized();
         }
+
+        protected override async Task<bool> InitActionAsync(object dataObject)
+        {
+            try
+            {
+                dynamic firstImage = dataObject as IImage<float> ?? MiscStaticTools.ExtractFirstSliceFromStack((dynamic)dataObject);
+
+                _matrixStorage = await this.GetProjectionMatrixStorageAsync(GetCancellationToken()).ConfigureAwait(false);
+                if (_matrixStorage == null)
+                {
+                    GetCancellationToken().ThrowIfCancellationRequested();
+                    OnError(new DataProcessingException("ProcessImage: Initialize failed (_matrixStorage is null)"), LogLevel.ERROR, GetTranslator().GENERAL_METADATA_MISSING);
+                    return false;
+                }
+
+                int imageWidth = _filterCorrectorParams.ImageWidth > 0 ? _filterCorrectorParams.ImageWidth : firstImage.Width;
+                _filterCorrectorWrapper = new FilterCorrectorWrapper(_filterCorrectorParams, imageWidth);
+            }
+            catch (Exception ex)
+            {
+                OnError(ex, LogLevel.ERROR, GetTranslator().GENERAL_INITIALIZATION);
+                return false;
+            }
+
+            return true;
+        }
         #endregion
 
         protected override FilterDataObjectResultType FilterDataObject(object dataObject)
         {
-            return dataObject is IProjectionImage<float> || dataObject.IsImageStack() ? FilterDataObjectResultType.Accepted : FilterDataObjectResultType.Skipped;
+            return dataObject is IProjectionImage<float> || dataObject.IsImageStack() ? FilterDataObjectResultType.PROCESSOBJECT : FilterDataObjectResultType.OMIT_OBJECT;
         }
 
         protected override void ProcessDataObjectAction(object dataObject)
@@ -103,7 +130,7 @@ namespace Evvovik.DataProcessing.Plugins.FilterCorrector
             if (_rotCenter == null)
             {
                 var nre = new NullReferenceException("GetProjVolRatio: rotCenter is null");
-                OnError(nre, LogLevel.Error, GetTranslator().PROJMAT_DECODEERROR);
+                OnError(nre, LogLevel.ERROR, GetTranslator().PROJMAT_DECODEERROR);
                 Logger.Warn("Using default projVolRatio: {0}", ratio);
                 return  ratio;
             }

@@ -62,23 +62,23 @@ namespace Evvovik.DataProcessing.Plugins.ShadingExtractor
 				// The latest defect map replaces any earlier one atomically; it is applied only
 				// once, at finish, so a map arriving after the calibration frames still counts.
 				Interlocked.Exchange(ref _blemishMap, value);
-				return FilterDataObjectResultType.AlwaysSkip;
+				return FilterDataObjectResultType.OMIT_OBJECT;
 			}
 			if (dataObject is IProjectionImage<float> || dataObject is IProjectionImage<ushort>)
 			{
 				// Only gain air-scan frames feed the calculator; other projections bypass this
 				// component.
-				if ((dataObject as IProjectionInfo).FrameTypeSi != FRAME_TYPE.FRAME_TYPE_GAIN_AIRSCAN)
+				if ((dataObject as IProjectionInfo).FrameTypeSi != FRAME_TYPE.FT_XRAY)
 				{
-					return FilterDataObjectResultType.AlwaysSkip;
+					return FilterDataObjectResultType.OMIT_OBJECT;
 				}
-				return FilterDataObjectResultType.AlwaysProcess;
+				return FilterDataObjectResultType.PROCESSOBJECT;
 			}
 			if (MiscStaticTools.IsImageStack(dataObject))
 			{
-				return FilterDataObjectResultType.AlwaysProcess;
+				return FilterDataObjectResultType.PROCESSOBJECT;
 			}
-			return FilterDataObjectResultType.ForwardDataObject;
+			return FilterDataObjectResultType.FORWARD;
 		}
 
 		protected override void FinishAction()
@@ -108,7 +108,7 @@ namespace Evvovik.DataProcessing.Plugins.ShadingExtractor
 			}
 			catch (Exception ex)
 			{
-				OnError(ex, LogLevel.Fatal, GetTranslator().GENERAL_INITIALIZATION);
+				OnError(ex, LogLevel.FATAL, GetTranslator().GENERAL_INITIALIZATION);
 				return false;
 			}
 		}
@@ -190,7 +190,7 @@ namespace Evvovik.DataProcessing.Plugins.ShadingExtractor
 				int metaData2 = GetMetaData("FramePaddingY", -1, 0);
 				// Padding is read with a default of 0 when absent; the builder takes Y before X,
 				// the reverse of the reads above.
-				int[] array = BlemishMap.BuildBlemishOffsets(_blemishMap, _width, _height, metaData2, metaData);
+				BlemishMap.BuildBlemishOffsets(out int[] array, _blemishMap, _width, _height, metaData2, metaData);
 				// An empty offset list means no defect pixels fall inside the frame, so the
 				// wrapper is left without a map.
 				if (array.Length != 0)
@@ -205,20 +205,20 @@ namespace Evvovik.DataProcessing.Plugins.ShadingExtractor
 			// briefly waiting for recording settings and frame rate.
 			RecordingBeginV2 result = this.GetRecordingBeginV2Async(GetCancellationToken(), 500).Result;
 			float result2 = GetMetaDataAsync<float>("FramesPerSecond", GetCancellationToken(), 500).Result;
-			SetMetaData("ShadingMatrix", image.Data, overwrite: false);
-			SetMetaData("ShadingWidth", image.Width, overwrite: false);
-			SetMetaData("ShadingHeight", image.Height, overwrite: false);
+			SetMetaData("ShadingMatrix", image.Data, persistent: false);
+			SetMetaData("ShadingWidth", image.Width, persistent: false);
+			SetMetaData("ShadingHeight", image.Height, persistent: false);
 			// The version index is attached to the image so consumers can locate these metadata
 			// entries.
-			int index = SetMetaData("ShadingVersion", 2, overwrite: false);
+			int index = SetMetaData("ShadingVersion", 2, persistent: false);
 			image.SetMetaDataIndex("ShadingVersion", index);
-			image.SetMetaDataIndex("ShadingAcqKV", SetMetaData("ShadingAcqKV", (int)result.Image.KV, overwrite: false));
-			image.SetMetaDataIndex("ShadingAcqMA", SetMetaData("ShadingAcqMA", (int)result.Image.MA, overwrite: false));
-			image.SetMetaDataIndex("ShadingAcqPW", SetMetaData("ShadingAcqPW", (int)result.Image.Pulsewidth, overwrite: false));
-			image.SetMetaDataIndex("ShadingAcqCu", SetMetaData("ShadingAcqCu", result.Diaphragm.FilterType, overwrite: false));
+			image.SetMetaDataIndex("ShadingAcqKV", SetMetaData("ShadingAcqKV", (int)result.Image.KV, persistent: false));
+			image.SetMetaDataIndex("ShadingAcqMA", SetMetaData("ShadingAcqMA", (int)result.Image.MA, persistent: false));
+			image.SetMetaDataIndex("ShadingAcqPW", SetMetaData("ShadingAcqPW", (int)result.Image.Pulsewidth, persistent: false));
+			image.SetMetaDataIndex("ShadingAcqCu", SetMetaData("ShadingAcqCu", result.Diaphragm.FilterType, persistent: false));
 			// Frame rate is stored as an integer scaled by 100, so 29.97 fps becomes 2997 and any
 			// further decimals are truncated.
-			image.SetMetaDataIndex("ShadingFPS", SetMetaData("ShadingFPS", (int)(result2 * 100f), overwrite: false));
+			image.SetMetaDataIndex("ShadingFPS", SetMetaData("ShadingFPS", (int)(result2 * 100f), persistent: false));
 			ForwardDataObject(image);
 		}
 	}

@@ -73,13 +73,13 @@ namespace Evvovik.DataProcessing.Plugins.Detruncation
 
         protected override FilterDataObjectResultType FilterDataObject(object dataObject)
         {
-            if (dataObject is IProjectionImage<float> || dataObject.IsImageStack<float>())
+            if (dataObject is IProjectionImage<float> || MiscStaticTools.IsImageStack<float>(dataObject))
             {
-                return FilterDataObjectResultType.Accept;
+                return FilterDataObjectResultType.PROCESSOBJECT;
             }
             else
             {
-                return FilterDataObjectResultType.Reject;
+                return FilterDataObjectResultType.OMIT_OBJECT;
             }
         }
 
@@ -135,7 +135,7 @@ namespace Evvovik.DataProcessing.Plugins.Detruncation
                 {
                     GetCancellationToken().ThrowIfCancellationRequested();
                     OnError(new DataProcessingException("ProcessImage: Initialize failed (matrixStorage is null)"),
-                        LogLevel.Error, GetTranslator().GENERAL_METADATA_MISSING);
+                        LogLevel.ERROR, GetTranslator().GENERAL_METADATA_MISSING);
                     return false;
                 }
 
@@ -201,7 +201,7 @@ namespace Evvovik.DataProcessing.Plugins.Detruncation
                 if (_params.PadMode == ProjectionPaddingMode.OppositeProjectionConsolidation)
                 {
                     //make sure here the wrapper does not do detruncation (on collated image)
-                    _detruncationWrapper = new DetruncationWrapper(ProjectionPaddingMode.Linear, _params.NewWidth,
+                    _detruncationWrapper = new DetruncationWrapper(ProjectionPaddingMode.PaddingModeLinear, _params.NewWidth,
                         _params.LinearLength, _params.SlopeLength, totalPadLength, _params.SlopeEdgeFactor);
                 }
                 else
@@ -214,10 +214,10 @@ namespace Evvovik.DataProcessing.Plugins.Detruncation
             }
             catch (Exception ex)
             {
-                var reportExceptions = ex.GetExceptionsWithoutCancellation();
+                var reportExceptions = MiscStaticTools.GetExceptionsWithoutCancellation(ex);
                 if (reportExceptions != null)
                 {
-                    OnError(reportExceptions, LogLevel.Error, GetTranslator().GENERAL_INITIALIZATION);
+                    OnError(reportExceptions, LogLevel.ERROR, GetTranslator().GENERAL_INITIALIZATION);
                 }
 
                 return false;
@@ -598,7 +598,7 @@ namespace Evvovik.DataProcessing.Plugins.Detruncation
             // The matrix is rebuilt from its values before translating, so Translate shifts only
             // the output's matrix and leaves the input's matrix untouched.
             output.ProjectionMatrix = new ProjectionMatrix(imageIn.ProjectionMatrix.GetMatrix().ToRowMajorArray());
-            output.ProjectionMatrix.Translate(shift);
+            output.ProjectionMatrix.Translate(shift, 0);
             // A roiWidth of 0 means the ROI extends from roiX to the right image border.
             if (roiWidth == 0) roiWidth = width - roiX;
             if (imageIn.Roi == null)

@@ -36,7 +36,7 @@ namespace Evvovik.DataProcessing.Plugins.ShadingCorrector
 
             _parameter = DeserializeParams<ShadingCorrectorParameter>(xmlConfig, true);
 
-            string metaDataKey = DPDataObjectMetadataKeys.GetMetadataKey(_parameter.OpMode, _parameter.BinningMode);
+            string metaDataKey = DeviceCalibrationFile.GetMetadataKey(_parameter.OpMode, _parameter.BinningMode);
 
             IImage<float> shadingImage = null;
 
@@ -50,7 +50,7 @@ namespace Evvovik.DataProcessing.Plugins.ShadingCorrector
                 // lookup is tried with the same operation mode.
                 ShadingCorrectorParameter shadingCorrectorParameter = new ShadingCorrectorParameter(_parameter.OpMode);
 
-                metaDataKey = DPDataObjectMetadataKeys.GetMetadataKey(_parameter.OpMode,
+                metaDataKey = DeviceCalibrationFile.GetMetadataKey(_parameter.OpMode,
                     shadingCorrectorParameter.BinningMode);
 
                 Logger.Info("Querying for {0}", metaDataKey);
@@ -59,7 +59,7 @@ namespace Evvovik.DataProcessing.Plugins.ShadingCorrector
                 {
                     // Initialization stops without OnInitialized when neither key yields a matrix.
                     OnError(new FileNotFoundException(string.Format("Shading Matrix {0} not present", metaDataKey), metaDataKey),
-                        LogLevel.Error,
+                        LogLevel.ERROR,
                         GetTranslator().GENERAL_MISSINGPREREQ);
 
                     return;
@@ -82,14 +82,14 @@ namespace Evvovik.DataProcessing.Plugins.ShadingCorrector
         protected override BasicDPComponent.FilterDataObjectResultType FilterDataObject(object dataObject)
         {
             // type acceptable?
-            if (dataObject is IImage<float> || dataObject is IImage<ushort> || dataObject.IsImageStack<float>() || dataObject.IsImageStack<ushort>())
+            if (dataObject is IImage<float> || dataObject is IImage<ushort> || MiscStaticTools.IsImageStack<float>(dataObject) || MiscStaticTools.IsImageStack<ushort>(dataObject))
             {
-                return FilterDataObjectResultType.Accepted;
+                return FilterDataObjectResultType.PROCESSOBJECT;
             }
             else
             {
                 // drop the information and do not forward it
-                return FilterDataObjectResultType.Invalid;
+                return FilterDataObjectResultType.OMIT_OBJECT;
             }
         }
 
@@ -98,7 +98,7 @@ namespace Evvovik.DataProcessing.Plugins.ShadingCorrector
             RecordingBeginV2 recordingBegin =
                 await this.GetRecordingBeginV2Async(GetCancellationToken());
 
-            string metaDataKey = DPDataObjectMetadataKeys.GetMetadataKey(_parameter.OpMode, _parameter.BinningMode);
+            string metaDataKey = DeviceCalibrationFile.GetMetadataKey(_parameter.OpMode, _parameter.BinningMode);
 
             Logger.Info("Querying for {0}", metaDataKey);
             QueryShadingMatrix(metaDataKey, out IImage<float> shadingImage, out var acqParams);
@@ -107,7 +107,7 @@ namespace Evvovik.DataProcessing.Plugins.ShadingCorrector
             {
                 ShadingCorrectorParameter shadingCorrectorParameter = new ShadingCorrectorParameter(_parameter.OpMode);
 
-                metaDataKey = DPDataObjectMetadataKeys.GetMetadataKey(_parameter.OpMode,
+                metaDataKey = DeviceCalibrationFile.GetMetadataKey(_parameter.OpMode,
                     shadingCorrectorParameter.BinningMode);
 
                 Logger.Info("Querying for {0}", metaDataKey);
@@ -145,7 +145,7 @@ namespace Evvovik.DataProcessing.Plugins.ShadingCorrector
                 {
                     // The padding is passed Y before X here, which is the reverse of the order
                     // used by CutShadingMatrix.
-                    blemishOffsets = BlemishMap.BuildBlemishOffsets(blemishMap, image.Width, image.Height, framePaddingY, framePaddingX);
+                    BlemishMap.BuildBlemishOffsets(out blemishOffsets, blemishMap, image.Width, image.Height, framePaddingY, framePaddingX);
                     blemishCount = blemishOffsets.Length;
                 }
 
@@ -177,9 +177,9 @@ namespace Evvovik.DataProcessing.Plugins.ShadingCorrector
             {
                 // Cancellation is filtered out so that an aborted run returns false without
                 // raising an error.
-                e = e.GetExceptionsWithoutCancellation();
+                e = MiscStaticTools.GetExceptionsWithoutCancellation(e);
                 if(e != null)
-                    OnError(e, LogLevel.Error, GetTranslator().GENERAL_INITIALIZATION);
+                    OnError(e, LogLevel.ERROR, GetTranslator().GENERAL_INITIALIZATION);
                 
                 return false;
             }
@@ -284,7 +284,7 @@ namespace Evvovik.DataProcessing.Plugins.ShadingCorrector
 
         void ProcessImageStack<T, TSliceType>(IImageStack<T, TSliceType> imageStack)
         {
-            TSliceType tempSlice = imageStack.ExtractFirstSliceFromStack();
+            TSliceType tempSlice = MiscStaticTools.ExtractFirstSliceFromStack(imageStack);
 
             if (tempSlice is IImage<float>)
             {
@@ -296,8 +296,8 @@ namespace Evvovik.DataProcessing.Plugins.ShadingCorrector
                     float[] valueOffsets = new float[imageStack.SliceCount];
                     for (int j = 0; j < imageStack.SliceCount; j++)
                     {
-                        valueOffsets[j] = (imageStack.GetSlice(j) as IImage<float>).ValueOffset;
-                        (imageStack.GetSlice(j) as IImage<float>).ValueOffset = 0;
+                        valueOffsets[j] = (imageStack.GetSlice(j) as IImage<float>).Offset;
+                        (imageStack.GetSlice(j) as IImage<float>).Offset = 0;
                     }
 
                     _shadingCorrectorWrapper.ProcessImageStack(accessor, valueOffsets);
@@ -366,7 +366,7 @@ namespace Evvovik.DataProcessing.Plugins.ShadingCorrector
 
             (processedImage as IDPDataObject).SetMetaDataIndex(I0_NORM_VALUE_STRING, _i0NormValueIdx);
 
-            (processedImage as IImage<float>).ValueOffset = 0;
+            (processedImage as IImage<float>).Offset = 0;
 
             return processedImage;
         }
@@ -500,8 +500,8 @@ namespace Evvovik.DataProcessing.Plugins.ShadingCorrector
                 BlemishMap defPixelMap = null;
                 try
                 {
-                    Evvovik.DataProcessing.Tools.CalibrationFileHandler.CalibrationFileHandler.ReadShading(shadingData, ref shadingImage,
-                        ref defPixelMap, ref pixelBlemish, ref acqParams);
+                    Evvovik.DataProcessing.Tools.CalibrationFileHandler.CalibrationFileHandler.ReadShading(shadingData, out shadingImage,
+                        out defPixelMap, out pixelBlemish, out acqParams);
                     Logger.Debug("Successfully read Shading Matrix");
 
                     //check if blemish map given in metadata
@@ -511,7 +511,7 @@ namespace Evvovik.DataProcessing.Plugins.ShadingCorrector
                         CALIB_MAIN_TYPE mainType = shadingData.Info.CalibType.MainType;
                         CALIB_SUB_TYPE subType = mainType == CALIB_MAIN_TYPE.NUC ? CALIB_SUB_TYPE.BST : CALIB_SUB_TYPE.DEFECTIVE_PIXEL_MAP;
 
-                        var blemishKey = DPDataObjectMetadataKeys.GetMetadataKey(mainType, subType);
+                        var blemishKey = DeviceCalibrationFile.GetMetadataKey(mainType, subType);
                         var bd = GetMetaData<DeviceCalibrationFile>(blemishKey);
                         if (bd != null)
                         {

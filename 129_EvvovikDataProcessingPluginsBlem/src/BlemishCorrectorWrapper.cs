@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using Evvovik.DataProcessing.Base.Interfaces;
+using Evvovik.DataProcessing.Plugins.BlemishCorrector.Interop;
 
 namespace Evvovik.DataProcessing.Plugins.BlemishCorrector
 {

@@ -32,7 +32,14 @@ namespace Evvovik.DataProcessing.Plugins.ImageFilterCorrector
         GAUSSIAN_ANISOTROP,
         FOCUS_DEBLUR,
         // ############## external command
-        EXTERNAL
+        EXTERNAL,
+        // ############## filters that ImageFilterCorrector applies through ApplyFiltering / AdaptiveUnsharpMask
+        Laplacian,
+        SobelHorizontal,
+        SobelVertical,
+        UnsharpMask,
+        AdaptiveUnsharpMask,
+        StdDevStatistics
     }
 
     /// <summary>

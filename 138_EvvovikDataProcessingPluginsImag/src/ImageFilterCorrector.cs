@@ -76,8 +76,8 @@ namespace Evvovik.DataProcessing.Plugins.ImageFilterCorrector
             // stack.
             var image = dataObject as IImageInfo ?? MiscStaticTools.ExtractFirstSliceFromStack((dynamic) dataObject);
             return image is IImage<ushort> || image is IImage<float>
-                ? FilterDataObjectResultType.Process
-                : FilterDataObjectResultType.Skip;
+                ? FilterDataObjectResultType.PROCESSOBJECT
+                : FilterDataObjectResultType.OMIT_OBJECT;
         }
 
         protected override void ProcessDataObjectAction(object dataObject)
@@ -119,29 +119,29 @@ namespace Evvovik.DataProcessing.Plugins.ImageFilterCorrector
             {
                 switch (op.Operation)
                 {
-                    case FilterOperation.Rotate90:
-                    case FilterOperation.Transpose:
-                    case FilterOperation.Cut:
-                    case FilterOperation.ExtractSubImage:
+                    case FilterOperation.ROTATE90:
+                    case FilterOperation.TRANSPOSE:
+                    case FilterOperation.CUT:
+                    case FilterOperation.ORIGINALSIZE:
                         stack = ProcessStackWithOutput(stack, op);
                         break;
 
-                    case FilterOperation.Unknown:
-                    case FilterOperation.Rotate180:
-                    case FilterOperation.FlipLeftRight:
-                    case FilterOperation.FlipUpDown:
-                    case FilterOperation.Power:
-                    case FilterOperation.MedianFilter1DHorizontal:
-                    case FilterOperation.MedianFilter1DVertical:
-                    case FilterOperation.MedianFilter2D:
-                    case FilterOperation.SaltAndPepper:
+                    case FilterOperation.IDENTITY:
+                    case FilterOperation.ROTATE180:
+                    case FilterOperation.FLIPLEFTRIGHT:
+                    case FilterOperation.FLIPUPDOWN:
+                    case FilterOperation.POWER:
+                    case FilterOperation.MEDIANFILTER_1D_HORIZONTAL:
+                    case FilterOperation.MEDIANFILTER_1D_VERTICAL:
+                    case FilterOperation.MEDIANFILTER:
+                    case FilterOperation.SALTPEPPER:
                     case FilterOperation.Laplacian:
                     case FilterOperation.SobelHorizontal:
                     case FilterOperation.SobelVertical:
                     case FilterOperation.UnsharpMask:
                     case FilterOperation.AdaptiveUnsharpMask:
                     case FilterOperation.StdDevStatistics:
-                    case FilterOperation.ApplyExternalFilter:
+                    case FilterOperation.EXTERNAL:
                         ProcessStackInplace(stack, op);
                         break;
                 }
@@ -193,21 +193,21 @@ namespace Evvovik.DataProcessing.Plugins.ImageFilterCorrector
             {
                 switch (op.Operation)
                 {
-                    case FilterOperation.Rotate90:
-                    case FilterOperation.Transpose:
-                    case FilterOperation.Cut:
-                    case FilterOperation.ExtractSubImage:
+                    case FilterOperation.ROTATE90:
+                    case FilterOperation.TRANSPOSE:
+                    case FilterOperation.CUT:
+                    case FilterOperation.ORIGINALSIZE:
                         Logger.Warn("Size Changing operations could not be executed in place");
                         break;
-                    case FilterOperation.Rotate180:
+                    case FilterOperation.ROTATE180:
                         _imcWrapper.Rotate180(stackLock);
 
                         break;
-                    case FilterOperation.FlipLeftRight:
+                    case FilterOperation.FLIPLEFTRIGHT:
                         _imcWrapper.FlipLeftRight(stackLock);
 
                         break;
-                    case FilterOperation.FlipUpDown:
+                    case FilterOperation.FLIPUPDOWN:
                         _imcWrapper.FlipUpDown(stackLock);
 
                         break;
@@ -237,13 +237,13 @@ namespace Evvovik.DataProcessing.Plugins.ImageFilterCorrector
                         IterateSlices();
 
                         break;
-                    case FilterOperation.Power:
-                    case FilterOperation.MedianFilter2D:
-                    case FilterOperation.SaltAndPepper:
-                    case FilterOperation.MedianFilter1DHorizontal:
-                    case FilterOperation.MedianFilter1DVertical:
+                    case FilterOperation.POWER:
+                    case FilterOperation.MEDIANFILTER:
+                    case FilterOperation.SALTPEPPER:
+                    case FilterOperation.MEDIANFILTER_1D_HORIZONTAL:
+                    case FilterOperation.MEDIANFILTER_1D_VERTICAL:
                     case FilterOperation.AdaptiveUnsharpMask:
-                    case FilterOperation.ApplyExternalFilter:
+                    case FilterOperation.EXTERNAL:
                         IterateSlices();
 
                         break;
@@ -273,7 +273,7 @@ namespace Evvovik.DataProcessing.Plugins.ImageFilterCorrector
         {
             switch (op.Operation)
             {
-                case FilterOperation.Rotate180:
+                case FilterOperation.ROTATE180:
                     foreach (var stackSliceSlice in stack.GetSlices())
                     {
                         var slice = (IImageInfo) stackSliceSlice;
@@ -288,7 +288,7 @@ namespace Evvovik.DataProcessing.Plugins.ImageFilterCorrector
                     }
 
                     break;
-                case FilterOperation.FlipLeftRight:
+                case FilterOperation.FLIPLEFTRIGHT:
                     foreach (var stackSliceSlice in stack.GetSlices())
                     {
                         var slice = (IImageInfo) stackSliceSlice;
@@ -298,7 +298,7 @@ namespace Evvovik.DataProcessing.Plugins.ImageFilterCorrector
                     }
 
                     break;
-                case FilterOperation.FlipUpDown:
+                case FilterOperation.FLIPUPDOWN:
                     foreach (var stackSliceSlice in stack.GetSlices())
                     {
                         var slice = (IImageInfo) stackSliceSlice;
@@ -343,22 +343,22 @@ namespace Evvovik.DataProcessing.Plugins.ImageFilterCorrector
             IImage<T> imageInOut = imageIn;
             switch (op.Operation)
             {
-                case FilterOperation.Rotate90:
+                case FilterOperation.ROTATE90:
                     imageInOut.Rotate90();
                     break;
-                case FilterOperation.Rotate180:
+                case FilterOperation.ROTATE180:
                     imageInOut.Rotate180();
                     break;
-                case FilterOperation.FlipLeftRight:
+                case FilterOperation.FLIPLEFTRIGHT:
                     imageInOut.FlipLeftRight();
                     break;
-                case FilterOperation.FlipUpDown:
+                case FilterOperation.FLIPUPDOWN:
                     imageInOut.FlipUpDown();
                     break;
-                case FilterOperation.Transpose:
+                case FilterOperation.TRANSPOSE:
                     imageInOut.Transpose();
                     break;
-                case FilterOperation.Cut:
+                case FilterOperation.CUT:
                     var oldImage = imageInOut;
                     imageInOut = imageInOut.Cut();
                     // The pre-cut image is released only when the caller allows it and Cut
@@ -367,7 +367,7 @@ namespace Evvovik.DataProcessing.Plugins.ImageFilterCorrector
                         oldImage.Release(nameof(ProcessImage));
 
                     break;
-                case FilterOperation.ExtractSubImage:
+                case FilterOperation.ORIGINALSIZE:
                     // An image that carries an OldImageRoi index is restored from that stored ROI
                     // instead of being centre-cut to its original size.
                     if (imageInOut.GetMetaDataIndex("OldImageRoi") != -1)
@@ -429,14 +429,14 @@ namespace Evvovik.DataProcessing.Plugins.ImageFilterCorrector
 
 
                     break;
-                case FilterOperation.MedianFilter2D:
+                case FilterOperation.MEDIANFILTER:
                     DoMedianFilter2D(op, imageInOut);
                     break;
-                case FilterOperation.MedianFilter1DHorizontal:
-                case FilterOperation.MedianFilter1DVertical:
+                case FilterOperation.MEDIANFILTER_1D_HORIZONTAL:
+                case FilterOperation.MEDIANFILTER_1D_VERTICAL:
                     DoMedianFilter1D(op, imageInOut);
                     break;
-                case FilterOperation.SaltAndPepper:
+                case FilterOperation.SALTPEPPER:
                     DoSaltPepper(op, imageInOut);
                     break;
                 case FilterOperation.Laplacian:
@@ -447,7 +447,7 @@ namespace Evvovik.DataProcessing.Plugins.ImageFilterCorrector
                 case FilterOperation.StdDevStatistics:
                     DoFilter(op, ref imageInOut);
                     break;
-                case FilterOperation.ApplyExternalFilter:
+                case FilterOperation.EXTERNAL:
                     if (!(imageInOut is IImage<ushort>))
                     {
                         Logger.Warn("Skipped data.");
@@ -458,7 +458,7 @@ namespace Evvovik.DataProcessing.Plugins.ImageFilterCorrector
                     }
 
                     break;
-                case FilterOperation.Power:
+                case FilterOperation.POWER:
                     // Power reads from imageIn and writes into imageInOut. They are the same
                     // object unless an earlier case in this call replaced it, and none does before
                     // Power.
@@ -486,7 +486,7 @@ namespace Evvovik.DataProcessing.Plugins.ImageFilterCorrector
                     }
 
                     break;
-                case FilterOperation.Unknown:
+                case FilterOperation.IDENTITY:
                     break;
             }
 
@@ -543,7 +543,7 @@ namespace Evvovik.DataProcessing.Plugins.ImageFilterCorrector
 
             if (imageInOut is IImage<float> imageInOutFloat)
             {
-                if (op.Operation == FilterOperation.MedianFilter1DHorizontal)
+                if (op.Operation == FilterOperation.MEDIANFILTER_1D_HORIZONTAL)
                     _imcWrapper.MedianFilter1DHorizontal(imageInOutFloat, fSize);
                 else
                     _imcWrapper.MedianFilter1DVertical(imageInOutFloat, fSize);
@@ -552,7 +552,7 @@ namespace Evvovik.DataProcessing.Plugins.ImageFilterCorrector
 
             if (imageInOut is IImage<ushort> imageInOutUshort)
             {
-                if (op.Operation == FilterOperation.MedianFilter1DHorizontal)
+                if (op.Operation == FilterOperation.MEDIANFILTER_1D_HORIZONTAL)
                     _imcWrapper.MedianFilter1DHorizontal(imageInOutUshort, fSize);
                 else
                     _imcWrapper.MedianFilter1DVertical(imageInOutUshort, fSize);

@@ -17,6 +17,8 @@ using Evvovik.DataProcessing.Tools.DPMetaDataStorage;
 using Evvovik.DataProcessing.Tools.RCUCommon;
 using Math = System.Math;
 
+using FFPAjatWrapperDefinitions = Evvovik.DataProcessing.Base.Definitions.FFPAjatWrapperDefinitions;
+
 namespace Evvovik.DataProcessing.Plugins.AjatCalibrationExtractor
 {
     /// <summary>
@@ -85,11 +87,11 @@ namespace Evvovik.DataProcessing.Plugins.AjatCalibrationExtractor
                 // this branch.
                 if(_params.CalibrationParams.AjatCaliMethod != FFPAjatWrapperDefinitions.AjatCalibrationMethodWrapper.TEMPERATURE)
                 {
-                    var ajatDefaultSensorCalibrationFile = GetMetaData<DeviceCalibrationFile>(DPDataObjectMetadataKeys.GetMetadataKey(CALIB_MAIN_TYPE.CCM_MAIN_AJAT_ID, CALIB_SUB_TYPE.CCS_AJAT_SENSOR_C), -1, (DeviceCalibrationFile)null);
+                    var ajatDefaultSensorCalibrationFile = GetMetaData<DeviceCalibrationFile>(DeviceCalibrationFile.GetMetadataKey(CALIB_MAIN_TYPE.CALIB_2D_FP, CALIB_SUB_TYPE.VENDOR_CALIB), -1, (DeviceCalibrationFile)null);
 
                     if(ajatDefaultSensorCalibrationFile == null)
                     {
-                        OnError(new DataProcessingException("ajatFactorySensorCalibration == null"), LogLevel.Error, GetTranslator().AJATCOMPONENT_MISSINGSENSORDATA);
+                        OnError(new DataProcessingException("ajatFactorySensorCalibration == null"), LogLevel.ERROR, GetTranslator().AJATCOMPONENT_MISSINGSENSORDATA);
                         // Returning before OnInitialized leaves the component uninitialized, and
                         // _firstInit stays true.
                         return;
@@ -97,13 +99,13 @@ namespace Evvovik.DataProcessing.Plugins.AjatCalibrationExtractor
 
                     try
                     {
-                        var ajatCalibrationFileHandler = new AjatCalibrationFileHandler(ajatDefaultSensorCalibrationFile, CalibrationOrigin.NoCalibration, _params.CheckVendorSerialNumber, deviceSpecificCaliFile);
+                        var ajatCalibrationFileHandler = new AjatCalibrationFileHandler(ajatDefaultSensorCalibrationFile, CalibrationOrigin.AJAT_FACTORY, _params.CheckVendorSerialNumber, deviceSpecificCaliFile);
                         _ajatTemperatureCalibration = ajatCalibrationFileHandler.AFCBlob;
                     }
                     catch (DataProcessingException exc)
                     {
                         exc = new DataProcessingException("Temperature calibration data could not be read.", exc);
-                        OnError(exc, LogLevel.Error, GetTranslator().AJATCOMPONENT_MISSINGSENSORDATA);
+                        OnError(exc, LogLevel.ERROR, GetTranslator().AJATCOMPONENT_MISSINGSENSORDATA);
                         return;
                     }
                     
@@ -119,7 +121,7 @@ namespace Evvovik.DataProcessing.Plugins.AjatCalibrationExtractor
 
                 if (ajatFactorySensorCalibration == null)
                 {
-                    OnError(new ArgumentException("Sensor data are missing. Data processing can not be continued."), LogLevel.Fatal, GetTranslator().AJATCOMPONENT_MISSINGSENSORDATA);
+                    OnError(new ArgumentException("Sensor data are missing. Data processing can not be continued."), LogLevel.FATAL, GetTranslator().AJATCOMPONENT_MISSINGSENSORDATA);
                     return;
                 }
 
@@ -170,10 +172,10 @@ namespace Evvovik.DataProcessing.Plugins.AjatCalibrationExtractor
             {
                 // Only Ajat projection images reach InitAction and ProcessDataObjectAction, so the
                 // casts there always succeed.
-                return FilterDataObjectResultType.Discard;
+                return FilterDataObjectResultType.OMIT_OBJECT;
             }
 
-            return FilterDataObjectResultType.Accept;
+            return FilterDataObjectResultType.PROCESSOBJECT;
 
         }
 
@@ -212,17 +214,17 @@ namespace Evvovik.DataProcessing.Plugins.AjatCalibrationExtractor
 
             // Only dark frames with an index below StartDCFrames are kept, for example indices 0
             // to 149 with the default of 150. Later dark frames are dropped without a warning.
-            if ((frame.FrameType == FFPAjatWrapperDefinitions.AjatFrameTypeWrapper.AFT_DARK_FIELD) && (frame.Index < _params.StartDCFrames))
+            if ((frame.FrameType == FFPAjatWrapperDefinitions.AjatFrameTypeWrapper.AJAT_FT_DARK) && (frame.Index < _params.StartDCFrames))
             {
 
                 _darkframeList.Add(frame);
 
             }
-            else if (frame.FrameType == FFPAjatWrapperDefinitions.AjatFrameTypeWrapper.AFT_XRAY)
+            else if (frame.FrameType == FFPAjatWrapperDefinitions.AjatFrameTypeWrapper.AJAT_FT_XRAY)
             {
                 _xrayframeList.Add(frame);
             }
-            else if (frame.FrameType == FFPAjatWrapperDefinitions.AjatFrameTypeWrapper.AFT_INVALID)
+            else if (frame.FrameType == FFPAjatWrapperDefinitions.AjatFrameTypeWrapper.AJAT_FT_UNKNOWN)
             {
             // Frame types that match none of these checks are ignored without logging.
             Logger.Warn("Not a valid Ajat frame type.");
@@ -244,9 +246,9 @@ namespace Evvovik.DataProcessing.Plugins.AjatCalibrationExtractor
             if (recordingEnd != null)
             {
                 // Check TerminationState
-                if (recordingEnd.Dose.TerminationState != P2K_TAKE_TERMINATION_STATE.OK)
+                if (recordingEnd.Dose.TerminationState != P2K_TAKE_TERMINATION_STATE.P2K_TERMINATION_OK)
                 {
-                    OnError(new DataProcessingException("Unexpected scan termination. Calibration data file cannot be computed."), LogLevel.Error,
+                    OnError(new DataProcessingException("Unexpected scan termination. Calibration data file cannot be computed."), LogLevel.ERROR,
                                         GetTranslator().ACQ_ABNORMALTERMINATION);
 
                     return;
@@ -254,7 +256,7 @@ namespace Evvovik.DataProcessing.Plugins.AjatCalibrationExtractor
             }
             else
             {
-                OnError(new DataProcessingException("Recording data missing. Calibration data file cannot be computed."), LogLevel.Error, GetTranslator().RECORDINGEND_MISSING);
+                OnError(new DataProcessingException("Recording data missing. Calibration data file cannot be computed."), LogLevel.ERROR, GetTranslator().RECORDINGEND_MISSING);
                 return;
             }
 
@@ -268,13 +270,13 @@ namespace Evvovik.DataProcessing.Plugins.AjatCalibrationExtractor
             double expectedmA = _params.Expected_mAValue[_exposureIndex];
             float expectedkV = _params.CalibrationParams.Exposure[_exposureIndex].Subexposure[0].AjatXRayParameters.Voltage_kVValue;
             // A mismatch is reported through OnError, but processing of this exposure continues.
-            if (!AreEqual(mAFromRecord, expectedmA, 0.0001) || !AreEqual(Voltage_kVFromRecord, expectedkV, 0.0001) || KvIncrease == P2K_EO_FCTID_TYPE._16777424U)
+            if (!AreEqual(mAFromRecord, expectedmA, 0.0001) || !AreEqual(Voltage_kVFromRecord, expectedkV, 0.0001) || KvIncrease == P2K_EO_FCTID_TYPE.P2K_EO_FCTID_IS_KV_INCREASE_ENABLED)
             {
                 OnError(new DataProcessingException(String.Format("Some of the calibration parameters" +
                 " were not correctly set. " +
                 "Expected: {0} kV, {1} mA, {2} kVIncrease. Incoming: {3} kV, {4} mA, {5} kVIncrease.",
                 _params.CalibrationParams.Exposure[_exposureIndex].Subexposure[0].AjatXRayParameters.Voltage_kVValue,
-                expectedmA, P2K_EO_FCTID_TYPE._16777425U, Voltage_kVFromRecord, mAFromRecord, KvIncrease)), LogLevel.Error,
+                expectedmA, P2K_EO_FCTID_TYPE.P2K_EO_FCTID_IS_KV_INCREASE_DISABLED, Voltage_kVFromRecord, mAFromRecord, KvIncrease)), LogLevel.ERROR,
                 GetTranslator().CALIBRATION_WRONGPARAMVALUES);
 
             }
@@ -287,7 +289,7 @@ namespace Evvovik.DataProcessing.Plugins.AjatCalibrationExtractor
             if (_darkframeList == null)
             {
                 string msg = "FinishProcessing: no data received - _darkframeList is null";
-                OnError(new NullReferenceException(msg), LogLevel.Fatal, GetTranslator().GENERAL_INTERNALERROR);
+                OnError(new NullReferenceException(msg), LogLevel.FATAL, GetTranslator().GENERAL_INTERNALERROR);
                 return;
             }
 
@@ -372,7 +374,7 @@ namespace Evvovik.DataProcessing.Plugins.AjatCalibrationExtractor
             }
             else if((ulong) _exposureIndex > _params.CalibrationParams.NumExposures)
             {
-                OnError(new DataProcessingException($"Received {_exposureIndex} exposures but only {_params.CalibrationParams.NumExposures} expected"), LogLevel.Error);
+                OnError(new DataProcessingException($"Received {_exposureIndex} exposures but only {_params.CalibrationParams.NumExposures} expected"), LogLevel.ERROR, GetTranslator().CALIBRATION_WRONGPARAMVALUES);
             }
             
             BasicImage<float> imageAverage = new BasicImage<float>(_imageWidth, _imageHeight, xrayFrameAverage);
@@ -425,7 +427,7 @@ namespace Evvovik.DataProcessing.Plugins.AjatCalibrationExtractor
 
         private DeviceCalibrationFile GetNvRamCalibrationFile()
         {
-            string nvRamKey = DPDataObjectMetadataKeys.GetMetadataKey(CALIB_MAIN_TYPE.CCM_MAIN_AJAT_ID, CALIB_SUB_TYPE.CCS_AJAT_NVRAM);
+            string nvRamKey = DeviceCalibrationFile.GetMetadataKey(CALIB_MAIN_TYPE.CALIB_2D_FP, CALIB_SUB_TYPE.NVRAM);
             // Returns null when no NVRAM calibration file is in the metadata; that null is passed
             // to the file handler as it is.
             var calibFile = GetMetaData<DeviceCalibrationFile>(nvRamKey, -1, (DeviceCalibrationFile)null);

@@ -3,6 +3,8 @@ using System.Xml.Serialization;
 using Evvovik.DataProcessing.Base.Definitions;
 using Evvovik.DataProcessing.Plugins.AjatCorrections.Interop.Parameter;
 
+using FFPAjatWrapperDefinitions = Evvovik.DataProcessing.Base.Definitions.FFPAjatWrapperDefinitions;
+
 namespace Evvovik.DataProcessing.Plugins.AjatCalibrationExtractor
 {
     [Serializable]
