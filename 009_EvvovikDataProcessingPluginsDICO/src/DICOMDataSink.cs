@@ -56,7 +56,7 @@ namespace Evvovik.DataProcessing.Plugins.DICOMDataSink
                         _tmpDicomDir = Path.GetTempPath();
                         // In every other mode the files are written straight into the shared temp
                         // path and read back one by one.
-                        if(_params.StorageMode == ImageStorageMode.StreamAsZip)
+                        if(_params.StorageMode == ImageStorageMode.DICOMDIR)
                         {
                         // A random subdirectory gives each zip-mode instance its own DICOM
                         // directory tree, which FinishAction later zips and deletes as a whole.
@@ -77,7 +77,7 @@ namespace Evvovik.DataProcessing.Plugins.DICOMDataSink
                                 {
                                                 // The original exception is not passed on; only a
                                                 // generic initialization error is reported.
-                                                OnError(new DataProcessingException("Error creating tmp Directory"), LogLevel.Error,
+                                                OnError(new DataProcessingException("Error creating tmp Directory"), LogLevel.ERROR,
                                                                 GetTranslator().GENERAL_INITIALIZATION);
                                 }
                         }
@@ -92,10 +92,10 @@ namespace Evvovik.DataProcessing.Plugins.DICOMDataSink
                         // at once without processing.
                         if( !(dataObject is IVolume<ushort>) && !(dataObject is IImage<ushort>))
                         {
-                                return FilterDataObjectResultType.FilterDataObjectResultType_Free;
+                                return FilterDataObjectResultType.OMIT_OBJECT;
                         }
 
-                        return FilterDataObjectResultType.FilterDataObjectResultType_NotProcessed;
+                        return FilterDataObjectResultType.PROCESSOBJECT;
                 }
 
                 protected override void ProcessDataObjectAction(object dataObject)
@@ -105,7 +105,7 @@ namespace Evvovik.DataProcessing.Plugins.DICOMDataSink
                         IImage<ushort> image = dataObject as IImage<ushort>;
                         // With storage mode None a volume is split, so each slice becomes its own
                         // DICOM file and its own output, all under the same base file name.
-                        if(_params.StorageMode == ImageStorageMode.None && volume != null)// save each slice of a stack separate
+                        if(_params.StorageMode == ImageStorageMode.SINGLEFRAME && volume != null)// save each slice of a stack separate
                         {
                                 foreach(IVolumeSlice<ushort> img in volume.GetSlices())
                                 {
@@ -114,7 +114,7 @@ namespace Evvovik.DataProcessing.Plugins.DICOMDataSink
                                         tmpByteArray = StoreImage(img, false);
                                         if(tmpByteArray != null)
                                         {
-                                                OnDataAvailable(tmpByteArray, DataObjectResultType.FileContent, _params.BaseFileName);
+                                                OnDataAvailable(tmpByteArray, DataObjectResultType.DICOM_FILE, _params.BaseFileName);
                                         }
 
                                 }
@@ -135,7 +135,7 @@ namespace Evvovik.DataProcessing.Plugins.DICOMDataSink
                                 // files stay in the temp directory until FinishAction.
                                 if (tmpByteArray != null)
                                 {
-                                    OnDataAvailable(tmpByteArray, DataObjectResultType.FileContent, _params.BaseFileName);
+                                    OnDataAvailable(tmpByteArray, DataObjectResultType.DICOM_FILE, _params.BaseFileName);
                                 }
                         }
 
@@ -143,7 +143,7 @@ namespace Evvovik.DataProcessing.Plugins.DICOMDataSink
 
                 protected override void FinishAction()
                 {
-                        if(_params.StorageMode == ImageStorageMode.StreamAsZip)
+                        if(_params.StorageMode == ImageStorageMode.DICOMDIR)
                         {
                                 // The DICOMDIR has to be finalized before zipping, otherwise the
                                 // archive would hold an incomplete index.
@@ -156,7 +156,7 @@ namespace Evvovik.DataProcessing.Plugins.DICOMDataSink
 
                                 // The whole archive is sent as a single output, so memory use
                                 // grows with the total size of all series.
-                                OnDataAvailable(File.ReadAllBytes(zipFile), DataObjectResultType.FileContent, _params.BaseFileName);
+                                OnDataAvailable(File.ReadAllBytes(zipFile), DataObjectResultType.DICOM_FILE, _params.BaseFileName);
                                 File.Delete(zipFile);
 
                         }
@@ -167,7 +167,7 @@ namespace Evvovik.DataProcessing.Plugins.DICOMDataSink
                         {
                                 // In other modes _tmpDicomDir is the shared temp path itself,
                                 // which must never be deleted, so the mode is checked again here.
-                                if(_params.StorageMode == ImageStorageMode.StreamAsZip && Directory.Exists(_tmpDicomDir))
+                                if(_params.StorageMode == ImageStorageMode.DICOMDIR && Directory.Exists(_tmpDicomDir))
                                 {
                                         // remove tmp directory
                                         Directory.Delete(_tmpDicomDir, true);
@@ -219,7 +219,7 @@ namespace Evvovik.DataProcessing.Plugins.DICOMDataSink
                         }
                         else
                         {
-                                calibKey = DPDataObjectMetadataKeys.GetMetadataKey(CALIB_MAIN_TYPE.CAL_MT_ASTRO_CALIB, CALIB_SUB_TYPE.CAL_ST_GEOMETRICAL);
+                                calibKey = DeviceCalibrationFile.GetMetadataKey(CALIB_MAIN_TYPE.CMtGeometry, CALIB_SUB_TYPE.GEOMETRY_FIRST);
                         }
                         tmpMetaData = GetMetaData<DeviceCalibrationFile>(calibKey, -1,null);
                         
@@ -358,7 +358,7 @@ namespace Evvovik.DataProcessing.Plugins.DICOMDataSink
                         // The wrapper writes into _tmpDicomDir under the given random name; the
                         // file is read back only outside zip mode.
                         _dicomDataSinkWrapper.StoreCTImage(imageIn as IImage<ushort>, tmpFileName, resetStudyID);
-                        if(_params.StorageMode != ImageStorageMode.StreamAsZip)
+                        if(_params.StorageMode != ImageStorageMode.DICOMDIR)
                         {
                                 var tmpFilePath = Path.Combine(_tmpDicomDir, tmpFileName);
                                 if (File.Exists(tmpFilePath ))
@@ -379,7 +379,7 @@ namespace Evvovik.DataProcessing.Plugins.DICOMDataSink
                         string tmpFileName = Path.GetRandomFileName();
 
                         // new aim: add all series to DicomDir with appropriate IDs
-                        if(_params.StorageMode == ImageStorageMode.StreamAsZip)
+                        if(_params.StorageMode == ImageStorageMode.DICOMDIR)
                         {
 
                                 // Series folders are numbered from zero with three digits, for
@@ -393,7 +393,7 @@ namespace Evvovik.DataProcessing.Plugins.DICOMDataSink
                                         }
                                         catch(Exception e)
                                         {
-                                                OnError(e, LogLevel.Error, GetTranslator().DICOMDS_DIRECTORYERROR);
+                                                OnError(e, LogLevel.ERROR, GetTranslator().DICOMDS_DIRECTORYERROR);
                                                 return null;
                                         }
                                 }
@@ -408,7 +408,7 @@ namespace Evvovik.DataProcessing.Plugins.DICOMDataSink
                         }
 
                         _dicomDataSinkWrapper.StoreVolume(volumeIn as IVolume<ushort>, tmpFileName);
-                        if(_params.StorageMode != ImageStorageMode.StreamAsZip)
+                        if(_params.StorageMode != ImageStorageMode.DICOMDIR)
                         {
                                 var tmpFilePath = Path.Combine(_tmpDicomDir, tmpFileName);
                                 if(File.Exists(tmpFilePath))

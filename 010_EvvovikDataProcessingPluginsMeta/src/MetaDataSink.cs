@@ -41,9 +41,8 @@ namespace Evvovik.DataProcessing.Plugins.MetaDataSink
     {
       base.Initialize(name, config, globalMetaData);
 
-      // With canReturnNull set, _params may be null when the config holds no parameters, and the
-      // next access is then inside the try below.
-      this._params = DeserializeParams<MetaDataSinkParameter>(config, canReturnNull: true);
+      // Without parameters in the config the defaults of MetaDataSinkParameter are used.
+      this._params = DeserializeParams<MetaDataSinkParameter>(config, required: false);
 
       try
       {
@@ -74,7 +73,7 @@ namespace Evvovik.DataProcessing.Plugins.MetaDataSink
       }
       catch (Exception ex)
       {
-        OnError(ex, LogLevel.Error, GetTranslator().GENERAL_INTERNALERROR);
+        OnError(ex, LogLevel.ERROR, GetTranslator().GENERAL_INTERNALERROR);
       }
     }
 
@@ -86,16 +85,16 @@ namespace Evvovik.DataProcessing.Plugins.MetaDataSink
     {
       if (dataObject is IDPResult || dataObject is IDPDataObject || dataObject is NGPreProComponentInput)
       {
-        return FilterDataObjectResultType.HandleDataObject;
+        return FilterDataObjectResultType.PROCESSOBJECT;
       }
 
       if (dataObject is ProjectionMatrixStorage)
       {
-        return FilterDataObjectResultType.Ignore;
+        return FilterDataObjectResultType.OMIT_OBJECT;
       }
 
       // Any unexpected object type cancels the whole transfer graph instead of being skipped.
-      return FilterDataObjectResultType.CancelTransferGraph;
+      return FilterDataObjectResultType.UNEXPECTED_ERROR;
     }
 
     protected override Boolean InitAction(Object dataObject)
@@ -222,7 +221,7 @@ namespace Evvovik.DataProcessing.Plugins.MetaDataSink
     /// </summary>
     private bool CheckNormalTermination()
     {
-      LogLevel loglevelToUse = LogLevel.Error;
+      LogLevel loglevelToUse = LogLevel.ERROR;
 
       var endData = this.GetRecordingEnd();
       if (endData != null)
@@ -247,27 +246,27 @@ namespace Evvovik.DataProcessing.Plugins.MetaDataSink
             //allow termination error only for C-fct programs, for all other programs the result would be useless
             if (isCFct || isCoFct || isFlow2Fct)
             {
-              loglevelToUse = LogLevel.Warning;
+              loglevelToUse = LogLevel.WARN;
             }
           }
           else
           {
             // Without the begin data the program cannot be classified, so the termination error
             // stays at Error level.
-            this.OnError(new DataProcessingException("No ImageBegin received"), LogLevel.Warning, GetTranslator().GENERAL_METADATA_MISSING);
+            this.OnError(new DataProcessingException("No ImageBegin received"), LogLevel.WARN, GetTranslator().GENERAL_METADATA_MISSING);
           }
           var errortext = String.Format("Found TerminationState {0}, expected P2K_TERMINATION_OK. Not creating MetaData", endData.Dose.TerminationState);
           OnError(new DataProcessingException(errortext), loglevelToUse, GetTranslator().ACQ_ABNORMALTERMINATION);
           // A non-OK termination is logged either way; only the three program ranges downgrade it
           // to a warning and let processing continue.
-          return loglevelToUse != LogLevel.Error;
+          return loglevelToUse != LogLevel.ERROR;
         }
       }
       else
       {
         // A missing recording end counts as abnormal termination, so the data object is rejected.
         var errortext = String.Format("RecordingDataEnd not found, assuming abnormal termination");
-        OnError(new DataProcessingException(errortext), LogLevel.Error, GetTranslator().ACQ_ABNORMALTERMINATION);
+        OnError(new DataProcessingException(errortext), LogLevel.ERROR, GetTranslator().ACQ_ABNORMALTERMINATION);
         return false;
       }
 

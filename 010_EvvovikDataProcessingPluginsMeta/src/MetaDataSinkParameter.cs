@@ -20,7 +20,7 @@ namespace Evvovik.DataProcessing.Plugins.MetaDataSink
       // MemoryOnly is false.
       this.MemoryOnly = true;
       this.UsePrettyPrint = true;
-      this.ResultType = DataObjectResultType.Xml;
+      this.ResultType = DataObjectResultType.XML_DOCUMENT;
     }
 
     /// <summary>

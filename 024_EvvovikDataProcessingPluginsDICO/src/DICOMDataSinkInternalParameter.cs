@@ -1,5 +1,6 @@
 using System;
 using Evvovik.Acquisition.Common.Defines;
+using Evvovik.DataProcessing.Base.DataTypes;
 using Evvovik.DataProcessing.Base.Interfaces;
 
 namespace Evvovik.DataProcessing.Plugins.DICOMDataSink

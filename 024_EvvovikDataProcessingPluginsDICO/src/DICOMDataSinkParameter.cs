@@ -18,7 +18,7 @@ namespace Evvovik.DataProcessing.Plugins.DICOMDataSink
         {
             // Default name pattern numbers images with three digits, e.g. Img_007.
             this.BaseFileName = "Img_{0:D3}";
-            this.StorageMode = ImageStorageMode.StoreImages;
+            this.StorageMode = ImageStorageMode.MULTIFRAME;
         }
 
         public DICOMDataSinkParameter(string basefilename,ImageStorageMode storageMode)
@@ -38,7 +38,7 @@ namespace Evvovik.DataProcessing.Plugins.DICOMDataSink
             get { return _dcmStorage; }
             set
             {
-                if (value == ImageStorageMode.Package)
+                if (value == ImageStorageMode.PACKAGE)
                 {
                     throw new ArgumentException("PACKAGE Mode not allowed for DICOM Writer");
                 }

@@ -27,15 +27,15 @@ namespace Evvovik.DataProcessing.Plugins.SurfaceWriterDataSink
 		{
 			// Only ISurface objects are marked valid; everything else is not passed on, so
 			// ProcessDataObjectAction can cast without a null check.
-			return dataObject is ISurface ? FilterDataObjectResultType.DataObjectValid : FilterDataObjectResultType.DONT_PASS;
+			return dataObject is ISurface ? FilterDataObjectResultType.PROCESSOBJECT : FilterDataObjectResultType.OMIT_OBJECT;
 		}
 
 		protected override void ProcessDataObjectAction(object dataObject)
 		{
 			ISurface ds = dataObject as ISurface;
-			// Each surface's data is handed on as a single image stack, labelled with the
+			// Each surface's data is handed on as an STL surface result, labelled with the
 			// configured base name.
-			this.OnDataAvailable(ds.Data, DataObjectResultType.SingleImageStack, this._params.ImageBaseName);
+			this.OnDataAvailable(ds.Data, DataObjectResultType.STL_SURFACE, this._params.ImageBaseName);
 		}
 	}
 

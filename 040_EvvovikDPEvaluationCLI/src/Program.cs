@@ -675,7 +675,6 @@ namespace Evvovik.DPEvaluation.CLI
             Log.Info("That's all, folks!");
         }
 
-#if TEST_INFO_MODULE // needs InformationalModule (127, not built) and enum members 022/091 do not define
         /// <summary>
         /// This method is not called from Main. It serializes the exposure configuration for a
         /// fixed DIN Small1 definition to a fixed file path.
@@ -687,7 +686,7 @@ namespace Evvovik.DPEvaluation.CLI
             QualityCheckDefinition qualityCheckDefinition = new QualityCheckDefinition()
             {
                 QADefinition = QADefinition.QA_DIN_6868,
-                Modality = ModalityType.PHANTOM_DIN,
+                Modality = ModalityType.THREEDEE,
                 VolumeSize = VolumeSize.Vol_8x8
             };
 
@@ -697,7 +696,7 @@ namespace Evvovik.DPEvaluation.CLI
                 {
                     new Acquisition.Common.Defines.DeviceTechnology()
                     {
-                        TechnologyDesc = Acquisition.Common.Defines.DEVICE_TECHNOLOGY_DESCRIPTION.DEVICE_TECH_DESC_XCT_10_V2
+                        TechnologyDesc = Acquisition.Common.Defines.DEVICE_TECHNOLOGY_DESCRIPTION.P2K_VOL3D_TECHNOLOGY_GENERIC
                     }
                 }
             };
@@ -708,13 +707,12 @@ namespace Evvovik.DPEvaluation.CLI
 
             Phobos.DPInformation.Types.AcqSrvConfiguration exposureConfiguration = infoModule.GetExposureInformation(qualityCheckDefinition, device);
 
-            using (FileStream file = File.Create(@"C:\Temp\out.xml"))
+            using (FileStream file = File.Create(Path.Combine(Path.GetTempPath(), "out.xml")))
             {
                 XmlSerializer xmlSerializer = new XmlSerializer(exposureConfiguration.GetType());
                 xmlSerializer.Serialize(file, exposureConfiguration);
             }
         }
-#endif
 
         private static void WriteText(FileFormatsStartupOptions options)
         {

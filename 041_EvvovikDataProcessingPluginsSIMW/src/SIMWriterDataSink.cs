@@ -3,6 +3,7 @@ using Evvovik.Acquisition.Common.Defines.Media;
 using Evvovik.DataProcessing.Base.ComponentTypes;
 using Evvovik.DataProcessing.Base.Definitions;
 using Evvovik.DataProcessing.Base.Exceptions;
+using Evvovik.DataProcessing.Base.DataTypes;
 using Evvovik.DataProcessing.Base.Interfaces;
 using Evvovik.DataProcessing.Tools.SIMHandler;
 using System;
@@ -93,7 +94,7 @@ namespace Evvovik.DataProcessing.Plugins.SIMWriterDataSink
                             // A failure to create the directory is reported, but initialization
                             // still completes. Later writes then fail and are only logged.
                             DataProcessingException dpex = new DataProcessingException(string.Format("SIMWriterDataSink: Error while creating Directory \"{0}\": {1}", _params.TargetDir, ex.Message), ex);
-                            OnError(dpex, LogLevel.Error, GetTranslator().GENERAL_INTERNALERROR);
+                            OnError(dpex, LogLevel.ERROR, GetTranslator().GENERAL_INTERNALERROR);
                         }
                     }
                 }
@@ -101,7 +102,7 @@ namespace Evvovik.DataProcessing.Plugins.SIMWriterDataSink
             }
             catch (Exception ex)
             {
-                OnError(ex, LogLevel.Error, GetTranslator().GENERAL_INTERNALERROR);
+                OnError(ex, LogLevel.ERROR, GetTranslator().GENERAL_INTERNALERROR);
             }
         }
 
@@ -132,7 +133,7 @@ namespace Evvovik.DataProcessing.Plugins.SIMWriterDataSink
             }
             catch (TargetInvocationException ex)
             {
-                OnError(ex, LogLevel.Error, GetTranslator().GENERAL_INTERNALERROR);
+                OnError(ex, LogLevel.ERROR, GetTranslator().GENERAL_INTERNALERROR);
                 throw;
             }
             finally
@@ -174,9 +175,9 @@ namespace Evvovik.DataProcessing.Plugins.SIMWriterDataSink
         {
             var dataObjectIn = DynamicCastToSimWriterAcceptedType(dataObject);
             if (dataObjectIn != null)
-                return FilterDataObjectResultType.UseAsIs;
+                return FilterDataObjectResultType.PROCESSOBJECT;
             
-            return FilterDataObjectResultType.Discard;
+            return FilterDataObjectResultType.OMIT_OBJECT;
         }
 
         protected override void FinishAction()
@@ -184,7 +185,7 @@ namespace Evvovik.DataProcessing.Plugins.SIMWriterDataSink
             // Passing true as the last argument closes the SIM output with a terminating block.
             // ExposureNumber and FileIndex of -1 and an empty index segment mark it as carrying no
             // frame data. _pkgCounter is advanced by reference before it names the file.
-            DPTempFile finalBlock = _simHelper.ToSIMFormat(new SIMFrameHeader() { ExposureNumber = -1, FileIndex = -1 }, recordingDataElement: null, packageInfo: null, new ArraySegment<int>(new int[] { }), _params.StorageMode, _params.FrameCount, ref _pkgCounter, true);
+            DPTempFile finalBlock = _simHelper.ToSIMFormat(new SIMFrameHeader() { ExposureNumber = -1, FileIndex = -1 }, entryMetaData: null, globalMetaData: null, new ArraySegment<int>(new int[] { }), _params.StorageMode, _params.FrameCount, ref _pkgCounter, true);
             // A fresh writer is created so a later run starts without the state of the finished
             // one.
             _simHelper = new SIMWriter(Logger);
@@ -220,7 +221,7 @@ namespace Evvovik.DataProcessing.Plugins.SIMWriterDataSink
 
                 // In Singleframe mode the file is named after the image number. Other modes name
                 // it after the package counter as updated by StoreImage.
-                if (_params.StorageMode == ImageStorageMode.Singleframe)
+                if (_params.StorageMode == ImageStorageMode.SINGLEFRAME)
                 {
                     //file offset has to be zero
                     SimDataAvailable(res, imageNumber);
@@ -241,10 +242,10 @@ namespace Evvovik.DataProcessing.Plugins.SIMWriterDataSink
             // Volumes cannot be stored as packages. This permanently switches the shared
             // parameters to single-frame storage with one frame each, which also affects any later
             // images in this instance.
-            if (_params.StorageMode == ImageStorageMode.Package)
+            if (_params.StorageMode == ImageStorageMode.PACKAGE)
             {
                 Logger.Info($"No PACKAGE mode for Volume Storage available, using SINGLEFRAME Mode instead");
-                _params.StorageMode = ImageStorageMode.Singleframe;
+                _params.StorageMode = ImageStorageMode.SINGLEFRAME;
                 _params.FrameCount = 1;
             }
 
@@ -283,7 +284,7 @@ namespace Evvovik.DataProcessing.Plugins.SIMWriterDataSink
             //QMYJ-741: Set RotationCenter and IncisalPoint
             var rotationCenter = GetMetaData<double[]>("RotationCenter", volumeIn.GetMetaDataIndex("RotationCenter"), null);
             var incisalPoint = GetMetaData<double[]>("IncisalPoint", volumeIn.GetMetaDataIndex("IncisalPoint"), null);
-            var structureElementPosition = GetMetaData<float>("QualityCheck3D_ZPosMM_StructureElement", indexIn: -1, defaultValue: float.NaN);
+            var structureElementPosition = GetMetaData<float>("QualityCheck3D_ZPosMM_StructureElement", index: -1, defValue: float.NaN);
 
             DateTime? takeDateTime = GetTakeDateTime();
 
@@ -408,7 +409,7 @@ namespace Evvovik.DataProcessing.Plugins.SIMWriterDataSink
             var _projMatrixStorage = this.GetProjectionMatrixStorageAsync(GetCancellationToken())
               .Result; // QMYJ-3054: Use .Result instead of .Await() because .Await() would cause the pipeline code not executing synchronously
 
-            var _trackDataStorage = this.GetTrackDataAsync(GetCancellationToken())
+            var _trackDataStorage = this.GetTrackDataAsync(GetCancellationToken(), 0)
               .Result; // QMYJ-3054: Use .Result instead of .Await() because .Await() would cause the pipeline code not executing synchronously
 
             packageInfo.GeoCalibData = _projMatrixStorage.ExportProjectionMatrixList();
@@ -580,12 +581,12 @@ namespace Evvovik.DataProcessing.Plugins.SIMWriterDataSink
         {
             switch (_params.StorageMode)
             {
-                case ImageStorageMode.Package:
+                case ImageStorageMode.PACKAGE:
                     // Indices are zero-padded to four digits, e.g. 7 becomes "_0007.sim". All
                     // modes currently produce the same naming pattern.
                     return Path.Combine(_params.TargetDir, $@"{_params.ImageBaseName}_{index:D4}.sim");
-                case ImageStorageMode.Singleframe:
-                case ImageStorageMode.SingleframeIndexNamed:
+                case ImageStorageMode.SINGLEFRAME:
+                case ImageStorageMode.MULTIFRAME:
                     var fileName = $@"{_params.ImageBaseName}_{index:D4}.sim";
                     return Path.Combine(_params.TargetDir, fileName);
                 default:

@@ -2,7 +2,7 @@ using System;
 using System.Xml.Schema;
 using System.Xml.Serialization;
 using Evvovik.Acquisition.Common.Defines.Media;
-using Evvovik.DataProcessing.Tools.SIMHandler.SIMWriter;
+using static Evvovik.DataProcessing.Tools.SIMHandler.SIMWriter;
 using Evvovik.DataProcessing.Base.Interfaces;
 namespace Evvovik.DataProcessing.Plugins.SIMWriterDataSink
 {
@@ -16,8 +16,8 @@ namespace Evvovik.DataProcessing.Plugins.SIMWriterDataSink
         #region constructors
 
         /// <summary>
-        /// Defaults: memory-only, Auto storage, one frame, full-precision output, and both
-        /// projection and volume results accepted.
+        /// Defaults: memory-only, single-frame storage, one frame, full-precision output, and
+        /// projection results.
         /// </summary>
         public SIMWriterDataSinkParameter()
         {
@@ -25,17 +25,17 @@ namespace Evvovik.DataProcessing.Plugins.SIMWriterDataSink
             ImageBaseName = string.Empty;
             MemoryOnly = true;
             _writerParam = new SIMWriterParameter()
-                {StorageMode = ImageStorageMode.Auto, Use16BitFloat = false, FrameCount = 1};
-            ResultType = DataObjectResultType.ProjectionData | DataObjectResultType.VolumeData;
+                {StorageMode = ImageStorageMode.SINGLEFRAME, Use16BitFloat = false, FrameCount = 1};
+            ResultType = DataObjectResultType.PROJECTION;
             LegacyProjectionMode = false;
         }
 
         /// <summary>
-        /// Runs the default constructor first, then replaces the writer settings, so Auto and one
+        /// Runs the default constructor first, then replaces the writer settings, so single-frame and one
         /// frame are overwritten while MemoryOnly stays true and TargetDir stays empty.
         /// </summary>
         public SIMWriterDataSinkParameter(int frameCount, DataObjectResultType resultType,
-            ImageStorageMode storeMode = ImageStorageMode.Volume)
+            ImageStorageMode storeMode = ImageStorageMode.MULTIFRAME)
             : this()
         {
             ResultType = resultType;
@@ -43,7 +43,7 @@ namespace Evvovik.DataProcessing.Plugins.SIMWriterDataSink
         }
 
         public SIMWriterDataSinkParameter(int frameCount, string basename, DataObjectResultType resultType,
-            ImageStorageMode storeMode = ImageStorageMode.Volume)
+            ImageStorageMode storeMode = ImageStorageMode.MULTIFRAME)
             : this()
         {
             ResultType = resultType;
@@ -84,7 +84,7 @@ namespace Evvovik.DataProcessing.Plugins.SIMWriterDataSink
             }
             set
             {
-                if (value == ImageStorageMode.Dicomdir)
+                if (value == ImageStorageMode.DICOMDIR)
                     throw new ArgumentException("DICOMDIR Mode not allowed for SIM Format Storage");
                 _writerParam.StorageMode = value;
             }

@@ -28,14 +28,14 @@ namespace Evvovik.DataProcessing.Tools.RCUCommon
                 int binning = 1;
                 switch (pixelBinning)
                 {
-                    case P2K_EO_FCTID_TYPE.PIXEL_BINNING_2:
+                    case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_BINNING_2X2:
                         binning = 2;
                         break;
-                    case P2K_EO_FCTID_TYPE.PIXEL_BINNING_3:
+                    case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_BINNING_3X3:
                         binning = 3;
                         break;
 
-                    case P2K_EO_FCTID_TYPE.PIXEL_BINNING_4:
+                    case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_BINNING_4X4:
                         binning = 4;
                         break;
                 }
@@ -449,13 +449,13 @@ namespace Evvovik.DataProcessing.Tools.RCUCommon
                 // 2x2 map.
                 switch (recordingBegin.Image.PixelBinning)
                 {
-                    case P2K_EO_FCTID_TYPE.PIXEL_BINNING_1:
+                    case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_BINNING_1X1:
                         blemishMapFileType = CALIB_SUB_TYPE.SLIPRING_EDENTEC_DE_SHADING_1X1;
                         break;
-                    case P2K_EO_FCTID_TYPE.PIXEL_BINNING_2:
+                    case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_BINNING_2X2:
                         blemishMapFileType = CALIB_SUB_TYPE.SLIPRING_EDENTEC_DE_SHADING_2X2;
                         break;
-                    case P2K_EO_FCTID_TYPE.PIXEL_BINNING_4:
+                    case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_BINNING_4X4:
                         blemishMapFileType = CALIB_SUB_TYPE.SLIPRING_EDENTEC_DE_SHADING_4X4;
                         break;
                     default:

@@ -27,7 +27,7 @@ namespace Evvovik.DataProcessing.Plugins.LUTFilter
                 ArgumentOutOfRangeException exp = new ArgumentOutOfRangeException("LUTPostFilter parameter LUTMode", config.LUTMode, "Mode not supported in LUTPostfilter: LimitedNormalize");
                 // LimitedNormalize is reported as an error, but initialization still continues
                 // with the same config.
-                OnError(exp, Base.Definitions.LogLevel.Error, GetTranslator().GENERAL_INITIALIZATION);
+                OnError(exp, Base.Definitions.LogLevel.ERROR, GetTranslator().GENERAL_INITIALIZATION);
             }
 
             _lutBase.InitializeLut(config);
@@ -44,9 +44,9 @@ namespace Evvovik.DataProcessing.Plugins.LUTFilter
         {
             // Only float and ushort volumes are processed; every other object is ignored.
             if (dataObject is IVolume<float> || dataObject is IVolume<ushort>)
-                return FilterDataObjectResultType.Process;
+                return FilterDataObjectResultType.PROCESSOBJECT;
             else
-                return FilterDataObjectResultType.Ignore;
+                return FilterDataObjectResultType.OMIT_OBJECT;
 
         }
 
@@ -83,7 +83,7 @@ namespace Evvovik.DataProcessing.Plugins.LUTFilter
             { // look if all slices have the same orientation
                 if (volIn.GetSlice(i).Orientation != orientation)
                 {
-                    OnError(new DataProcessingException("All slices in volume must have the same orientation"), Base.Definitions.LogLevel.Error, GetTranslator().GENERAL_INTERNALERROR);
+                    OnError(new DataProcessingException("All slices in volume must have the same orientation"), Base.Definitions.LogLevel.ERROR, GetTranslator().GENERAL_INTERNALERROR);
                     // A null result makes ProcessDataObjectAction forward the unchanged input
                     // instead of a new volume.
                     return null;
@@ -91,7 +91,7 @@ namespace Evvovik.DataProcessing.Plugins.LUTFilter
             }
 
             // if normalize mode find out maximum value of input volume
-            if (_lutBase.Parameter.LUTMode == LUTFilterParameter.LUTModeEnum.Normalize)
+            if (_lutBase.Parameter.LUTMode == LUTFilterParameter.LUTModeEnum.NormalizeOnly)
                 FindMinMaxValue(volIn);
 
             // Create volume with identical parameter as input
@@ -100,7 +100,7 @@ namespace Evvovik.DataProcessing.Plugins.LUTFilter
             // are filled.
             ImageGenericConverter.CopyMetaData(volIn, volOut);
 
-            Logger.Debug("Starting Parallel For", Base.Definitions.LogLevel.Verbose);
+            Logger.Debug("Starting Parallel For", Base.Definitions.LogLevel.DEBUG);
 
             if (volIn is IVolume<float> volinT)
             {
@@ -132,7 +132,7 @@ namespace Evvovik.DataProcessing.Plugins.LUTFilter
             }
             else
             {
-                OnError(new DataProcessingException("Invalid Data, only ushort and float volumes are supported"), Base.Definitions.LogLevel.Error, GetTranslator().GENERAL_INTERNALERROR);
+                OnError(new DataProcessingException("Invalid Data, only ushort and float volumes are supported"), Base.Definitions.LogLevel.ERROR, GetTranslator().GENERAL_INTERNALERROR);
             }
 
             // clean up

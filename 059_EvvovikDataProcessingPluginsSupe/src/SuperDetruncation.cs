@@ -49,9 +49,9 @@ namespace Evvovik.DataProcessing.Plugins.SuperDetruncation
         {
             if (dataObject is IProjectionImage<float>)
             {
-                return FilterDataObjectResultType.Process;
+                return FilterDataObjectResultType.PROCESSOBJECT;
             }
-            return FilterDataObjectResultType.Forward;
+            return FilterDataObjectResultType.FORWARD;
         }
 
         /// <summary>

@@ -16,7 +16,7 @@ namespace Evvovik.DataProcessing.Plugins.BilateralPostFilter
     /// Declared as overwriting its input, so accepted volumes are changed in place rather than
     /// copied; the GPU is optional, so processing must also work without a card.
     /// </summary>
-    [DPComponent(ComponentType = typeof(BilateralPostFilter), ReqVersion = 1, OverwritesInput = true, UseGpu = GPU_OPTIONS.OPTIONAL)]
+    [DPComponent(ComponentType = typeof(BilateralPostFilter), ReqVersion = 1, OverwritesInput = true, UseGpu = GPU_OPTIONS.Optional)]
     public class BilateralPostFilter : BasicDPComponentTQ, IPostFilter
     {
         private BilateralPostFilterParameter _params;
@@ -38,9 +38,19 @@ namespace Evvovik.DataProcessing.Plugins.BilateralPostFilter
             // Only float volumes are processed; any other object, including other volume element
             // types, passes through untouched.
             if (dataObject is IVolume<float>)
-                return FilterDataObjectResultType.PROCESS;
+                return FilterDataObjectResultType.PROCESSOBJECT;
 
-            return FilterDataObjectResultType.IGNORE;
+            return FilterDataObjectResultType.FORWARD;
+        }
+
+        protected override void ProcessDataObjectAction(object dataObject)
+        {
+            IVolume<float> volume = dataObject as IVolume<float>;
+
+            using (IPixelAccessor<float> volumeAccessor = volume.Lock())
+                this._compWrapper.ProcessVolume(volumeAccessor, this._params);
+
+            ForwardDataObject(volume);
         }
 
         protected override void Dispose(bool disposing)

@@ -159,7 +159,7 @@ namespace Evvovik.DataProcessing.Plugins.ImageCombine
                 }
                 catch (Exception e)
                 {
-                    OnError(e, LogLevel.Error, GetTranslator().GENERAL_INTERNALERROR);
+                    OnError(e, LogLevel.ERROR, GetTranslator().GENERAL_INTERNALERROR);
                 }
             }
             _finishTask = null;
@@ -224,7 +224,7 @@ namespace Evvovik.DataProcessing.Plugins.ImageCombine
                 }
                 catch (Exception e)
                 {
-                    OnError(e, LogLevel.Error, GetTranslator().GENERAL_INTERNALERROR);
+                    OnError(e, LogLevel.ERROR, GetTranslator().GENERAL_INTERNALERROR);
                     return;
                 }
                 finally
@@ -319,7 +319,7 @@ namespace Evvovik.DataProcessing.Plugins.ImageCombine
                 //bring all images to float first
                 if (inputImage is IImage<ushort>)
                 {
-                    sourceImage = (inputImage as IImage<ushort>).ConvertImage<ushort, float>();
+                    sourceImage = ImageGenericConverter.ConvertImage<ushort, float>(inputImage as IImage<ushort>);
                 }
                 else if (inputImage is IImage<float>)
                 {
@@ -349,7 +349,7 @@ namespace Evvovik.DataProcessing.Plugins.ImageCombine
                         var message = string.Format("ServiceDynamicPixelSize: First image is invalid. PixelSize of first image: {0}x{1}",
                             sourceImage.PixelSize.Width, sourceImage.PixelSize.Height);
                         var exOut = new ArgumentOutOfRangeException("imageList", message);
-                        OnError(exOut, LogLevel.Error, GetTranslator().GENERAL_INTERNALERROR);
+                        OnError(exOut, LogLevel.ERROR, GetTranslator().GENERAL_INTERNALERROR);
                         return sourceImage;
                     }
                     // These writes change _params, so every later image and the output's PixelSize

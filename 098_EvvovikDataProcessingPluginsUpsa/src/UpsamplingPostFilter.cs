@@ -8,7 +8,7 @@ using Evvovik.DataProcessing.Base.ComponentTypes;
 
 namespace Evvovik.DataProcessing.Plugins.UpsamplingPostFilter
 {
-    [DPComponent(ComponentType = typeof(UpsamplingPostFilter), ReqVersion = 1, OverwritesInput = false, AcceptImageStack = false, UseGpu = GPU_OPTIONS.NO_GPU)]
+    [DPComponent(ComponentType = typeof(UpsamplingPostFilter), ReqVersion = 1, OverwritesInput = false, AcceptImageStack = false, UseGpu = GPU_OPTIONS.None)]
     public class UpsamplingPostFilter : BasicDPComponentTQ, IPostFilter
         
     {
@@ -25,9 +25,9 @@ namespace Evvovik.DataProcessing.Plugins.UpsamplingPostFilter
         protected override FilterDataObjectResultType FilterDataObject(object dataObject)
         {
             if (dataObject is IVolume<float>)
-                return FilterDataObjectResultType.ProcessAndForward;
+                return FilterDataObjectResultType.PROCESSOBJECT;
 
-            return FilterDataObjectResultType.ForwardOnly;
+            return FilterDataObjectResultType.FORWARD;
         }
 
         protected override void ProcessDataObjectAction(object dataObject)

@@ -11,7 +11,6 @@ using Evvovik.DataProcessing.Plugins.AjatCorrections.Interop.Parameter;
 using Evvovik.DataProcessing.Tools.DPMetaDataStorage;
 using Evvovik.DataProcessing.Tools.Logging;
 using Evvovik.DataProcessing.Tools.RCUCommon;
-using Evvovik.DataProcessing.Tools.TrackData;
 using Evvovik.DataProcessing.Tools.TrackDataStorage;
 using Evvovik.DataProcessing.Tools.CalibrationFileHandler;
 using System.Xml.Linq;
@@ -113,10 +112,10 @@ namespace Evvovik.DataProcessing.Plugins.ShiftAndAdd2DRCU
         {
             if (dataObject is IImage<ushort> || dataObject is IImage<float>)
             {
-                return FilterDataObjectResultType.Forward;
+                return FilterDataObjectResultType.PROCESSOBJECT;
             }
 
-            return FilterDataObjectResultType.Block;
+            return FilterDataObjectResultType.OMIT_OBJECT;
         }
 
         /// <summary>
@@ -154,7 +153,7 @@ namespace Evvovik.DataProcessing.Plugins.ShiftAndAdd2DRCU
 
                 _ffPanRCUCommon.RecordingBeginV2 = await this.GetRecordingBeginV2Async(GetCancellationToken());
 
-                _ffPanRCUCommon.TrackData = await this.GetTrackDataAsync(GetCancellationToken());
+                _ffPanRCUCommon.TrackData = await this.GetTrackDataAsync(GetCancellationToken(), frame.PartialExposureNumber);
 
                 string errorMessage = null;
                 // A failure is reported as fatal, but initialization continues.
@@ -163,7 +162,7 @@ namespace Evvovik.DataProcessing.Plugins.ShiftAndAdd2DRCU
                     OnError(
                         new ArgumentException(
                             "SetTrackDataSettings failed:" + errorMessage),
-                        LogLevel.L_FATAL,
+                        LogLevel.FATAL,
                         GetTranslator().TRACKDATA_NOTRACKDATA);
                 }
 
@@ -216,7 +215,7 @@ namespace Evvovik.DataProcessing.Plugins.ShiftAndAdd2DRCU
             }
             catch (Exception ex)
             {
-                OnError(ex, LogLevel.L_FATAL, GetTranslator().GENERAL_INITIALIZATION);
+                OnError(ex, LogLevel.FATAL, GetTranslator().GENERAL_INITIALIZATION);
                 return false;
             }
 
@@ -447,7 +446,7 @@ namespace Evvovik.DataProcessing.Plugins.ShiftAndAdd2DRCU
                         _scanType);
                     OnError(
                         new DataProcessingException(errorText),
-                        LogLevel.L_FATAL,
+                        LogLevel.FATAL,
                         GetTranslator().GENERAL_INTERNALERROR);
                     retVal = -1;
                     return false;
@@ -507,7 +506,7 @@ namespace Evvovik.DataProcessing.Plugins.ShiftAndAdd2DRCU
         private int ProcessImage<T>(IImage<T> image)
         {
             IProjectionInfo projectionInfo = image as IProjectionInfo;
-            FRAME_TYPE frameTypeSi = FRAME_TYPE.FT_NONE;
+            FRAME_TYPE frameTypeSi = FRAME_TYPE.FT_UNKNOWN;
             int frameIndex = 0;
             double timeStamp = 0;
 
@@ -534,7 +533,7 @@ namespace Evvovik.DataProcessing.Plugins.ShiftAndAdd2DRCU
                 // Reported as fatal, but execution continues with index 0 and frame type NONE.
                 OnError(
                     new ArgumentException("Image must be at least an IProjectionInfo"),
-                    LogLevel.L_FATAL,
+                    LogLevel.FATAL,
                     GetTranslator().GENERAL_INTERNALERROR);
             }
 
@@ -584,7 +583,7 @@ namespace Evvovik.DataProcessing.Plugins.ShiftAndAdd2DRCU
             int offset = shift;
 
             // in case of bilinear interpolation, the need an extra line at the end
-            if (_parameter.InterpolationMode == InterpolationMode.BILINEAR)
+            if (_parameter.InterpolationMode == InterpolationMode.LINEAR)
             {
                 // Bilinear writes one row past the frame, so the bounds check must include it.
                 offset = shift + 1;
@@ -620,15 +619,15 @@ namespace Evvovik.DataProcessing.Plugins.ShiftAndAdd2DRCU
             // v0 is the fractional shift. Each source row is split as v1 into its own target row
             // and v0 into the next.
             float v0 = shiftExactInPx - shift;
-            if (_parameter.InterpolationMode == InterpolationMode.SNAP)
+            if (_parameter.InterpolationMode == InterpolationMode.NEAREST_NEIGHBOUR)
             {
                 v0 = 0;
             }
-            else if (_parameter.InterpolationMode != InterpolationMode.BILINEAR)
+            else if (_parameter.InterpolationMode != InterpolationMode.LINEAR)
             {
                 OnError(
                     new ArgumentException("Not supported interpolation mode values"),
-                    LogLevel.L_FATAL,
+                    LogLevel.FATAL,
                     GetTranslator().GENERAL_INTERNALERROR);
             }
 
@@ -700,7 +699,7 @@ namespace Evvovik.DataProcessing.Plugins.ShiftAndAdd2DRCU
                                 
                                 int yPos = y * image.Width + xStart;
                                 int yPosPrev = yPos - image.Width;
-                                if (_parameter.InterpolationMode == InterpolationMode.SNAP)
+                                if (_parameter.InterpolationMode == InterpolationMode.NEAREST_NEIGHBOUR)
                                 {
                                     if (y != yEnd)
                                     {
@@ -778,7 +777,7 @@ namespace Evvovik.DataProcessing.Plugins.ShiftAndAdd2DRCU
                 {
                     OnError(
                         new ArgumentException("Invalid sensor type"),
-                        LogLevel.L_FATAL,
+                        LogLevel.FATAL,
                         GetTranslator().GENERAL_INITIALIZATION);
                     break;
                 }
@@ -923,7 +922,6 @@ namespace Evvovik.DataProcessing.Plugins.ShiftAndAdd2DRCU
                                 break;
                             }
                         case PostProcessingType.RAW:
-                        case PostProcessingType.MAX:
                         case PostProcessingType.NORMALIZE:
                         default:
                             {
@@ -1003,7 +1001,7 @@ namespace Evvovik.DataProcessing.Plugins.ShiftAndAdd2DRCU
                     {
                         _scanType = ScanType.SERVICE_PAN_SENSOR_FINE;
                         _parameter.ShiftType = ShiftType.CONSTANT;
-                        _parameter.InterpolationMode = InterpolationMode.SNAP;
+                        _parameter.InterpolationMode = InterpolationMode.NEAREST_NEIGHBOUR;
                         _parameter.PostProcessingType = PostProcessingType.RAW;
                         _expectedPanImageWidth = 3 * _ffPanRCUCommon.SensorWidthPx;
                         break;
@@ -1015,7 +1013,7 @@ namespace Evvovik.DataProcessing.Plugins.ShiftAndAdd2DRCU
                         _scanType = ScanType.SERVICE_PAN_SENSOR_COARSE;
                         _parameter.ShiftType = ShiftType.CONSTANT;
                         _parameter.ShiftValue = 0.43f;
-                        _parameter.InterpolationMode = InterpolationMode.BILINEAR;
+                        _parameter.InterpolationMode = InterpolationMode.LINEAR;
                         _parameter.PostProcessingType = PostProcessingType.RAW;
                         break;
                     }
@@ -1025,7 +1023,7 @@ namespace Evvovik.DataProcessing.Plugins.ShiftAndAdd2DRCU
                     {
                         _scanType = ScanType.SERVICE_PAN_DIAPHRAGM_FINE;
                         _parameter.ShiftType = ShiftType.CONSTANT;
-                        _parameter.InterpolationMode = InterpolationMode.SNAP;
+                        _parameter.InterpolationMode = InterpolationMode.NEAREST_NEIGHBOUR;
                         _parameter.PostProcessingType = PostProcessingType.RAW;
                         _expectedPanImageWidth = _ffPanRCUCommon.SensorWidthPx;
                         break;
@@ -1036,7 +1034,7 @@ namespace Evvovik.DataProcessing.Plugins.ShiftAndAdd2DRCU
                     {
                         _scanType = ScanType.SERVICE_PAN_DIAPHRAGM_COARSE;
                         _parameter.ShiftType = ShiftType.CONSTANT;
-                        _parameter.InterpolationMode = InterpolationMode.SNAP;
+                        _parameter.InterpolationMode = InterpolationMode.NEAREST_NEIGHBOUR;
                         _parameter.PostProcessingType = PostProcessingType.RAW;
                         _expectedPanImageWidth = _ffPanRCUCommon.SensorWidthPx;
                         break;
@@ -1048,7 +1046,7 @@ namespace Evvovik.DataProcessing.Plugins.ShiftAndAdd2DRCU
                     {
                         _scanType = ScanType.SERVICE_PAN_HOMOGENITY;
                         _parameter.ShiftType = ShiftType.TRACK_ARCHIVE;
-                        _parameter.InterpolationMode = InterpolationMode.BILINEAR;
+                        _parameter.InterpolationMode = InterpolationMode.LINEAR;
                         _parameter.PostProcessingType = PostProcessingType.RAW;
                         
                         // CreateGapImage is still false from Initialize at this point, unless
@@ -1068,7 +1066,7 @@ namespace Evvovik.DataProcessing.Plugins.ShiftAndAdd2DRCU
                     {
                         _scanType = ScanType.SERVICE_PAN_SYMETRIE;
                         _parameter.ShiftType = ShiftType.TRACK_ARCHIVE;
-                        _parameter.InterpolationMode = InterpolationMode.BILINEAR;
+                        _parameter.InterpolationMode = InterpolationMode.LINEAR;
                         _parameter.PostProcessingType = PostProcessingType.RAW;
                         break;
                     }
@@ -1079,7 +1077,7 @@ namespace Evvovik.DataProcessing.Plugins.ShiftAndAdd2DRCU
                     {
                         _scanType = ScanType.SERVICE_PAN_QUALITY;
                         _parameter.ShiftType = ShiftType.TRACK_ARCHIVE;
-                        _parameter.InterpolationMode = InterpolationMode.BILINEAR;
+                        _parameter.InterpolationMode = InterpolationMode.LINEAR;
                         _parameter.PostProcessingType = PostProcessingType.RAW;
                         break;
                     }
@@ -1089,7 +1087,7 @@ namespace Evvovik.DataProcessing.Plugins.ShiftAndAdd2DRCU
                         // PAN sensor shading scan
                     {
                         _scanType = ScanType.SERVICE_SHADING_CALIB;
-                        _parameter.InterpolationMode = InterpolationMode.SNAP;
+                        _parameter.InterpolationMode = InterpolationMode.NEAREST_NEIGHBOUR;
                         _parameter.ShiftType = ShiftType.CONSTANT;
                         _parameter.PostProcessingType = PostProcessingType.AVERAGE;
                         _parameter.RotateResultingImages = false;
@@ -1100,7 +1098,7 @@ namespace Evvovik.DataProcessing.Plugins.ShiftAndAdd2DRCU
                 case 59620:
                     {
                         _scanType = ScanType.SERVICE_SHADING_CALIB;
-                        _parameter.InterpolationMode = InterpolationMode.SNAP;
+                        _parameter.InterpolationMode = InterpolationMode.NEAREST_NEIGHBOUR;
                         _parameter.ShiftType = ShiftType.CONSTANT;
                         _parameter.PostProcessingType = PostProcessingType.AVERAGE;
                         _parameter.RotateResultingImages = false;
@@ -1144,7 +1142,7 @@ namespace Evvovik.DataProcessing.Plugins.ShiftAndAdd2DRCU
                     {
                         _scanType = ScanType.PATIENT_SCAN;
                         _parameter.ShiftType = ShiftType.TRACK_ARCHIVE;
-                        _parameter.InterpolationMode = InterpolationMode.BILINEAR;
+                        _parameter.InterpolationMode = InterpolationMode.LINEAR;
                         _parameter.PostProcessingType = PostProcessingType.RAW;
                         break;
                     }

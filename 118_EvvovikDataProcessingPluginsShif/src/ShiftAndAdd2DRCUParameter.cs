@@ -15,7 +15,7 @@ namespace Evvovik.DataProcessing.Plugins.ShiftAndAdd2DRCU
         public ShiftAndAdd2DRCUParameter()
         {
             UseSequenceID = true;
-            InterpolationMode = InterpolationMode.LIN;
+            InterpolationMode = InterpolationMode.LINEAR;
             ShiftType = ShiftType.CONSTANT;
             PostProcessingType = PostProcessingType.RAW;
 

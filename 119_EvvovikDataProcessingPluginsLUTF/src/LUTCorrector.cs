@@ -49,9 +49,9 @@ namespace Evvovik.DataProcessing.Plugins.LUTFilter
             if (!(dataObject is IImage<float>) && !(dataObject is IImage<ushort>))
             {
                 Logger.Warn("data object is not of the type IImage, ignoring object");
-                return FilterDataObjectResultType.IncompatibleType;
+                return FilterDataObjectResultType.UNEXPECTED_WARN;
             }
-            return FilterDataObjectResultType.CorrectType;
+            return FilterDataObjectResultType.PROCESSOBJECT;
         }
 
         protected override void ProcessDataObjectAction(object dataObject)
@@ -184,9 +184,9 @@ namespace Evvovik.DataProcessing.Plugins.LUTFilter
             var imageInMaxValue = imageIn.Data.Max();
             switch (_lutBase.Parameter.LUTMode)
             {
-                case LUTFilterParameter.LUTModeEnum.NormalizeAndClip:
-                case LUTFilterParameter.LUTModeEnum.NormalizeWithoutClip:
-                case LUTFilterParameter.LUTModeEnum.NormalizeToMinimumZero:
+                case LUTFilterParameter.LUTModeEnum.LimitedNormalize:
+                case LUTFilterParameter.LUTModeEnum.NormalizeOnly:
+                case LUTFilterParameter.LUTModeEnum.NormalizeMaxValue:
                     {
                         // The minimum search starts from the maximum, so an image whose samples
                         // all equal the border value ends with minimum equal to maximum. Border
@@ -214,7 +214,7 @@ namespace Evvovik.DataProcessing.Plugins.LUTFilter
                             _lutBase.Parameter.NormalizeMaximum = imageInMaxValue;
                         }
 
-                        if (_lutBase.Parameter.LUTMode == LUTFilterParameter.LUTModeEnum.NormalizeAndClip)
+                        if (_lutBase.Parameter.LUTMode == LUTFilterParameter.LUTModeEnum.LimitedNormalize)
                         {
                             // This only ever widens the range: the minimum can only go down and
                             // the maximum only up. Image 100..900 with stored 50..1000 becomes
@@ -224,7 +224,7 @@ namespace Evvovik.DataProcessing.Plugins.LUTFilter
                             ApplyLimitedNormalize(ref imageInMinValue, ref imageInMaxValue);
                         }
 
-                        if (_lutBase.Parameter.LUTMode == LUTFilterParameter.LUTModeEnum.NormalizeToMinimumZero)
+                        if (_lutBase.Parameter.LUTMode == LUTFilterParameter.LUTModeEnum.NormalizeMaxValue)
                         {
                             // force the NormalizeMiniumum to be <= 0
                             _lutBase.Parameter.NormalizeMinimum = Math.Min(ushort.MinValue, imageInMinValue);
@@ -238,7 +238,7 @@ namespace Evvovik.DataProcessing.Plugins.LUTFilter
 
                         break;
                     }
-                case LUTFilterParameter.LUTModeEnum.ScaleWithOffset:
+                case LUTFilterParameter.LUTModeEnum.UshortConversionAndScalingOnlyIfRequired:
                 {
                     // A ushort maximum is at most 65535, so the factor is never below 1 and this
                     // path always sets it to 1. A zero maximum gives infinity, which also ends up
@@ -269,9 +269,9 @@ namespace Evvovik.DataProcessing.Plugins.LUTFilter
             string info;
             switch (_lutBase.Parameter.LUTMode)
             {
-                case LUTFilterParameter.LUTModeEnum.NormalizeAndClip:
-                case LUTFilterParameter.LUTModeEnum.NormalizeWithoutClip:
-                case LUTFilterParameter.LUTModeEnum.NormalizeToMinimumZero:
+                case LUTFilterParameter.LUTModeEnum.LimitedNormalize:
+                case LUTFilterParameter.LUTModeEnum.NormalizeOnly:
+                case LUTFilterParameter.LUTModeEnum.NormalizeMaxValue:
                     {
                         var imageInMinValue = imageInMaxValue;
                         foreach (var sample in imageIn.DataView)
@@ -296,7 +296,7 @@ namespace Evvovik.DataProcessing.Plugins.LUTFilter
                             Logger.Warn(info);
                         }
 
-                        if (_lutBase.Parameter.LUTMode == LUTFilterParameter.LUTModeEnum.NormalizeAndClip)
+                        if (_lutBase.Parameter.LUTMode == LUTFilterParameter.LUTModeEnum.LimitedNormalize)
                         {
                             // This runs before NormalizeMaximum is assigned, so a merged maximum
                             // reaches the lookup and the stored metadata.
@@ -310,7 +310,7 @@ namespace Evvovik.DataProcessing.Plugins.LUTFilter
                             _lutBase.Parameter.NormalizeMaximum = imageInMaxValue;
                         }
 
-                        if (_lutBase.Parameter.LUTMode == LUTFilterParameter.LUTModeEnum.NormalizeToMinimumZero)
+                        if (_lutBase.Parameter.LUTMode == LUTFilterParameter.LUTModeEnum.NormalizeMaxValue)
                         {
                             // force the NormalizeMiniumum to be <= 0
                             _lutBase.Parameter.NormalizeMinimum = Math.Min(0.0f, imageInMinValue);
@@ -324,7 +324,7 @@ namespace Evvovik.DataProcessing.Plugins.LUTFilter
 
                         break;
                     }
-                case LUTFilterParameter.LUTModeEnum.ScaleWithOffset:
+                case LUTFilterParameter.LUTModeEnum.UshortConversionAndScalingOnlyIfRequired:
                 {
                     // The factor scales only down, never up. A maximum of 131070 gives 0.5. A
                     // maximum of 0 gives infinity and maps to 1.

@@ -27,22 +27,22 @@ namespace Evvovik.Phobos.DPInformation
                 case AcquisitionType.Volume:
                 case AcquisitionType.Panorama:
                 case AcquisitionType.Cephalogram:
-                case AcquisitionType.VoltageLowMA:
-                case AcquisitionType.VoltageHighMA:
-                case AcquisitionType.Voltage:
-                case AcquisitionType.ChildDAP:
-                case AcquisitionType.AdultDAP:
+                case AcquisitionType.Dose_low_kVmA:
+                case AcquisitionType.Dose_high_kVmA:
+                case AcquisitionType.Dose_voltage:
+                case AcquisitionType.Dose_DAP_smallFoV_child:
+                case AcquisitionType.Dose_DAP_smallFoV_adult:
                     Logger.Debug("Getting dose exposure params");
                     return GetDoseExposureInformation(qualityCheckDefinition, device);
                 case AcquisitionType.Collimator:
                     Logger.Debug("Getting collimator params");
                     return GetCollimatorExposureInformation(qualityCheckDefinition, device);
-                case AcquisitionType.ImageResolution:
+                case AcquisitionType.Image_Resolution:
                 case AcquisitionType.ImageContrast:
                 case AcquisitionType.ImageHomogeneity:
                     Logger.Debug("Getting 2d exposure params");
                     return GetImageExposureInformation(qualityCheckDefinition, device);
-                case AcquisitionType.VolumeResolution:
+                case AcquisitionType.Volume_Resolution:
                 case AcquisitionType.VolumeContrast:
                 case AcquisitionType.VolumeHomogeneity:
                     Logger.Debug("Getting volume exposure params");
@@ -128,15 +128,15 @@ namespace Evvovik.Phobos.DPInformation
         {
             switch (definition.Modality)
             {
-                case ModalityType.Modality3DVolume:
+                case ModalityType.THREEDEE:
                 {
                     // Only DIN, Evvovik and CFR are supported for 3D collimator shots. They share
                     // one program, and the others throw NotImplementedException.
                     switch (definition.QADefinition)
                     {
-                        case QADefinition.DIN:
-                        case QADefinition.Evvovik:
-                        case QADefinition.CFR:
+                        case QADefinition.QA_DIN_6868:
+                        case QADefinition.QA_EVVOVIK:
+                        case QADefinition.QA_21CFR1020:
                         {
                             var deviceProgram = InitializeDeviceProgram(definition.Modality);
                             deviceProgram.Technology = device.GetSensorTechnology3D();
@@ -161,7 +161,7 @@ namespace Evvovik.Phobos.DPInformation
                                         deviceProgram.AddOption(P2K_EO_FCTID_TYPE.P2K_EO_FCTID_XRAY_FOCUS_DYNAMIC);
                                         deviceProgram.AddOption(P2K_EO_FCTID_TYPE.P2K_EO_FCTID_BEAM_LOW);
                                         break;
-                                    case DEVICE_TYPE.ORTHOPHOS_SL:
+                                    case DEVICE_TYPE.DEVICE_TYPE_OP_SL:
                                         deviceProgram.AddOption(P2K_EO_FCTID_TYPE.P2K_EO_FCTID_XRAY_MAG4);
                                         // device moves to default positions, so there are no parameters to calibrate
                                         ApplyCollimatorParameters(ref deviceProgram,
@@ -206,7 +206,7 @@ namespace Evvovik.Phobos.DPInformation
 
                                         break;
                                     }
-                                    case DEVICE_TYPE.ORTHOPHOS_SL:
+                                    case DEVICE_TYPE.DEVICE_TYPE_OP_SL:
                                     {
                                         deviceProgram.AddOption(P2K_EO_FCTID_TYPE.P2K_EO_FCTID_SLIT_MODE_Signo);
                                         deviceProgram.AddOption(P2K_EO_FCTID_TYPE.P2K_EO_FCTID_BEAM_MIDDLE);
@@ -237,18 +237,18 @@ namespace Evvovik.Phobos.DPInformation
                             return CreateAcqSrvConfiguration(definition, deviceProgram, doDataProcessing, doDPEval, dataProcessingConfiguration);
                         }
                         case QADefinition.Hitachi:
-                        case QADefinition.HPARPD065:
+                        case QADefinition.QA_HPA_RPD0653:
                         default:
                             throw new NotImplementedException();
                     }
                 }
                 // Pan and ceph collimator shots reuse the DIN image programs, whatever the QA
                 // standard.
-                case ModalityType.ModalityPanorama:
+                case ModalityType.PAN:
                 {
                     return CreateDinPanExposureInformation(definition, device);
                 }
-                case ModalityType.ModalityCephalogram:
+                case ModalityType.CEPH:
                 {
                     return CreateDinCephExposureInformation(definition, device);
                 }
@@ -264,13 +264,13 @@ namespace Evvovik.Phobos.DPInformation
             // Hitachi has no dose program and throws like any unknown standard.
             switch (qualityCheckDefinition.QADefinition)
             {
-                case QADefinition.Evvovik:
+                case QADefinition.QA_EVVOVIK:
                     return GetEvvovikDoseExposure(qualityCheckDefinition, device);
-                case QADefinition.DIN:
+                case QADefinition.QA_DIN_6868:
                     return GetDinDoseExposure(qualityCheckDefinition, device);
-                case QADefinition.CFR:
+                case QADefinition.QA_21CFR1020:
                     return GetCfrDoseExposure(qualityCheckDefinition, device);
-                case QADefinition.HPARPD065:
+                case QADefinition.QA_HPA_RPD0653:
                     return GetHPARPD065DoseExposure(qualityCheckDefinition, device);
                 case QADefinition.Hitachi:
                 default:
@@ -284,13 +284,13 @@ namespace Evvovik.Phobos.DPInformation
             // path throws ArgumentOutOfRangeException.
             switch (qualityCheckDefinition.QADefinition)
             {
-                case QADefinition.Evvovik:
+                case QADefinition.QA_EVVOVIK:
                     return CreateEvvovikExposureInformation(qualityCheckDefinition, device);
-                case QADefinition.CFR:
+                case QADefinition.QA_21CFR1020:
                     return CreateCfrExposureInformation(qualityCheckDefinition, device);
-                case QADefinition.DIN:
+                case QADefinition.QA_DIN_6868:
                     return CreateDinVolumeExposureInformation(qualityCheckDefinition, device);
-                case QADefinition.HPARPD065:
+                case QADefinition.QA_HPA_RPD0653:
                     return CreateHPARPD065VolumeExposureInformation(qualityCheckDefinition, device);
                 case QADefinition.Hitachi:
                 default:
@@ -332,7 +332,7 @@ namespace Evvovik.Phobos.DPInformation
                     BaseName = "Normal",
                     Rotate45 = false,
                     ArtefactReductionMode = artefactReductionModes,
-                    CreateDICOM = DicomMode.NoDicom
+                    CreateDICOM = DicomMode.Off
                 }
             };
 
@@ -344,7 +344,7 @@ namespace Evvovik.Phobos.DPInformation
                     BaseName = "Rotated",
                     Rotate45 = true,
                     ArtefactReductionMode = artefactReductionModes,
-                    CreateDICOM = DicomMode.NoDicom
+                    CreateDICOM = DicomMode.Off
                 });
             }
 
@@ -378,7 +378,7 @@ namespace Evvovik.Phobos.DPInformation
             {
                 new PanInformation
                 {
-                    CreateDICOM = DicomMode.NoDicom,
+                    CreateDICOM = DicomMode.Off,
                     AutoFocusEnabled = AutoFocusMode.Default,
                     OmegaMode = OmegaMode.UseOmega
                 }
@@ -402,14 +402,14 @@ namespace Evvovik.Phobos.DPInformation
             {
                 new TdiInformation
                 {
-                    CreateDICOM = DicomMode.NoDicom,
+                    CreateDICOM = DicomMode.Off,
                     OmegaMode = OmegaMode.IgnoreOmega
                 }
             };
 
             return new DataProcessingConfiguration
             {
-                CorrOutputMode = CorrOutputMode.None,
+                CorrOutputMode = CorrOutputMode.Off,
                 ApplyReconstruction = true,
                 LogfileRetentionDays = 90,
                 TdiOutput = tdiOutput
@@ -459,7 +459,7 @@ namespace Evvovik.Phobos.DPInformation
             deviceProgram.AddPreselectionParam(new PreselectionParam { Key = P2K_EO_FCTID_TYPE.P2K_EO_FCTID_XRAY_CURRENT, Value = current.MilliAmpere * 100 });
             // A pulse width of 0 is still sent as a parameter. The pan, ceph, high-mA dose and
             // non-calibration collimator programs all rely on this.
-            deviceProgram.AddPreselectionParam(new PreselectionParam { Key = P2K_EO_FCTID_TYPE.P2K_EO_FCTID_XRAY_PULSE_WIDTH, Value = current.PulseWidth });
+            deviceProgram.AddPreselectionParam(new PreselectionParam { Key = P2K_EO_FCTID_TYPE.P2K_EO_FCTID_XRAY_PULSEWIDTH, Value = current.PulseWidth });
         }
 
         /// <summary>
@@ -508,11 +508,11 @@ namespace Evvovik.Phobos.DPInformation
         {
             switch (modality)
             {
-                case ModalityType.ModalityPanorama:
+                case ModalityType.PAN:
                     return P2K_EO_FCTID_TYPE.P2K_EO_FCTID_PROGRAM_Xradia_PAN;
-                case ModalityType.ModalityCephalogram:
+                case ModalityType.CEPH:
                     return P2K_EO_FCTID_TYPE.P2K_EO_FCTID_PROGRAM_Xradia_CEPH;
-                case ModalityType.Modality3DVolume:
+                case ModalityType.THREEDEE:
                     return P2K_EO_FCTID_TYPE.P2K_EO_FCTID_PROGRAM_CENTRAL;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(modality));
@@ -529,11 +529,11 @@ namespace Evvovik.Phobos.DPInformation
         {
             switch (qualityCheckDefinition.Modality)
             {
-                case ModalityType.ModalityPanorama:
+                case ModalityType.PAN:
                 {
                     return CreateDinPanExposureInformation(qualityCheckDefinition, device);
                 }
-                case ModalityType.ModalityCephalogram:
+                case ModalityType.CEPH:
                 {
                     return CreateDinCephExposureInformation(qualityCheckDefinition, device);
                 }
@@ -550,11 +550,11 @@ namespace Evvovik.Phobos.DPInformation
         {
             switch (qualityCheckDefinition.Modality)
             {
-                case ModalityType.Modality3DVolume:
+                case ModalityType.THREEDEE:
                     return CreateDinVolumeDoseExposure(qualityCheckDefinition, device);
-                case ModalityType.ModalityPanorama:
+                case ModalityType.PAN:
                     return CreateDinPanDoseExposure(qualityCheckDefinition, device);
-                case ModalityType.ModalityCephalogram:
+                case ModalityType.CEPH:
                     return CreateDinCephDoseExposure(qualityCheckDefinition, device);
                 default:
                     throw new ArgumentOutOfRangeException();
@@ -601,7 +601,7 @@ namespace Evvovik.Phobos.DPInformation
                         break;
                     }
                 // SL ignores the volume size and always uses the Signo slit, middle beam and MAG4.
-                case DEVICE_TYPE.ORTHOPHOS_SL:
+                case DEVICE_TYPE.DEVICE_TYPE_OP_SL:
                     {
                         deviceProgram.AddOption(P2K_EO_FCTID_TYPE.P2K_EO_FCTID_SLIT_MODE_Signo);
                         deviceProgram.AddOption(P2K_EO_FCTID_TYPE.P2K_EO_FCTID_BEAM_MIDDLE);
@@ -654,7 +654,7 @@ namespace Evvovik.Phobos.DPInformation
             {
                 // The XG uses an opaque default program with no technology, current or options
                 // set, and no data processing.
-                case DEVICE_TYPE.ORTHOPHOS_XG:
+                case DEVICE_TYPE.DEVICE_TYPE_OP_XG:
                 {
                     // Note: opaque programs have only two option, the programm Id and the sequence Id
                     var deviceProgram = new DeviceProgram(P2K_EO_FCTID_TYPE.P2K_EO_FCTID_PROGRAM_CEPH_DEFAULT);
@@ -664,7 +664,7 @@ namespace Evvovik.Phobos.DPInformation
                 }
                 case DEVICE_TYPE.XIO:
                 case DEVICE_TYPE.ORTHOPHOS_750_PLUS:
-                case DEVICE_TYPE.ORTHOPHOS_SL:
+                case DEVICE_TYPE.DEVICE_TYPE_OP_SL:
                 // XIO, 750 PLUS, SL and XG Plus share one ceph program: 80 kV, 14 mA, pulse width
                 // 0 and sequence 39600.
                 case DEVICE_TYPE.ORTHOPHOS_XG_Plus:
@@ -675,7 +675,7 @@ namespace Evvovik.Phobos.DPInformation
 
                     ApplyCurrentParameters(ref deviceProgram, new CurrentParameters { KiloVolt = 80, MilliAmpere = 14, PulseWidth = PW });
                     ApplySequenceIdParameters(ref deviceProgram, 39600);
-                    deviceProgram.AddOption(P2K_EO_FCTID_TYPE.P2K_EO_FCTID_COLUMNS);
+                    deviceProgram.AddOption(P2K_EO_FCTID_TYPE.P2K_EO_FCTID_NR_OF_COLUMNS);
                     deviceProgram.AddOption(P2K_EO_FCTID_TYPE.P2K_EO_FCTID_XRAY_MAG1);
                     deviceProgram.AddOption(P2K_EO_FCTID_TYPE.P2K_EO_FCTID_XRAY_FILTER_EXTRAORAL);
 
@@ -697,7 +697,7 @@ namespace Evvovik.Phobos.DPInformation
             {
                 // The XG pan uses an opaque default program, so every value below is skipped for
                 // it.
-                case DEVICE_TYPE.ORTHOPHOS_XG:
+                case DEVICE_TYPE.DEVICE_TYPE_OP_XG:
                     {
                         // Note: opaque programs have only two option, the programm Id and the sequence Id
                         var deviceProgram = new DeviceProgram(P2K_EO_FCTID_TYPE.P2K_EO_FCTID_PROGRAM_PAN_DEFAULT);
@@ -705,7 +705,7 @@ namespace Evvovik.Phobos.DPInformation
                     }
                 case DEVICE_TYPE.XIO:
                 case DEVICE_TYPE.ORTHOPHOS_750_PLUS:
-                case DEVICE_TYPE.ORTHOPHOS_SL:
+                case DEVICE_TYPE.DEVICE_TYPE_OP_SL:
                 case DEVICE_TYPE.ORTHOPHOS_XG_Plus:
                     {
                         const int PW = 0;
@@ -799,15 +799,15 @@ namespace Evvovik.Phobos.DPInformation
                 case AcquisitionType.Volume:
                     return CreateStandardVolumeDoseExposure(qualityCheckDefinition, device);
                 // 2D
-                case AcquisitionType.VoltageLowMA:
+                case AcquisitionType.Dose_low_kVmA:
                     return CreateLowKVMADoseExposure(qualityCheckDefinition, device);
-                case AcquisitionType.VoltageHighMA:
+                case AcquisitionType.Dose_high_kVmA:
                     return CreateHighKVMADoseExposure(qualityCheckDefinition, device);
-                case AcquisitionType.Voltage:
+                case AcquisitionType.Dose_voltage:
                     return CreateVoltageExposure(qualityCheckDefinition, device);
-                case AcquisitionType.ChildDAP:
+                case AcquisitionType.Dose_DAP_smallFoV_child:
                     return CreateSmallFoVChildDAPExposure(qualityCheckDefinition, device);
-                case AcquisitionType.AdultDAP:
+                case AcquisitionType.Dose_DAP_smallFoV_adult:
                     return CreateSmallFoVAdultDAPExposure(qualityCheckDefinition, device);
                 default:
                     throw new ArgumentOutOfRangeException();
@@ -879,7 +879,7 @@ namespace Evvovik.Phobos.DPInformation
 
             // The Hitachi filter is omitted only on ORTHOPHOS_SL. Other device types are not
             // rejected here.
-            if (device.DeviceType != DEVICE_TYPE.ORTHOPHOS_SL)
+            if (device.DeviceType != DEVICE_TYPE.DEVICE_TYPE_OP_SL)
             {
                 deviceProgram.AddOption(P2K_EO_FCTID_TYPE.P2K_EO_FCTID_XRAY_FILTER_Hitachi);
             }
@@ -903,7 +903,7 @@ namespace Evvovik.Phobos.DPInformation
             deviceProgram.AddOption(P2K_EO_FCTID_TYPE.P2K_EO_FCTID_XRAY_MAG3);
             deviceProgram.AddOption(P2K_EO_FCTID_TYPE.P2K_EO_FCTID_XRAY_FOCUS_DYNAMIC);
 
-            if (device.DeviceType != DEVICE_TYPE.ORTHOPHOS_SL)
+            if (device.DeviceType != DEVICE_TYPE.DEVICE_TYPE_OP_SL)
             {
                 deviceProgram.AddOption(P2K_EO_FCTID_TYPE.P2K_EO_FCTID_XRAY_FILTER_Hitachi);
             }
@@ -983,7 +983,7 @@ namespace Evvovik.Phobos.DPInformation
 
             // Every device except ORTHOPHOS_SL gets the Hitachi filter. Unsupported device types
             // still reach the switch below and throw there.
-            if (device.DeviceType != DEVICE_TYPE.ORTHOPHOS_SL)
+            if (device.DeviceType != DEVICE_TYPE.DEVICE_TYPE_OP_SL)
             {
                 deviceProgram.AddOption(P2K_EO_FCTID_TYPE.P2K_EO_FCTID_XRAY_FILTER_Hitachi);
             }
@@ -1010,7 +1010,7 @@ namespace Evvovik.Phobos.DPInformation
 
                     break;
                 }
-                case DEVICE_TYPE.ORTHOPHOS_SL:
+                case DEVICE_TYPE.DEVICE_TYPE_OP_SL:
                 {
                     // The SL branch adds no magnification of its own. Any magnification comes only
                     // through the option parameters.
@@ -1032,7 +1032,7 @@ namespace Evvovik.Phobos.DPInformation
             // Only 3D volume is supported. Pan and ceph Evvovik dose requests throw.
             switch (qualityCheckDefinition.Modality)
             {
-                case ModalityType.Modality3DVolume:
+                case ModalityType.THREEDEE:
                     {
                         var deviceProgram = InitializeDeviceProgram(qualityCheckDefinition.Modality);
                         deviceProgram.Technology = device.GetSensorTechnology3D();
@@ -1045,7 +1045,7 @@ namespace Evvovik.Phobos.DPInformation
 
                         switch (device.DeviceType)
                         {
-                            case DEVICE_TYPE.ORTHOPHOS_SL:
+                            case DEVICE_TYPE.DEVICE_TYPE_OP_SL:
                                 {
                                     deviceProgram.AddOption(P2K_EO_FCTID_TYPE.P2K_EO_FCTID_SLIT_MODE_Signo);
                                     deviceProgram.AddOption(P2K_EO_FCTID_TYPE.P2K_EO_FCTID_BEAM_MIDDLE);

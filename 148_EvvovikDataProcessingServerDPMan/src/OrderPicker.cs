@@ -7,6 +7,8 @@ using System.Xml.Linq;
 using Evvovik.Acquisition.Common.Defines;
 using Evvovik.Acquisition.Common.Defines.DataProcessing;
 using Evvovik.DataProcessing.Base.Exceptions;
+using Evvovik.DataProcessing.Tools.ChainConfig;
+using Evvovik.DataProcessing.Tools.ChainConfigInterfaces;
 using Evvovik.DataProcessing.Tools.CommonUtils;
 using Evvovik.DataProcessing.Tools.Logging;
 
@@ -110,11 +112,11 @@ namespace Evvovik.DataProcessing.Server.DPManager
             {
                 retVal = GetPanOrder(dpconfig);
             }
-            else if (Program == P2K_EO_FCTID_TYPE.P2K_WA_FCTID_C1_TEST || Program == P2K_EO_FCTID_TYPE.P2K_WA_FCTID_NO_PRESELECT)
+            else if (Program == P2K_EO_FCTID_TYPE.P2K_WA_FCTID_C1_TEST || Program == P2K_EO_FCTID_TYPE.P2K_EO_FCTID_PRG_NO_PRESEL)
             {
                 retVal = GetEmptyOrder(Program);
             }
-            else if (Program >= P2K_EO_FCTID_TYPE.P2K_FCTID_CEPH
+            else if (Program >= P2K_EO_FCTID_TYPE.P2K_EO_FCTID_CEPH
                 && Program <= P2K_EO_FCTID_TYPE.P2K_FCTID_CEPHSIEMENS)
             {
                 retVal = GetCephOrder(dpconfig);
@@ -237,10 +239,10 @@ namespace Evvovik.DataProcessing.Server.DPManager
             switch (program)
             {
                 case P2K_EO_FCTID_TYPE.P2K_WA_FCTID_C1_TEST:
-                    return new DPOrder("Test", scheme);
-                case P2K_EO_FCTID_TYPE.P2K_WA_FCTID_NO_PRESELECT:
+                    return new DPOrder("Test", scheme, false);
+                case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_PRG_NO_PRESEL:
                 default:
-                    return new DPOrder("NoPresel", scheme);
+                    return new DPOrder("NoPresel", scheme, false);
             }
 
         }
@@ -314,13 +316,13 @@ namespace Evvovik.DataProcessing.Server.DPManager
             string retVal;
             switch (SensorTechnology)
             {
-                case DEVICE_TECHNOLOGY_DESCRIPTION.TECH_2D_AJAT:
+                case DEVICE_TECHNOLOGY_DESCRIPTION.P2K_PAN_TECHNOLOGY_AJAT_TYPE1:
                     retVal = NAME_AJAT;
                     break;
-                case DEVICE_TECHNOLOGY_DESCRIPTION.TECH_2D_HAMAMATSU:
+                case DEVICE_TECHNOLOGY_DESCRIPTION.P2K_PAN_TECHNOLOGY_FP_HAMAMATSU_TYPE1:
                     retVal = NAME_HAMAMATSU;
                     break;
-                case DEVICE_TECHNOLOGY_DESCRIPTION.TECH_2D_SPSC:
+                case DEVICE_TECHNOLOGY_DESCRIPTION.P2K_PAN_TECHNOLOGY_SPCS_TYPE1:
                     retVal = NAME_SPCS;
                     break;
                 default:
@@ -357,7 +359,7 @@ namespace Evvovik.DataProcessing.Server.DPManager
             bool autoFocus;
             switch (Program)
             {
-                case P2K_EO_FCTID_TYPE.P2K_FCTID_PAN:
+                case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_PAN:
                 case P2K_EO_FCTID_TYPE.P2K_FCTID_PERIO:
                 case P2K_EO_FCTID_TYPE.P2K_FCTID_BITE_WING:
                 case P2K_EO_FCTID_TYPE.P2K_FCTID_BITE_WING_BILAT:
@@ -422,7 +424,7 @@ namespace Evvovik.DataProcessing.Server.DPManager
             }
             // The "_DCM" suffix must come last, directly before ".xml", because PrependXMLDir
             // detects DICOM chains by the "_DCM.xml" ending.
-            if (dpconfig != null && dpconfig.CreateDICOM == DicomMode.DICOM)
+            if (dpconfig != null && dpconfig.CreateDICOM == DicomMode.On)
             {
                 builder.Append("_DCM");
             }
@@ -439,9 +441,9 @@ namespace Evvovik.DataProcessing.Server.DPManager
         /// </summary>
         private DEVICE_TECHNOLOGY_DESCRIPTION GetDeprecatedSensorTechnologyFromOptionList(List<P2K_EO_FCTID_TYPE> optionList)
         {
-            bool ajat = optionList.Contains(P2K_EO_FCTID_TYPE.P2K_ID_PANO_SENSOR_AJAT);
-            bool spsc = optionList.Contains(P2K_EO_FCTID_TYPE.P2K_ID_PANO_SENSOR_SPSC);
-            bool hamas = optionList.Contains(P2K_EO_FCTID_TYPE.P2K_ID_PANO_SENSOR_HAMAMATSU);
+            bool ajat = optionList.Contains(P2K_EO_FCTID_TYPE.P2K_EO_FCTID_TECHN_PAN_AJAT_TYPE1);
+            bool spsc = optionList.Contains(P2K_EO_FCTID_TYPE.P2K_EO_FCTID_TECHN_PAN_SPCS_TYPE1);
+            bool hamas = optionList.Contains(P2K_EO_FCTID_TYPE.P2K_EO_FCTID_TECHN_PAN_FP_HAMAMATSU_TYPE1);
             bool isAjat3600 = optionList.Contains(P2K_EO_FCTID_TYPE.P2K_ID_PANO_SENSOR_DCSW);
             bool isHamamatsu3600 = optionList.Contains(P2K_EO_FCTID_TYPE.P2K_ID_PANO_SENSOR_FW);
             bool isSpsc3600 = optionList.Contains(P2K_EO_FCTID_TYPE.P2K_ID_PANO_SENSOR_SPSC_W);
@@ -461,11 +463,11 @@ namespace Evvovik.DataProcessing.Server.DPManager
 
             if (ajat)
             {
-                return DEVICE_TECHNOLOGY_DESCRIPTION.TECH_2D_AJAT;
+                return DEVICE_TECHNOLOGY_DESCRIPTION.P2K_PAN_TECHNOLOGY_AJAT_TYPE1;
             }
             if (hamas)
             {
-                return DEVICE_TECHNOLOGY_DESCRIPTION.TECH_2D_HAMAMATSU;
+                return DEVICE_TECHNOLOGY_DESCRIPTION.P2K_PAN_TECHNOLOGY_FP_HAMAMATSU_TYPE1;
             }
             if (isAjat3600)
             {
@@ -481,20 +483,20 @@ namespace Evvovik.DataProcessing.Server.DPManager
             }
             if (spsc)
             {
-                return DEVICE_TECHNOLOGY_DESCRIPTION.TECH_2D_SPSC;
+                return DEVICE_TECHNOLOGY_DESCRIPTION.P2K_PAN_TECHNOLOGY_SPCS_TYPE1;
             }
 
-            return DEVICE_TECHNOLOGY_DESCRIPTION.TECH_NOT_DEFINED;
+            return DEVICE_TECHNOLOGY_DESCRIPTION.P2K_DEVICE_TECHNOLOGY_NONE;
         }
 
         private bool IsLowdose()
         {
-            return ResolutionMode == P2K_EO_FCTID_TYPE.P2K_ID_MODE_PANO_LOW_DOSE;
+            return ResolutionMode == P2K_EO_FCTID_TYPE.P2K_EO_FCTID_OP3D_RES_MODE_STD_LOW_DOSE;
         }
 
         private IDPOrder GetCephOrder(DataProcessingConfiguration dpConfig = null)
         {
-            if (dpConfig != null && dpConfig.CreateDICOM == DicomMode.DICOM)
+            if (dpConfig != null && dpConfig.CreateDICOM == DicomMode.On)
             {
                 return new DPFileOrder("Ceph", PrependXMLDir("Ceph_DCM.xml"));
             }
@@ -517,13 +519,13 @@ namespace Evvovik.DataProcessing.Server.DPManager
             string binning = string.Empty;
             switch (VolumeArea)
             {
-                case P2K_EO_FCTID_TYPE.P2K_ID_MODE_VOLUME_AREA_85x8:
+                case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_3D_AREA_8X8:
                     areaString = "8x8";
                     break;
-                case P2K_EO_FCTID_TYPE.P2K_ID_MODE_VOLUME_AREA_65x5:
+                case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_3D_AREA_5X5:
                     areaString = "5x5";
                     break;
-                case P2K_EO_FCTID_TYPE.P2K_ID_MODE_VOLUME_AREA_11x10:
+                case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_3D_AREA_11X10:
                 // An unknown volume area falls back to 11x10 here, whereas GetConeBeamServiceOrder
                 // uses an empty string instead.
                 default:
@@ -532,20 +534,20 @@ namespace Evvovik.DataProcessing.Server.DPManager
             }
             switch (ResolutionMode)
             {
-                case P2K_EO_FCTID_TYPE.P2K_ID_MODE_RESOLUTION_STANDARD:
+                case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_OP3D_RES_MODE_STD:
                     resolutionString = "SD";
                     break;
-                case P2K_EO_FCTID_TYPE.P2K_ID_MODE_RESOLUTION_HIGH:
+                case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_OP3D_RES_MODE_HR1:
                     resolutionString = "HD";
                     break;
-                case P2K_EO_FCTID_TYPE.P2K_ID_MODE_PANO_LOW_DOSE:
+                case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_OP3D_RES_MODE_STD_LOW_DOSE:
                     resolutionString = "SD_Lowdose";
                     break;
                 default:
                     resolutionString = "SD";
                     break;
             }
-            if (dpConfig != null && dpConfig.CreateDICOM == DicomMode.DICOM)
+            if (dpConfig != null && dpConfig.CreateDICOM == DicomMode.On)
             {
                 dicomPart = "_DCM";
             }
@@ -554,7 +556,7 @@ namespace Evvovik.DataProcessing.Server.DPManager
             // other binning mode adds nothing to the file name.
             switch (BinningMode)
             {
-                case P2K_EO_FCTID_TYPE.P2K_ID_MODE_PIXEL_BINNING_2x2:
+                case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_BINNING_2X2:
                     binning = "_B1x1";
                     break;
             }
@@ -577,7 +579,7 @@ namespace Evvovik.DataProcessing.Server.DPManager
         {
             string dicomPart = string.Empty;
 
-            if (dpConfig != null && dpConfig.CreateDICOM == DicomMode.DICOM)
+            if (dpConfig != null && dpConfig.CreateDICOM == DicomMode.On)
             {
                 dicomPart = "_DCM";
             }
@@ -585,13 +587,13 @@ namespace Evvovik.DataProcessing.Server.DPManager
             string areaString;
             switch (VolumeArea)
             {
-                case P2K_EO_FCTID_TYPE.P2K_ID_MODE_VOLUME_AREA_85x8:
+                case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_3D_AREA_8X8:
                     areaString = "8x8";
                     break;
-                case P2K_EO_FCTID_TYPE.P2K_ID_MODE_VOLUME_AREA_65x5:
+                case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_3D_AREA_5X5:
                     areaString = "5x5";
                     break;
-                case P2K_EO_FCTID_TYPE.P2K_ID_MODE_VOLUME_AREA_11x10:
+                case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_3D_AREA_11X10:
                     areaString = "11x10";
                     break;
                 default:
@@ -602,13 +604,13 @@ namespace Evvovik.DataProcessing.Server.DPManager
             string resolutionString;
             switch (ResolutionMode)
             {
-                case P2K_EO_FCTID_TYPE.P2K_ID_MODE_PANO_LOW_DOSE:
+                case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_OP3D_RES_MODE_STD_LOW_DOSE:
                     resolutionString = "SD_LowDose";
                     break;
-                case P2K_EO_FCTID_TYPE.P2K_ID_MODE_RESOLUTION_STANDARD:
+                case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_OP3D_RES_MODE_STD:
                     resolutionString = "SD";
                     break;
-                case P2K_EO_FCTID_TYPE.P2K_ID_MODE_RESOLUTION_HIGH:
+                case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_OP3D_RES_MODE_HR1:
                     resolutionString = "HD";
                     break;
                 default:
@@ -635,7 +637,7 @@ namespace Evvovik.DataProcessing.Server.DPManager
                 case P2K_EO_FCTID_TYPE.P2K_FCTID_CONE_CALIB_BLEMISH_EVVOVIK:
                     // The choice between the two blemish chains follows the same mapping as
                     // GetConeBeamOrder: the 2x2 binning mode selects the B1x1 chain.
-                    if (BinningMode == P2K_EO_FCTID_TYPE.P2K_ID_MODE_PIXEL_BINNING_2x2)
+                    if (BinningMode == P2K_EO_FCTID_TYPE.P2K_EO_FCTID_BINNING_2X2)
                     {
                         return new DPFileOrder("BLEMISH-B1x1", PrependXMLDir("Service_BLEMISH_B1x1.xml"));
                     }
@@ -686,7 +688,7 @@ namespace Evvovik.DataProcessing.Server.DPManager
         {
             string dicomPart = string.Empty;
 
-            if (dpConfig != null && dpConfig.CreateDICOM == DicomMode.DICOM)
+            if (dpConfig != null && dpConfig.CreateDICOM == DicomMode.On)
             {
                 dicomPart = "_DCM";
             }
@@ -734,9 +736,9 @@ namespace Evvovik.DataProcessing.Server.DPManager
         }
 
         /// <summary>
-        /// The path is relative to XmlDir, which defaults to "ConfigFiles", and is joined with a
-        /// backslash. Example: "Ceph_DCM.xml" becomes "ConfigFiles\DCM\Ceph_DCM.xml", and
-        /// "Ceph.xml" becomes "ConfigFiles\Ceph.xml".
+        /// The path is relative to XmlDir, which defaults to "ConfigFiles", and is joined with
+        /// Path.Combine. Example: "Ceph_DCM.xml" becomes "ConfigFiles/DCM/Ceph_DCM.xml", and
+        /// "Ceph.xml" becomes "ConfigFiles/Ceph.xml".
         /// </summary>
         private string PrependXMLDir(string xmlFileName)
         {
@@ -745,11 +747,11 @@ namespace Evvovik.DataProcessing.Server.DPManager
             // base directory.
             if (xmlFileName.EndsWith("_DCM.xml"))
             {
-                return string.Format("{0}\\{1}\\{2}", XmlDir, dcmDirectory, xmlFileName);
+                return Path.Combine(XmlDir, dcmDirectory, xmlFileName);
             }
             else
             {
-                return string.Format("{0}\\{1}", XmlDir, xmlFileName);
+                return Path.Combine(XmlDir, xmlFileName);
             }
         }
 

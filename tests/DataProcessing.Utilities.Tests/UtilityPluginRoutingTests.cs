@@ -114,5 +114,26 @@ namespace DataProcessing.Utilities.Tests
 
             Assert.Equal(new object[] { floatImage, first, ushortImage, last }, _received.ToArray());
         }
-    }
+    
+        [Fact]
+        public void MaterialInformationAppenderTagsUshortVolumesWithTheMaterialXml()
+        {
+            var appender = Chain(new MaterialInformationAppender(),
+                "<Params><Material><StructureOffset>-150</StructureOffset><MaterialParameters><MaterialParameter>" +
+                "<DeveloperReadableName>H2O</DeveloperReadableName><MeanGrayValue>972</MeanGrayValue>" +
+                "</MaterialParameter></MaterialParameters></Material></Params>");
+            var volume = new Volume<ushort>(2, 2, 2);
+            var floatVolume = new Volume<float>(2, 2, 2);
+
+            appender.ProcessDataObject(null, volume);
+            appender.ProcessDataObject(null, floatVolume);
+            Finish(appender);
+
+            Assert.Equal(2, _received.Count);
+            var xml = XElement.Parse((string)_meta.GetMetaData("materialinformation", volume.GetMetaDataIndex("materialinformation")));
+            Assert.Equal("-150", xml.Element("StructureOffset").Value);
+            Assert.Equal("H2O", xml.Descendants("DeveloperReadableName").Single().Value);
+            Assert.Equal(-1, floatVolume.GetMetaDataIndex("materialinformation"));
+        }
+}
 }

@@ -7,6 +7,7 @@ using Evvovik.Acquisition.Common.Defines;
 using Evvovik.Acquisition.Common.Defines.Media;
 using Evvovik.DataProcessing.Base.ComponentTypes;
 using Evvovik.DataProcessing.Base.DataTypes;
+using Evvovik.DataProcessing.Base.Interfaces;
 using Evvovik.DataProcessing.Tools.DPMetaDataStorage;
 using Evvovik.DataProcessing.Tools.RCUCommon;
 
@@ -136,7 +137,7 @@ namespace Evvovik.DataProcessing.Plugins.Utilities
         /// </summary>       
         private IVolume<ushort> ProcessVolume<T>(IVolume<T> volIn)
         {
-            var volOut = new BasicVolume<ushort>(volIn.VolParameter, VolumeSliceOrientation.NATIVE);
+            var volOut = new Volume<ushort>(volIn.VolParameter);
             ImageGenericConverter.CopyMetaData(volIn, volOut);
 
             var inMaxValue = float.NegativeInfinity;

@@ -41,22 +41,22 @@ namespace Evvovik.DataProcessing.Plugins.Utilities
     {
       if (dataObject.IsImageStack())
       {
-        return FilterDataObjectResultType.ForwardAlways;
+        return FilterDataObjectResultType.PROCESSOBJECT;
       }
 
       if (!(dataObject is IImageInfo))
       {
-        return FilterDataObjectResultType.Drop;
+        return FilterDataObjectResultType.OMIT_OBJECT;
       }
 
       if (dataObject.GetType().GetInterface("IImage`1") == null)
       {
         Logger.Warn("Not an IImage<T>, dropping input");
 
-        return FilterDataObjectResultType.Drop;
+        return FilterDataObjectResultType.OMIT_OBJECT;
       }
 
-      return FilterDataObjectResultType.ForwardAlways;
+      return FilterDataObjectResultType.PROCESSOBJECT;
     }
 
     protected override bool InitAction(object dataObject)
