@@ -140,6 +140,14 @@ namespace Evvovik.DataProcessing.Base.ComponentTypes
         }
 
         /// <summary>
+        /// Number of input channels counted by CountInputChannels.
+        /// </summary>
+        protected int GetInputChannelNo()
+        {
+            return _inputChannels;
+        }
+
+        /// <summary>
         /// Counts one finished input channel; true exactly for the call that completes the last one.
         /// </summary>
         public bool IncrementDataCompleteAndCheckAllCompleted()

@@ -125,6 +125,7 @@ namespace Evvovik.DataProcessing.Base.Interfaces
         STL_SURFACE,
         VOLUME_SLICE_IMAGE, // 8bit image for Volume Slice
         VIA_RESULT, //!< VIA_RESULT for DataProcessing Standalone Components
+        FloatArrayTxt, // float array written as text
 
         /// <summary>
         /// Must stay the last member: its value equals the number of result types and is used to
