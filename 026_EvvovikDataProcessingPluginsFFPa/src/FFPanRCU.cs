@@ -93,10 +93,10 @@ namespace Evvovik.DataProcessing.Plugins.FFPanRCU
             {
                 case IPanProjectionImage<ushort> ushortRawFrame:
                 case IPanProjectionImage<float> floatRawFrame:
-                    return FilterDataObjectResultType.Accepted;
+                    return FilterDataObjectResultType.PROCESSOBJECT;
 
                 default:
-                    return FilterDataObjectResultType.ObjectDroped;
+                    return FilterDataObjectResultType.OMIT_OBJECT;
             }
         }
 
@@ -128,7 +128,7 @@ namespace Evvovik.DataProcessing.Plugins.FFPanRCU
                     (
                         new DataProcessingException(
                             $@"Process image: frame.PartialImageNumber >= frame.TotalPartImages (frame.PartialImageNumber has to be smaller than frame.TotalPartImages)"),
-                        LogLevel.warn,
+                        LogLevel.WARN,
                         GetTranslator().FFPAN_UNPROCESSED_RAW_IMAGES
                     );
                     return false;
@@ -157,7 +157,7 @@ namespace Evvovik.DataProcessing.Plugins.FFPanRCU
                     OnError(new DataProcessingException(
                             Logger.Format(
                                 "ProcessImage: _ffpanRCUCommon is empty (PartialImageNumber={0}", frame.PartialImageNumber)),
-                        LogLevel.error, GetTranslator().GENERAL_INTERNALERROR);
+                        LogLevel.ERROR, GetTranslator().GENERAL_INTERNALERROR);
 
                     return false;
                 }
@@ -167,7 +167,7 @@ namespace Evvovik.DataProcessing.Plugins.FFPanRCU
                     OnError(new DataProcessingException(
                             Logger.Format(
                                 "ProcessImage: _ffpanRCUWrapper is empty (PartialImageNumber={0})", frame.PartialImageNumber)),
-                        LogLevel.error, GetTranslator().GENERAL_INTERNALERROR);
+                        LogLevel.ERROR, GetTranslator().GENERAL_INTERNALERROR);
 
                     return false;
                 }
@@ -199,7 +199,7 @@ namespace Evvovik.DataProcessing.Plugins.FFPanRCU
                     OnError(new DataProcessingException(
                         Logger.Format(
                             "InitScanMode failed for partImage {0}", frame.PartialImageNumber)),
-                        LogLevel.error, GetTranslator().GENERAL_INTERNALERROR);
+                        LogLevel.ERROR, GetTranslator().GENERAL_INTERNALERROR);
 
                     return false;
                 }
@@ -210,7 +210,7 @@ namespace Evvovik.DataProcessing.Plugins.FFPanRCU
                     (
                         new DataProcessingException(
                             $@"ProcessImage: Internal error: RecoInitializationIsComplete"),
-                        LogLevel.error,
+                        LogLevel.ERROR,
                         GetTranslator().GENERAL_INTERNALERROR
                     );
                     return false;
@@ -230,7 +230,7 @@ namespace Evvovik.DataProcessing.Plugins.FFPanRCU
                     OnError
                     (
                         e,
-                        LogLevel.error,
+                        LogLevel.ERROR,
                         GetTranslator().GENERAL_INITIALIZATION
                     );
                 }
@@ -275,7 +275,7 @@ namespace Evvovik.DataProcessing.Plugins.FFPanRCU
                 var currentFrame = imageStack.GetSlice(i) as IPanProjectionImage<T>;
                 // Only pan frames are kept for the precalculation replay. Other frame types are
                 // processed once and then dropped.
-                if (currentFrame.FrameTypeSi == FRAME_TYPE.Pan)
+                if (currentFrame.FrameTypeSi == FRAME_TYPE.FT_XRAY)
                 {
                     _panFrames.Add(currentFrame);
                 }
@@ -287,7 +287,7 @@ namespace Evvovik.DataProcessing.Plugins.FFPanRCU
 
         private int ProcessSingleImage<T>(IPanProjectionImage<T> frame)
         {
-            if (frame.FrameTypeSi == FRAME_TYPE.Pan)
+            if (frame.FrameTypeSi == FRAME_TYPE.FT_XRAY)
             {
                 _panFrames.Add(frame);
             }
@@ -308,7 +308,7 @@ namespace Evvovik.DataProcessing.Plugins.FFPanRCU
                     string errorMsg = Logger.Format("Error Initializing PartialImage {0}", frame.PartialImageNumber);
                     OnError(
                         new DataProcessingException(errorMsg),
-                        LogLevel.error,
+                        LogLevel.ERROR,
                         GetTranslator().GENERAL_INITIALIZATION
                     );
                 }
@@ -472,7 +472,7 @@ namespace Evvovik.DataProcessing.Plugins.FFPanRCU
                 {
                     OnError(new DataProcessingException(Logger.Format(
                             "CreateInitialPreCalcLayerMesh failed for part image {0}", i)),
-                        LogLevel.error, GetTranslator().GENERAL_INTERNALERROR);
+                        LogLevel.ERROR, GetTranslator().GENERAL_INTERNALERROR);
                 }
 
                 Logger.Info("CalcPrecalcLayers() CreateInitialPreCalcLayerMesh for partImage finished {0}", i);
@@ -558,7 +558,7 @@ namespace Evvovik.DataProcessing.Plugins.FFPanRCU
                     {
                         OnError(new DataProcessingException(Logger.Format(
                                 "CalcPrecalcAngles failed for part image {0}", i)),
-                            LogLevel.error, GetTranslator().GENERAL_INTERNALERROR);
+                            LogLevel.ERROR, GetTranslator().GENERAL_INTERNALERROR);
                     }
                 }
 
@@ -592,7 +592,7 @@ namespace Evvovik.DataProcessing.Plugins.FFPanRCU
                 {
                     OnError(new DataProcessingException(Logger.Format(
                             "CalcPrecalcAngles failed for part image {0}", i)),
-                        LogLevel.error, GetTranslator().GENERAL_INTERNALERROR);
+                        LogLevel.ERROR, GetTranslator().GENERAL_INTERNALERROR);
                 }
             }
 
@@ -895,7 +895,7 @@ namespace Evvovik.DataProcessing.Plugins.FFPanRCU
             catch (Exception e)
             {
                 OnError(new DataProcessingException(@"Cannot allocate memory for _ffpanRCUWrapper/_ffpanRCUCommon objects", e),
-                    LogLevel.error,
+                    LogLevel.ERROR,
                     GetTranslator().GENERAL_INTERNALERROR);
 
                 return false;
@@ -1070,7 +1070,7 @@ namespace Evvovik.DataProcessing.Plugins.FFPanRCU
                 // uncalibrated collimator warning. Initialization still continues.
                 if (tmpErrorString != string.Empty)
                 {
-                    OnError(new DataProcessingException(tmpErrorString), LogLevel.warn,
+                    OnError(new DataProcessingException(tmpErrorString), LogLevel.WARN,
                         GetTranslator().COLLIMATOR_UNCALIBRATED);
                 }
             }
@@ -1085,7 +1085,7 @@ namespace Evvovik.DataProcessing.Plugins.FFPanRCU
             if (matrices == null)
             {
                 var errMsg = Logger.Format("InitScanMode: Missing ProjectionMatrix list: (partialImageNumber={0}) common: {1} pml: {2} unexpected null", partialImageNumber, common != null, matrices != null);
-                OnError(new DataProcessingException(errMsg), LogLevel.error, GetTranslator().GENERAL_INTERNALERROR);
+                OnError(new DataProcessingException(errMsg), LogLevel.ERROR, GetTranslator().GENERAL_INTERNALERROR);
                 return false;
             }
 
@@ -1133,7 +1133,7 @@ namespace Evvovik.DataProcessing.Plugins.FFPanRCU
                 OnError(new DataProcessingException(
                         Logger.Format(
                             "ProcessImage: Wrapper Init() failed at partialImage: {0}", partialImageNumber)),
-                    LogLevel.error, GetTranslator().GENERAL_INTERNALERROR);
+                    LogLevel.ERROR, GetTranslator().GENERAL_INTERNALERROR);
 
                 return false;
             }
@@ -1164,7 +1164,7 @@ namespace Evvovik.DataProcessing.Plugins.FFPanRCU
                     OnError
                     (
                         e,
-                        LogLevel.error,
+                        LogLevel.ERROR,
                         GetTranslator().GENERAL_INTERNALERROR
                     );
                 }
@@ -1198,7 +1198,7 @@ namespace Evvovik.DataProcessing.Plugins.FFPanRCU
                     OnError
                     (
                         e,
-                        LogLevel.error,
+                        LogLevel.ERROR,
                         GetTranslator().GENERAL_INTERNALERROR
                     );
                 }
@@ -1232,7 +1232,7 @@ namespace Evvovik.DataProcessing.Plugins.FFPanRCU
                     OnError
                     (
                         e,
-                        LogLevel.error,
+                        LogLevel.ERROR,
                         GetTranslator().GENERAL_INTERNALERROR
                     );
                 }
@@ -1278,7 +1278,7 @@ namespace Evvovik.DataProcessing.Plugins.FFPanRCU
                     OnError
                     (
                         e,
-                        LogLevel.error,
+                        LogLevel.ERROR,
                         GetTranslator().PROJMAT_DECODEERROR
                     );
                 }
@@ -1291,7 +1291,7 @@ namespace Evvovik.DataProcessing.Plugins.FFPanRCU
                 OnError
                 (
                     new ArgumentException("Projection matrices list does not exist"),
-                    LogLevel.error,
+                    LogLevel.ERROR,
                     GetTranslator().GENERAL_INTERNALERROR
                 );
                 return false;
@@ -1322,7 +1322,7 @@ namespace Evvovik.DataProcessing.Plugins.FFPanRCU
         private int ProcessCurrentImage<T>(IPanProjectionImage<T> frame)
         {
             // Grid frames are not reconstructed and do not advance the part's frame counter.
-            if (frame.FrameTypeSi == FRAME_TYPE.Grid)
+            if (frame.FrameTypeSi == FRAME_TYPE.FT_EMPTY)
             {
                 return frame.Index;
             }
@@ -1357,7 +1357,7 @@ namespace Evvovik.DataProcessing.Plugins.FFPanRCU
                     break;
                 default:
                     OnError(new DataProcessingException(Logger.Format(
-                            "Input image has an invalid datatype {0}. Expected IPanProjectionImage <ushort/float>", frame.GetType())), LogLevel.warn,
+                            "Input image has an invalid datatype {0}. Expected IPanProjectionImage <ushort/float>", frame.GetType())), LogLevel.WARN,
                         GetTranslator().FFPAN_UNPROCESSED_RAW_IMAGES);
                     return -1;
             }
@@ -1375,7 +1375,7 @@ namespace Evvovik.DataProcessing.Plugins.FFPanRCU
             (Exception e)
             {
                 //allows older acqs to still work
-                OnError(e, LogLevel.warn, GetTranslator().RECORDINGEND_MISSING);
+                OnError(e, LogLevel.WARN, GetTranslator().RECORDINGEND_MISSING);
             }
         }
 

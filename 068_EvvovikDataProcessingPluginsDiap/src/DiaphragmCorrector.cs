@@ -70,9 +70,9 @@ namespace Evvovik.DataProcessing.Plugins.DiaphragmCorrector
         protected override FilterDataObjectResultType FilterDataObject(object dataObject)
         {
             if (dataObject is IImageInfo || MiscStaticTools.IsImageStack(dataObject) ) 
-                return FilterDataObjectResultType.Accept;
+                return FilterDataObjectResultType.PROCESSOBJECT;
             else 
-                return FilterDataObjectResultType.Drop;
+                return FilterDataObjectResultType.OMIT_OBJECT;
         }
 
         protected override void ProcessDataObjectAction(object dataObject)
@@ -118,12 +118,12 @@ namespace Evvovik.DataProcessing.Plugins.DiaphragmCorrector
                 }
                 else
                 {
-                    this.OnError(new DataProcessingException("Unexpected trackType"), LogLevel.Error, GetTranslator().TRACKDATA_UNKNOWNTRACK);
+                    this.OnError(new DataProcessingException("Unexpected trackType"), LogLevel.ERROR, GetTranslator().TRACKDATA_UNKNOWNTRACK);
                 }
             }
             catch (Exception ex)
             {
-                this.OnError(ex, LogLevel.Error, GetTranslator().GENERAL_INTERNALERROR);
+                this.OnError(ex, LogLevel.ERROR, GetTranslator().GENERAL_INTERNALERROR);
             }
         }
 
@@ -148,7 +148,7 @@ namespace Evvovik.DataProcessing.Plugins.DiaphragmCorrector
                         profile[x] = 0f;
                         break;
 
-                    case ProjectionPaddingMode.Gauss:
+                    case ProjectionPaddingMode.PaddingModeGauss:
                         // A sigma of 0 would divide by zero, so it is replaced by 1.
                         if (sigma == 0) sigma = 1;
                         // The Gaussian falls off with the distance (size - x) from the plateau.
@@ -156,13 +156,13 @@ namespace Evvovik.DataProcessing.Plugins.DiaphragmCorrector
                         profile[x] = (float)Math.Exp(-(((size - x) * (size - x)) / (2f * sigma * sigma)));
                         break;
 
-                    case ProjectionPaddingMode.Hamming:
+                    case ProjectionPaddingMode.PaddingModeHam:
                         // N is twice size, so only the rising half of the window is used. x = 0
                         // gives about 0.077, and values approach 1 towards x = size.
                         profile[x] = (float)(0.538536f - 0.46161f * Math.Cos((2 * Math.PI * ((float)x / (float)N))));
                         break;
 
-                    case ProjectionPaddingMode.Hanning:
+                    case ProjectionPaddingMode.PaddingModeHann:
                         // Hanning uses the distance to the plateau. x = 0 gives cos(pi), which is
                         // 0, and values approach 1 towards x = size.
                         profile[x] = (float)(0.5 * (1 + Math.Cos((2 * Math.PI * ((float)(size - x) / (float)N)))));
@@ -567,12 +567,12 @@ namespace Evvovik.DataProcessing.Plugins.DiaphragmCorrector
         {
             try
             {
-                _trackData = await this.GetTrackDataAsync(GetCancellationToken());
-                _recordingBeginV2 = await this.GetRecordingBeginV2Async(GetCancellationToken(), 500);
-
                 // Bounds are clamped to the size of the first image or slice. Later images are
                 // assumed to have the same dimensions.
                 IImageInfo _imageInfo = (dataObject as IImageInfo) ?? MiscStaticTools.ExtractFirstSliceFromStack((dynamic)dataObject);
+                _trackData = await this.GetTrackDataAsync(GetCancellationToken(), (_imageInfo as IProjectionInfo)?.PartialExposureNumber ?? 0);
+                _recordingBeginV2 = await this.GetRecordingBeginV2Async(GetCancellationToken(), 500);
+
                 IRoi rect;
                 if (_parameter.CalculateRadiatedSensorAreaWithoutSafteyBorders)
                 {
@@ -684,7 +684,7 @@ namespace Evvovik.DataProcessing.Plugins.DiaphragmCorrector
                 e = MiscStaticTools.GetExceptionsWithoutCancellation(e);
                 if (e != null)
                 {
-                    this.OnError(e, LogLevel.Error, GetTranslator().GENERAL_INITIALIZATION);
+                    this.OnError(e, LogLevel.ERROR, GetTranslator().GENERAL_INITIALIZATION);
                 }
                 // Initialization failure returns false. A cancellation produces no error report.
                 return false;

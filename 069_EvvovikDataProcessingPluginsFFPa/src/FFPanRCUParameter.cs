@@ -66,19 +66,19 @@ namespace Evvovik.DataProcessing.Plugins.FFPanRCUInterop
             }
 
             // set depending on the "PanInformation" input params: WritePreCalcImages
-            if (panOutputInfo.WritePreCalcImages == PreCalcMode.writePreCalcImages)
+            if (panOutputInfo.WritePreCalcImages == PreCalcMode.On)
             {
                 SupportPreCalculationsInScanMode = true;
             }
 
             // set depending on the "PanInformation" input params: PanImageHeight
-            if (panOutputInfo.PanImageHeight == PanImageHeightMode.PanIm_full)
+            if (panOutputInfo.PanImageHeight == PanImageHeightMode.SensorHeight)
             {
                 UseFullSensorArea = true;
             }
 
             // set depending on the "PanInformation" input params: WriteGapMask
-            if (panOutputInfo.WriteGapMask == GapImageMode.writeGapImage)
+            if (panOutputInfo.WriteGapMask == GapImageMode.On)
             {
                 ForceMaskImage = true;
             }

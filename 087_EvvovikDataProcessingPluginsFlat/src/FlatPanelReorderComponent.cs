@@ -38,14 +38,14 @@ namespace Evvovik.DataProcessing.Plugins.FlatPanelReorderComponent
 
             if (didInfo == null)
             {
-                return FilterDataObjectResultType.ignored;
+                return FilterDataObjectResultType.OMIT_OBJECT;
             }
 
             // Check supported header versions
             if (didInfo.Revision != 1 && didInfo.Revision != 2)
             {
                 Logger.Warn("Unexpected Package Revision, expected [1..2], found {0}", didInfo.Revision);
-                return FilterDataObjectResultType.ignored;
+                return FilterDataObjectResultType.OMIT_OBJECT;
             }
 
             // check only RawVendor Devices
@@ -54,7 +54,7 @@ namespace Evvovik.DataProcessing.Plugins.FlatPanelReorderComponent
                 didInfo.VendorDevice != VendorDeviceID.Viso_EagleEye)
             {
                 Logger.Warn("Unexpected VendorDeviceID encountered {0}", didInfo.VendorDevice.ToString());
-                return FilterDataObjectResultType.ignored;
+                return FilterDataObjectResultType.OMIT_OBJECT;
             }
 
             // Frame dimensions must be covered by the package data
@@ -75,11 +75,11 @@ namespace Evvovik.DataProcessing.Plugins.FlatPanelReorderComponent
                 {
                     Logger.Warn("Frame dimensions {0} x {1} x {2} exceed package size {3}, dropping input",
                         frameWidth, frameHeight, numFrames, packageLength);
-                    return FilterDataObjectResultType.ignored;
+                    return FilterDataObjectResultType.OMIT_OBJECT;
                 }
             }
 
-            return FilterDataObjectResultType.accepted;
+            return FilterDataObjectResultType.PROCESSOBJECT;
         }
 
         protected override void FinishAction()
@@ -94,8 +94,8 @@ namespace Evvovik.DataProcessing.Plugins.FlatPanelReorderComponent
 
             // Reads the device ID stored for the pipeline; Unknown means nothing has been stored
             // yet, so the header values are written only by the first package.
-            VendorDeviceID deviceId = GetMetaData<VendorDeviceID>("VendorDeviceID", -1, VendorDeviceID.Unknown);
-            if (deviceId == VendorDeviceID.Unknown) // save information only once (during pipeline init)
+            VendorDeviceID deviceId = GetMetaData<VendorDeviceID>("VendorDeviceID", -1, VendorDeviceID.UNKNOWN);
+            if (deviceId == VendorDeviceID.UNKNOWN) // save information only once (during pipeline init)
             {
                 var didInfo = rawHandler?.GetHeader();                
                 // didInfo is dereferenced without a null check, so this relies on FilterDataObject
@@ -187,7 +187,7 @@ namespace Evvovik.DataProcessing.Plugins.FlatPanelReorderComponent
                     imageAsProjection.Roi.Width = imageAsProjection.Width;
                     imageAsProjection.Roi.Y = 0;
                     imageAsProjection.Roi.Height = imageAsProjection.Height;
-                    imageAsProjection.ValueOffset = 0;
+                    imageAsProjection.Offset = 0;
                 }
                 else
                 {

@@ -106,8 +106,8 @@ namespace Evvovik.Acquisition.Common.Defines
         P2K_EO_FCTID_PRG_OP3D_8X8_LD = (0x00000205),
         P2K_EO_FCTID_PRG_OP3D_11X10_LD = (0x00000206),
         P2K_EO_FCTID_PRG_OP3D_17X13  = (0x00000207),
-        /* named by part 148 (OrderPicker); bounds of its cone-beam range */
-        P2K_FCTID_CONE_BASE = (0x000002E0),
+        /* named by part 148 (OrderPicker): bounds of its cone-beam range, which starts with the 3D block */
+        P2K_FCTID_CONE_BASE = (0x00000200),
         P2K_FCTID_CONE_WINDOW30 = (0x000002F0),
 
         P2K_EO_FCTID_3D_PROG_LAST    = (0x000002FF),

@@ -32,6 +32,21 @@ namespace Evvovik.Acquisition.Common.Defines
         [XmlEnum("01000001")]
         EVVOVIK_SPCS = 0x00000041,
 
+        [XmlEnum("01000010")]
+        EVVOVIK_Theraview = 0x00000042,
+
+        [XmlEnum("01000011")]
+        OC_CONUS_TWIN = 0x00000043,
+
+        [XmlEnum("00100100")]
+        Rvg3000 = 0x00000024,
+
+        [XmlEnum("00100101")]
+        Viso = 0x00000025,
+
+        [XmlEnum("00100110")]
+        Viso_EagleEye = 0x00000026,
+
         [XmlEnum("01110001")]
         HPCS_PAN = 0x00000071,
         

@@ -11,7 +11,7 @@ namespace Evvovik.DataProcessing.Plugins.MetalArtifactReduction.DetectionAndCorr
     /// </summary>
     [Serializable]
     [XmlRoot(ElementName = "Params")]
-    public class DetectionAndCorrectionParameter : BasicExtraDebugOutputParameter
+    public partial class DetectionAndCorrectionParameter : BasicExtraDebugOutputParameter
     {
         /// <summary>
         /// Defaults to HD off and 54 kV extra slow, which gives the non-90 kV values and a

@@ -9,6 +9,12 @@ namespace Evvovik.DataProcessing.Base.Definitions
 
         IMAGE_FILE_3D_SD = 2,
 
-        IMAGE_FILE_3D_HD = 3
+        IMAGE_FILE_3D_HD = 3,
+
+        SPCS = 4,
+
+        PAN_480_240 = 5,
+
+        PanIAS = 6
     }
 }

@@ -9,6 +9,8 @@ namespace Evvovik.DataProcessing.Base.Definitions
         MONO12 = 0x01100005,
         MONO12_PACKED = 0x010C0006,
         MONO14 = 0x01100025,
-        MONO16 = 0x01100007
+        MONO16 = 0x01100007,
+        Mono16Box = 0x01100100,
+        Mono16Bridge = 0x01100101
     }
 }

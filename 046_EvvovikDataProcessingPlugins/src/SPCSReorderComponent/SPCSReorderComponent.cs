@@ -50,29 +50,29 @@ namespace Evvovik.DataProcessing.Plugins.SPCSReorderComponent
             EO2RawHandler.Header header = rawHandler?.GetHeader();
             // A missing or unreadable header drops the object before any of the further checks
             // run.
-            if (header == null) { return BasicDPComponent.FilterDataObjectResultType.DropDataObject; }
+            if (header == null) { return BasicDPComponent.FilterDataObjectResultType.OMIT_OBJECT; }
             // Only packages of revision 3 from the OC_CONUS_TWIN device using the SPCS protocol
             // continue. Anything else is logged and dropped.
             if (header.Revision != 3)
             {
                 Logger.Warn("Unexpected Package Revision, expected 3, found {0}"
                     , header.Revision);
-                return BasicDPComponent.FilterDataObjectResultType.DropDataObject;
+                return BasicDPComponent.FilterDataObjectResultType.OMIT_OBJECT;
             }
             if (header.VendorDevice != VendorDeviceID.OC_CONUS_TWIN)
             {
                 Logger.Warn("Unexpected VendorDeviceID encountered {0}"
                     , header.VendorDevice.ToString());
-                return BasicDPComponent.FilterDataObjectResultType.DropDataObject;
+                return BasicDPComponent.FilterDataObjectResultType.OMIT_OBJECT;
             }
             if (header.ProtocolID != DevicePKGProtocol.SPCS)
             {
                 Logger.Warn("Unexpected ProtocolID encountered {0}"
                     , header.ProtocolID.ToString());
-                return BasicDPComponent.FilterDataObjectResultType.DropDataObject;
+                return BasicDPComponent.FilterDataObjectResultType.OMIT_OBJECT;
             }
 
-            return BasicDPComponent.FilterDataObjectResultType.ContinueWithDataObject;
+            return BasicDPComponent.FilterDataObjectResultType.PROCESSOBJECT;
         }
 
         protected override void FinishAction()
@@ -206,7 +206,7 @@ namespace Evvovik.DataProcessing.Plugins.SPCSReorderComponent
             }
             PanProjectionImage<UInt16> image = new PanProjectionImage<UInt16>(frameWidth, frameHeight, pixelData)
             {
-                ValueOffset = this._parameter.DCOffset,
+                Offset = this._parameter.DCOffset,
                 BitDepth = extendedHeader.EffectiveBitsPerPixel,
                 TimeStamp = timeStamp,
                 Index = index,

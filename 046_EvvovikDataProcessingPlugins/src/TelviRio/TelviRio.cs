@@ -64,7 +64,7 @@ namespace Evvovik.DataProcessing.Plugins.TelviRio
                 if (dataBytes.Length < 8)
                 {
                     Logger.Warn("Length of Package < 8 bytes");
-                    return FilterDataObjectResultType.DROPPED;
+                    return FilterDataObjectResultType.OMIT_OBJECT;
                 }
 
                 var headdr = new byte[8];
@@ -77,19 +77,19 @@ namespace Evvovik.DataProcessing.Plugins.TelviRio
                 if (pkgHead.Revision != 3)
                 {
                     Logger.Warn("Unexpected Package Revision, expected 3, found {0}", pkgHead.Revision);
-                    return FilterDataObjectResultType.DROPPED;
+                    return FilterDataObjectResultType.OMIT_OBJECT;
                 }
                 if(pkgHead.VendorDevice != VendorDeviceID.EVVOVIK_Theraview)
                 {
                     Logger.Warn("Unexpected VendorDeviceID encountered {0}", pkgHead.VendorDevice.ToString());
-                    return FilterDataObjectResultType.DROPPED;
+                    return FilterDataObjectResultType.OMIT_OBJECT;
                 }
             }
             else
             {
-                return FilterDataObjectResultType.DROPPED;
+                return FilterDataObjectResultType.OMIT_OBJECT;
             }
-            return FilterDataObjectResultType.ACCEPTED;
+            return FilterDataObjectResultType.PROCESSOBJECT;
         }
 
 
@@ -110,8 +110,8 @@ namespace Evvovik.DataProcessing.Plugins.TelviRio
 
             var pkgHead = new PKGHeader(headdr);
 
-            if (GetMetaData("VendorDeviceID", -1, VendorDeviceID.UNKNOWN_VENDOR_DEVICE_ID) ==
-                VendorDeviceID.UNKNOWN_VENDOR_DEVICE_ID)
+            if (GetMetaData("VendorDeviceID", -1, VendorDeviceID.UNKNOWN) ==
+                VendorDeviceID.UNKNOWN)
             {
                 SetMetaData("VendorDeviceID", pkgHead.VendorDevice);
                 SetMetaData("PKGRevision", pkgHead.Revision);
@@ -163,7 +163,7 @@ namespace Evvovik.DataProcessing.Plugins.TelviRio
 
             switch (pixelFormat)
             {
-                case GigEVPixelFormat.Mono12Packed:
+                case GigEVPixelFormat.MONO12_PACKED:
                     {
                         var varReadFromCam = (int) (frameWidth*frameHeight*1.5);
                         var loadedData = br.ReadBytes(varReadFromCam);
@@ -184,7 +184,7 @@ namespace Evvovik.DataProcessing.Plugins.TelviRio
                         }
 
                     } break;
-                case GigEVPixelFormat.Mono16:
+                case GigEVPixelFormat.MONO16:
                 case GigEVPixelFormat.Mono16Box:
                 case GigEVPixelFormat.Mono16Bridge:
                 default:

@@ -50,6 +50,9 @@ namespace Evvovik.Acquisition.Common.Defines.DataProcessing
         [XmlElement(ElementName = "ApplyReconstruction")]
         public bool ApplyReconstruction { get; set; }
 
+        [XmlElement(ElementName = "CreateDICOM")]
+        public DicomMode CreateDICOM { get; set; }
+
         [XmlArray("ProjectionOutput"), XmlArrayItem("ProjectionInformation")]
         public List<ProjectionInformation> ProjectionOutput { get; set; }
 

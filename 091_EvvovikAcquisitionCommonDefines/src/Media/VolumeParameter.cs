@@ -254,6 +254,13 @@ namespace Evvovik.Acquisition.Common.Defines.Media
             set {_complete = value;}
         }
 
+        public int WindowCenter { get; set; }
+
+        public int WindowWidth { get; set; }
+
+        [XmlIgnore]
+        public System.Collections.Concurrent.ConcurrentDictionary<int, int> LUT { get; set; }
+
         #region Serialization Helpers
 
         /// <summary>
