@@ -68,7 +68,7 @@ namespace DPManager_GRPCService.Controller
             }
 
             byte[] fileData;
-            using (var mmf = MemoryMappedFile.OpenExisting(message.MMFId, MemoryMappedFileRights.Read))
+            using (var mmf = MemoryMappedFile.CreateFromFile(Evvovik.DataProcessing.DPManagerServer.ServerStatics.GetMMFPath(message.MMFId), FileMode.Open, null, 0, MemoryMappedFileAccess.Read))
             {
                 long pos = 0;
                 using (var viewStream = mmf.CreateViewStream(pos, message.FileInfo.Size, MemoryMappedFileAccess.Read))

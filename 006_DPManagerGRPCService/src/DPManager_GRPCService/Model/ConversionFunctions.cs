@@ -20,7 +20,7 @@ namespace DPManager_GRPCService.Model
         {
             var dpmStatus = new DPM_Status
             {
-                DPState = state.DPState,
+                DPState = (DataProcessingState)state.DPState,
                 Progress = state.Progress,
             };
 
@@ -60,7 +60,7 @@ namespace DPManager_GRPCService.Model
 
         public static MMF_Message ConvertFromMMFAvailable(MMFAvailable message)
         {
-            var info = new FileMetaData { Name = message.FileName, Size = message.Size, Type = message.Type };
+            var info = new FileMetaData { Name = message.FileName, Size = message.Size, Type = (ProtoFileType)message.Type };
             MMF_Message grpc_msg = new MMF_Message { MMFId = message.Id, Offset = message.Offset, FileInfo = info };
 
             return grpc_msg;

@@ -179,7 +179,7 @@ namespace DPManager_GRPCService.Model
 
             if (!DataChunks.ContainsKey(dataId))
             {
-                DataChunks.TryAdd(dataId, MemoryMappedFile.CreateNew(dataId, totalLength));
+                DataChunks.TryAdd(dataId, MemoryMappedFile.CreateFromFile(ServerStatics.GetMMFPath(dataId), FileMode.Create, null, totalLength));
             }
 
             if (DataChunks.TryGetValue(dataId, out var mmf))
@@ -202,6 +202,7 @@ namespace DPManager_GRPCService.Model
                 var state = await _dpManager_Server.ProcessData(ft, allData);
                 DataChunks.TryRemove(dataId, out var f);
                 f.Dispose();
+                File.Delete(ServerStatics.GetMMFPath(dataId));
                 return state;
             }
             else

@@ -24,9 +24,9 @@ namespace DPManager_GRPCService.Services
 
         /// <summary>
         /// Counts open sessions so that only one caller can use the engine; 1 means a session is
-        /// held.
+        /// held. Static, because the service is created per call.
         /// </summary>
-        int _openSessions;
+        static int _openSessions;
 
         public DPManagerServiceServer(DPManagerSession dpManagerSession, ILogger<DPManagerServiceServer> logger)
         {
@@ -199,9 +199,9 @@ namespace DPManager_GRPCService.Services
 
                 byte[] buffer;
 
-                // Open the existing memory-mapped file.
+                // Open the existing memory-mapped file (file-backed, named by its id in the temp folder).
                 // The view is created before the buffer is allocated, so the requested range must lie within the mapped file.
-                using (var mmf = MemoryMappedFile.OpenExisting(memoryMappedFileId))
+                using (var mmf = MemoryMappedFile.CreateFromFile(ServerStatics.GetMMFPath(memoryMappedFileId), FileMode.Open))
                 using (MemoryMappedViewAccessor accessor = mmf.CreateViewAccessor(offset, length))
                 {
                     // Copies the data out of the view so the mapped file can be closed before
@@ -404,8 +404,8 @@ namespace DPManager_GRPCService.Services
                     throw new RpcException(new Status(StatusCode.InvalidArgument, "Invalid chunk size, offset or size"));
                 }
 
-                // Open the existing memory-mapped file.
-                using (var mmf = MemoryMappedFile.OpenExisting(request.InfoMMF.MMFId, MemoryMappedFileRights.Read))
+                // Open the existing memory-mapped file (file-backed, named by its id in the temp folder).
+                using (var mmf = MemoryMappedFile.CreateFromFile(ServerStatics.GetMMFPath(request.InfoMMF.MMFId), FileMode.Open, null, 0, MemoryMappedFileAccess.Read))
                 {
                     // Send the info package first
                     FileTransferPackage package = new FileTransferPackage
