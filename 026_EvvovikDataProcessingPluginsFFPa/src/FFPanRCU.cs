@@ -53,7 +53,7 @@ namespace Evvovik.DataProcessing.Plugins.FFPanRCU
         private int _initCalls;
         private int _finishCalls;
 
-        private IOPGImage<float> _finalPanImage;
+        protected IOPGImage<float> _finalPanImage;
         private IOPGImage<ushort> _finalGapImage;
         private List<IProjectionInfo> _panFrames;
 
@@ -801,7 +801,7 @@ namespace Evvovik.DataProcessing.Plugins.FFPanRCU
             Logger.Debug("CreateFinalImages() - END - numberOfCombinedPartImages: {0}", numberOfCombinedPartImages);
         }
 
-        private void PassFinalImagesToNextComponents()
+        protected virtual void PassFinalImagesToNextComponents()
         {
             // When the gap image is required, it is forwarded before the pan image.
             if (IsGapImageRequired())

@@ -1,4 +1,5 @@
 using Evvovik.Acquisition.Common.Defines;
+using Evvovik.DataProcessing.Base.DataTypes;
 using Evvovik.DataProcessing.Tools.CommonUtils;
 using Evvovik.DataProcessing.Tools.RCUCommon;
 using static Evvovik.DataProcessing.Tools.RCUCommon.CheckPreRequisites;

@@ -54,25 +54,25 @@ namespace Evvovik.DataProcessing.Plugins.FFPanAutofocusRCU
       // Each start is clamped between the diaphragm edge and the bite block, and each end between
       // the bite block and the far diaphragm edge. The bite block therefore always stays inside
       // the ROI.
-      x = MiscStaticTools.Clamp(x, diaLimitedPanImageAreaPX.Roi.X, biteBlock.X, out clamped); 
+      x = Clamp(x, diaLimitedPanImageAreaPX.Roi.X, biteBlock.X, out clamped); 
       if (clamped)
       {
         logger.Debug("Had to clamp AF ROI startX.");
       }
       
-      xEnd = MiscStaticTools.Clamp(xEnd, biteBlock.X, diaLimitedPanImageAreaPX.Roi.EndX(), out clamped);
+      xEnd = Clamp(xEnd, biteBlock.X, diaLimitedPanImageAreaPX.Roi.EndX(), out clamped);
       if (clamped)
       {
         logger.Debug("Had to clamp AF ROI endX.");
       }
       
-      y = MiscStaticTools.Clamp(y, diaLimitedPanImageAreaPX.Roi.Y, biteBlock.Y, out clamped);
+      y = Clamp(y, diaLimitedPanImageAreaPX.Roi.Y, biteBlock.Y, out clamped);
       if (clamped)
       {
         logger.Debug("Had to clamp AF ROI startY.");
       }
 
-      yEnd = MiscStaticTools.Clamp(yEnd, biteBlock.Y, diaLimitedPanImageAreaPX.Roi.EndY(), out clamped);
+      yEnd = Clamp(yEnd, biteBlock.Y, diaLimitedPanImageAreaPX.Roi.EndY(), out clamped);
       if (clamped)
       {
         logger.Debug("Had to clamp AF ROI endY.");
@@ -154,6 +154,13 @@ namespace Evvovik.DataProcessing.Plugins.FFPanAutofocusRCU
         //both jaws are wide open, so we must shift the X 
         _roi.X += widthModulo / 2;
       }
+    }
+
+    private static int Clamp(int value, int min, int max, out bool clamped)
+    {
+      var result = MiscStaticTools.Clamp(value, min, max);
+      clamped = result != value;
+      return result;
     }
 
     #endregion
