@@ -1322,7 +1322,7 @@ namespace Evvovik.DataProcessing.Plugins.FFPanRCU
         private int ProcessCurrentImage<T>(IPanProjectionImage<T> frame)
         {
             // Grid frames are not reconstructed and do not advance the part's frame counter.
-            if (frame.FrameTypeSi == FRAME_TYPE.FT_EMPTY)
+            if (frame.FrameTypeSi == FRAME_TYPE.Grid)
             {
                 return frame.Index;
             }

@@ -1,7 +1,7 @@
 namespace Evvovik.Acquisition.Common.Defines
 {
     /// <summary>
-    /// Values must stay fixed. Values 0 to 0x1C are calibration kinds, 1000 opens the adjustment range
+    /// Values must stay fixed. Values 0 to 0x20 are calibration kinds, 1000 opens the adjustment range
     /// at 1001 to 1004, and UNKNOWN is 1005.
     /// </summary>
     public enum CALIB_MAIN_TYPE
@@ -43,6 +43,10 @@ namespace Evvovik.Acquisition.Common.Defines
         CALIB_PAN_BW_PRE = 0x1A,
         CALIB_PAN_CEPH_UNI = 0x1B,
         CALIB_PAN_SENS = 0x1C,
+        CALIB_TYPE_XRAY = 0x1D,
+        CALIB_TYPE_USER_DATA = 0x1E,
+        CALIB_PANORAMIC_IMG2D = 0x1F,
+        GEOMETRY_PRIMARY = 0x20,
 
         CALIB_ADJUST_FIRST= 0x3E8,       /* 1000 *//* Range for adjustment calibration */
         CALIB_ADJUST_2D_PAN= 0x3E9,      /* 1001 */

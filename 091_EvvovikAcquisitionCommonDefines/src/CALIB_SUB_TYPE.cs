@@ -73,6 +73,11 @@ namespace Evvovik.Acquisition.Common.Defines
         DIAPHRAGM_8x8,
         DIAPHRAGM_11x10,
         DIAPHRAGM_LAST,
+        /* flat-field kinds of the chain creator */
+        CALIB_SUB_TYPE_FF2D_RED = 66,
+        CALIB_SUB_TYPE_FF2D_STD = 67,
+        CALIB_SUB_TYPE_FF3D_RED = 68,
+        CALIB_SUB_TYPE_FF3D_STD = 69,
 
         NVRAM = 70,
         FACTORY = 75,
@@ -90,6 +95,10 @@ namespace Evvovik.Acquisition.Common.Defines
         SPECTRUM_P16 = 91,
         SPECTRUM_P17 = 92,
         CATEGORY_NOT_DEFINED_INT = 93,
+        AJAT_PROP = 94,
+        CALIB_DEVICE_MODEL_GUESSED = 95,
+        OSP_RAW = 96,
+        SENSOR_DATA = 97,
 
         /* Gemometry CALIBS '100' */
         GEOMETRY_FIRST = 100,
@@ -121,6 +130,20 @@ namespace Evvovik.Acquisition.Common.Defines
         GEOMETRY_P15C,
         GEOMETRY_P16,
         GEOMETRY_P17,
+        /* calibration file sink kinds: shading DARK_P1 to XRAY_FiltPost_p2, blemish BLMISH_XRAY to
+           BLEMISH_MAP_CLASS2, offline maps BINX1Y1 to BINX8Y8 (ranges the sink tests) */
+        CALIB_SUB_TYPE_DARK_P1 = 600,
+        CALIB_SUB_TYPE_XRAY_Filt0_p1 = 601,
+        CALIB_SUB_TYPE_XRAY_Filt0_p2 = 602,
+        CALIB_SUB_TYPE_XRAY_FiltPost_p2 = 603,
+        CALIB_SUB_TYPE_BLMISH_XRAY = 604,
+        CALIB_SUB_TYPE_BLEMISH_MAP_CLASS1 = 605,
+        CALIB_SUB_TYPE_BLEMISH_MAP_CLASS2 = 606,
+        CALIB_SUB_TYPE_MAP_OFFLINE_BINX1Y1 = 607,
+        CALIB_SUB_TYPE_MAP_OFFLINE_BINX2Y2 = 608,
+        CALIB_SUB_TYPE_MAP_OFFLINE_BINX4Y4 = 609,
+        CALIB_SUB_TYPE_MAP_OFFLINE_BINX8Y8 = 610,
+        CALIB_SUB_TYPE_MAP_ONLINE = 611,
 
         /* ADJUST CALIBS '1000' */
         ADJUST_SENSOR = 1010,

@@ -62,8 +62,15 @@ namespace Evvovik.Acquisition.Common.Defines
 	P2K_SENSOR_FD646_PACK3108,
 	P2K_SENSOR_UDWR,
 	P2K_SENSOR_TEST_UDW,
+	P2K_SENSOR_LB2,
+	P2K_SENSOR_LBF3,
+	P2K_SENSOR_LBF4,
+	P2K_SENSOR_VEO_LB3,
+	P2K_SENSOR_VEO_LB4,
+	P2K_SENSOR_VEO_LB5,
+	P2K_SENSOR_VEO_LB6,
 	/// <summary>
-	/// LAST is 54 and counts the members before it.
+	/// LAST is 61 and counts the members before it.
 	/// </summary>
 	P2K_SENSOR_TYPE_LAST
 }

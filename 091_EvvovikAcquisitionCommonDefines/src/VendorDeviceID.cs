@@ -57,6 +57,7 @@ namespace Evvovik.Acquisition.Common.Defines
         /// UNKNOWN is 0xFFFF. No member is 0, so a default value is unnamed.
         /// </summary>
         AsterixY2K = 0x00000081,
+        LaborDetector = 0x00000091,
         [XmlEnum("0000FFFF")]
         UNKNOWN = 0xFFFF,
     }

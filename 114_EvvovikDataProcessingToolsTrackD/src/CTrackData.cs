@@ -346,6 +346,21 @@ namespace Evvovik.DataProcessing.Tools.TrackDataStorage
                 sensorHeight, sensorWidth, kernelDistance, 0.0f, 0.0f);
         }
 
+        /// <summary>
+        /// Return the ProjectionMatrix for given time tick in track data units (isotropic pixel size 1.0)
+        /// </summary>
+        public ProjectionMatrix GetProjectionMatrix(Single rTick)
+        {
+            var focalPoint = GetFocusPoint(rTick);
+
+            var sensorPoint = GetSensorPoint(rTick);
+
+            var kernelDistance = CXGConstants.Get(m_spProgPars.GetTrackType()).GetSensorFocusDist();
+
+            return ProjectionMatrix.Create(focalPoint, sensorPoint, 1.0f, 1.0f,
+                0.0f, 0.0f, kernelDistance, 0.0f, 0.0f);
+        }
+
         public CProgPars GetProgPars()
         {
             return m_spProgPars;

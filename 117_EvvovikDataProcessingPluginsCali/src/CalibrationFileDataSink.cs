@@ -49,10 +49,10 @@ namespace Evvovik.DataProcessing.Plugins.CalibrationFileDataSink
         {
             // Base setup must run first, because GetStringFromMetaData below reads from the
             // metadata storage passed in here.
-            base.Initialize(name, xmlConfig, globalMetaData, CheckNullOrEmptyMethodResultType.ResultAllowed, 1000);
+            base.Initialize(name, xmlConfig, globalMetaData, -1, 1000);
 
             //Load Parameter
-            _params = DeserializeParams<CalibrationFileDataSinkParameter>(xmlConfig, throwExceptionIfXmlElementIsMissing: true);
+            _params = DeserializeParams<CalibrationFileDataSinkParameter>(xmlConfig, true);
 
             //Create Directory for storing Calibration Files
             try
@@ -86,7 +86,7 @@ namespace Evvovik.DataProcessing.Plugins.CalibrationFileDataSink
                     {
                         foreach (CALIB_SUB_TYPE calibSubType in Enum.GetValues(typeof(CALIB_SUB_TYPE)))
                         {
-                            _calibCounter.Add(DPDataObjectMetadataKeys.GetMetadataKey(calibMainType, calibSubType), 0);
+                            _calibCounter.Add(DeviceCalibrationFile.GetMetadataKey(calibMainType, calibSubType), 0);
                         }
                     }
 
@@ -100,7 +100,7 @@ namespace Evvovik.DataProcessing.Plugins.CalibrationFileDataSink
             }
             catch (Exception ex)
             {
-                OnError(ex, LogLevel.Error, GetTranslator().GENERAL_INTERNALERROR);
+                OnError(ex, LogLevel.ERROR, GetTranslator().GENERAL_INTERNALERROR);
             }
         }
 
@@ -144,13 +144,13 @@ namespace Evvovik.DataProcessing.Plugins.CalibrationFileDataSink
                     var errMsg = $"Found TerminationState {recDataEnd.Dose.TerminationState}, expected P2K_TERMINATION_OK. Not creating CalibFile";
                     // An abnormal termination stops this object, and because _recordingDataBegin
                     // is already set, the check is not repeated for later objects.
-                    OnError(new DataProcessingException(errMsg), LogLevel.Error, GetTranslator().ACQ_ABNORMALTERMINATION);
+                    OnError(new DataProcessingException(errMsg), LogLevel.ERROR, GetTranslator().ACQ_ABNORMALTERMINATION);
                     return false;
                 }
             }
 
             // Refreshed for every object and read by the handlers when they build XMLInfo.
-            _vendorDeviceID = GetMetaData("VendorDeviceID", -1, defaultValue: VendorDeviceID.Unknown);
+            _vendorDeviceID = GetMetaData("VendorDeviceID", -1, defValue: VendorDeviceID.SENSOR_NONE);
 
             //Process Input
             byte[] calibdata = null;
@@ -205,8 +205,8 @@ namespace Evvovik.DataProcessing.Plugins.CalibrationFileDataSink
                 // is e.g. CALIB_TYPE_XRAY_<sub>_0.bin.
                 lock (_calibCounter)
                 {
-                    var actID = _calibCounter[DPDataObjectMetadataKeys.GetMetadataKey(xmlInfo.CalibType.MainType, xmlInfo.CalibType.SubType)];
-                    _calibCounter[DPDataObjectMetadataKeys.GetMetadataKey(xmlInfo.CalibType.MainType, xmlInfo.CalibType.SubType)] = actID + 1;
+                    var actID = _calibCounter[DeviceCalibrationFile.GetMetadataKey(xmlInfo.CalibType.MainType, xmlInfo.CalibType.SubType)];
+                    _calibCounter[DeviceCalibrationFile.GetMetadataKey(xmlInfo.CalibType.MainType, xmlInfo.CalibType.SubType)] = actID + 1;
 
                     subtypeFile = Path.Combine(_params.TargetDir, $"{xmlInfo.CalibType.MainType}_{xmlInfo.CalibType.SubType}_{actID}.bin");
                 }
@@ -222,7 +222,7 @@ namespace Evvovik.DataProcessing.Plugins.CalibrationFileDataSink
             if (inputObject is ProjectionMatrixStorage)
             {
                 // The default of -1 marks the quality factor as absent.
-                var sGeo = GetMetaData("GeoCalibOverallQF", -1, defaultValue: -1.0);
+                var sGeo = GetMetaData("GeoCalibOverallQF", -1, defValue: -1.0);
 
                 // A missing quality factor drops the result, and nothing is passed on.
                 if (sGeo < 0)
@@ -239,7 +239,7 @@ namespace Evvovik.DataProcessing.Plugins.CalibrationFileDataSink
                     return true;
                 }
             }
-            OnDataAvailable(calibrationFile, DataObjectResultType.CalibrationFile);
+            OnDataAvailable(calibrationFile, DataObjectResultType.CALIBRATION_DATA);
             return true;
         }
 
@@ -260,10 +260,10 @@ namespace Evvovik.DataProcessing.Plugins.CalibrationFileDataSink
                 case BlemishMap _:
                 case ProjectionMatrixStorage _:
                 case AjatCalibration _:
-                    return FilterDataObjectResultType.ValidObject;
+                    return FilterDataObjectResultType.PROCESSOBJECT;
 
                 default:
-                    return FilterDataObjectResultType.InvalidObject;
+                    return FilterDataObjectResultType.UNEXPECTED_WARN;
             }
         }
 
@@ -410,7 +410,7 @@ namespace Evvovik.DataProcessing.Plugins.CalibrationFileDataSink
                 var logFile = GetMetaData(metaName, -1, (byte[])null);
                 if (logFile != null)
                 {
-                    OnDataAvailable(logFile, DataObjectResultType.Debug, metaName);
+                    OnDataAvailable(logFile, DataObjectResultType.LOG_FILE, metaName);
                 }
             }
 
@@ -613,7 +613,7 @@ namespace Evvovik.DataProcessing.Plugins.CalibrationFileDataSink
                 stringWriter.Flush();
                 //The - potentially large - data is submitted to the parent class
                 //using the OnDataAvailable mechanism, and is written to a file on disk.
-                OnDataAvailable(Encoding.Default.GetBytes(stringWriter.ToString()), DataObjectResultType.Debug, "BlemishList");
+                OnDataAvailable(Encoding.Default.GetBytes(stringWriter.ToString()), DataObjectResultType.LOG_FILE, "BlemishList");
 
                 if (!_params.MemoryOnly)
                 {
@@ -708,7 +708,7 @@ namespace Evvovik.DataProcessing.Plugins.CalibrationFileDataSink
                 if (bmap == null)
                 {
                     var ex = new DataProcessingException("ProcessImage: No BlemishMap found in meta data");
-                    OnError(ex, LogLevel.Warn, GetTranslator().GENERAL_METADATA_MISSING);
+                    OnError(ex, LogLevel.WARN, GetTranslator().GENERAL_METADATA_MISSING);
                 }
                 else
                 {

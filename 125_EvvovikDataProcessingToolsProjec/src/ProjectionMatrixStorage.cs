@@ -4,11 +4,13 @@ using System.Diagnostics.CodeAnalysis;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Xml.Linq;
 using MathNet.Numerics.LinearAlgebra;
 using MathNet.Numerics.LinearAlgebra.Double;
 using MathNet.Numerics.LinearAlgebra.Factorization;
 using Evvovik.Acquisition.Common.Defines;
+using Evvovik.DataProcessing.Base.ComponentTypes;
 using Evvovik.DataProcessing.Base.DataTypes;
 using Evvovik.DataProcessing.Base.Interfaces;
 using Evvovik.DataProcessing.Tools.Logging;
@@ -120,6 +122,47 @@ namespace Evvovik.DataProcessing.Tools.ProjectionMatrixStorage
 			StartTimeStamp = 0;
 			EndTimeStamp = pmats.Count - 1;
 
+		}
+
+		private readonly BasicDPComponent _component;
+		private readonly RecordingBeginV2 _recordingBegin;
+		private readonly IGeoFileSource _geoFileSource;
+
+		/// <summary>
+		/// Storage of a running recording; InitAsync reads the geometry calibration file the component's
+		/// meta data holds under the key the parameters name for this recording.
+		/// </summary>
+		public ProjectionMatrixStorage(CancellationToken token, BasicDPComponent component, RecordingBeginV2 recordingBegin, IGeoFileSource parameters)
+		{
+			StartTimeStamp = double.MaxValue;
+			EndTimeStamp = double.MinValue;
+			_original = new SortedDictionary<long, IProjectionMatrix>();
+			_generated = new SortedDictionary<long, IProjectionMatrix>();
+			_component = component;
+			_recordingBegin = recordingBegin;
+			_geoFileSource = parameters;
+			token.ThrowIfCancellationRequested();
+		}
+
+		public Task<bool> InitAsync()
+		{
+			var geoFileKey = _geoFileSource.GetGeoFileString(_recordingBegin);
+			var geoFile = string.IsNullOrEmpty(geoFileKey) ? null : _component.GetMetaData<DeviceCalibrationFile>(geoFileKey);
+			if (geoFile == null)
+			{
+				Logger.Error("Missing geofile: {0}", geoFileKey);
+				return Task.FromResult(false);
+			}
+
+			InterpretBlob(geoFile.CalibData);
+			return Task.FromResult(true);
+		}
+
+		public Task DisposeAsync()
+		{
+			_original.Clear();
+			_generated.Clear();
+			return Task.CompletedTask;
 		}
 
 		public int CalibID { get; private set; }

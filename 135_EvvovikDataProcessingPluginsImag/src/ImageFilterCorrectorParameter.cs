@@ -25,7 +25,9 @@ namespace Evvovik.DataProcessing.Plugins.ImageFilterCorrector
             T_R180 = 0,
             T_FLIPLR,
             FLIPLR,
-            SALTPEPPER
+            SALTPEPPER,
+            // adds no filter step: the 16-bit normalize LUT that follows it in the chain does the scaling
+            Normalize
         }
 
         public ImageFilterCorrectorParameter(OperationSet opset)

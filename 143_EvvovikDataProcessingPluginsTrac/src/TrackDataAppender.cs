@@ -66,7 +66,7 @@ namespace Evvovik.DataProcessing.Plugins.TrackDataAppender
             if (Interlocked.Increment(ref _initCounter) == 1)
             {
                 _params = DeserializeParams<TrackDataAppenderParameter>(xmlConfig, true);
-                var genFileName = GetGeoFileString(_params, recordingBeginV2);
+                var genFileName = _params.GetGeoFileString(recordingBeginV2);
                 if (!string.IsNullOrEmpty(genFileName))
                 {
                     var genFile = GetMetaData<DeviceCalibrationFile>(genFileName);
@@ -106,10 +106,10 @@ namespace Evvovik.DataProcessing.Plugins.TrackDataAppender
 
             if (dataObject is IProjectionImage<ushort>)
             {
-                return FilterDataObjectResultType.PROCESS_DATAOBJECT;
+                return FilterDataObjectResultType.PROCESSOBJECT;
             }
 
-            return FilterDataObjectResultType.FORWARD_DATAOBJECT;
+            return FilterDataObjectResultType.FORWARD;
         }
 
         protected override void FinishAction()
@@ -223,7 +223,7 @@ namespace Evvovik.DataProcessing.Plugins.TrackDataAppender
         {
             // Only X-ray frames get a projection matrix, and only when the matrix storage was
             // created in InitActionAsync.
-            if (projection.FrameTypeSi == FRAME_TYPE.FT_DARK_CLOSED && _projectionMatrixStorage != null)
+            if (projection.FrameTypeSi == FRAME_TYPE.FT_XRAY && _projectionMatrixStorage != null)
             {
                 var trackData = this.GetTrackDataAsync(projection.PartialExposureNumber, nameof(this
                     .AppendConeBeamData)).Result;
@@ -465,7 +465,7 @@ namespace Evvovik.DataProcessing.Plugins.TrackDataAppender
             projection.Index = _projectionCounter;
             if (res.IsXRay(timeStampFloat))
             {
-                projection.FrameTypeSi = FRAME_TYPE.FT_DARK_CLOSED;
+                projection.FrameTypeSi = FRAME_TYPE.FT_XRAY;
                 projection.Index = _xrayCount;
                 // Incremented after the index is assigned, so the first X-ray frame gets index 0.
                 Interlocked.Increment(ref _xrayCount);

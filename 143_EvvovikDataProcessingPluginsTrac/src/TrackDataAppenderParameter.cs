@@ -2,6 +2,8 @@ using System;
 using System.Xml.Serialization;
 using Evvovik.Acquisition.Common.Defines;
 using Evvovik.DataProcessing.Tools.CommonUtils;
+using Evvovik.DataProcessing.Tools.ProjectionMatrixStorage;
+using Evvovik.DataProcessing.Tools.RCUCommon;
 
 namespace Evvovik.DataProcessing.Plugins.TrackDataAppender
 {
@@ -9,7 +11,7 @@ namespace Evvovik.DataProcessing.Plugins.TrackDataAppender
     /// TrackDataAppender parameter.
     /// </summary>
     [Serializable, XmlRoot(ElementName = "Params")]
-    public class TrackDataAppenderParameter
+    public class TrackDataAppenderParameter : IGeoFileSource
     {
         // Constructor to allow deserialization
         public TrackDataAppenderParameter()
@@ -166,6 +168,14 @@ namespace Evvovik.DataProcessing.Plugins.TrackDataAppender
         /// No constructor assigns this, so it stays null unless set later or read from XML.
         /// </summary>
         public string CustomGeoFileString { get; set; }
+
+        /// <summary>
+        /// Meta data key of the geometry file: the custom one when UseCustomGeoFile is set, else the one of the recording's GeoCalibId.
+        /// </summary>
+        public string GetGeoFileString(RecordingBeginV2 recordingBegin)
+        {
+            return UseCustomGeoFile ? CustomGeoFileString : CheckPreRequisites.GetGeoFileString((int)recordingBegin.Image.GeoCalibId);
+        }
 
         /// <summary>
         /// Set max allowed lateral bending motion 

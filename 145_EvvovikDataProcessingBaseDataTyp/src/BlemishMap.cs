@@ -660,6 +660,32 @@ namespace Evvovik.DataProcessing.Base.DataTypes
             return _blemishes.Count;
         }
 
+        // Counts the number of blemishes grouped by their type; single pixel defects are class 2 when another
+        // single pixel defect touches them (8-neighbourhood), else class 1
+        public int CountBlemishes(out int noCol, out int noRow, out int noSingle, out int noClass1, out int noClass2, out int noBlinker)
+        {
+            var total = CountBlemishes(out noCol, out noRow, out noSingle, out noBlinker);
+            var singles = new HashSet<(int, int)>(from x in _blemishes where x.BlemishType == BlemishMapItem.BlemishTypes.SingleBlemish select (x.Row, x.Col));
+            noClass2 = singles.Count(p => singles.Any(q => q != p && Math.Abs(q.Item1 - p.Item1) <= 1 && Math.Abs(q.Item2 - p.Item2) <= 1));
+            noClass1 = singles.Count - noClass2;
+            return total;
+        }
+
+        // Blemish counts of this map as XML
+        public System.Xml.Linq.XElement LogBlemishStatistics(string sensorSerialNo)
+        {
+            var total = CountBlemishes(out int noCol, out int noRow, out int noSingle, out int noClass1, out int noClass2, out int noBlinker);
+            return new System.Xml.Linq.XElement("BlemishStatistics",
+                new System.Xml.Linq.XAttribute("SensorSerialNo", sensorSerialNo ?? string.Empty),
+                new System.Xml.Linq.XElement("Blemishes", total),
+                new System.Xml.Linq.XElement("ColumnDefects", noCol),
+                new System.Xml.Linq.XElement("RowDefects", noRow),
+                new System.Xml.Linq.XElement("SinglePixelDefects", noSingle),
+                new System.Xml.Linq.XElement("Class1Defects", noClass1),
+                new System.Xml.Linq.XElement("Class2Defects", noClass2),
+                new System.Xml.Linq.XElement("BlinkerPixels", noBlinker));
+        }
+
         // Gets all blemishes in the blemishmap
         public BlemishMapItem[] GetAllItems()
         {

@@ -9,8 +9,9 @@ namespace Evvovik.DataProcessing.Base.Definitions
         FRAME_TYPE_FLUORO,
         FRM_TYPE_DCS,
         FRM_TYPE_PREDARK,
+        Grid,
         /// <summary>
-        /// Counts the members before it, 7, so it must stay last.
+        /// Counts the members before it, 8, so it must stay last.
         /// </summary>
         FT_COUNT
     }

@@ -10,6 +10,11 @@ namespace Evvovik.Acquisition.Common.Defines.DataProcessing
         /// </summary>
         [System.Obsolete]
         PreCalcData2D,
+        CorrFactors,
+        PreCorrFactors,
+        Projections,
+        Raw,
+        SIM,
         Save
     }
 }

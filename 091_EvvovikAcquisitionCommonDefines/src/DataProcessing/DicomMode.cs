@@ -11,6 +11,8 @@ namespace Evvovik.Acquisition.Common.Defines.DataProcessing
         
         DICOMDIR = 3,
         SingleFile = 4,
+        Both = 6,
+        DicomPixel_16_ByteFmt = 7,
         MultiPart = 5
     }
 }

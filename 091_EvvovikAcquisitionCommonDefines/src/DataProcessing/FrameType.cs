@@ -7,6 +7,7 @@ namespace Evvovik.Acquisition.Common.Defines.DataProcessing
     {
         FT_DARK = 0,
         FT_XRAY = 1,
+        Correction = 3,
         GammaCorrected = 2
     }
 }

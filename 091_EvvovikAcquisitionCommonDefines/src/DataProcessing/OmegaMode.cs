@@ -7,6 +7,11 @@ namespace Evvovik.Acquisition.Common.Defines.DataProcessing
         PatientScan,
         TechnicalScan,
         UseOmega,
+        OmegaOnOriginal,
+        OmegaOnFiltered,
+        LinearSample,
+        LinearPan,
+        Pan,
         IgnoreOmega
     }
 }

@@ -5,6 +5,8 @@ namespace Evvovik.Acquisition.Common.Defines.DataProcessing
         Default,
         Off,
         PlainReconstruction,
+        FileIn_FileOut,
+        PreProcWriteFileOut,
         PreFinalPostProc
     }
 }

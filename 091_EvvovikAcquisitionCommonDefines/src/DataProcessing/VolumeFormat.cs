@@ -10,6 +10,9 @@ namespace Evvovik.Acquisition.Common.Defines.DataProcessing
         BitDepth_12, 
         BitDepth_16,
         SIRONAV1,
+        Simplan,
+        ThirtyTwoBit,
+        ReconImageOnly,
         SIRONAV2
     }
 }

@@ -5,6 +5,11 @@ namespace Evvovik.Acquisition.Common.Defines.Media
         SINGLEFRAME,
         MULTIFRAME,
         PACKAGE,
-        DICOMDIR
+        DICOMDIR,
+        Count,
+        Forbidden,
+        Archive,
+        Overwrite,
+        UseServerCfg
     }
 }

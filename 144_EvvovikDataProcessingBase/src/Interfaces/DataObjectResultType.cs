@@ -126,6 +126,22 @@ namespace Evvovik.DataProcessing.Base.Interfaces
         VOLUME_SLICE_IMAGE, // 8bit image for Volume Slice
         VIA_RESULT, //!< VIA_RESULT for DataProcessing Standalone Components
         FloatArrayTxt, // float array written as text
+        CalibrationFileInvalid, // calibration file whose quality is too low
+        Volume32Bit,
+        Volume2D32Bit,
+        MetaProjectionInformation,
+        MetaSensorInformation,
+        METADATA_ONLY,
+        OBJECT_FILE_TIFF_FOLDER,
+        ObjResTypeImage,
+        ObjResTypeImageResult,
+        Plain_Element,
+        Plain_Reco_Out,
+        PostProc_Out,
+        PreProc_In,
+        REC_VOLUME_PHYSICAL,
+        Test_Result,
+        LastSeparableImage_All,
 
         /// <summary>
         /// Must stay the last member: its value equals the number of result types and is used to
