@@ -9,7 +9,7 @@ namespace Evvovik.DataProcessing.Tools.RCUCommon
     /// Works out volume size, voxel size and origin from the stored program, resolution, jaw
     /// region, rotation centre and volume area, and checks recordings against those stored values.
     /// </summary>
-    public class ConeBeamRCUCommon
+    public partial class ConeBeamRCUCommon
     {
         /// <summary>
         /// One table entry: diameter and height are voxel counts, and isoVoxelSize is the edge

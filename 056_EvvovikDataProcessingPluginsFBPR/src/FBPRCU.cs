@@ -28,7 +28,7 @@ namespace Evvovik.DataProcessing.Plugins.FBPRCU
         ReqVersion = 1,
         OverwritesInput = false,
         AcceptImageStack = true,
-        UseGpu = GPU_OPTIONS.DEVICE_INDEPENDENT)]
+        UseGpu = GPU_OPTIONS.Optional)]
     public class FBPRCU : BasicDPComponentTQ, IRCU
     {
         #region Fields
@@ -74,8 +74,8 @@ namespace Evvovik.DataProcessing.Plugins.FBPRCU
         protected override FilterDataObjectResultType FilterDataObject(object dataObject)
         {
             return ((dataObject is IProjectionInfo) || dataObject.IsImageStack())
-                ? FilterDataObjectResultType.Accepted
-                : FilterDataObjectResultType.Rejected;
+                ? FilterDataObjectResultType.PROCESSOBJECT
+                : FilterDataObjectResultType.FORWARD;
         }
 
         protected override void FinishAction()
@@ -88,7 +88,7 @@ namespace Evvovik.DataProcessing.Plugins.FBPRCU
             if (rotCenterForMetaData == null)
             {
                 OnError(
-                    new DataProcessingException("FinishProcessing: Rotation Center is null"),LogLevel.Warning,
+                    new DataProcessingException("FinishProcessing: Rotation Center is null"),LogLevel.WARN,
                     GetTranslator().GENERAL_INITIALIZATION);
 
                 Logger.Warn("FinishProcessing: Trying some default values for RotationCenter");
@@ -132,7 +132,7 @@ namespace Evvovik.DataProcessing.Plugins.FBPRCU
                 IVolumeSlice<float> reconSlice;
                 switch (sliceEntry.SliceOrientation)
                 {
-                    case VolumeSliceOrientation.AXIAL:
+                    case VolumeSliceOrientation.Axial:
                         // An out-of-range slice number is replaced by the middle slice, e.g. 600
                         // with VolSizeZ 512 becomes 256. Negative numbers pass this check
                         // unchanged.
@@ -143,14 +143,14 @@ namespace Evvovik.DataProcessing.Plugins.FBPRCU
 
                         reconSlice = new VolumeSlice<float>(
                             _volParameter.VolSizeX, _volParameter.VolSizeY, slicePosition,
-                            VolumeSliceOrientation.AXIAL)
+                            VolumeSliceOrientation.Axial)
                         {
                             PixelSize = new PixelSize(_volParameter.VoxelSizeX, _volParameter.VoxelSizeY)
                         };
 
                         _FBPRCUWrapper.GetAxialSlice(slicePosition, reconSlice);
                         break;
-                    case VolumeSliceOrientation.CORONAL:
+                    case VolumeSliceOrientation.Coronal:
                         if (slicePosition >= _volParameter.VolSizeY)
                         {
                             slicePosition = _volParameter.VolSizeY / 2;
@@ -158,7 +158,7 @@ namespace Evvovik.DataProcessing.Plugins.FBPRCU
 
                         reconSlice = new VolumeSlice<float>(
                             _volParameter.VolSizeX, _volParameter.VolSizeZ, slicePosition,
-                            VolumeSliceOrientation.CORONAL)
+                            VolumeSliceOrientation.Coronal)
                         {
                             PixelSize = new PixelSize(_volParameter.VoxelSizeX, _volParameter.VoxelSizeZ)
                         };
@@ -168,7 +168,7 @@ namespace Evvovik.DataProcessing.Plugins.FBPRCU
                         // slices are not.
                         reconSlice.FlipUpDown();
                         break;
-                    case VolumeSliceOrientation.SAGITTAL:
+                    case VolumeSliceOrientation.Sagittal:
                         if (slicePosition >= _volParameter.VolSizeX)
                         {
                             slicePosition = _volParameter.VolSizeX / 2;
@@ -176,7 +176,7 @@ namespace Evvovik.DataProcessing.Plugins.FBPRCU
 
                         reconSlice = new VolumeSlice<float>(
                             _volParameter.VolSizeY, _volParameter.VolSizeZ, slicePosition,
-                            VolumeSliceOrientation.SAGITTAL)
+                            VolumeSliceOrientation.Sagittal)
                         {
                             PixelSize = new PixelSize(_volParameter.VoxelSizeY, _volParameter.VoxelSizeZ)
                         };
@@ -281,7 +281,7 @@ namespace Evvovik.DataProcessing.Plugins.FBPRCU
                 {
                     var ex = new DataProcessingException(
                         Logger.Format("FastRCU/ProcessDataObjectTask: PushImageStack"));
-                    OnError(ex, LogLevel.Error,
+                    OnError(ex, LogLevel.ERROR,
                         GetTranslator().GENERAL_INTERNALERROR);
                 }
             }
@@ -309,7 +309,7 @@ namespace Evvovik.DataProcessing.Plugins.FBPRCU
                 DataProcessingException ex = new DataProcessingException(
                     Logger.Format("FastRCU/ProcessDataObjectTask: PushProjection failed at projection: {0:D3}",
                         projImageIn.Index));
-                OnError(ex, LogLevel.Error,
+                OnError(ex, LogLevel.ERROR,
                     GetTranslator().GENERAL_INTERNALERROR);
             }
 
@@ -327,13 +327,13 @@ namespace Evvovik.DataProcessing.Plugins.FBPRCU
                 // releases.
                 if (GetMetaData<bool>("Global_GPU_Disabled", -1, false))
                 {
-                    if (new[] {FBPRCUType.SingleGpu, FBPRCUType.MultiGpu}.Contains(_rcuParams.FbprcuType))
+                    if (new[] {FBPRCUType.GPU_AMP, FBPRCUType.GPU_OPENCL}.Contains(_rcuParams.FbprcuType))
                     {
                         Logger.Warn("GPU Disabled by global switch, using FastCPU instead");
-                        _rcuParams.FbprcuType = FBPRCUType.FastCPU;
+                        _rcuParams.FbprcuType = FBPRCUType.CPU_FAST;
                     }
                 }
-                else if (new[] {FBPRCUType.SingleGpu, FBPRCUType.MultiGpu}.Contains(_rcuParams.FbprcuType))
+                else if (new[] {FBPRCUType.GPU_AMP, FBPRCUType.GPU_OPENCL}.Contains(_rcuParams.FbprcuType))
                 {
                     Logger.Info("Waiting for GPU Lock");
                     if (await AcquireGPULockAsync(GetCancellationToken()))
@@ -343,23 +343,23 @@ namespace Evvovik.DataProcessing.Plugins.FBPRCU
                     else
                     {
                         Logger.Warn("Failed to acquire GPU Lock, using FastCPU with NearestNeighbour instead");
-                        _rcuParams.FbprcuType = FBPRCUType.FastCPU;
+                        _rcuParams.FbprcuType = FBPRCUType.CPU_FAST;
                     }
 
                 }
 
                 // FastCPU needs rectified projections and always uses nearest-neighbour
                 // interpolation, including when it was chosen as a GPU fallback above.
-                if (_rcuParams.FbprcuType == FBPRCUType.FastCPU)
+                if (_rcuParams.FbprcuType == FBPRCUType.CPU_FAST)
                 {
                     if (!GetMetaData<bool>("RectificationDone", -1, false))
                     {
-                        OnError(new ArgumentException("Rectification not done"), LogLevel.Error,
+                        OnError(new ArgumentException("Rectification not done"), LogLevel.ERROR,
                             GetTranslator().FBPRCU_NORECTIFICATION);
                         return false;
                     }
 
-                    _rcuParams.InterpolationMode = InterpolationMode.NearestNeighbour;
+                    _rcuParams.InterpolationMode = InterpolationMode.NEAREST_NEIGHBOUR;
                 }
 
                 // The first projection is taken either directly or as the first slice of an image
@@ -396,7 +396,7 @@ namespace Evvovik.DataProcessing.Plugins.FBPRCU
                 if (_rotCenter == null)
                 {
                     OnError(
-                        new DataProcessingException("Rotation Center is null"), LogLevel.Warning,
+                        new DataProcessingException("Rotation Center is null"), LogLevel.WARN,
                         GetTranslator().GENERAL_INITIALIZATION);
 
                     Logger.Warn("Trying some default values");
@@ -462,13 +462,30 @@ namespace Evvovik.DataProcessing.Plugins.FBPRCU
             {
                 // Cancellation exceptions are filtered out so a cancelled run returns false
                 // without reporting an error.
-                e = e.GetExceptionsWithoutCancellation();
+                e = MiscStaticTools.GetExceptionsWithoutCancellation(e);
                 if (e != null)
-                    OnError(e, LogLevel.Error, GetTranslator().GENERAL_INITIALIZATION);
+                    OnError(e, LogLevel.ERROR, GetTranslator().GENERAL_INITIALIZATION);
                 return false;
             }
 
             return true;
+        }
+
+        /// <summary>
+        /// Waits until the shared GPU lock is free or the token is cancelled. The lock is not kept: it is bound to the
+        /// waiting thread while FinishAction runs on another, and the stand-in back-projector runs on the CPU.
+        /// </summary>
+        private Task<bool> AcquireGPULockAsync(CancellationToken token)
+        {
+            while (!Monitor.TryEnter(GPU_LOCK, 100))
+            {
+                if (token.IsCancellationRequested)
+                {
+                    return Task.FromResult(false);
+                }
+            }
+            Monitor.Exit(GPU_LOCK);
+            return Task.FromResult(true);
         }
 
         private bool InitWrapperAndVolumeParameter()
@@ -480,7 +497,7 @@ namespace Evvovik.DataProcessing.Plugins.FBPRCU
                 float[] origin = null;
                 _common = new ConeBeamRCUCommon(_recordingBegin,
                     GetMetaData<string>("DeviceProgram", -1));
-                _common.GetVolumeParameter(ref vsize, ref voxsize, ref origin);
+                _common.GetVolumeParameter(ref vsize, ref voxsize, out origin);
 
                 // If any size axis is zero, all three axes are taken from the device values; the
                 // same rule applies to voxel sizes below.
@@ -530,7 +547,7 @@ namespace Evvovik.DataProcessing.Plugins.FBPRCU
             // CPU modes keep the whole float volume in managed memory, e.g. 512×512×512×4 bytes =
             // 512 MiB, reported as memory pressure; the cast to long keeps the product from
             // overflowing int.
-            if (_rcuParams.FbprcuType == FBPRCUType.FastCPU || _rcuParams.FbprcuType == FBPRCUType.MultiCPU)
+            if (_rcuParams.FbprcuType == FBPRCUType.CPU_FAST || _rcuParams.FbprcuType == FBPRCUType.CPU_REFERENCE)
             {
                 GCHelper.ResetMemoryPressureDisposable(
                     (long) _volParameter.VolSizeX * _volParameter.VolSizeY * _volParameter.VolSizeZ * sizeof(float),
@@ -546,7 +563,7 @@ namespace Evvovik.DataProcessing.Plugins.FBPRCU
             else
             {
                 OnError(new DataProcessingException("Error while initializing native RCU"),
-                    LogLevel.Error, GetTranslator().GENERAL_INITIALIZATION);
+                    LogLevel.ERROR, GetTranslator().GENERAL_INITIALIZATION);
                 return false;
             }
 

@@ -28,7 +28,7 @@ namespace Evvovik.DataProcessing.Plugins.FBPRCU
             BlockSizeX = 256;
             BlockSizeY = 128;
             FbprcuType = FBPRCUType.GPU_AMP;
-            InterpolationMode = InterpolationMode.Bilinear;
+            InterpolationMode = InterpolationMode.LINEAR;
             NormalizeToNumProjections = false;
             TracePoints = null;
             SliceModeReconstruction = new List<SliceDefinition>();
@@ -44,7 +44,7 @@ namespace Evvovik.DataProcessing.Plugins.FBPRCU
             // Both CPU types drop to nearest interpolation; GPU types keep the bilinear default.
             if (rcuType == FBPRCUType.CPU_FAST || rcuType == FBPRCUType.CPU_REFERENCE)
             {
-                InterpolationMode = InterpolationMode.Nearest;
+                InterpolationMode = InterpolationMode.NEAREST_NEIGHBOUR;
             }
         }
 
@@ -73,7 +73,7 @@ namespace Evvovik.DataProcessing.Plugins.FBPRCU
 
             // The 5x5 area overrides the default buffer of 40 with 16; this runs last so it wins
             // over the parameterless constructor.
-            if (volArea == AcquisitionServiceDefines.P2K_EO_FCTID_5x5) BufferSize = 16;
+            if (volArea == P2K_EO_FCTID_TYPE.P2K_EO_FCTID_3D_AREA_5X5) BufferSize = 16;
         }
 
         public int BufferSize { get; set; }
@@ -102,8 +102,8 @@ namespace Evvovik.DataProcessing.Plugins.FBPRCU
             get => _sliceOrientation;
             set
             {
-                // CoronoidShear is rejected; every other orientation is stored as given.
-                if (value == VolumeSliceOrientation.CoronoidShear)
+                // Custom is rejected; every other orientation is stored as given.
+                if (value == VolumeSliceOrientation.Custom)
                     throw new ArgumentException(string.Format("Custom Slice Orientation not allowed"));
                 _sliceOrientation = value;
             }
