@@ -98,9 +98,9 @@ namespace Evvovik.DataProcessing.Plugins.AjatFrameCorrector
             // Adjustment and calibration programs both read the factory blemish calibration. Every
             // other program reads the device calibration.
             var isAdjustment = IsAdjustment() || IsCalibration();
-            var calibOrigin = isAdjustment ? CalibrationOrigin.Factory : CalibrationOrigin.Device;
+            var calibOrigin = isAdjustment ? CalibrationOrigin.AJAT_FACTORY : CalibrationOrigin.ON_SITE;
             var calibSubType = isAdjustment ? CALIB_SUB_TYPE.FACTORY_CALIB_DCS_BLEMISH : CALIB_SUB_TYPE.DCS_BLEMISH;
-            var calMetaDataKey = DataObjectMetadataKeys.GetMetadataKey(CALIB_MAIN_TYPE.DCS, calibSubType);
+            var calMetaDataKey = DeviceCalibrationFile.GetMetadataKey(CALIB_MAIN_TYPE.CALIB_2D_DCS, calibSubType);
 
             // An index of -1 with a null default yields null when the key is absent; that case is
             // reported below.
@@ -111,7 +111,7 @@ namespace Evvovik.DataProcessing.Plugins.AjatFrameCorrector
                 var calibSource = isAdjustment ? "factory" : "device";
                 var errmsg =
                     $"Unable to find {calibSource} calibration for key {calMetaDataKey}";
-                OnError(new NullReferenceException(errmsg), LogLevel.Error, GetTranslator().AJATFRAMECORRECTOR_NOCALIB);
+                OnError(new NullReferenceException(errmsg), LogLevel.ERROR, GetTranslator().AJATFRAMECORRECTOR_NOCALIB);
                 return;
             }
 
@@ -127,7 +127,7 @@ namespace Evvovik.DataProcessing.Plugins.AjatFrameCorrector
             }
             catch (DataProcessingException ex)
             {
-                OnError(ex, LogLevel.Error, GetTranslator().GENERAL_INITIALIZATION);
+                OnError(ex, LogLevel.ERROR, GetTranslator().GENERAL_INITIALIZATION);
                 return;
             }
 
@@ -139,7 +139,7 @@ namespace Evvovik.DataProcessing.Plugins.AjatFrameCorrector
                     ? "Invalid factory calibration data {0}"
                     : "No calibration data in device calibration found.";
                 var errmsg = string.Format(preMsg, calMetaDataKey);
-                OnError(new NullReferenceException(errmsg), LogLevel.Error, GetTranslator().AJATFRAMECORRECTOR_NOCALIB);
+                OnError(new NullReferenceException(errmsg), LogLevel.ERROR, GetTranslator().AJATFRAMECORRECTOR_NOCALIB);
                 return;
             }
 
@@ -159,7 +159,7 @@ namespace Evvovik.DataProcessing.Plugins.AjatFrameCorrector
                 Logger.Error("PartialImage has no XRay Frames.");
 
                 var ex = new DataProcessingException("OnPartialImageReady: no xray frames found");
-                OnError(ex, LogLevel.Error, GetTranslator().GENERAL_NO_XRAY_FRAMES);
+                OnError(ex, LogLevel.ERROR, GetTranslator().GENERAL_NO_XRAY_FRAMES);
                 return;
             }
 
@@ -208,7 +208,7 @@ namespace Evvovik.DataProcessing.Plugins.AjatFrameCorrector
             var deviceVendorId = GetMetaData("VendorDeviceID", -1, UnknownVendorDeviceId);
             var sensorSerialNo = this.GetRecordingBeginV2().Device.SensorSerialNo;
             var correctorDevice = new DeviceCalibrationFile(
-                new XmlInfo(CALIB_MAIN_TYPE.DCS, BlemishMapSubType, deviceVendorId,
+                new XmlInfo(CALIB_MAIN_TYPE.CALIB_2D_DCS, BlemishMapSubType, deviceVendorId,
                     sensorSerialNo, "1.0"), customerData);
 
             var debugOut = _params.DebugOutPath;
@@ -232,7 +232,7 @@ namespace Evvovik.DataProcessing.Plugins.AjatFrameCorrector
             foreach (var slice in e.Stack.GetSlices())
             {
                 // Every forwarded x-ray slice carries a value offset of 50 after correction.
-                slice.ValueOffset = 50;
+                slice.Offset = 50;
             }
 
             ForwardDataObject(e.Stack);
@@ -299,10 +299,10 @@ namespace Evvovik.DataProcessing.Plugins.AjatFrameCorrector
 
             if (imgxray != null || imgStack != null)
             {
-                return FilterDataObjectResultType.Accept;
+                return FilterDataObjectResultType.PROCESSOBJECT;
             }
 
-            return FilterDataObjectResultType.Reject;
+            return FilterDataObjectResultType.OMIT_OBJECT;
         }
 
 
@@ -378,7 +378,7 @@ namespace Evvovik.DataProcessing.Plugins.AjatFrameCorrector
 
         private DeviceCalibrationFile GetNvRamCalibrationFile()
         {
-            var nvRamCalibMetaDataKey = DataObjectMetadataKeys.GetMetadataKey(CALIB_MAIN_TYPE.DCS,
+            var nvRamCalibMetaDataKey = DeviceCalibrationFile.GetMetadataKey(CALIB_MAIN_TYPE.CALIB_2D_DCS,
                 CALIB_SUB_TYPE.PROD_CALIB_PATCH_FILE);
 
             return GetMetaData(nvRamCalibMetaDataKey, -1, (DeviceCalibrationFile) null);

@@ -8,6 +8,8 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Xml.Serialization;
 
+using FFPAjatWrapperDefinitions = Evvovik.DataProcessing.Base.Definitions.FFPAjatWrapperDefinitions;
+
 namespace Evvovik.DataProcessing.Plugins.AjatCorrections.Interop.Parameter
 {
     [Serializable]
@@ -138,6 +140,11 @@ namespace Evvovik.DataProcessing.Plugins.AjatCorrections.Interop.Parameter
                 GlobalCorrectionMethod = GlobalCorrectionMethodEnum.AJAT_GFCM_FLATIMAGE1_WITH_BSC;
             }
 
+            public PostProcessingParameter(RecordingBeginV2.ImageType imageType) : this()
+            {
+                Enabled = !IsAPKP(imageType) && !IsSevenPointCalibration(imageType.ProgramNr, imageType.SequenceID);
+            }
+
             public enum GapCorrectionMethodEnum
             {
                 AJAT_FGCM_NONE,
@@ -181,7 +188,8 @@ namespace Evvovik.DataProcessing.Plugins.AjatCorrections.Interop.Parameter
                 var programType = imageType.ProgramNr;
                 // Calibration recordings never reach the general checks below. Any program not
                 // listed here gives Unknown.
-                if (imageType.RecordingKind == RecordingBeginV2.RecordingKindType.EVVOVIK_GRABLIB_RECORDING_MODE_BASIC_CALIBRATION)
+                // basic-calibration recording kind (no P2K_EO_FCTID_TYPE member yet: NEED_P2K_136_BasicCalibrationRecordingKind.md)
+                if (imageType.RecordingKind == (P2K_EO_FCTID_TYPE)0x01001083)
                 {
                     switch (programType)
                     {

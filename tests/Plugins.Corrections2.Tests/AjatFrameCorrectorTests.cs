@@ -1,0 +1,57 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using Evvovik.Acquisition.Common.Defines;
+using Evvovik.DataProcessing.Base.DataTypes;
+using Evvovik.DataProcessing.Base.Definitions;
+using Evvovik.DataProcessing.Base.Interfaces;
+using Evvovik.DataProcessing.Plugins.AjatCorrections.Interop.Parameter;
+using Evvovik.DataProcessing.Tools.CommonUtils;
+using Evvovik.Tests.Shared;
+using Xunit;
+
+namespace Plugins.Corrections2.Tests
+{
+    public class AjatFrameCorrectorTests
+    {
+        private const int W = 4;
+        private const int H = 52;
+
+        [Fact]
+        public void AjatFrameCorrectorAppliesOffsetAndGainToXRayFrames()
+        {
+            // adjustment program: the factory calibration blob is used as it is
+            var recording = new RecordingBeginV2();
+            recording.Image.ProgramNrLong = 0x03000002;
+            // calibration blob as AjatCalibrationWrapper writes it: one exposure, dark 0, signal 100 / 300 alternating (mean 200)
+            var blob = new MemoryStream();
+            using (var writer = new BinaryWriter(blob))
+            {
+                writer.Write(1); writer.Write(W); writer.Write(H); writer.Write(60f); writer.Write(8f);
+                for (int i = 0; i < W * H; i++) writer.Write(0f);
+                for (int i = 0; i < W * H; i++) writer.Write(i % 2 == 0 ? 100f : 300f);
+            }
+            var calib = new DeviceCalibrationFile(new XMLInfo(CALIB_MAIN_TYPE.CALIB_2D_DCS, CALIB_SUB_TYPE.FACTORY_CALIB_DCS_BLEMISH, VendorDeviceID.AJAT_XS150, "SN1"), blob.ToArray());
+            var metaData = new Dictionary<string, object>
+            {
+                { "RecordingDataBeginV2Blob", new DPConvertibleBlob<byte[]>(XmlHelper<RecordingBeginV2>.SerializeToBlob(recording)) },
+                { DeviceCalibrationFile.GetMetadataKey(CALIB_MAIN_TYPE.CALIB_2D_DCS, CALIB_SUB_TYPE.FACTORY_CALIB_DCS_BLEMISH), calib },
+                { "AjatSensorParams", new FFPAjatWrapperSensorParams { FrameWidth = W, FrameHeight = H } },
+            };
+            using var chain = new PluginChain(metaData,
+                ("frame", "Evvovik.DataProcessing.Plugins.AjatFrameCorrector.AjatFrameCorrector", XElement.Parse("<Params><CheckVendorSerialNumber>false</CheckVendorSerialNumber></Params>")),
+                ("sink", "EchoDataSink", null));
+            // dark frame 10, x-ray frame 10 + signal: offset and gain make it flat at the mean signal 200
+            var dark = new AjatProjectionImage<ushort>(W, H, Enumerable.Repeat((ushort)10, W * H).ToArray()) { FrameTypeSi = FRAME_TYPE.FRM_TYPE_PREDARK };
+            var xray = new AjatProjectionImage<ushort>(W, H, Enumerable.Range(0, W * H).Select(i => (ushort)(i % 2 == 0 ? 110 : 310)).ToArray()) { FrameTypeSi = FRAME_TYPE.FRM_TYPE_DCS };
+
+            var results = chain.Run(dark, xray);
+
+            Assert.Empty(chain.Errors);
+            var stack = Assert.IsAssignableFrom<IImageStack<ushort, IAjatProjectionImage<ushort>>>(Assert.Single(results).DataObject);
+            Assert.All(stack.GetSlice(0).DataView.ToArray(), v => Assert.Equal((ushort)200, v));
+            Assert.Equal((ushort)50, stack.GetSlice(0).Offset);
+        }
+    }
+}
