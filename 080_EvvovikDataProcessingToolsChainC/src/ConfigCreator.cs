@@ -5,9 +5,8 @@ using System.Linq;
 using Evvovik.Acquisition.Common.Defines;
 using Evvovik.Acquisition.Common.Defines.DataProcessing;
 using Evvovik.DataProcessing.Base.Definitions;
-using Evvovik.DataProcessing.Plugins.BlemishExtractor.Interop;
-using Evvovik.DataProcessing.Plugins.ForwardProjector.Interop;
 using Evvovik.DataProcessing.Tools.ChainConfig;
+using Evvovik.DataProcessing.Tools.ChainConfigInterfaces;
 using Evvovik.DataProcessing.Tools.CommonUtils;
 using Evvovik.DataProcessing.Tools.Logging;
 

@@ -13,13 +13,14 @@ using Evvovik.DataProcessing.Plugins.TiffWriterDataSink;
 using Evvovik.DataProcessing.Plugins.TrackDataAppender;
 using Evvovik.DataProcessing.Plugins.Utilities;
 using Evvovik.DataProcessing.Tools.ChainConfig;
+using Evvovik.DataProcessing.Tools.ChainConfigInterfaces;
 using Evvovik.DataProcessing.Tools.CommonUtils;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DefsImPos = Evvovik.Acquisition.Common.Defines.RecordingBeginV2.ImagingPosition;
+using DefsImPos = Evvovik.Acquisition.Common.Defines.RecordingBeginV2.PositionType;
 using DefsImType = Evvovik.DataProcessing.Tools.ChainConfig.ProgramType;
-using P2Dev = Evvovik.Acquisition.Common.Defines.RecordingBeginV2.DeviceProperties;
+using P2Dev = Evvovik.Acquisition.Common.Defines.RecordingBeginV2.DeviceType;
 using P2Img = Evvovik.Acquisition.Common.Defines.RecordingBeginV2.ImageType;
 
 namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
@@ -48,11 +49,11 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             ImageFilterCorrectorParameter filterCorrParam;
             if (MiscStaticTools.IsGeneric(recordingBegin.Image.ProgramNr))
             {
-                filterCorrParam = new ImageFilterCorrectorParameter(recordingBegin.Device.SensorType, recordingBegin.Image.PreselProgramNr, recordingBegin.Image.ResolutionMode, recordingBegin.Position.VolumeArea);
+                filterCorrParam = new ImageFilterCorrectorParameter(recordingBegin.Device.SensorType);
             }
             else
             {
-                filterCorrParam = new ImageFilterCorrectorParameter(recordingBegin.Device.SensorType, recordingBegin.Image.ProgramNr, recordingBegin.Image.ResolutionMode, recordingBegin.Position.VolumeArea);
+                filterCorrParam = new ImageFilterCorrectorParameter(recordingBegin.Device.SensorType);
             }
             var comp = CreateComponentConfig<ImageFilterCorrectorParameter, ImageFilterCorrector>(prefix + "imageFilterCorrector", filterCorrParam);
             var block = new ChainBlock(comp, false);
@@ -65,7 +66,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
         /// </summary>
         public static IChainBlock CreateSimWriterCorrectedRawData(string prefix, int framecount)
         {
-            var simWriterParam = new SIMWriterDataSinkParameter(framecount, prefix, DataObjectResultType.CorrectedRawData, ImageStorageMode.Count);
+            var simWriterParam = new SIMWriterDataSinkParameter(framecount, prefix, DataObjectResultType.CORRECTED_RAW_DATA, ImageStorageMode.Count);
             var simCompConfig = CreateComponentConfig<SIMWriterDataSinkParameter, SIMWriterDataSink>(prefix + "frameOut", simWriterParam);
             var simWriterBlock = new ChainBlock(simCompConfig, true);
             return simWriterBlock;
@@ -87,15 +88,15 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
         public static IChainBlock[] CreateProjectionGateBlocks(string prefix, IEnumerable<ProjectionInformation> projInfos)
         {
             // Indices are passed on as strings because the index permit matches on text values.
-            var dcIdx = projInfos.Where(x => x.FrameType == FrameType.DC).Select(x => x.Index.ToString());
-            var xrayIdx = projInfos.Where(x => x.FrameType == FrameType.XRAY).Select(x => x.Index.ToString());
+            var dcIdx = projInfos.Where(x => x.FrameType == FrameType.FT_DARK).Select(x => x.Index.ToString());
+            var xrayIdx = projInfos.Where(x => x.FrameType == FrameType.FT_XRAY).Select(x => x.Index.ToString());
 
             var blocks = new List<IChainBlock>();
 
             if (dcIdx.Any())
-                blocks.Add(CreateTypeIndexGateBlock(prefix + "DC", FrameType.DC, dcIdx.ToArray()));
+                blocks.Add(CreateTypeIndexGateBlock(prefix + "DC", FrameType.FT_DARK, dcIdx.ToArray()));
             if (xrayIdx.Any())
-                blocks.Add(CreateTypeIndexGateBlock(prefix + "XRAY", FrameType.XRAY, xrayIdx.ToArray()));
+                blocks.Add(CreateTypeIndexGateBlock(prefix + "XRAY", FrameType.FT_XRAY, xrayIdx.ToArray()));
 
             // An empty input or one with no DC or XRAY frames ends here with null.
             if (!blocks.Any())
@@ -121,9 +122,9 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
         /// Only int12 picks the 12-bit normalization; every other format, including the uint16
         /// default, gets the 16-bit one, and normalizeMaxOnly is ignored in the 12-bit case.
         /// </summary>
-        public static IChainBlock CreateNormalizingLUT(string prefix, VolumeFormat outputFormat = VolumeFormat.uint16, bool storeMinMax = false, bool normalizeMaxOnly = false)
+        public static IChainBlock CreateNormalizingLUT(string prefix, VolumeFormat outputFormat = VolumeFormat.BitDepth_16, bool storeMinMax = false, bool normalizeMaxOnly = false)
         {
-            var lutParams = outputFormat == VolumeFormat.int12 ? LUTFilterParameter.Create12BitNormalize(storeMinMax) : LUTFilterParameter.Create16BitNormalize(storeMinMax, normalizeMaxOnly);
+            var lutParams = outputFormat == VolumeFormat.BitDepth_12 ? LUTFilterParameter.Create12BitNormalize(storeMinMax) : LUTFilterParameter.Create16BitNormalize(storeMinMax, normalizeMaxOnly);
             var lutComp = CreateComponentConfig<LUTFilterParameter, LUTCorrector>(prefix + "LUT", lutParams);
             var block = new ChainBlock(lutComp);
             return block;
@@ -143,7 +144,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
         /// </summary>
         public static IChainBlock Create16BitNormalizingLUTWithOutput(string prefix, DataObjectResultType dort, bool storeMinMax = false, bool normalizeMaxOnly = false)
         {
-            var lut = CreateNormalizingLUT(prefix, VolumeFormat.uint16, storeMinMax, normalizeMaxOnly);
+            var lut = CreateNormalizingLUT(prefix, VolumeFormat.BitDepth_16, storeMinMax, normalizeMaxOnly);
             var tiffWriter = CreateTiffWriterBlock(prefix, dort);
             var imageContainer = CreateImageContainerDataSink(prefix);
 
@@ -154,7 +155,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             return resultBlock;
         }
 
-        public static IChainBlock CreateTiffWriterBlock(string prefix, DataObjectResultType dort = DataObjectResultType.FinalVolume, string basename = null)
+        public static IChainBlock CreateTiffWriterBlock(string prefix, DataObjectResultType dort = DataObjectResultType.VOLUME_COMPLETE, string basename = null)
         {
             var tiffParams = new TiffWriterDataSinkParameter(dort);
             if (!string.IsNullOrEmpty(basename))
@@ -179,7 +180,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
         /// </summary>
         public static IChainBlock CreateTypeIndexGateBlock(string prefix, FrameType frametype, params string[] index)
         {
-            var filterDC = new GateParameter(frametype == FrameType.DC ? GateParameter.GateType.IProjection_FrameType_DC : GateParameter.GateType.IProjection_FrameType_XRAY);
+            var filterDC = new GateParameter(frametype == FrameType.FT_DARK ? GateParameter.GateType.DARK_GATE : GateParameter.GateType.XRAY_GATE);
 
             var filterDCComp = CreateComponentConfig<GateParameter, Gate>(prefix + "TypeGate", filterDC);
 
@@ -212,7 +213,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
 
         public static IChainBlock CreatePreCalcGate(string prefix)
         {
-            var preCalcParam = new GateParameter(GateParameter.GateType.PreCalc);
+            var preCalcParam = new GateParameter(GateParameter.GateType.OPGPRECALC_GATE);
             var preCalcComp = CreateComponentConfig<GateParameter, Gate>(prefix + "PreCalcGate", preCalcParam);
 
             var block = new ChainBlock(preCalcComp, false);
@@ -244,7 +245,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
         public static IChainBlock[] CreateProjectionOutputs(string prefix, IEnumerable<ProjectionInformation> projInfo)
         {
             var gates = CreateProjectionGateBlocks(prefix, projInfo);
-            var tiffOut = CreateTiffWriterBlock(prefix, DataObjectResultType.Projections, prefix + "Projection");
+            var tiffOut = CreateTiffWriterBlock(prefix, DataObjectResultType.PROJECTION, prefix + "Projection");
             for (int i = 0; i < gates.Length; i++)
             {
                 // Append returns a new head, so the array slot is overwritten with the extended
@@ -263,7 +264,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             var prog = imageType.ProgramNr;
             // Ceph branch: every path returns here. The continuous case only updates prog before
             // break, so it still ends in UNDEFINED unless the sequence id matches.
-            if (imageType.RecordingKind == P2K_EO_FCTID_TYPE.XRAY_CEPHSCAN_LINOGRAMMACQ)
+            if (imageType.RecordingKind == P2K_EO_FCTID_TYPE.P2K_EO_FCTID_RECORD_KIND_CEPH)
             {
                 switch (prog)
                 {

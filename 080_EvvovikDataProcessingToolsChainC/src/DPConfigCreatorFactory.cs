@@ -1,37 +1,19 @@
 using Evvovik.Acquisition.Common.Defines;
 using Evvovik.Acquisition.Common.Defines.DataProcessing;
 using Evvovik.DataProcessing.Plugins.AjatCorrections.Interop.Parameter;
-using Evvovik.DataProcessing.Plugins.ForwardProjector.Interop.Parameter;
-using Evvovik.DataProcessing.Plugins.GeoCalibrator.Interop.Parameter;
 using Evvovik.DataProcessing.Plugins.LogMinMaxRowCorrector;
 using Evvovik.DataProcessing.Plugins.SIMWriterDataSink;
 using Evvovik.DataProcessing.Tools.ChainConfig;
+using Evvovik.DataProcessing.Tools.ChainConfigInterfaces;
 using Evvovik.DataProcessing.Tools.CommonUtils;
-using DefsName = Evvovik.Acquisition.Common.Defines.RecordingBeginV2.PatientData;
+using DefsName = Evvovik.Acquisition.Common.Defines.RecordingBeginV2.GeneralType;
 using DefsImType = Evvovik.Acquisition.Common.Defines.RecordingBeginV2.ImageType;
-using DefsImPos = Evvovik.Acquisition.Common.Defines.RecordingBeginV2.ImagingPosition;
-using DefsDevType = Evvovik.Acquisition.Common.Defines.RecordingBeginV2.DeviceProperties;
+using DefsImPos = Evvovik.Acquisition.Common.Defines.RecordingBeginV2.PositionType;
+using DefsDevType = Evvovik.Acquisition.Common.Defines.RecordingBeginV2.DeviceType;
 using Evvovik.DataProcessing.Plugins.TiffWriterDataSink;
-using Evvovik.DataProcessing.Plugins.Rectification.Interop.Parameter;
 using SirDPDefs = Evvovik.Acquisition.Common.Defines.DataProcessing;
 using EvvovikDtConstants = Evvovik.Acquisition.Common.Defines.P2K_EO_FCTID_TYPE;
-using Evvovik.DataProcessing.Plugins.Detruncation.Interop.Parameter;
-using Evvovik.DataProcessing.Plugins.RippleReductionFilter.Interop.Parameter;
-using Evvovik.DataProcessing.Plugins.WeightingCorrector.Interop.Parameter;
-using Evvovik.DataProcessing.Plugins.FilterCorrector.Interop.Parameter;
-using Evvovik.DataProcessing.Plugins.Rectification.Interop;
-using Evvovik.DataProcessing.Plugins.MetalArtifactReduction.DetectionAndCorrectionInterop.Parameter;
-using Evvovik.DataProcessing.Plugins.DICOMDataSink.Interop.Parameter;
-using Evvovik.DataProcessing.Plugins.BlemishCorrector.Interop.Parameter;
-using Evvovik.DataProcessing.Plugins.BlemishExtractor.Interop.Parameter;
-using Evvovik.DataProcessing.Plugins.GaussianHighLowPassPostFilter.Interop.Parameter;
-using Evvovik.DataProcessing.Plugins.AlignmentOptimizer.Interop.Parameter;
-using Evvovik.DataProcessing.Plugins.FBPRCU.Interop;
-using Evvovik.DataProcessing.Plugins.ShadingExtractor.Interop.Parameters;
-using Evvovik.DataProcessing.Plugins.NGPrePro.Interop.Parameter;
 using Evvovik.DataProcessing.Base.Definitions;
-using Evvovik.DataProcessing.Plugins.FFPanAutofocusRCUInterop.Parameter;
-using Evvovik.DataProcessing.Plugins.FFPanRCUInterop.Parameter;
 
 namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
 {
@@ -50,11 +32,11 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
         {
             switch (recordingBeginV2.Image.RecordingKind)
             {
-                case EvvovikDtConstants.XRAY_CEPHSCAN_CT3DACQ:
+                case EvvovikDtConstants.P2K_EO_FCTID_RECORD_KIND_OP_VOLUME:
                     return new DPRecoConfig_3D(recordingBeginV2, dpconfig, systemOptions);
-                case EvvovikDtConstants.XRAY_CEPHSCAN_MULTIPICTUREACQ:
+                case EvvovikDtConstants.P2K_EO_FCTID_RECORD_KIND_PAN:
                     return new DPRecoConfig_2D(recordingBeginV2, dpconfig, systemOptions);
-                case EvvovikDtConstants.XRAY_CEPHSCAN_LINOGRAMMACQ:
+                case EvvovikDtConstants.P2K_EO_FCTID_RECORD_KIND_CEPH:
                     return new DPRecoConfig_CEPH(recordingBeginV2, dpconfig, systemOptions);
                 case EvvovikDtConstants.XRAY_CEPHSCAN_PREPROCESS:
                 default:

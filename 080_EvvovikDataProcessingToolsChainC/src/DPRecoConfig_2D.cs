@@ -22,6 +22,7 @@ using Evvovik.DataProcessing.Plugins.ShiftAndAdd2DRCU;
 using Evvovik.DataProcessing.Plugins.SIMWriterDataSink;
 using Evvovik.DataProcessing.Plugins.Utilities;
 using Evvovik.DataProcessing.Tools.ChainConfig;
+using Evvovik.DataProcessing.Tools.ChainConfigInterfaces;
 using Evvovik.DataProcessing.Tools.CommonUtils;
 
 namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
@@ -73,18 +74,18 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             var current = ConfigCreatorCommon.CreateNoOpBlock();
             // The gap mask is written as a side leaf behind an IsGap gate, so only gap elements
             // reach that TIFF writer.
-            if (panOutputInfo.WriteGapMask == GapImageMode.GapMask)
+            if (panOutputInfo.WriteGapMask == GapImageMode.On)
             {
-                var gate = new GateParameter(GateParameter.GateType.IsGap);
+                var gate = new GateParameter(GateParameter.GateType.MASKIMAGE_GATE);
                 var gateBlock = new ChainBlock(ConfigCreatorCommon.CreateComponentConfig<GateParameter, Gate>(localPrefix + "GapImageGate", gate));
                 var tiffWriter = ConfigCreatorCommon.CreateTiffWriterBlock(localPrefix + "GapMask", DataObjectResultType.Plain_Element, panOutputInfo.BaseName + "GapMask");
                 var tiffOut = gateBlock.Append(tiffWriter);
                 current = current.AppendLeafs(new[] { tiffOut });
                 // Without gap correction, the gap elements are filtered out of the main path by an
                 // inverted IsGap gate, so they never reach the LUT.
-                if (panOutputInfo.ApplyGapCorrection == GapCorrectionMode.GapCorrectionOff)
+                if (panOutputInfo.ApplyGapCorrection == GapCorrectionMode.Off)
                 {
-                    var notGap = new GateParameter(GateParameter.GateType.IsGap) { Inverted = true };
+                    var notGap = new GateParameter(GateParameter.GateType.MASKIMAGE_GATE) { Inverted = true };
                     var block = new ChainBlock(ConfigCreatorCommon.CreateComponentConfig<GateParameter, Gate>(localPrefix + "NoGapImage", notGap));
                     current = current.Append(block);
                 }
@@ -102,7 +103,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
 
             // Ajat gap correction is left out for the seven-point calibration series (program
             // CPID_CALIBRATION_SERIES with sequence 9700).
-            if (IsAjatSensor && panOutputInfo.ApplyGapCorrection == GapCorrectionMode.GapCorrectionOn && !IsSevenPointCalibration)
+            if (IsAjatSensor && panOutputInfo.ApplyGapCorrection == GapCorrectionMode.On && !IsSevenPointCalibration)
             {
                 current = current.Append(ConfigCreatorCommon.CreateAjatGapCorrector(localPrefix, ProgramType));
             }
@@ -117,7 +118,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
                 var xmlpc = ConfigCreatorCommon.CreateComponentConfig<XmlImageBuilderParameter, XmlImageBuilder>(localPrefix + "XmlImageBuilder", xmlp);
                 current = current.Append(xmlpc);
 
-                var pmdp = new MetaDataSinkParameter(DataObjectResultType.AdjustParams);
+                var pmdp = new MetaDataSinkParameter(DataObjectResultType.ADJUST_XML);
                 var pmdpc = ConfigCreatorCommon.CreateComponentConfig<MetaDataSinkParameter, MetaDataSink>(localPrefix + "AdjustParamsData", pmdp);
                 // The return value of this Append, called with true, is not assigned to current.
                 current.Append(pmdpc, true);
@@ -129,7 +130,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
 
             // The chain ends here when Omega is off. In service programs an unresolved Omega mode
             // (NA) also skips it. Any other NA value goes on and reaches OmegaType.
-            if (panOutputInfo.OmegaMode == OmegaMode.OmegaOff || (IsService && panOutputInfo.OmegaMode == OmegaMode.NA))
+            if (panOutputInfo.OmegaMode == OmegaMode.Off || (IsService && panOutputInfo.OmegaMode == OmegaMode.Default))
             {
                 return current;
             }
@@ -141,9 +142,9 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             if (panOutputInfo.WritePrePostProcImage == PrePostProcMode.FileIn_FileOut)
             {
                 bonusInput = ConfigCreatorCommon.CreateTiffWriterBlock(localPrefix + "OmegaIn", DataObjectResultType.Plain_Reco_Out, panOutputInfo.BaseName + "PrePostProc");
-                if (panOutputInfo.WritePreCalcImages == PreCalcMode.WritePreCalc)
+                if (panOutputInfo.WritePreCalcImages == PreCalcMode.On)
                 {
-                    var prePass = new GateParameter(GateParameter.GateType.IsPreCalc) { Inverted = true };
+                    var prePass = new GateParameter(GateParameter.GateType.OPGPRECALC_GATE) { Inverted = true };
                     var prePassC = ConfigCreatorCommon.CreateComponentConfig<GateParameter, Gate>(localPrefix + "NoPreCalcGate", prePass);
                     bonusInput = bonusInput.Prepend(prePassC);
                 }
@@ -164,7 +165,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
         /// </summary>
         private OmegaPostFilterParameter.OmegaParamType OmegaType(OmegaMode omegaMode)
         {
-            if (omegaMode == OmegaMode.OmegaOff)
+            if (omegaMode == OmegaMode.Off)
             {
                 throw new ArgumentException("OmegaMode.Off and trying to set Omega parameter");
             }
@@ -179,28 +180,28 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
                 case P2K_SENSOR_TYPE.SENSOR_RAY_31SL_04F:
                     if (omegaMode == OmegaMode.OmegaOnOriginal)
                     {
-                        return OmegaPostFilterParameter.OmegaParamType.AjatGap_Original;
+                        return OmegaPostFilterParameter.OmegaParamType.DCS_PAN;
                     }
                     if (IsBWp)
                     {
-                        return OmegaPostFilterParameter.OmegaParamType.AjatGap_Filtered_BWp;
+                        return OmegaPostFilterParameter.OmegaParamType.BWPLUS_PAN;
                     }
                     else
                     {
-                        return OmegaPostFilterParameter.OmegaParamType.AjatGap_Filtered;
+                        return OmegaPostFilterParameter.OmegaParamType.DCS_PAN;
                     }
                 case P2K_SENSOR_TYPE.SENSOR_RAY_PCS:
                     if (omegaMode == OmegaMode.OmegaOnOriginal)
                     {
-                        return OmegaPostFilterParameter.OmegaParamType.Cmos31_Original;
+                        return OmegaPostFilterParameter.OmegaParamType.SPCS_PAN;
                     }
-                    return OmegaPostFilterParameter.OmegaParamType.Cmos31_Filtered;
+                    return OmegaPostFilterParameter.OmegaParamType.SPCS_PAN;
                 default:
                     if (omegaMode == OmegaMode.OmegaOnOriginal)
                     {
-                        return OmegaPostFilterParameter.OmegaParamType.PCS_Original;
+                        return OmegaPostFilterParameter.OmegaParamType.FP_PAN;
                     }
-                    return OmegaPostFilterParameter.OmegaParamType.PCS_Filtered;
+                    return OmegaPostFilterParameter.OmegaParamType.FP_PAN;
             }
         }
 
@@ -290,7 +291,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
                 // With pre-calc output, the autofocus and plain RCU reconstructions run side by
                 // side, and a Barrier with preset AfOrLastOrDefault joins their results. The plain
                 // branch passes through the pre-calc gate first.
-                if (panOutputInfo.WritePreCalcImages == PreCalcMode.WritePreCalc)
+                if (panOutputInfo.WritePreCalcImages == PreCalcMode.On)
                 {
                     var fallBackRevocationPanoramaConfig =
                         new FFPanRCUParameter(RecordingBegin.Device.SensorType, programNr, panOutputInfo);
@@ -301,7 +302,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
                             fallBackRevocationPanoramaConfig));
                     IChainBlock afPassOrOld = ConfigCreatorCommon.CreatePreCalcGate(localPrefix);
                     fallBack = fallBack.Append(afPassOrOld);
-                    var hatch = new BarrierParameter(BarrierPreset.AfOrLastOrDefault);
+                    var hatch = new BarrierParameter(BarrierPreset.PREFER_FFPANAFRCU);
                     var fallBackHatch = new ChainBlock(
                         ConfigCreatorCommon.CreateComponentConfig<BarrierParameter, Barrier>(localPrefix + "preferAF",
                             hatch));
@@ -326,11 +327,11 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
         {
             switch (autoFocusEnabled)
             {
-                case AutoFocusMode.AutofocusAuto:
+                case AutoFocusMode.Default:
                     break;
-                case AutoFocusMode.AutoFocusOn:
+                case AutoFocusMode.On:
                     return true;
-                case AutoFocusMode.AutofocusOff:
+                case AutoFocusMode.Off:
                     return false;
             }
             return IsAFProgram(programNr);
@@ -362,7 +363,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             LUTFilterParameter lutParams;
             if (IsService)
             {
-                lutParams = new LUTFilterParameter { LUTMode = LUTFilterParameter.LUTModeEnum.KeepBitsUsed };
+                lutParams = new LUTFilterParameter { LUTMode = LUTFilterParameter.LUTModeEnum.UshortConversionAndScalingOnlyIfRequired };
             }
             else if (IsAPKP)
             {
@@ -421,7 +422,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             var storeMode = DataObjectResultType.PostProc_Out;
             if (IsAPKP)
             {
-                storeMode = DataObjectResultType.APKP_Result;
+                storeMode = DataObjectResultType.APKP_RESULT;
             }
             if (IsService || ProgramType == ProgramType.Test)
             {
@@ -434,23 +435,23 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             // When pre-calc images are present, the normal image sinks sit behind an inverted
             // IsPreCalc gate so pre-calc data does not land in them. The layer and angle data each
             // get a gated SIM writer with storage mode Forbidden.
-            if (panInfo.WritePreCalcImages == PreCalcMode.WritePreCalc)
+            if (panInfo.WritePreCalcImages == PreCalcMode.On)
             {
-                var degenerateGate = new GateParameter(GateParameter.GateType.IsPreCalc) { Inverted = true };
+                var degenerateGate = new GateParameter(GateParameter.GateType.OPGPRECALC_GATE) { Inverted = true };
                 IChainBlock opgAgate = new ChainBlock(ConfigCreatorCommon.CreateComponentConfig<GateParameter, Gate>(localPrefix + "opgImageGate", degenerateGate));
                 opgAgate = opgAgate.AppendLeafs(new[] { dataContainer, tiffFile }, true);
 
                 //Write PreCalc Layer only when needed
-                var preCalcLayerGate = new GateParameter(GateParameter.GateType.PreCalcLayer);
+                var preCalcLayerGate = new GateParameter(GateParameter.GateType.OPGPRECALCLAYER_GATE);
                 var preCalcLayerComponent = ConfigCreatorCommon.CreateComponentConfig<GateParameter, Gate>(localPrefix + "preCalcLayerGate", preCalcLayerGate);
-                var preCalcLayerSink = new SIMWriterDataSinkParameter(300, DataObjectResultType.PreCalcLayer, ImageStorageMode.Forbidden);
+                var preCalcLayerSink = new SIMWriterDataSinkParameter(300, DataObjectResultType.PRECALC_LAYER, ImageStorageMode.Forbidden);
                 var preCalcLayerOut = new ChainBlock(ConfigCreatorCommon.CreateComponentConfig<SIMWriterDataSinkParameter, SIMWriterDataSink>(localPrefix + "layerOut", preCalcLayerSink), true);
                 var preCalcLayerOpg = preCalcLayerOut.Prepend(preCalcLayerComponent);
 
                 //Write PreCalc Angle only when needed
-                var preCalcAngleGate = new GateParameter(GateParameter.GateType.PreCalcAngle);
+                var preCalcAngleGate = new GateParameter(GateParameter.GateType.OPGPRECALCANGLE_GATE);
                 var preCalcAngleComponent = ConfigCreatorCommon.CreateComponentConfig<GateParameter, Gate>(localPrefix + "preCalcAngleGate", preCalcAngleGate);
-                var preCalcAngleSink = new SIMWriterDataSinkParameter(300, DataObjectResultType.PreCalcAngle, ImageStorageMode.Forbidden);
+                var preCalcAngleSink = new SIMWriterDataSinkParameter(300, DataObjectResultType.PRECALC_ANGLES, ImageStorageMode.Forbidden);
                 var preCalcAngleOut = new ChainBlock(ConfigCreatorCommon.CreateComponentConfig<SIMWriterDataSinkParameter, SIMWriterDataSink>(localPrefix + "angleOut", preCalcAngleSink), true);
                 var preCalcAngleOpg = preCalcAngleOut.Prepend(preCalcAngleComponent);
 
@@ -465,7 +466,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             }
 
             // Both NA and NoDICOM mean that no DICOM file is written.
-            if (panInfo.CreateDICOM != DicomMode.NA && panInfo.CreateDICOM != DicomMode.NoDICOM)
+            if (panInfo.CreateDICOM != DicomMode.Default && panInfo.CreateDICOM != DicomMode.Off)
             {
                 var dicom = new DICOMDataSinkParameter(panInfo.BaseName, ImageStorageMode.Overwrite);
                 var dicomOut = ConfigCreatorCommon.CreateComponentConfig<DICOMDataSinkParameter, DICOMDataSink>(localPrefix + "dcmOut", dicom);
@@ -576,12 +577,12 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
                 }
             }
 
-            if (DpConfig.PanOutput.Any(panInfo => panInfo.CreateDICOM != DicomMode.NA && panInfo.CreateDICOM != DicomMode.NoDICOM))
+            if (DpConfig.PanOutput.Any(panInfo => panInfo.CreateDICOM != DicomMode.Default && panInfo.CreateDICOM != DicomMode.Off))
             {
                 result.Add("DCM");
             }
 
-            if (DpConfig.PanOutput.Any(panInfo => panInfo.WritePreCalcImages == PreCalcMode.WritePreCalc))
+            if (DpConfig.PanOutput.Any(panInfo => panInfo.WritePreCalcImages == PreCalcMode.On))
             {
                 result.Add("PreCalc");
             }
@@ -598,9 +599,9 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
                 : recordingBegin.Image.ProgramNr;
             if (IsAFProgram(programNr))
             {
-                return AutoFocusMode.AutoFocusOn;
+                return AutoFocusMode.On;
             }
-            return AutoFocusMode.AutofocusOff;
+            return AutoFocusMode.Off;
         }
 
         /// <summary>
@@ -615,19 +616,19 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
                 case ProgramType.Service:
                 case ProgramType.Calibration:
                 case ProgramType.Test:
-                    return OmegaMode.OmegaOff;
+                    return OmegaMode.Off;
                 case ProgramType.APKP:
                     return OmegaMode.OmegaOnOriginal;
                 case ProgramType.Pano:
                     return OmegaMode.OmegaOnFiltered;
                 default:
-                    return OmegaMode.OmegaOff;
+                    return OmegaMode.Off;
             }
         }
 
         public static GapImageMode ResolveDefaultGapImageMode(ProgramType progType)
         {
-            return GapImageMode.NoGapImage;
+            return GapImageMode.Off;
         }
 
         /// <summary>
@@ -643,7 +644,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             var result = input;
             var programType = ConfigCreatorCommon.IdentifyProgram(recordingBegin.Image);
             // Autofocus may only default to on for Pano. Every other program type defaults to off.
-            if (result.AutoFocusEnabled == AutoFocusMode.AutofocusAuto)
+            if (result.AutoFocusEnabled == AutoFocusMode.Default)
             {
                 if (programType == ProgramType.Pano)
                 {
@@ -651,66 +652,66 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
                 }
                 else
                 {
-                    result.AutoFocusEnabled = AutoFocusMode.AutofocusOff;
+                    result.AutoFocusEnabled = AutoFocusMode.Off;
                 }
             }
 
-            if (result.ReconstructionMode == ReconstructionMode.NA)
+            if (result.ReconstructionMode == ReconstructionMode.Default)
             {
                 switch (programType)
                 {
                     case ProgramType.APKP:
                     case ProgramType.Pano:
-                        result.ReconstructionMode = ReconstructionMode.Reconstruction_Clinic;
+                        result.ReconstructionMode = ReconstructionMode.PatientScan;
                         break;
                     default:
-                        result.ReconstructionMode = ReconstructionMode.Reconstruction_Service;
+                        result.ReconstructionMode = ReconstructionMode.TechnicalScan;
                         break;
                 }
             }
 
-            if (result.ApplyGapCorrection == GapCorrectionMode.NA)
+            if (result.ApplyGapCorrection == GapCorrectionMode.Default)
             {
                 // Only plain SENSOR_RAY_31SL defaults to gap correction on, which matches
                 // IsAjatSensor.
                 if (recordingBegin.Device.SensorType == P2K_SENSOR_TYPE.SENSOR_RAY_31SL)
-                    result.ApplyGapCorrection = GapCorrectionMode.GapCorrectionOn;
+                    result.ApplyGapCorrection = GapCorrectionMode.On;
                 else
-                    result.ApplyGapCorrection = GapCorrectionMode.GapCorrectionOff;
+                    result.ApplyGapCorrection = GapCorrectionMode.Off;
             }
 
-            if (result.WriteGapMask == GapImageMode.NA)
+            if (result.WriteGapMask == GapImageMode.Default)
             {
                 result.WriteGapMask = ResolveDefaultGapImageMode(programType);
             }
 
-            if (result.WritePreCalcImages == PreCalcMode.NA)
+            if (result.WritePreCalcImages == PreCalcMode.Default)
             {
                 // Special case BWplus
                 var bwp = recordingBegin.Image.ProgramNr == P2K_EO_FCTID_TYPE.CPID_BWP ||
                                  recordingBegin.Image.PreselProgramNr == P2K_EO_FCTID_TYPE.CPID_BWP;
                 if (bwp)
                 {
-                    result.WritePreCalcImages = PreCalcMode.WritePreCalc;
+                    result.WritePreCalcImages = PreCalcMode.On;
                 }
                 else
                 {
-                    result.WritePreCalcImages = PreCalcMode.NoPreCalc;
+                    result.WritePreCalcImages = PreCalcMode.Off;
                 }
             }
 
-            if (result.WritePrePostProcImage == PrePostProcMode.NA)
+            if (result.WritePrePostProcImage == PrePostProcMode.Default)
             {
                 result.WritePrePostProcImage = PrePostProcMode.FileIn_FileOut;
             }
-            if (result.OmegaMode == OmegaMode.NA)
+            if (result.OmegaMode == OmegaMode.Default)
             {
                 result.OmegaMode = ResolveDefaultOmega(programType);
             }
 
-            if (result.CreateDICOM == DicomMode.NA)
+            if (result.CreateDICOM == DicomMode.Default)
             {
-                result.CreateDICOM = DicomMode.NoDICOM;
+                result.CreateDICOM = DicomMode.Off;
             }
 
             return result;

@@ -31,6 +31,7 @@ using Evvovik.DataProcessing.Plugins.VolumeBlender;
 using Evvovik.DataProcessing.Plugins.VolumeCropPostFilter;
 using Evvovik.DataProcessing.Plugins.WeightingCorrector;
 using Evvovik.DataProcessing.Tools.ChainConfig;
+using Evvovik.DataProcessing.Tools.ChainConfigInterfaces;
 using Evvovik.DataProcessing.Tools.CommonUtils;
 using Evvovik.DataProcessing.Plugins.GeoCalibrator;
 using Evvovik.DataProcessing.Plugins.Rectification;
@@ -121,11 +122,11 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
                 case ProgramType.ConeBeamHighQuality:
                     switch (_chainsettings.RcuType)
                     {
-                        case FBPRCUType.FastC:
+                        case FBPRCUType.CPU_FAST:
                             return "ConeBeamFBPFast";
-                        case FBPRCUType.ReferenceC:
+                        case FBPRCUType.CPU_REFERENCE:
                             return "ConeBeamFBPReference";
-                        case FBPRCUType.OpenCl:
+                        case FBPRCUType.GPU_OPENCL:
                             return "ConeBeamFBPOpenCL";
                         default:
                             return "ConeBeamFBP";
@@ -144,13 +145,13 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             {
                 switch (_chainsettings.Resolution)
                 {
-                    case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_VOL_PROC_RESOL_HD:
+                    case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_OP3D_RES_MODE_HR1:
                         preNamePart.Add("HD");
                         break;
-                    case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_VOL_PROC_RESOL_SD:
+                    case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_OP3D_RES_MODE_STD:
                         preNamePart.Add("SD");
                         break;
-                    case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_VOL_PROC_RESOL_LOW_DOSE:
+                    case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_OP3D_RES_MODE_STD_LOW_DOSE:
                         preNamePart.Add("LowDose");
                         break;
                 }
@@ -163,11 +164,11 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             }
             if (ProgramType == ProgramType.Adjust)
             {
-                if (effectiveFct == P2K_EO_FCTID_TYPE.P2K_EO_FCTID_Calib_VolDiaphShift)
+                if (effectiveFct == P2K_EO_FCTID_TYPE.P2K_EO_FCTID_SRVFCT_ADJUST_3D_DIAPHRAGM)
                 {
                     preNamePart.Add("Diaphragm");
                 }
-                if (effectiveFct == P2K_EO_FCTID_TYPE.P2K_EO_FCTID_Calib_VolSensorShift)
+                if (effectiveFct == P2K_EO_FCTID_TYPE.P2K_EO_FCTID_SRVFCT_ADJUST_3D_SENSOR)
                 {
                     preNamePart.Add("Sensor");
                 }
@@ -176,16 +177,16 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             {
                 switch (effectiveFct)
                 {
-                    case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_VOL_SEQ_DARK:
+                    case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_SRVFCT_3D_TEST_DARK:
                         preNamePart.Add("Dark");
                         break;
-                    case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_VOL_SEQ_TESTIMAGES:
+                    case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_SRVFCT_3D_TEST_IMAGE:
                         preNamePart.Add("TestImage");
                         break;
-                    case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_VOL_SEQ_DIAPHRAGM:
+                    case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_SRVFCT_3D_CONTROL_DIAPHRAGM:
                         preNamePart.Add("ControlDiaphragm");
                         break;
-                    case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_VOL_SEQ_OWERL_OPTIMIZED_PANORAMIC_DIAP:
+                    case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_SRVFCT_3D_OPEN_DIAPHRAGM:
                         preNamePart.Add("OpenDiaphragm");
                         break;
                     case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_VOL_SEQ_CARE_FLOOD_SENS_CALIB:
@@ -196,10 +197,10 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             }
             switch (_chainsettings.BinningMode)
             {
-                case P2K_EO_FCTID_TYPE.P2K_PIXEL_BINNING_NORMAL:
+                case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_BINNING_1X1:
                     preNamePart.Add("1x1");
                     break;
-                case P2K_EO_FCTID_TYPE.P2K_PIXEL_BINNING_2X2:
+                case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_BINNING_2X2:
                     // A 2x2 binning label is added only for Blemish. 1x1 is added for every
                     // program.
                     if (ProgramType == ProgramType.Blemish)
@@ -218,7 +219,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             }
             // DCM is added for any DICOM mode other than NoOut or Both. This is the same test that
             // decides whether CreateStorageSteps adds a DICOM sink.
-            if (DpConfig.VolumeOutput.Any(volInfo => volInfo.CreateDICOM != DicomMode.NoOut && volInfo.CreateDICOM != DicomMode.Both))
+            if (DpConfig.VolumeOutput.Any(volInfo => volInfo.CreateDICOM != DicomMode.Off && volInfo.CreateDICOM != DicomMode.Both))
             {
                 preNamePart.Add("DCM");
             }
@@ -265,7 +266,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
                 IChainBlock volRecoOutChain = null;
                 // The rotated result type is used only by the Simplan writer on the MAR branch.
                 // Storage steps work out their own type from Rotate45.
-                var dort = volOutInfo.Rotate45 ? DataObjectResultType.REC_VOLUME_ROTATED45_PHYSICAL : DataObjectResultType.REC_VOLUME_PHYSICAL;
+                var dort = volOutInfo.Rotate45 ? DataObjectResultType.VOLUME_ROTATE : DataObjectResultType.REC_VOLUME_PHYSICAL;
                 // A MAR output gets its own complete two-pass reconstruction, which starts
                 // straight after the log corrector. It does not share fbpChain.
                 if (NeedsMAR(volOutInfo))
@@ -380,8 +381,8 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             // given, it is used exactly as passed and is not resolved again.
             var volumeOutput = volOutInfo ?? new VolumeInformation
             {
-                ArtefactReductionMode = new List<ArtefactReductionMode>{ArtefactReductionMode.Auto},
-                OutputFormat = VolumeFormat.Auto,
+                ArtefactReductionMode = new List<ArtefactReductionMode>{ArtefactReductionMode.Default},
+                OutputFormat = VolumeFormat.Default,
                 Rotate45 = false,
                 SliceDefinitions = new List<SliceDefinition>(),
                 BaseName = string.Empty,
@@ -416,7 +417,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
                         LUTFilterParameter lutparam;
                         // Int12 output selects the 12-bit LUT. Every other format, including
                         // ReconImageOnly, gets the 16-bit LUT.
-                        if (volumeOutput.OutputFormat == VolumeFormat.Int12)
+                        if (volumeOutput.OutputFormat == VolumeFormat.BitDepth_12)
                         {
                             lutparam = LUTFilterParameter.Create3D12BitParameter(_chainsettings.Resolution, _chainsettings.VolArea);
                         }
@@ -431,7 +432,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
                         // The slice check is always true on this path, because this else branch
                         // only runs without slice definitions. Cropping depends on CropMode alone,
                         // and ConsolidateParameter sets that to Off.
-                        if (_chainsettings.CropMode != VolumeCropMode.Off && !volumeOutput.SliceDefinitions.Any())
+                        if (_chainsettings.CropMode != VolumeCropMode.CROP_NONE && !volumeOutput.SliceDefinitions.Any())
                         {
                             var cropparam = new VolumeCropPostFilterParameter(_chainsettings.CropMode);
                             var cropComponent = ConfigCreatorCommon.CreateComponentConfig<VolumeCropPostFilterParameter, VolumeCropPostFilter>(prefix + "volumeCropper", cropparam);
@@ -469,7 +470,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
                 case ProgramType.Geometry:
                     #region “GEO SENSOR AND DIAPHRAGM CHAIN”
                     storageSteps.Add(ConfigCreatorCommon.CreateMetaDataSink(prefix, DataObjectResultType.METADATA_ONLY));
-                    var pmatgateparam = new GateParameter(GateParameter.GateType.GapPosition);
+                    var pmatgateparam = new GateParameter(GateParameter.GateType.PMATSTORAGE_GATE);
                     var pmatgate = new ChainBlock(ConfigCreatorCommon.CreateComponentConfig<GateParameter, Gate>(prefix + "pmatGate", pmatgateparam), false);
                     // The gap-position gate lets only its matching data through to the calibration
                     // file sink. The metadata sink stays ungated.
@@ -483,7 +484,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
                     if (volOutInfo.HasValue)
                     {
                         var volumeOutput = volOutInfo.GetValueOrDefault();
-                        dort = volumeOutput.Rotate45 ? DataObjectResultType.REC_VOLUME_ROTATED45_PHYSICAL : DataObjectResultType.REC_VOLUME_PHYSICAL;
+                        dort = volumeOutput.Rotate45 ? DataObjectResultType.VOLUME_ROTATE : DataObjectResultType.REC_VOLUME_PHYSICAL;
                         baseName = volumeOutput.BaseName;
                         hasslicedefinition = volumeOutput.SliceDefinitions.Any();
                     }
@@ -504,7 +505,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
                     }
 
                     // output of DICOM supported?
-                    if (volOutInfo.HasValue && volOutInfo.Value.CreateDICOM != DicomMode.NoOut && volOutInfo.Value.CreateDICOM != DicomMode.Both)
+                    if (volOutInfo.HasValue && volOutInfo.Value.CreateDICOM != DicomMode.Off && volOutInfo.Value.CreateDICOM != DicomMode.Both)
                     {
                         var dicomParam = new DICOMDataSinkParameter(prefix + "Volume", ImageStorageMode.Archive);
                         var dicomOut = ConfigCreatorCommon.CreateComponentConfig<DICOMDataSinkParameter, DICOMDataSink>(prefix + "dcmOut", dicomParam);
@@ -529,25 +530,25 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             config.BinningMode = RecordingBegin.Image.PixelBinning;
             // The GPU option selects Cuda for reconstruction but OpenCl for forward projection.
             // The two choices are independent settings.
-            config.RcuType = SystemOptions.GPUReconEnabled ? FBPRCUType.Cuda : FBPRCUType.FastC;
-            config.PostWeight = RecordingBegin.Position.VolumeArea == P2K_EO_FCTID_TYPE.P2K_EO_FCTID_VOL_AREA_17X13;
-            config.ShortScan =  (RecordingBegin.Position.VolumeArea != P2K_EO_FCTID_TYPE.P2K_EO_FCTID_VOL_AREA_17X13);
-            config.ShiftedDetector = RecordingBegin.Position.VolumeArea == P2K_EO_FCTID_TYPE.P2K_EO_FCTID_VOL_AREA_17X13;
-            config.ForwardProjectorType = SystemOptions.GPUReconEnabled ? ForwardProjectorType.OpenCl : ForwardProjectorType.FastC;
-            config.CropMode = VolumeCropMode.Off;
+            config.RcuType = SystemOptions.GPUReconEnabled ? FBPRCUType.GPU_AMP : FBPRCUType.CPU_FAST;
+            config.PostWeight = RecordingBegin.Position.VolumeArea == P2K_EO_FCTID_TYPE.P2K_EO_FCTID_3D_AREA_17X13;
+            config.ShortScan =  (RecordingBegin.Position.VolumeArea != P2K_EO_FCTID_TYPE.P2K_EO_FCTID_3D_AREA_17X13);
+            config.ShiftedDetector = RecordingBegin.Position.VolumeArea == P2K_EO_FCTID_TYPE.P2K_EO_FCTID_3D_AREA_17X13;
+            config.ForwardProjectorType = SystemOptions.GPUReconEnabled ? ForwardProjectorType.JOSEPH_OPENCL : ForwardProjectorType.JOSEPH_CPU;
+            config.CropMode = VolumeCropMode.CROP_NONE;
             config.WithSuperDetruncation = false;
             return config;
         }
 
         private bool NeedsMAR(VolumeInformation volInfo)
         {
-            if (volInfo.ArtefactReductionMode.Contains(ArtefactReductionMode.MAR_Always))
+            if (volInfo.ArtefactReductionMode.Contains(ArtefactReductionMode.MAR))
             {
                 return true;
             }
             // NeedsMAR and NeedsCBAR give MAR_Always and CBAR_Always priority over Auto. Auto is
             // judged against the program type, whereas Off or an empty list gives false.
-            if (volInfo.ArtefactReductionMode.Contains(ArtefactReductionMode.Auto))
+            if (volInfo.ArtefactReductionMode.Contains(ArtefactReductionMode.Default))
             {
                 if (ProgramType == ProgramType.ConeBeamHighQuality)
                 {
@@ -560,16 +561,16 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
 
         private bool NeedsCBAR(VolumeInformation volInfo)
         {
-            if (volInfo.ArtefactReductionMode.Contains(ArtefactReductionMode.CBAR_Always))
+            if (volInfo.ArtefactReductionMode.Contains(ArtefactReductionMode.CBAR))
             {
                 return true;
             }
-            if (volInfo.ArtefactReductionMode.Contains(ArtefactReductionMode.Auto))
+            if (volInfo.ArtefactReductionMode.Contains(ArtefactReductionMode.Default))
             {
                 // Under Auto, CBAR applies only to a 17x13 cone-beam scan. That matches the rule
                 // ResolveDefaultVolumeOutput uses when it replaces Auto.
                 if ((ProgramType == ProgramType.ConeBeamHighQuality || ProgramType == ProgramType.ConeBeamLowDose) &&
-                    (RecordingBegin.Position.VolumeArea == P2K_EO_FCTID_TYPE.P2K_EO_FCTID_VOL_AREA_17X13))
+                    (RecordingBegin.Position.VolumeArea == P2K_EO_FCTID_TYPE.P2K_EO_FCTID_3D_AREA_17X13))
                 {
                     return true;
                 }
@@ -582,7 +583,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
         {
             var param = _chainsettings.ShortScan
                 ? WeightingCorrectorParameter.CreateShortScanDefault()
-                : WeightingCorrectorParameter.CreateSingleWeight(ConeBeamWeightingMode.PreWeightEquidistant);
+                : WeightingCorrectorParameter.CreateSingleWeight(Plugins.WeightingCorrector.ConeBeamWeightingMode.WEIGHT_COSB);
 
             // The shifted-detector pre-weight overrides both of the choices above. With the
             // settings from ConsolidateParameter, ShiftedDetector and PostWeight are always equal,
@@ -603,7 +604,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             var detrunparam = new DetruncationParameter(_chainsettings.VolArea, !forMAR);
             fbpChain = new ChainBlock(ConfigCreatorCommon.CreateComponentConfig<DetruncationParameter, Detruncation>(nameprefix + "Detruncation", detrunparam), false);
             // Rectification is added only for the FastC reconstruction unit. Cuda chains omit it.
-            if (_chainsettings.RcuType == FBPRCUType.FastC)
+            if (_chainsettings.RcuType == FBPRCUType.CPU_FAST)
             {
                 var rectparam = new RectificationParameter();
                 var rectbufferpart = ConfigCreatorCommon.CreateComponentConfig<RectificationParameter, Rectification>(nameprefix + "Rectification", rectparam);
@@ -624,7 +625,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             // flagged for it.
             if (_chainsettings.ShiftedDetector && _chainsettings.PostWeight)
             {
-                var param = WeightingCorrectorParameter.CreateSingleWeight(ConeBeamWeightingMode.PostWeight);
+                var param = WeightingCorrectorParameter.CreateSingleWeight(Plugins.WeightingCorrector.ConeBeamWeightingMode.WEIGHT_SHIFTED_DETECTOR);
                 var rcuPart = ConfigCreatorCommon.CreateComponentConfig<WeightingCorrectorParameter, WeightingCorrector>(nameprefix + "PostWeighting", param);
                 fbpChain = fbpChain.Append(new ChainBlock(rcuPart, false));
             }
@@ -668,10 +669,10 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             var marRcu = CreateFullRCUBlock(nameprefix + "Mar", true, false, volInfo.Rotate45);
             // Both values are cast to int because Resolution is typed as the enum. This is true
             // only for HD resolution.
-            var mardetclosure = new DetectionAndCorrectionParameter((int)_chainsettings.Resolution == (int)P2K_EO_FCTID_TYPE.P2K_EO_FCTID_VOL_PROC_RESOL_HD, _chainsettings.VolArea);
+            var mardetclosure = new DetectionAndCorrectionParameter((int)_chainsettings.Resolution == (int)P2K_EO_FCTID_TYPE.P2K_EO_FCTID_OP3D_RES_MODE_HR1, _chainsettings.VolArea);
             var mardetection = new ChainBlock(ConfigCreatorCommon.CreateComponentConfig<DetectionAndCorrectionParameter, DetectionAndCorrection>(nameprefix + "MarDetection", mardetclosure), false);
 
-            var projGateParam = new GateParameter(GateParameter.GateType.Projection);
+            var projGateParam = new GateParameter(GateParameter.GateType.PROJECTION_GATE);
             var projGate = new ChainBlock(ConfigCreatorCommon.CreateComponentConfig<GateParameter, Gate>(nameprefix + "ProjectionGate", projGateParam), false);
 
             IChainBlock stdrcuPart;
@@ -687,7 +688,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
 
             var mergePart = new ChainBlock(new ComponentConfig(nameprefix + "MetalReinsert", null, typeof(MetalReinsert)), false);
 
-            var maskGateParam = new GateParameter(GateParameter.GateType.Mask);
+            var maskGateParam = new GateParameter(GateParameter.GateType.VOXELMASK_GATE);
             var maskGate = new ChainBlock(ConfigCreatorCommon.CreateComponentConfig<GateParameter, Gate>(nameprefix + "MaskGate", maskGateParam), false);
 
             // The first diamond has mardetection as its merge node with the MAR RCU as its only
@@ -716,7 +717,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
                 fas1RcuPart.OutgoingComponent.AddSuccessor(volBlender);
 
                 var cutdownParams = new ImageFilterCorrectorParameter();
-                cutdownParams.Operation.Add(new ImageFilter(FilterOperation.CutDownToOriginalVolSize));
+                cutdownParams.Operation.Add(new ImageFilter(FilterOperation.ORIGINALSIZE));
 
                 var cutdownFilter = new ChainBlock(ConfigCreatorCommon.CreateComponentConfig<ImageFilterCorrectorParameter, ImageFilterCorrector>("imageFilterCorrectorCutToOrigSize", cutdownParams), false);
                 // In the aligned case the same projection input feeds both the forward projector
@@ -747,7 +748,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
                 fas1RcuPart.OutgoingComponent.AddSuccessor(volBlender);
 
                 var cutdownParams = new ImageFilterCorrectorParameter();
-                cutdownParams.Operation.Add(new ImageFilter(FilterOperation.CutDownToOriginalVolSize));
+                cutdownParams.Operation.Add(new ImageFilter(FilterOperation.ORIGINALSIZE));
 
                 var cutdownFilter = new ChainBlock(ConfigCreatorCommon.CreateComponentConfig<ImageFilterCorrectorParameter, ImageFilterCorrector>("imageFilterCorrectorCutToOrigSize", cutdownParams), false);
                 // A no-op feeds the forward projector here, whereas the original projections still
@@ -794,7 +795,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
                 new SIMWriterDataSinkParameter(1024, baseName, dort, ImageStorageMode.Archive);
 
             // Legacy projection mode applies only to a final writer for 8x8 SD volumes.
-            if (final && _chainsettings.VolArea == P2K_EO_FCTID_TYPE.P2K_EO_FCTID_VOL_AREA_8X8 && _chainsettings.Resolution == P2K_EO_FCTID_TYPE.P2K_EO_FCTID_VOL_PROC_RESOL_SD)
+            if (final && _chainsettings.VolArea == P2K_EO_FCTID_TYPE.P2K_EO_FCTID_3D_AREA_8X8 && _chainsettings.Resolution == P2K_EO_FCTID_TYPE.P2K_EO_FCTID_OP3D_RES_MODE_STD)
             {
                 param.LegacyProjectionMode = true;
             }
@@ -810,7 +811,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
 
             // The inverted projection gate lets through everything except projections, which here
             // means the aligned slices. Those go to combine and the TIFF writer as a side branch.
-            var imageAlignGateParam = new GateParameter(GateParameter.GateType.Projection) { Inverted = true };
+            var imageAlignGateParam = new GateParameter(GateParameter.GateType.PROJECTION_GATE) { Inverted = true };
             IChainBlock imageAlignGateChain = new ChainBlock(ConfigCreatorCommon.CreateComponentConfig<GateParameter, Gate>(namePrefix + "AlignedSliceGate", imageAlignGateParam), false);
 
             var imageCombineAlignParams = new ImageCombineParameter
@@ -825,10 +826,10 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
 
             // The TIFF writer name has no prefix, so several aligned branches would produce
             // writers with the same name.
-            var alignTiffWriterChain = ConfigCreatorCommon.CreateTiffWriterBlock("AlignedSliceTiffWriter", DataObjectResultType.NONE);
+            var alignTiffWriterChain = ConfigCreatorCommon.CreateTiffWriterBlock("AlignedSliceTiffWriter", DataObjectResultType.UNKNOWN);
             imageAlignGateChain = imageAlignGateChain.Append(alignTiffWriterChain);
 
-            var projGate = new GateParameter(GateParameter.GateType.Projection);
+            var projGate = new GateParameter(GateParameter.GateType.PROJECTION_GATE);
             IChainBlock projGateChain = new ChainBlock(ConfigCreatorCommon.CreateComponentConfig<GateParameter, Gate>(namePrefix + "AlignedProjectionGate", projGate), false);
 
             // The slice side branch hangs off the optimizer as a leaf. The main path goes on
@@ -840,10 +841,10 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
         {
             switch (volArea)
             {
-                case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_VOL_AREA_5X5: return "5x5";
-                case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_VOL_AREA_8X8: return "8x8";
-                case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_VOL_AREA_11X10: return "11x10";
-                case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_VOL_AREA_17X13: return "17x13";
+                case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_3D_AREA_5X5: return "5x5";
+                case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_3D_AREA_8X8: return "8x8";
+                case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_3D_AREA_11X10: return "11x10";
+                case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_3D_AREA_17X13: return "17x13";
                 default:
                     // An unknown area adds an empty name part.
                     return "";
@@ -863,7 +864,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             var rotAdjustFunctions = new[] { P2K_EO_FCTID_TYPE.P2K_EO_FCTID_Vol_SensorDiaphRotAdjust, P2K_EO_FCTID_TYPE.P2K_EO_FCTID_Vol_PanoGeoAndAutoFocus };
             var geoOnlyFunctions = new[] { P2K_EO_FCTID_TYPE.P2K_EO_FCTID_Vol_PanoGeo, P2K_EO_FCTID_TYPE.P2K_EO_FCTID_Vol_PanoGeoAndAutoFocus };
 
-            if (result.OutputFormat == VolumeFormat.Auto)
+            if (result.OutputFormat == VolumeFormat.Default)
             {
                 if (geoOrSensorDiaphFunctions.Contains(effectiveFct))
                 {
@@ -871,25 +872,25 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
                 }
                 else
                 {
-                    result.OutputFormat = VolumeFormat.Int12;
+                    result.OutputFormat = VolumeFormat.BitDepth_12;
                 }
             }
 
             // Auto is replaced by concrete modes, so NeedsMAR and NeedsCBAR on a resolved output
             // no longer depend on ProgramType. Example: a 17x13 scan that is not a geo or
             // rot-adjust function resolves to MAR_Always plus CBAR_Always.
-            if (result.ArtefactReductionMode.Contains(ArtefactReductionMode.Auto))
+            if (result.ArtefactReductionMode.Contains(ArtefactReductionMode.Default))
             {
                 // Clear mutates the list that the caller passed in, because VolumeInformation is
                 // copied by value but its ArtefactReductionMode list is shared with the input.
                 result.ArtefactReductionMode.Clear();
                 if (!geoOrSensorDiaphFunctions.Contains(effectiveFct) && !rotAdjustFunctions.Contains(effectiveFct))
                 {
-                    result.ArtefactReductionMode.Add(ArtefactReductionMode.MAR_Always);
+                    result.ArtefactReductionMode.Add(ArtefactReductionMode.MAR);
                 }
-                if (recordingBegin.Position.VolumeArea == P2K_EO_FCTID_TYPE.P2K_EO_FCTID_VOL_AREA_17X13)
+                if (recordingBegin.Position.VolumeArea == P2K_EO_FCTID_TYPE.P2K_EO_FCTID_3D_AREA_17X13)
                 {
-                    result.ArtefactReductionMode.Add(ArtefactReductionMode.CBAR_Always);
+                    result.ArtefactReductionMode.Add(ArtefactReductionMode.CBAR);
                 }
                 // An empty list is replaced by Off, so a resolved output always names at least one
                 // mode.
@@ -904,7 +905,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             // used only to obtain the volume size.
             if (geoOnlyFunctions.Contains(effectiveFct) && !result.SliceDefinitions.Any())
             {
-                var rcuParam = new FBPRCUParameter(FBPRCUType.Cuda, recordingBegin.Position.VolumeArea, recordingBegin.Image.ResolutionMode, recordingBegin.Position.JawRegion, false);
+                var rcuParam = new FBPRCUParameter(FBPRCUType.GPU_AMP, recordingBegin.Position.VolumeArea, recordingBegin.Image.ResolutionMode, recordingBegin.Position.JawRegion, false);
                 result.SliceDefinitions.Add(new SliceDefinition {SliceNumber = rcuParam.VolSizeX / 2, SliceOrientation = VolumeSliceOrientation.Sagittal});
             }
 
@@ -916,7 +917,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
                 // This tests input rather than result on purpose: by this point
                 // result.OutputFormat is never Auto, having been resolved at the top of the
                 // method.
-                if (input.OutputFormat == VolumeFormat.Auto)
+                if (input.OutputFormat == VolumeFormat.Default)
                 {
                     result.OutputFormat = VolumeFormat.ReconImageOnly;
                 }
@@ -963,8 +964,8 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
                     {
                         var roVolOutput = new VolumeInformation
                         {
-                            OutputFormat = VolumeFormat.Auto,
-                            ArtefactReductionMode = new List<ArtefactReductionMode> {ArtefactReductionMode.Auto},
+                            OutputFormat = VolumeFormat.Default,
+                            ArtefactReductionMode = new List<ArtefactReductionMode> {ArtefactReductionMode.Default},
                             Rotate45 = true,
                             BaseName = "Rotate",
                         };
@@ -974,8 +975,8 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
 
                 var volOutput = new VolumeInformation
                 {
-                    OutputFormat = VolumeFormat.Auto,
-                    ArtefactReductionMode = new List<ArtefactReductionMode> { ArtefactReductionMode.Auto},
+                    OutputFormat = VolumeFormat.Default,
+                    ArtefactReductionMode = new List<ArtefactReductionMode> { ArtefactReductionMode.Default},
                     Rotate45 = false,
                 };
                 volumeOutput.Add(ResolveDefaultVolumeOutput(volOutput, recordingBegin));

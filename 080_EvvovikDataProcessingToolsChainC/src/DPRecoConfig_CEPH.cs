@@ -7,6 +7,7 @@ using Evvovik.DataProcessing.Base.Interfaces;
 using Evvovik.DataProcessing.Plugins.NGPrePro;
 using Evvovik.DataProcessing.Plugins.OmegaPostFilter;
 using Evvovik.DataProcessing.Tools.ChainConfig;
+using Evvovik.DataProcessing.Tools.ChainConfigInterfaces;
 
 namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
 {
@@ -59,11 +60,11 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
         {
             // TIFF export is the fallback; only ZOOM and PA switch the preprocessing output to a
             // volume type.
-            DataObjectResultType preProOutType = DataObjectResultType.TiffPlainExportFormat;
+            DataObjectResultType preProOutType = DataObjectResultType.TIF_IMAGE;
             switch (ProgramType)
             {
                 case ProgramType.ZOOM:
-                    preProOutType = DataObjectResultType.Volume;
+                    preProOutType = DataObjectResultType.VOLUME_COMPLETE;
                     break;
                 case ProgramType.PA:
                     preProOutType = DataObjectResultType.Volume32Bit;
@@ -111,13 +112,13 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             else
             {
                 DataObjectResultType outType = DataObjectResultType.Volume32Bit;
-                OmegaPostFilterParameter.OmegaParamType paramType = OmegaPostFilterParameter.OmegaParamType.OmegaSampleMode;
+                OmegaPostFilterParameter.OmegaParamType paramType = OmegaPostFilterParameter.OmegaParamType.CEPH;
                 // LinearPan gets 2D output and pan parameters; every other non-LinearSample mode
                 // gets 3D 32-bit output with sample parameters.
                 if (tdiOutputInfo.OmegaMode == OmegaMode.LinearPan)
                 {
                     outType = DataObjectResultType.Volume2D32Bit;
-                    paramType = OmegaPostFilterParameter.OmegaParamType.OmegaPanMode;
+                    paramType = OmegaPostFilterParameter.OmegaParamType.CEPH_APKP;
                 }
 
                 var omegaPostProParams = new OmegaPostFilterParameter(paramType);
@@ -174,10 +175,10 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
         {
             var progType = ConfigCreatorCommon.IdentifyProgram(recordingBegin.Image);
             var ret = input;
-            if (ret.OmegaMode == OmegaMode.Undefined)
+            if (ret.OmegaMode == OmegaMode.Default)
                 ret.OmegaMode = ResolveDefaultOmega(progType);
 
-            if (ret.CreateDICOM == DicomMode.undefined)
+            if (ret.CreateDICOM == DicomMode.Default)
                 ret.CreateDICOM = DicomMode.DicomPixel_16_ByteFmt;
 
             return ret;
@@ -197,7 +198,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             {
                 // With no configured outputs a single default-initialised entry is resolved, so
                 // the result always holds at least one output.
-                ret.Add(ResolveDefaultTdiOutput(default, recordingBegin));
+                ret.Add(ResolveDefaultTdiOutput(default(TdiInformation), recordingBegin));
             }
             return ret;
         }

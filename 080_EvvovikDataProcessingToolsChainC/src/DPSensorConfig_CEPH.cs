@@ -6,6 +6,7 @@ using Evvovik.DataProcessing.Base.Definitions;
 using Evvovik.DataProcessing.Base.Interfaces;
 using Evvovik.DataProcessing.Plugins.CephImageBuilder;
 using Evvovik.DataProcessing.Tools.ChainConfig;
+using Evvovik.DataProcessing.Tools.ChainConfigInterfaces;
 
 namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
 {
@@ -41,14 +42,14 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             // "darkOut" and "xrayOut" branches under the no-op root.
             if (DpConfig.ProjectionOutput != null)
             {
-                if (DpConfig.ProjectionOutput.Any(projInfo => projInfo.FrameType == FrameType.Dark))
+                if (DpConfig.ProjectionOutput.Any(projInfo => projInfo.FrameType == FrameType.FT_DARK))
                 {
-                    ret = ret.AppendLeafs(ConfigCreatorCommon.CreateProjectionOutputs("darkOut", DpConfig.ProjectionOutput.Where(projInfo => projInfo.FrameType == FrameType.Dark)));
+                    ret = ret.AppendLeafs(ConfigCreatorCommon.CreateProjectionOutputs("darkOut", DpConfig.ProjectionOutput.Where(projInfo => projInfo.FrameType == FrameType.FT_DARK)));
                 }
 
-                if (DpConfig.ProjectionOutput.Any(projInfo => projInfo.FrameType == FrameType.Xray))
+                if (DpConfig.ProjectionOutput.Any(projInfo => projInfo.FrameType == FrameType.FT_XRAY))
                 {
-                    ret = ret.AppendLeafs(ConfigCreatorCommon.CreateProjectionOutputs("xrayOut", DpConfig.ProjectionOutput.Where(projInfo => projInfo.FrameType == FrameType.Xray)));
+                    ret = ret.AppendLeafs(ConfigCreatorCommon.CreateProjectionOutputs("xrayOut", DpConfig.ProjectionOutput.Where(projInfo => projInfo.FrameType == FrameType.FT_XRAY)));
                 }
             }
 

@@ -15,6 +15,7 @@ using Evvovik.DataProcessing.Plugins.LUTFilter;
 using Evvovik.DataProcessing.Plugins.ShiftAndAdd2DRCU;
 using Evvovik.DataProcessing.Plugins.Utilities;
 using Evvovik.DataProcessing.Tools.ChainConfig;
+using Evvovik.DataProcessing.Tools.ChainConfigInterfaces;
 
 namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
 {
@@ -40,9 +41,9 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
 
             // Dark projections are tapped off right after track data, before any correction, so
             // they are written uncorrected.
-            if (DpConfig.ProjectionOutput != null && DpConfig.ProjectionOutput.Any(projInfo => projInfo.FrameType == FrameType.Dark))
+            if (DpConfig.ProjectionOutput != null && DpConfig.ProjectionOutput.Any(projInfo => projInfo.FrameType == FrameType.FT_DARK))
             {
-                ret = ret.AppendLeafs(ConfigCreatorCommon.CreateProjectionOutputs("darkOut", DpConfig.ProjectionOutput.Where(projInfo => projInfo.FrameType == FrameType.Dark)));
+                ret = ret.AppendLeafs(ConfigCreatorCommon.CreateProjectionOutputs("darkOut", DpConfig.ProjectionOutput.Where(projInfo => projInfo.FrameType == FrameType.FT_DARK)));
             }
             var programType = ConfigCreatorCommon.IdentifyProgram(RecordingBegin.Image);
 
@@ -77,9 +78,9 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
 
             // X-ray projections are attached after the corrections have been appended, so for
             // non-PA programs they are written corrected.
-            if (DpConfig.ProjectionOutput != null && DpConfig.ProjectionOutput.Any(projInfo => projInfo.FrameType == FrameType.Xray))
+            if (DpConfig.ProjectionOutput != null && DpConfig.ProjectionOutput.Any(projInfo => projInfo.FrameType == FrameType.FT_XRAY))
             {
-                ret = ret.AppendLeafs(ConfigCreatorCommon.CreateProjectionOutputs("xrayOut", DpConfig.ProjectionOutput.Where(projInfo => projInfo.FrameType == FrameType.Xray)));
+                ret = ret.AppendLeafs(ConfigCreatorCommon.CreateProjectionOutputs("xrayOut", DpConfig.ProjectionOutput.Where(projInfo => projInfo.FrameType == FrameType.FT_XRAY)));
             }
 
             // The image filter is always the last appended step, PA included.
@@ -96,17 +97,17 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             if (RecordingBegin.Image.ProgramNr == ProgramList.DEH_CALIBRATION_AquilRSMAIN)
             {
                 IChainBlock xraySinkBlock = new ChainBlock(ConfigCreatorCommon.CreateComponentConfig<ShiftAndAdd2DRCUParameter, Plugins.ShiftAndAdd2DRCU.ShiftAndAdd2DRCU>("ShiftNAdd", ShiftAndAdd2DRCUParameter.CreatePANCalibrationConfiguration()));
-                xraySinkBlock = xraySinkBlock.Append(ConfigCreatorCommon.CreateComponentConfig<ImageFilterCorrectorParameter, Plugins.ImageFilterCorrector.ImageFilterCorrector>("SaltPepper", new ImageFilterCorrectorParameter(ImageFilterCorrectorParameter.OperationSet.DoubleMedianFilter)));
+                xraySinkBlock = xraySinkBlock.Append(ConfigCreatorCommon.CreateComponentConfig<ImageFilterCorrectorParameter, Plugins.ImageFilterCorrector.ImageFilterCorrector>("SaltPepper", new ImageFilterCorrectorParameter(ImageFilterCorrectorParameter.OperationSet.SALTPEPPER)));
                 xraySinkBlock = xraySinkBlock.Append(ConfigCreatorCommon.CreateNormalizingLUT("", VolumeFormat.ThirtyTwoBit, false, false));
                 var progType = ConfigCreatorCommon.IdentifyProgram(RecordingBegin.Image);
                 xraySinkBlock = xraySinkBlock.Append(ConfigCreatorCommon.CreateAjatGapCorrector("", progType));
 
                 var combineParams = ImageCombineParameter.CreateDCSCalibrationParameter();
                 xraySinkBlock = xraySinkBlock.Append(ConfigCreatorCommon.CreateComponentConfig<ImageCombineParameter, Plugins.ImageCombine.ImageCombine>("combine", combineParams));
-                xraySinkBlock = xraySinkBlock.Append(ConfigCreatorCommon.CreateTiffWriterBlock("", DataObjectResultType.Volume, null));
+                xraySinkBlock = xraySinkBlock.Append(ConfigCreatorCommon.CreateTiffWriterBlock("", DataObjectResultType.VOLUME_COMPLETE, null));
                 steps.Add(xraySinkBlock);
             }
-            else if (DpConfig.CorrOutputMode == CorrOutputMode.RawCorrections)
+            else if (DpConfig.CorrOutputMode == CorrOutputMode.CorrectedRawData)
             {
                 // Corrected raw data is written only outside calibration and only when
                 // CorrOutputMode is RawCorrections; otherwise the list stays empty.
@@ -135,7 +136,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             IChainBlock calibrationExtractor = new ChainBlock(ConfigCreatorCommon.CreateComponentConfig<AjatCalibrationExtractorParameter, AjatCalibrationExtractor>("dcsCalibrationExtractor", new AjatCalibrationExtractorParameter()));
 
             // After CalibrationExtractor, resulting Projection Size is Cropped
-            GateParameter imgContainerGateParameter = new GateParameter(GateParameter.GateType.ImgContainerCrop);
+            GateParameter imgContainerGateParameter = new GateParameter(GateParameter.GateType.FLOATIMAGE_GATE);
             IChainBlock imgContainerGate = new ChainBlock(ConfigCreatorCommon.CreateComponentConfig<GateParameter, Gate>("imgContainerGate", imgContainerGateParameter));
             var lutFilter = ConfigCreatorCommon.CreateComponentConfig<LUTFilterParameter, LUTCorrector>("calibLut", new LUTFilterParameter());
             imgContainerGate = imgContainerGate.Append(lutFilter);
@@ -144,9 +145,9 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             imgContainerGate = imgContainerGate.Append(fileDataSink);
 
             // And Proposed Calib File
-            GateParameter calibGateParameter = new GateParameter(GateParameter.GateType.CalibrationOutputUncropped);
+            GateParameter calibGateParameter = new GateParameter(GateParameter.GateType.AJATCALIB_GATE);
             IChainBlock calibGate = new ChainBlock(ConfigCreatorCommon.CreateComponentConfig<GateParameter, Gate>("calibGate", calibGateParameter));
-            calibGate = calibGate.Append(ConfigCreatorCommon.CreateCalibrationFileDataSink("calib", CALIB_MAIN_TYPE.DCS_CALIBRATION, CALIB_SUB_TYPE.AJAT_PROP));
+            calibGate = calibGate.Append(ConfigCreatorCommon.CreateCalibrationFileDataSink("calib", CALIB_MAIN_TYPE.CALIB_2D_DCS, CALIB_SUB_TYPE.AJAT_PROP));
 
             return calibrationExtractor.AppendLeafs(new[] { imgContainerGate, calibGate }, true);
         }

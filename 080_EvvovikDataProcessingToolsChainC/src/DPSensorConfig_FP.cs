@@ -4,6 +4,7 @@ using System.Linq;
 using Evvovik.Acquisition.Common.Defines.DataProcessing;
 using Evvovik.Acquisition.Common.Defines;
 using Evvovik.DataProcessing.Tools.ChainConfig;
+using Evvovik.DataProcessing.Tools.ChainConfigInterfaces;
 using Evvovik.DataProcessing.Plugins.ImageFilterCorrector;
 using Evvovik.DataProcessing.Plugins.LUTFilter;
 using Evvovik.DataProcessing.Plugins.TrackDataAppender;
@@ -39,7 +40,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             // number.
             P2K_EO_FCTID_TYPE programNrOrPresel = recordingBegin.Image.ProgramNr.IsGeneric() ? recordingBegin.Image.PreselProgramNr : recordingBegin.Image.ProgramNr;
             // 3D Chains are calculated as normal chains not as calibration
-            MainType = (((recordingBegin.Image.RecordingKind == RecordingKind.RECKIND_FF_3D)) || Is3DProgram(programNrOrPresel) ) ? CALIB_MAIN_TYPE.CALIB_MAIN_TYPE_3DFF : CALIB_MAIN_TYPE.CALIB_MAIN_TYPE_2DFF;
+            MainType = (((recordingBegin.Image.RecordingKind == P2K_EO_FCTID_TYPE.P2K_EO_FCTID_RECORD_KIND_OP_VOLUME)) || Is3DProgram(programNrOrPresel) ) ? CALIB_MAIN_TYPE.CALIB_3D : CALIB_MAIN_TYPE.CALIB_2D_FP;
         }
 
         public DataProcessingConfiguration DpConfig { get; }
@@ -78,11 +79,11 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
                     case ProgramType.Ceph:
                         ProjectionInformation projInfoImage = new ProjectionInformation()
                         {
-                            FrameType = FrameType.XrayFrame,
+                            FrameType = FrameType.FT_XRAY,
                             Index = (programNrOrPresel == P2K_EO_FCTID_TYPE.EO_FCT_PAN_SCOUTAXIAL_3DDP) ? 72 : 0,
                         };
-                        var blocks = ConfigCreatorCommon.CreateProjectionGateBlocks("display", projInfoImage);
-                        var displayIfc = new ImageFilterCorrectorParameter(ImageFilterCorrectorParameter.OperationSet.Empty);
+                        var blocks = ConfigCreatorCommon.CreateProjectionGateBlocks("display", new[] { projInfoImage });
+                        var displayIfc = new ImageFilterCorrectorParameter();
                         var displayIfcBlock = new ChainBlock(ConfigCreatorCommon.CreateComponentConfig<ImageFilterCorrectorParameter, ImageFilterCorrector>("DisplayIFC", displayIfc), false);
                         var blockDisplayIfc = blocks[0].Append(displayIfcBlock);
                         blockDisplayIfc = blockDisplayIfc.Append(ConfigCreatorCommon.Create16BitNormalizingLUTWithOutput("display", DataObjectResultType.ObjResTypeImage));
@@ -91,7 +92,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
                         {
                             // The GBP gate passes X-ray frames with indices 0 to 9, so only the
                             // first ten frames are written as TIFF.
-                            var gate1 = ConfigCreatorCommon.CreateTypeIndexGateBlock("GBP", FrameType.XrayFrame, "0", "1", "2", "3", "4", "5", "6", "7", "8", "9");
+                            var gate1 = ConfigCreatorCommon.CreateTypeIndexGateBlock("GBP", FrameType.FT_XRAY, "0", "1", "2", "3", "4", "5", "6", "7", "8", "9");
                             var tiffWriter = ConfigCreatorCommon.CreateTiffWriterBlock("GBP", DataObjectResultType.ObjResTypeImageResult);
                             destinations.Add(gate1.Append(tiffWriter));
                         }
@@ -100,7 +101,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
                             // The flat-field rectangle is turned off only for the two pan sensor
                             // adjust programs.
                             var ffRect = !(programNrOrPresel == P2K_EO_FCTID_TYPE.EO_FCT_PAN_SENSORADJUST || programNrOrPresel == P2K_EO_FCTID_TYPE.EO_FCT_PAN_SENSORADJUST_003);
-                            destinations.Add(ConfigCreatorCommon.Create16BitNormalizingLUTWithOutput("", DataObjectResultType.ObjResTypeImage, addForSim: true, ffRect));
+                            destinations.Add(ConfigCreatorCommon.Create16BitNormalizingLUTWithOutput("", DataObjectResultType.ObjResTypeImage, storeMinMax: true, ffRect));
                         
                         break;
                 }
@@ -110,7 +111,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             // the adjust branch above added nothing.
             if (DpConfig.CorrOutputMode == CorrOutputMode.SIM)
             {
-                destinations.Add(ConfigCreatorCommon.CreateSimWriterCorrectedRawData(""));
+                destinations.Add(ConfigCreatorCommon.CreateSimWriterCorrectedRawData("", 1024));
             }
             return destinations;
         }
@@ -136,11 +137,11 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
                     {
                         // 2x2 average binning selects the reduced blemish table; every other
                         // binning uses the standard one.
-                        var blemishType = ((RecordingBegin.Image.PixelBinning == PixelBinning.PIXBIN_2X2_AVERAGE)) ?
+                        var blemishType = ((RecordingBegin.Image.PixelBinning == P2K_EO_FCTID_TYPE.P2K_EO_FCTID_BINNING_2X2)) ?
                         CALIB_SUB_TYPE.CALIB_SUB_TYPE_FF3D_RED : CALIB_SUB_TYPE.CALIB_SUB_TYPE_FF3D_STD;
                         var gateIndex = ConfigCreatorCommon.CreateIndexGateBlock("", "50");
                         var blemishCorrection = CreateBlemishCorrectionBlock("", MainType, blemishType);
-                        var imageFilter = new ImageFilterCorrectorParameter(ImageFilterCorrectorParameter.OperationSet.Empty);
+                        var imageFilter = new ImageFilterCorrectorParameter();
                         var imageFilterBlock = new ChainBlock(ConfigCreatorCommon.CreateComponentConfig<ImageFilterCorrectorParameter, ImageFilterCorrector>("projImageFilterCorrector", imageFilter), false);
                         return gateIndex.Append(blemishCorrection).Append(imageFilterBlock);
                     }
@@ -182,7 +183,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
         private List<IChainBlock> CreateBlemishStorage()
         {
             List<IChainBlock> blemishStorage = new List<IChainBlock>();
-            CALIB_SUB_TYPE blemishType = ((RecordingBegin.Image.PixelBinning == PixelBinning.PIXBIN_2X2_AVERAGE)) ?
+            CALIB_SUB_TYPE blemishType = ((RecordingBegin.Image.PixelBinning == P2K_EO_FCTID_TYPE.P2K_EO_FCTID_BINNING_2X2)) ?
             CALIB_SUB_TYPE.CALIB_SUB_TYPE_FF3D_RED : CALIB_SUB_TYPE.CALIB_SUB_TYPE_FF3D_STD;
             ProgramType programType = ConfigCreatorCommon.IdentifyProgram(RecordingBegin.Image);
             // Extraction is relaxed for non-diagnostic programs. Since this method is only called
@@ -192,16 +193,16 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             blemMapExtra = blemMapExtra.Append(blemMapFile);
             // These frames go to the TIFF writer: diagnostic frame 40 and X-ray frames 15 and 100.
             var projInfos = new List<ProjectionInformation>() {
-                new ProjectionInformation() { FrameType = FrameType.DiagnosticFrame, Index = 40 },
-                new ProjectionInformation() { FrameType = FrameType.XrayFrame, Index = 15 },
-                new ProjectionInformation() { FrameType = FrameType.XrayFrame, Index = 100 }
+                new ProjectionInformation() { FrameType = FrameType.FT_DARK, Index = 40 },
+                new ProjectionInformation() { FrameType = FrameType.FT_XRAY, Index = 15 },
+                new ProjectionInformation() { FrameType = FrameType.FT_XRAY, Index = 100 }
             }; //Temporary export of some frames for debugging
             var filterArray = ConfigCreatorCommon.CreateProjectionGateBlocks("", projInfos.ToArray());
             var blemishTiffWriter = ConfigCreatorCommon.CreateTiffWriterBlock("", DataObjectResultType.ObjResTypeImage);
             var blocksForBranching = ConfigCreatorCommon.CreateNoOpBlock();
             // The empty block splits the stream so each projection gate feeds the TIFF writer,
             // while blemish extraction is added as a separate destination.
-            blemishStorage.Add(blocksForBranching.DiamondAppend(blemishTiffWriter, false, arguments: filterArray));
+            blemishStorage.Add(blocksForBranching.DiamondAppend(blemishTiffWriter, false, additionalBlocks: filterArray));
             blemishStorage.Add(blemMapExtra);
             return blemishStorage;
         }
@@ -211,9 +212,9 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             // The blemish correction before the LUT uses the 3D subtype, while the calibration
             // file is stored with the 2D subtype. Both still follow the binning rule, reduced for
             // 2x2 average.
-            CALIB_SUB_TYPE blemishTypePre = ((RecordingBegin.Image.PixelBinning == PixelBinning.PIXBIN_2X2_AVERAGE)) ?
+            CALIB_SUB_TYPE blemishTypePre = ((RecordingBegin.Image.PixelBinning == P2K_EO_FCTID_TYPE.P2K_EO_FCTID_BINNING_2X2)) ?
                 CALIB_SUB_TYPE.CALIB_SUB_TYPE_FF3D_RED : CALIB_SUB_TYPE.CALIB_SUB_TYPE_FF3D_STD;
-            CALIB_SUB_TYPE blemishTypeFinal = ((RecordingBegin.Image.PixelBinning == PixelBinning.PIXBIN_2X2_AVERAGE)) ?
+            CALIB_SUB_TYPE blemishTypeFinal = ((RecordingBegin.Image.PixelBinning == P2K_EO_FCTID_TYPE.P2K_EO_FCTID_BINNING_2X2)) ?
                 CALIB_SUB_TYPE.CALIB_SUB_TYPE_FF2D_RED : CALIB_SUB_TYPE.CALIB_SUB_TYPE_FF2D_STD;
 
             List<IChainBlock> calibrationStorage = new List<IChainBlock>();
@@ -222,7 +223,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             var storeShadingCoeffsFile = ConfigCreatorCommon.CreateCalibrationFileDataSink("",MainType, blemishTypeFinal);
             calibrationStorage.Add(storeShadingCoeffsFile);
 
-            var progLut = LUTFilterParameter.Create16BitNormalize(false);
+            var progLut = LUTFilterParameter.Create16BitNormalize(false, false);
             var progLutBlock = new ChainBlock(ConfigCreatorCommon.CreateComponentConfig<LUTFilterParameter, LUTCorrector>("LUT", progLut), false);
 
             var blemMap = CreateBlemishCorrectionBlock("",MainType, blemishTypePre);
@@ -232,7 +233,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             // Blemish correction runs before the 16-bit normalizing LUT, and both the TIFF writer
             // and the image container take the LUT output.
             var blocks = progLutBlock.Prepend(blemMap);
-            blocks = blocks.AppendLeafs(new IChainBlock[] { blemMapTiffWriter, blemMapOut }, addForSim: true);
+            blocks = blocks.AppendLeafs(new IChainBlock[] { blemMapTiffWriter, blemMapOut }, makeLeaf: true);
             calibrationStorage.Add(blocks);
 
             return calibrationStorage;
@@ -256,15 +257,15 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             var scadingExtraction = new ChainBlock(ConfigCreatorCommon.CreateComponentConfig<ShadingExtractorParameter, ShadingExtractor>("ShadingExtractor", shadExtraParams), false);
             if (DpConfig.CorrOutputMode == CorrOutputMode.SIM)
             {
-                IChainBlock simWriter = ConfigCreatorCommon.CreateSimWriterCorrectedRawData("Input");
+                IChainBlock simWriter = ConfigCreatorCommon.CreateSimWriterCorrectedRawData("Input", 300);
                 // Dark current correction, blemish extraction and the optional SIM writer are the
                 // diamond's arguments, and shading extraction is its target; the two calls differ
                 // only in the SIM writer.
-                frame = frame.DiamondAppend(scadingExtraction, addForSim: false, dcCorr, blemishExtraction, simWriter);
+                frame = frame.DiamondAppend(scadingExtraction, withShortCut: false, dcCorr, blemishExtraction, simWriter);
             }
             else
             {
-                frame = frame.DiamondAppend(scadingExtraction, addForSim: false, dcCorr, blemishExtraction);
+                frame = frame.DiamondAppend(scadingExtraction, withShortCut: false, dcCorr, blemishExtraction);
             }
 
             return frame;
@@ -272,7 +273,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
 
         private IChainBlock CreateDefaultChain(ProgramType programType)
         {
-            CALIB_SUB_TYPE blemishType = ((RecordingBegin.Image.PixelBinning == PixelBinning.PIXBIN_2X2_AVERAGE)) ?
+            CALIB_SUB_TYPE blemishType = ((RecordingBegin.Image.PixelBinning == P2K_EO_FCTID_TYPE.P2K_EO_FCTID_BINNING_2X2)) ?
                 CALIB_SUB_TYPE.CALIB_SUB_TYPE_FF3D_RED : CALIB_SUB_TYPE.CALIB_SUB_TYPE_FF3D_STD;
             var frame = ConfigCreatorCommon.CreateTrackDataBlock(RecordingBegin);
 
@@ -280,7 +281,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
 
             // Diaphragm correction applies only to 3D recordings of Bisection or BiteWing
             // programs; shading correction applies to those programs in both 2D and 3D.
-            bool withDiaCorr = (MainType == CALIB_MAIN_TYPE.CALIB_MAIN_TYPE_3DFF) && (programType == ProgramType.Bisection || programType == ProgramType.BiteWing);
+            bool withDiaCorr = (MainType == CALIB_MAIN_TYPE.CALIB_3D) && (programType == ProgramType.Bisection || programType == ProgramType.BiteWing);
 
             // BW+ counts as set when either the actual or the preselected program number matches,
             // unlike the IsGeneric choice used elsewhere.
@@ -290,17 +291,17 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             //additional correction for PA projections, if PA projections should be exported.
             if ((DpConfig.ProjectionOutput != null))
             {
-                if (DpConfig.ProjectionOutput.Any(projInfo => projInfo.FrameType == FrameType.DiagnosticFrame))
+                if (DpConfig.ProjectionOutput.Any(projInfo => projInfo.FrameType == FrameType.FT_DARK))
                 {
-                    frame.AppendLeafs(ConfigCreatorCommon.CreateProjectionOutputs("darkOut", DpConfig.ProjectionOutput.Where(projInfo=>projInfo.FrameType == FrameType.DiagnosticFrame)), addForSim: false);
+                    frame.AppendLeafs(ConfigCreatorCommon.CreateProjectionOutputs("darkOut", DpConfig.ProjectionOutput.Where(projInfo=>projInfo.FrameType == FrameType.FT_DARK)), makeLeaf: false);
                 }
-                if (DpConfig.ProjectionOutput.Any(projInfo => projInfo.FrameType == FrameType.XrayFrame))
+                if (DpConfig.ProjectionOutput.Any(projInfo => projInfo.FrameType == FrameType.FT_XRAY))
                 {
                     // This second chain for X-ray projection export has no diaphragm or shading
                     // correction and no BW+ handling, so exported frames see fewer corrections
                     // than the main chain.
                     var firstCorrBlockPA = CreateCorrectionBlock("additional", MainType, blemishType, false, false);
-                    var projectionOutputPA = ConfigCreatorCommon.CreateProjectionOutputs("xrayOut", DpConfig.ProjectionOutput.Where(projInfo => projInfo.FrameType == FrameType.XrayFrame));
+                    var projectionOutputPA = ConfigCreatorCommon.CreateProjectionOutputs("xrayOut", DpConfig.ProjectionOutput.Where(projInfo => projInfo.FrameType == FrameType.FT_XRAY));
                     firstCorrBlockPA = firstCorrBlockPA.AppendLeafs(projectionOutputPA, true);
                     frame.AppendLeafs(new IChainBlock[] { firstCorrBlockPA }, false);
                 }
@@ -332,7 +333,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
 
         private IChainBlock CreateBlemishExtractionBlock(string prefix, CALIB_MAIN_TYPE mainType, bool relaxed)
         {
-            CALIB_SUB_TYPE blemishType = ((RecordingBegin.Image.PixelBinning == PixelBinning.PIXBIN_2X2_AVERAGE)) ?
+            CALIB_SUB_TYPE blemishType = ((RecordingBegin.Image.PixelBinning == P2K_EO_FCTID_TYPE.P2K_EO_FCTID_BINNING_2X2)) ?
                 CALIB_SUB_TYPE.CALIB_SUB_TYPE_FF3D_RED : CALIB_SUB_TYPE.CALIB_SUB_TYPE_FF3D_STD;
             var blemRawParamsRelaxed = new BlemishExtractorParameter(mainType, blemishType, relaxed);
             // Only diagnostic programs log extractor statistics.
@@ -385,7 +386,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
 
             // Only 3D flat-panel chains get the image filter, after blemish correction; 2D chains
             // end at the blemish step unless BW+ adds the diaphragm step.
-            if (mainType == CALIB_MAIN_TYPE.CALIB_MAIN_TYPE_3DFF)
+            if (mainType == CALIB_MAIN_TYPE.CALIB_3D)
             {
                 corrBlock = corrBlock.Append(ConfigCreatorCommon.CreateImageFilterBlock(prefix, RecordingBegin));
             }

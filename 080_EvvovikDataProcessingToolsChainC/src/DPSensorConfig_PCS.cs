@@ -10,6 +10,7 @@ using Evvovik.DataProcessing.Plugins.SPCSFrameCorrections;
 using Evvovik.DataProcessing.Plugins.SPCSFrameCorrections.Wrappers;
 using Evvovik.DataProcessing.Plugins.SPCSReorderComponent;
 using Evvovik.DataProcessing.Tools.ChainConfig;
+using Evvovik.DataProcessing.Tools.ChainConfigInterfaces;
 using System.Collections.Generic;
 using System.Linq;
 using System;
@@ -51,9 +52,9 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             {
                 // Dark frames are branched off before any correction, so this output sees them as
                 // they come from the track data block.
-                if (DpConfig.ProjectionOutput.Any(projInfo => projInfo.FrameType == FrameType.DarkFrame))
+                if (DpConfig.ProjectionOutput.Any(projInfo => projInfo.FrameType == FrameType.FT_DARK))
                 {
-                    root = root.AppendLeafs(ConfigCreatorCommon.CreateProjectionOutputs("darkOut", DpConfig.ProjectionOutput.Where(projInfo => projInfo.FrameType == FrameType.DarkFrame)), false);
+                    root = root.AppendLeafs(ConfigCreatorCommon.CreateProjectionOutputs("darkOut", DpConfig.ProjectionOutput.Where(projInfo => projInfo.FrameType == FrameType.FT_DARK)), false);
                 }
             }
 
@@ -77,9 +78,9 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             {
                 // This output sits after the corrections and blemish step, so "raw" X-ray frames
                 // here are already corrected.
-                if (DpConfig.ProjectionOutput.Any(projInfo => projInfo.FrameType == FrameType.XrayFrame))
+                if (DpConfig.ProjectionOutput.Any(projInfo => projInfo.FrameType == FrameType.FT_XRAY))
                 {
-                    root = root.AppendLeafs(ConfigCreatorCommon.CreateProjectionOutputs("xrayOut", DpConfig.ProjectionOutput.Where(projInfo => projInfo.FrameType == FrameType.XrayFrame)), false);
+                    root = root.AppendLeafs(ConfigCreatorCommon.CreateProjectionOutputs("xrayOut", DpConfig.ProjectionOutput.Where(projInfo => projInfo.FrameType == FrameType.FT_XRAY)), false);
                 }
             }
 
@@ -152,9 +153,9 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             // Optional Output for dark images.
             if (DpConfig.ProjectionOutput != null)
             {
-                if (DpConfig.ProjectionOutput.Any(projInfo => projInfo.FrameType == FrameType.DarkFrame))
+                if (DpConfig.ProjectionOutput.Any(projInfo => projInfo.FrameType == FrameType.FT_DARK))
                 {
-                    root = root.AppendLeafs(ConfigCreatorCommon.CreateProjectionOutputs("darkOut", DpConfig.ProjectionOutput.Where(projInfo => projInfo.FrameType == FrameType.DarkFrame)), false);
+                    root = root.AppendLeafs(ConfigCreatorCommon.CreateProjectionOutputs("darkOut", DpConfig.ProjectionOutput.Where(projInfo => projInfo.FrameType == FrameType.FT_DARK)), false);
                 }
             }
 

@@ -689,6 +689,9 @@ namespace Evvovik.Acquisition.Common.Defines
         P2K_ID_PANO_SENSOR_FW = (0x01001081),
         P2K_ID_PANO_SENSOR_SPSC_W = (0x01001082),
 
+        /* named by part 136 (AjatFrameCorrectorParameter): recording kind of the basic calibration */
+        EVVOVIK_GRABLIB_RECORDING_MODE_BASIC_CALIBRATION = (0x01001083),
+
         P2K_EO_FCTID_ATTRIBUTE_LAST = (0x01FFFFFF),
 
         /* exposure object valueparameter */

@@ -1,4 +1,5 @@
 using Evvovik.Acquisition.Common.Defines;
+using Evvovik.Acquisition.Common.Defines.DataProcessing;
 using Evvovik.DataProcessing.DPManagerService;
 using Evvovik.DataProcessing.Tools.CommonUtils;
 using System;
@@ -24,12 +25,16 @@ namespace DPManagerService.Tests
         /// A ceph recording through the service: the chain creator builds the chain from the recording begin,
         /// the raw frame goes through it and the processed image comes back.
         /// </summary>
-        [Fact(Skip = "needs the chain creator (080 ConfigCreator) built into out/Plugins: enable when /work/brief/080_READY exists")]
+        [Fact]
         public async Task CephRecording_GoesThroughTheChain_AndTheProcessedImageComesBack()
         {
             const int width = 64, height = 48;
             var session = new Session(_service.CreateClient());
-            Assert.Equal(DataProcessingState.Ready, session.Initialize(ServiceFixture.DPConfig()).DPState);
+            // with reconstruction, one TDI output without omega filtering: CephImageBuilder, CephPrePro (NGPrePro),
+            // then the TIFF writer, image container and metadata sinks
+            var config = new DataProcessingConfiguration { ApplyReconstruction = true };
+            config.TdiOutput.Add(new TdiInformation { OmegaMode = OmegaMode.LinearSample });
+            Assert.Equal(DataProcessingState.Ready, session.Initialize(ServiceFixture.DPConfig(config)).DPState);
 
             var begin = new RecordingBeginV2();
             begin.Device.SensorTypeLong = (long)P2K_SENSOR_TYPE.CEPH;
@@ -39,7 +44,7 @@ namespace DPManagerService.Tests
             begin.Image.MA = 1400;
             var end = new RecordingEnd
             {
-                Dose = new RecordingEnd.DoseType(),
+                Dose = new RecordingEnd.DoseType { TerminationStateLong = (long)P2K_TAKE_TERMINATION_STATE.P2K_TERMINATION_OK },
                 Image = new RecordingEnd.ImageSize { NoOfColums = width, NoOfRows = height },
             };
 

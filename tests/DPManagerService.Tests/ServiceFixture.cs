@@ -123,9 +123,9 @@ namespace DPManagerService.Tests
 
         public static Metadata Bearer(string token) => new Metadata { { "Authorization", "Bearer " + token } };
 
-        public static string DPConfig(bool applyReconstruction = false)
+        public static string DPConfig(DataProcessingConfiguration config = null)
         {
-            var config = new DataProcessingConfiguration { ApplyReconstruction = applyReconstruction };
+            config ??= new DataProcessingConfiguration();
             using var writer = new StringWriter();
             new XmlSerializer(typeof(DataProcessingConfiguration)).Serialize(writer, config);
             return writer.ToString();

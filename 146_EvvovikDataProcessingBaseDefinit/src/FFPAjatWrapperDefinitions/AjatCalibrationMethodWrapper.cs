@@ -4,6 +4,7 @@ namespace Evvovik.DataProcessing.Base.Definitions.FFPAjatWrapperDefinitions
     /// Values above 255 sit in the second byte: 257 is 0x101, and 513 and 514 are 0x201 and 0x202.
     /// DUMMY is uint.MaxValue. POINT, IMAGE and TEMPERATURE are flags in the third byte, to be combined.
     /// </summary>
+    [System.Flags]
     public enum AjatCalibrationMethodWrapper : uint
     {
         AJAT_CALIBRATION_METHOD_KVMA = 0u,
