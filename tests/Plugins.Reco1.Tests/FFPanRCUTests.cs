@@ -15,7 +15,7 @@ namespace Plugins.Reco1.Tests
     public class FFPanRCUTests
     {
         // Track blob: 50 cycles, one track part (layout as in DataProcessing.Tools.Tests).
-        private static byte[] TrackBlob()
+        internal static byte[] TrackBlob()
         {
             var ms = new MemoryStream();
             using (var bw = new BinaryWriter(ms))
