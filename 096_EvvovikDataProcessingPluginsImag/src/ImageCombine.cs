@@ -263,7 +263,7 @@ namespace Evvovik.DataProcessing.Plugins.ImageCombine
                     forwardRest = _finishProcessingCalled && _inputImages.Count == 0;
 
                     IImageInfo singleImage;
-                    while (_inputImages.TryDequeue(out singleImage))
+                    while (counter < _params.NoCombine && _inputImages.TryDequeue(out singleImage))
                     {
                         Interlocked.Increment(ref counter);
                         images.Add(singleImage);

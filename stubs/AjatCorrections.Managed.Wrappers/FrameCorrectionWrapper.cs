@@ -1,4 +1,4 @@
-// Stand-in for the absent native AjatCorrections FrameCorrectionWrapper (vendor frame correction library): per-pixel offset and gain correction of the x-ray frames from the calibration blob of AjatCalibrationWrapper.
+// Stand-in for the absent native AjatCorrections FrameCorrectionWrapper (vendor frame correction library): per-pixel offset and gain correction of the x-ray frames from the calibration blob of AjatCalibrationWrapper, stored with the Offset 50 that AjatFrameCorrector marks them with.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,9 +11,13 @@ namespace Evvovik.DataProcessing.Plugins.AjatCorrections.Managed.Wrappers
 {
     public class FrameCorrectionWrapper
     {
+        // AjatFrameCorrector marks every corrected frame with Offset 50: stored value = corrected value + Offset.
+        private const int ValueOffset = 50;
+
         /// <summary>
         /// Offset: the mean of the partial image's dark frames, else the calibration's mean dark frame (first exposure).
-        /// Gain: mean signal / per-pixel signal of the calibration; pixels without signal are blemishes, left at 0.
+        /// Gain: mean signal / per-pixel signal of the calibration; pixels without signal are blemishes, corrected to 0.
+        /// Every pixel is stored as corrected value + ValueOffset (the frame's Offset), so the dark level reads 50.
         /// Every stack of the partial image is dismissed afterwards; the blemish map lists the blemish pixels.
         /// </summary>
         public unsafe BlemishMap Process(PartialImage partialImage, byte[] calibration, AjatFrameCorrectorParameter parameter, FFPAjatWrapperSensorParams sensorParams)
@@ -101,7 +105,7 @@ namespace Evvovik.DataProcessing.Plugins.AjatCorrections.Managed.Wrappers
                     ushort* p = (ushort*)pixels.GetSlicePointer(s);
                     for (int i = 0; i < n; i++)
                     {
-                        double v = signal[i] > 0 ? (p[i] - offset[i]) * mean / signal[i] : 0;
+                        double v = (signal[i] > 0 ? (p[i] - offset[i]) * mean / signal[i] : 0) + ValueOffset;
                         p[i] = (ushort)Math.Max(0, Math.Min(ushort.MaxValue, Math.Round(v)));
                     }
                 }

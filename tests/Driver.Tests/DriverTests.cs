@@ -4,6 +4,8 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using System.Xml.Linq;
+using System.Xml.Serialization;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Evvovik.Acquisition.SidexisDriver;
@@ -62,7 +64,10 @@ namespace Driver.Tests
 
             await CreateWrapper().SetGlobalConfiguration(driverOptions);
 
-            Assert.Equal("<Options><Imaging><AutoRotate>True</AutoRotate></Imaging><Other>1</Other></Options>", service.ConfigXml);
+            Assert.Equal("<Options><Imaging><AutoRotate>true</AutoRotate></Imaging><Other>1</Other></Options>", service.ConfigXml);
+            // a reader of the configuration (XmlSerializer, xs:boolean) takes the value back
+            var autoRotate = XDocument.Parse(service.ConfigXml).Descendants("AutoRotate").Single();
+            Assert.True((bool)new XmlSerializer(typeof(bool), new XmlRootAttribute("AutoRotate")).Deserialize(autoRotate.CreateReader()));
             Assert.Equal("CaptureModules.SidexisDriver.SidexisDriverOptions", service.ConfigTypeIdentifier);
         }
 

@@ -42,15 +42,19 @@ namespace Plugins.Corrections2.Tests
             using var chain = new PluginChain(metaData,
                 ("frame", "Evvovik.DataProcessing.Plugins.AjatFrameCorrector.AjatFrameCorrector", XElement.Parse("<Params><CheckVendorSerialNumber>false</CheckVendorSerialNumber></Params>")),
                 ("sink", "EchoDataSink", null));
-            // dark frame 10, x-ray frame 10 + signal: offset and gain make it flat at the mean signal 200
+            // dark frame 10, x-ray frame 10 + signal: offset and gain make it flat at the mean signal 200; pixel 0 at the
+            // dark level, pixel 1 one below it
             var dark = new AjatProjectionImage<ushort>(W, H, Enumerable.Repeat((ushort)10, W * H).ToArray()) { FrameTypeSi = FRAME_TYPE.FRM_TYPE_PREDARK };
-            var xray = new AjatProjectionImage<ushort>(W, H, Enumerable.Range(0, W * H).Select(i => (ushort)(i % 2 == 0 ? 110 : 310)).ToArray()) { FrameTypeSi = FRAME_TYPE.FRM_TYPE_DCS };
+            var xray = new AjatProjectionImage<ushort>(W, H, Enumerable.Range(0, W * H).Select(i => (ushort)(i == 0 ? 10 : i == 1 ? 9 : i % 2 == 0 ? 110 : 310)).ToArray()) { FrameTypeSi = FRAME_TYPE.FRM_TYPE_DCS };
 
             var results = chain.Run(dark, xray);
 
             Assert.Empty(chain.Errors);
             var stack = Assert.IsAssignableFrom<IImageStack<ushort, IAjatProjectionImage<ushort>>>(Assert.Single(results).DataObject);
-            Assert.All(stack.GetSlice(0).DataView.ToArray(), v => Assert.Equal((ushort)200, v));
+            // stored value = corrected value + the declared Offset 50
+            var data = stack.GetSlice(0).DataView.ToArray();
+            Assert.Equal(new ushort[] { 50, 49 }, data.Take(2));
+            Assert.All(data.Skip(2), v => Assert.Equal((ushort)250, v));
             Assert.Equal((ushort)50, stack.GetSlice(0).Offset);
         }
     }

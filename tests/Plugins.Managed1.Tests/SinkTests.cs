@@ -63,6 +63,18 @@ namespace Plugins.Managed1.Tests
         }
 
         [Fact]
+        public void ImageCombine_CombinesAtMostNoCombineImagesPerGroup()
+        {
+            using var chain = new PluginChain(("combine", "ImageCombine", CombineParams()), ("sink", Echo, null));
+
+            var results = chain.Run(new BasicImage<ushort>(1, 1, new ushort[] { 1 }), new BasicImage<ushort>(1, 1, new ushort[] { 2 }),
+                new BasicImage<ushort>(1, 1, new ushort[] { 3 }));
+
+            // three images at once with NoCombine 2: a group of two, and the rest of one at finish
+            Assert.Equal(new[] { new ushort[] { 1, 9, 2 }, new ushort[] { 3 } }, results.Select(r => ((IImage<ushort>)r.DataObject).Data));
+        }
+
+        [Fact]
         public void ImageCombine_DynamicPixelSizeRejectsAFirstImageWithoutPixelSize()
         {
             using var chain = new PluginChain(("combine", "ImageCombine", CombineParams("<ServiceDynamicPixelSize>true</ServiceDynamicPixelSize>")), ("sink", Echo, null));

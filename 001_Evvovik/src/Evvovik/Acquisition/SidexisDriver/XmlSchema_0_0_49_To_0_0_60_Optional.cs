@@ -19,7 +19,17 @@ namespace Evvovik.Acquisition.SidexisDriver
         {
             if (options.GetProperties().TryGetValue(element.LocalName, out var value))
             {
-                element.InnerText = Convert.ToString(value, CultureInfo.InvariantCulture);
+                // The configuration is XML read against its schema: values are written in their XML
+                // form (xs:boolean "true", not "True").
+                element.InnerText = value switch
+                {
+                    bool b => XmlConvert.ToString(b),
+                    double d => XmlConvert.ToString(d),
+                    float f => XmlConvert.ToString(f),
+                    DateTime t => XmlConvert.ToString(t, XmlDateTimeSerializationMode.RoundtripKind),
+                    TimeSpan t => XmlConvert.ToString(t),
+                    _ => Convert.ToString(value, CultureInfo.InvariantCulture)
+                };
             }
 
             foreach (XmlNode child in element.ChildNodes)
