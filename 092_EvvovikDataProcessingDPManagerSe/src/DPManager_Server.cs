@@ -211,9 +211,9 @@ namespace Evvovik.DataProcessing.DPManagerServer
 
         private void CleanupLogFiles()
         {
-            // A retention of zero or less turns cleanup off. Cleanup also needs Initialize to have
-            // set _dpconfig.
-            if (NLog.LogManager.Configuration == null || _dpconfig.LogfileRetentionDays <= 0)
+            // A retention of zero or less turns cleanup off, and so does a session that was never
+            // initialized (no _dpconfig).
+            if (NLog.LogManager.Configuration == null || _dpconfig == null || _dpconfig.LogfileRetentionDays <= 0)
                 return;
 
             int fileTargetCount = 0;
@@ -370,7 +370,7 @@ namespace Evvovik.DataProcessing.DPManagerServer
             }
             catch (Exception ex)
             {
-                var message = new ErrorMessage(ex, _translator.GENERAL_INITIALIZATION, LogLevel.WARN);
+                var message = new ErrorMessage(ex, _translator.GENERAL_INITIALIZATION, LogLevel.ERROR);
                 _statusHandler.HandleError(this, message);
             }
         }
@@ -392,7 +392,7 @@ namespace Evvovik.DataProcessing.DPManagerServer
             }
             catch (Exception ex)
             {
-                var message = new ErrorMessage(ex, _translator.GENERAL_INTERNALERROR, LogLevel.WARN);
+                var message = new ErrorMessage(ex, _translator.GENERAL_INTERNALERROR, LogLevel.ERROR);
                 _statusHandler.HandleError(this, message);
             }
         }
@@ -451,6 +451,11 @@ namespace Evvovik.DataProcessing.DPManagerServer
             {
                 await _inputBufferConsumingTask;
             }
+
+            // No chain was built (no recording begin, or building it failed and set DP_ERROR):
+            // there is nothing to complete.
+            if (this._chainBuilder.StartComponent == null)
+                return CurrentState;
 
             this._chainBuilder.StartComponent.DataComplete(null);
             await AwaitState(DPState.DP_DATACOMPLETE);
@@ -556,6 +561,13 @@ namespace Evvovik.DataProcessing.DPManagerServer
             }
 
             CleanupLogFiles();
+
+            // Stops a consumer that still waits, for input (after Reset or Initialize alone) or for
+            // DP_INITIALIZED, so that it is complete when it is disposed.
+            _inputBuffer.CompleteAdding();
+            _cts.Cancel();
+            if (_inputBufferConsumingTask != null)
+                await _inputBufferConsumingTask;
 
             // Release here to avoid waiting for Reconstructions to finish killed = closed DLLs and access violations
             MiscStaticTools.SafeDispose(ref _cts);

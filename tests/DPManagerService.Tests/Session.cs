@@ -4,9 +4,7 @@ using Grpc.Core;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Text;
 using System.Threading.Tasks;
-using Xunit;
 using Client = Evvovik.DataProcessing.DPManagerService.DPManagerService.DPManagerServiceClient;
 
 namespace DPManagerService.Tests
@@ -60,16 +58,6 @@ namespace DPManagerService.Tests
         }
 
         public DPM_Status Initialize(string dpConfig) => Client.Initialize(new InitializeRequest { DPConfig = dpConfig }, Auth).State;
-
-        /// <summary>
-        /// Ends a session that has no chain: the server's Release needs either a chain that reached DataComplete
-        /// or the error state, so a recording end without a recording begin (refused) puts it in error first.
-        /// </summary>
-        public async Task<DPM_Status> AbortAsync()
-        {
-            await Assert.ThrowsAsync<RpcException>(() => ServiceFixture.Upload(Client, Auth, "end.xml", ProtoFileType.RecordingdataEnd, Encoding.UTF8.GetBytes("<RecordingEnd/>")));
-            return await ReleaseAsync();
-        }
 
         /// <summary>Release; returns once the message stream has ended.</summary>
         public async Task<DPM_Status> ReleaseAsync()

@@ -50,6 +50,7 @@ namespace DPManager_GRPCService.Controller
             var result = await Request.BodyReader.ReadAsync();
 
             var message = MMF_Message.Parser.ParseFrom(result.Buffer);
+            Request.BodyReader.AdvanceTo(result.Buffer.End);
             var ext = Path.GetExtension(message.FileInfo.Name).Replace(".", "").ToLowerInvariant();
             
 			string mimeType;
