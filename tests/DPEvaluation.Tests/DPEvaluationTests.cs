@@ -36,6 +36,22 @@ namespace DPEvaluation.Tests
             return double.Parse(xml.Root.Element(parameter).Element("Value").Value, CultureInfo.InvariantCulture);
         }
 
+        private static bool ResultPassed(string outDir, string parameter) =>
+            (bool)XDocument.Load(Path.Combine(outDir, "qualityCheckResult", "DPEvalResult.xml")).Root.Element(parameter).Element("Passed");
+
+        /// <summary>
+        /// Writes a DIN phantom with the given noise and blur into dir, runs the DIN acceptance on it and
+        /// returns the output folder.
+        /// </summary>
+        private static string DinAcceptance(string dir, string name, double noise, double blur)
+        {
+            var projection = PhantomWriter.WriteProjection(dir, "projection", 20);
+            var volume = PhantomWriter.WriteVolume(dir, name, PhantomWriter.Din, noise, blur);
+            var output = Path.Combine(dir, "out-" + name);
+            Assert.Equal(0, Run("develop-din-acceptance", "-s", "Vol_8x8", "-o", output, "-v", volume, "-r", volume, "-p", projection, "-d", "1.0"));
+            return output;
+        }
+
         [Fact]
         public void FileFormats_PrintsHelp()
         {
@@ -77,22 +93,64 @@ namespace DPEvaluation.Tests
         public void Din_SharperEdgeGivesLargerMtf50()
         {
             var dir = NewDir("din");
-            var projection = PhantomWriter.WriteProjection(dir, "projection", 20);
-            double Mtf50(string name, double blur)
-            {
-                var volume = PhantomWriter.WriteVolume(dir, name, PhantomWriter.Din, 10, blur);
-                var output = Path.Combine(dir, "out-" + name);
-                Assert.Equal(0, Run("develop-din-acceptance", "-s", "Vol_8x8", "-o", output, "-v", volume, "-r", volume, "-p", projection, "-d", "1.0"));
-                return ResultValue(output, "Mtf50QualityParam");
-            }
+            double Mtf50(string name, double blur) => ResultValue(DinAcceptance(dir, name, 10, blur), "Mtf50QualityParam");
 
             Assert.True(Mtf50("sharp", 0.6) > Mtf50("blurred", 1.5));
         }
 
         [Fact]
-        public void UkConstancy_MoreNoiseGivesLargerNoise()
+        public void Din_KernelLengthGivesTheVoxelSize()
+        {
+            // The 40 mm kernel spans 80 voxels of 0.5 mm; the tolerance is 1 %.
+            var output = DinAcceptance(NewDir("din-kernel"), "sharp", 10, 0.6);
+
+            Assert.InRange(ResultValue(output, "SpatialResolutionQualityParam"), 0.495, 0.505);
+        }
+
+        [Fact]
+        public void Din_CnrFollowsTheNoiseAndConstancyComparesItWithAcceptance()
+        {
+            var dir = NewDir("din-cnr");
+            // Insert +60 over the kernel; noise 10 per voxel is 10 / sqrt(2) on the 1 mm averaged slice: CNR 6.
+            var acceptance = DinAcceptance(dir, "ideal", 10, 0.6);
+            double cnr = ResultValue(acceptance, "CNRQualityParam");
+            Assert.InRange(cnr, 5, 7);
+            Assert.True(ResultPassed(acceptance, "AcceptanceIndicatorQualityParam"));
+
+            string Constancy(string name, double noise)
+            {
+                var volume = PhantomWriter.WriteVolume(dir, name, PhantomWriter.Din, noise, 0.6);
+                var output = Path.Combine(dir, "constancy-" + name);
+                Assert.Equal(0, Run("develop-din-constancy", "-s", "Vol_8x8", "-o", output, "-r", volume, "-v", volume,
+                    "-p", Path.Combine(dir, "projection.tif"), "-d", "1.0",
+                    "--prevMtf50", ResultValue(acceptance, "Mtf50QualityParam").ToString(CultureInfo.InvariantCulture),
+                    "--prevCnr", cnr.ToString(CultureInfo.InvariantCulture)));
+                return output;
+            }
+
+            Assert.True(ResultPassed(Constancy("ideal", 10), "CNRQualityParam"));
+            var noisy = Constancy("noisy", 20);
+            Assert.True(ResultValue(noisy, "CNRQualityParam") < cnr * 0.6);
+            Assert.False(ResultPassed(noisy, "CNRQualityParam"));
+        }
+
+        [Fact]
+        public void UkAcceptance_MeasuresTheSagittalAndCoronalKernel()
         {
             var dir = NewDir("uk");
+            var volume = PhantomWriter.WriteVolume(dir, "quiet", PhantomWriter.Uk, 10, size: PhantomWriter.UkSize, spacing: PhantomWriter.UkSpacing);
+            var output = Path.Combine(dir, "out-quiet");
+            Assert.Equal(0, Run("develop-uk-acceptance", "-s", "Vol_8x8", "-o", output, "-v", volume, "-r", volume));
+
+            // The kernel is 18 mm high: 90 voxels of 0.2 mm.
+            Assert.Equal(0.2, ResultValue(output, "SpatialResolutionSagittalQualityParam"), 3);
+            Assert.Equal(0.2, ResultValue(output, "SpatialResolutionCoronalQualityParam"), 3);
+        }
+
+        [Fact]
+        public void UkConstancy_MoreNoiseGivesLargerNoise()
+        {
+            var dir = NewDir("uk-constancy");
             double Noise(string name, double sigma)
             {
                 var volume = PhantomWriter.WriteVolume(dir, name, PhantomWriter.Uk, sigma);

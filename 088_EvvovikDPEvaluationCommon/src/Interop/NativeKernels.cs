@@ -377,9 +377,11 @@ namespace Evvovik.DPEvaluation.Common.Interop
         #region CNR
 
         /// <summary>
-        /// Moves a ROI of roi1's size from roi1 to roi2 and returns the pair of non-overlapping
-        /// positions with the highest |mean1 - mean2| / sqrt(sd1^2 + sd2^2), with its contrast
-        /// |mean1 - mean2|. The position with the higher mean comes first.
+        /// Moves a ROI of roi1's size from roi1 to roi2. At each position its two ends across the line
+        /// of travel, two fifths of it each (the inner object on one side of the border between
+        /// them, the filling material on the other; the middle fifth with the blurred border is left
+        /// out), give |mean1 - mean2| / sqrt(sd1^2 + sd2^2); the highest ratio is returned with its
+        /// contrast |mean1 - mean2| and the two regions, the one with the higher mean first.
         /// </summary>
         public static (double ratio, double contrast, IRoi roi1, IRoi roi2) ComputeOptimalCnr(IImage<float> img, IRoi roi1, IRoi roi2)
         {
@@ -388,39 +390,31 @@ namespace Evvovik.DPEvaluation.Common.Interop
             {
                 throw new ArgumentOutOfRangeException(nameof(roi1), "CNR search range lies outside the image");
             }
-            var stats = path.Select(c =>
-            {
-                var r = GetFloatImageRoi(img, c);
-                return (mean: ComputeMean(r), sd: ComputeStdDev(r));
-            }).ToList();
 
-            // Separate regions are preferred; a search range narrower than one region compares overlapping positions.
-            var best = (ratio: double.NaN, contrast: double.NaN, i: 0, j: 0);
-            for (var pass = 0; pass < 2 && double.IsNaN(best.ratio); pass++)
-            for (var i = 0; i < path.Count; i++)
+            // Left and right ends, or upper and lower ones when the search runs vertically.
+            var alongX = Math.Abs(roi2.X - roi1.X) >= Math.Abs(roi2.Y - roi1.Y);
+            var best = (ratio: double.NaN, contrast: double.NaN, roi1: (IRoi)null, roi2: (IRoi)null);
+            foreach (var c in path)
             {
-                for (var j = i + 1; j < path.Count; j++)
+                int w = c.Width * 2 / 5, h = c.Height * 2 / 5;
+                var ends = alongX
+                    ? new IRoi[] { new BasicRoi(c.X, c.Y, w, c.Height), new BasicRoi(c.X + c.Width - w, c.Y, w, c.Height) }
+                    : new IRoi[] { new BasicRoi(c.X, c.Y, c.Width, h), new BasicRoi(c.X, c.Y + c.Height - h, c.Width, h) };
+                var stats = ends.Select(h =>
                 {
-                    if (pass == 0 && Math.Abs(path[j].X - path[i].X) < path[i].Width && Math.Abs(path[j].Y - path[i].Y) < path[i].Height)
-                    {
-                        continue;
-                    }
-                    var contrast = Math.Abs(stats[i].mean - stats[j].mean);
-                    var ratio = contrast / Math.Sqrt(stats[i].sd * stats[i].sd + stats[j].sd * stats[j].sd);
-                    if (double.IsNaN(best.ratio) || ratio > best.ratio)
-                    {
-                        best = (ratio, contrast, i, j);
-                    }
+                    var r = GetFloatImageRoi(img, h);
+                    return (mean: ComputeMean(r), sd: ComputeStdDev(r));
+                }).ToArray();
+                var contrast = Math.Abs(stats[0].mean - stats[1].mean);
+                var ratio = contrast / Math.Sqrt(stats[0].sd * stats[0].sd + stats[1].sd * stats[1].sd);
+                if (double.IsNaN(best.ratio) || ratio > best.ratio)
+                {
+                    best = stats[0].mean >= stats[1].mean
+                        ? (ratio, contrast, ends[0], ends[1])
+                        : (ratio, contrast, ends[1], ends[0]);
                 }
             }
-
-            if (double.IsNaN(best.ratio))
-            {
-                throw new InvalidOperationException("CNR search range holds no two regions");
-            }
-            return stats[best.i].mean >= stats[best.j].mean
-                ? (best.ratio, best.contrast, path[best.i], path[best.j])
-                : (best.ratio, best.contrast, path[best.j], path[best.i]);
+            return best;
         }
 
         #endregion

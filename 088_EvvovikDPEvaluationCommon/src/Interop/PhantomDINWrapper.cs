@@ -31,16 +31,17 @@ namespace Evvovik.DPEvaluation.Common.Interop
         }
 
         /// <summary>
-        /// Best contrast-to-noise ratio of two separate regions of roi1's size on the line from
-        /// roi1 to roi2: |mean1 - mean2| / sqrt(sd1^2 + sd2^2), with |mean1 - mean2| as contrast.
+        /// Best contrast-to-noise ratio of the two ends of a region of roi1's size moved on the line
+        /// from roi1 to roi2: |mean1 - mean2| / sqrt(sd1^2 + sd2^2), with |mean1 - mean2| as contrast.
         /// </summary>
         public ContrastToNoiseRatio CalcOptimalCnr(IVolumeSlice<float> img, RoiBaseClass roi1, RoiBaseClass roi2, bool renderOptimalROIIntoImg)
         {
             var cnr = NativeKernels.ComputeOptimalCnr(img, roi1.ToPixelRoi(img), roi2.ToPixelRoi(img));
             if (renderOptimalROIIntoImg)
             {
-                RenderROIToImage(img, NativeKernels.ToRoiMM(cnr.roi1, img, roi1));
-                RenderROIToImage(img, NativeKernels.ToRoiMM(cnr.roi2, img, roi1));
+                var end = new RoiBaseClass(0, 0, cnr.roi1.Width * img.PixelSize.Width, cnr.roi1.Height * img.PixelSize.Height);
+                RenderROIToImage(img, NativeKernels.ToRoiMM(cnr.roi1, img, end));
+                RenderROIToImage(img, NativeKernels.ToRoiMM(cnr.roi2, img, end));
             }
             return new ContrastToNoiseRatio(cnr.ratio, cnr.contrast);
         }

@@ -13,10 +13,12 @@ namespace Evvovik.DPEvaluation.PhantomDIN.Steps.RoiDetection
     {
         /// <summary>
         /// Crops offset pixels from every border, then takes the strongest vertical and horizontal
-        /// gradient lines as one kernel edge each and looks for the opposite edge
-        /// searchRoiWidthMm (searchRoiHeightMm) ± toleranceMm away. With allowSinglePeakDetection a
-        /// missing opposite edge is placed at the expected distance towards the image centre.
-        /// Returns the kernel in the pixel coordinates of the uncropped image, or null.
+        /// gradient lines as one kernel edge each and looks for the opposite edge, the highest peak
+        /// of the gradient profile above its mean, searchRoiWidthMm (searchRoiHeightMm) ± toleranceMm
+        /// away. Both edges are located between pixels (parabola through the peak and its neighbours).
+        /// With allowSinglePeakDetection a missing opposite edge is placed at the expected distance
+        /// towards the image centre. Returns the kernel in the pixel coordinates of the uncropped
+        /// image, or null.
         /// </summary>
         public static IRoi DetectDinKernelRoi<T>(this IImage<T> image, int offset, int searchRoiWidthMm, int searchRoiHeightMm, int toleranceMm, bool allowSinglePeakDetection)
         {
@@ -72,29 +74,35 @@ namespace Evvovik.DPEvaluation.PhantomDIN.Steps.RoiDetection
                 return null;
             }
 
-            return new BasicRoi(columns.Value.first + offset, rows.Value.first + offset,
-                columns.Value.second - columns.Value.first, rows.Value.second - rows.Value.first);
+            // An edge at e lies between pixels e - 0.5 and e + 0.5, so the kernel starts at pixel e1 + 0.5.
+            return new BasicRoi((int)Math.Round(columns.Value.first + 0.5) + offset, (int)Math.Round(rows.Value.first + 0.5) + offset,
+                (int)Math.Round(columns.Value.second - columns.Value.first), (int)Math.Round(rows.Value.second - rows.Value.first));
         }
 
-        private static (int first, int second)? FindEdges(float[] profile, double expectedPx, double tolerancePx, bool allowSinglePeak)
+        private static (double first, double second)? FindEdges(float[] profile, double expectedPx, double tolerancePx, bool allowSinglePeak)
         {
             int strongest = Array.IndexOf(profile, profile.Max());
+            double mean = profile.Average();
 
+            // The opposite edge must be a peak of the profile (no lower than its neighbours) that stands above its mean.
             var partner = profile
                 .Select((value, index) => (value, index))
                 .Where(entry => Math.Abs(Math.Abs(entry.index - strongest) - expectedPx) <= tolerancePx)
+                .Where(entry => entry.index > 0 && entry.index < profile.Length - 1 && entry.value > mean &&
+                                entry.value >= profile[entry.index - 1] && entry.value >= profile[entry.index + 1])
                 .OrderByDescending(entry => entry.value)
                 .FirstOrDefault();
 
-            int other;
+            double edge = SubPixelPeak(profile, strongest);
+            double other;
             if (partner.value > 0)
             {
-                other = partner.index;
+                other = SubPixelPeak(profile, partner.index);
             }
             else if (allowSinglePeak)
             {
-                other = strongest < profile.Length / 2 ? strongest + (int)Math.Round(expectedPx) : strongest - (int)Math.Round(expectedPx);
-                if (other < 0 || other >= profile.Length)
+                other = strongest < profile.Length / 2 ? edge + expectedPx : edge - expectedPx;
+                if (other < 0 || other > profile.Length - 1)
                 {
                     return null;
                 }
@@ -104,7 +112,23 @@ namespace Evvovik.DPEvaluation.PhantomDIN.Steps.RoiDetection
                 return null;
             }
 
-            return (Math.Min(strongest, other), Math.Max(strongest, other));
+            return (Math.Min(edge, other), Math.Max(edge, other));
+        }
+
+        /// <summary>
+        /// Vertex of the parabola through the peak and its two neighbours: a step between pixels i and
+        /// i + 1 gives two equal peak values and the edge i + 0.5.
+        /// </summary>
+        private static double SubPixelPeak(float[] profile, int peak)
+        {
+            if (peak <= 0 || peak >= profile.Length - 1)
+            {
+                return peak;
+            }
+
+            double left = profile[peak - 1], centre = profile[peak], right = profile[peak + 1];
+            double curvature = left - 2 * centre + right;
+            return curvature < 0 ? peak + 0.5 * (left - right) / curvature : peak;
         }
     }
 }
