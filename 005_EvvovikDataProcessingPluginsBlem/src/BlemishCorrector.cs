@@ -59,18 +59,21 @@ namespace Evvovik.DataProcessing.Plugins.BlemishCorrector
                                 CALIB_SUB_TYPE.RAW1);
                         break;
                     case CALIB_MAIN_TYPE.OFFSET:
-                        // In offset mode, BinningMode is used as the sub type of the map key. Only
+                    case CALIB_MAIN_TYPE.CALIB_2D_FP:
+                    case CALIB_MAIN_TYPE.CALIB_3D:
+                        // In offset mode and for the flat-panel main types the chain creator passes,
+                        // BinningMode is used as the sub type of the map key. Only
                         // the BLEMISHMAP sub type pairs with RAW1; every other value uses RAW2.
-                        tmpBlemishMapMetadataKey = DeviceCalibrationFile.GetMetadataKey(CALIB_MAIN_TYPE.OFFSET,
+                        tmpBlemishMapMetadataKey = DeviceCalibrationFile.GetMetadataKey(_params.OpMode,
                             _params.BinningMode);
                         switch (_params.BinningMode)
                         {
                             case CALIB_SUB_TYPE.BLEMISHMAP:
-                                tmpRawMetadataKey = DeviceCalibrationFile.GetMetadataKey(CALIB_MAIN_TYPE.OFFSET,
+                                tmpRawMetadataKey = DeviceCalibrationFile.GetMetadataKey(_params.OpMode,
                                     CALIB_SUB_TYPE.RAW1);
                                 break;
                             default:
-                                tmpRawMetadataKey = DeviceCalibrationFile.GetMetadataKey(CALIB_MAIN_TYPE.OFFSET,
+                                tmpRawMetadataKey = DeviceCalibrationFile.GetMetadataKey(_params.OpMode,
                                     CALIB_SUB_TYPE.RAW2);
                                 break;
                         }

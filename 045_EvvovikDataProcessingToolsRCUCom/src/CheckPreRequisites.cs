@@ -294,12 +294,12 @@ namespace Evvovik.DataProcessing.Tools.RCUCommon
         #endregion
 
         /// <summary>
-        /// Only ACQ_WAIT_FOR_TRIGGER_VOLUME counts as cone beam. That choice selects the collimator
+        /// Only the volume recording kind counts as cone beam. That choice selects the collimator
         /// offsets and the horizontal mirroring.
         /// </summary>
         public static bool IsConeBeamAcquisition(RecordingBeginV2 recordBeginV2)
         {
-            return recordBeginV2.Image.RecordingKind == P2K_EO_FCTID_TYPE.ACQ_WAIT_FOR_TRIGGER_VOLUME;
+            return recordBeginV2.Image.RecordingKind == P2K_EO_FCTID_TYPE.P2K_EO_FCTID_RECORD_KIND_OP_VOLUME;
         }
 
 
@@ -442,30 +442,30 @@ namespace Evvovik.DataProcessing.Tools.RCUCommon
                 return false;
             }
             DeviceCalibrationFile blemishMapFile = null;
-            if ((recordingBegin.Image.RecordingKind == P2K_EO_FCTID_TYPE.ACQ_WAIT_FOR_TRIGGER_VOLUME))//ATTENTION : no distincton between plain and extended available yet!!!!
+            if ((recordingBegin.Image.RecordingKind == P2K_EO_FCTID_TYPE.P2K_EO_FCTID_RECORD_KIND_OP_VOLUME))//ATTENTION : no distincton between plain and extended available yet!!!!
             {
-                CALIB_SUB_TYPE blemishMapFileType = CALIB_SUB_TYPE.SLIPRING_EDENTEC_DE_SHADING_2X2;
+                CALIB_SUB_TYPE blemishMapFileType = CALIB_SUB_TYPE.BLEMISH_B2x2;
                 // Volume recordings with binning 3, or with any unlisted binning, fall back to the
                 // 2x2 map.
                 switch (recordingBegin.Image.PixelBinning)
                 {
                     case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_BINNING_1X1:
-                        blemishMapFileType = CALIB_SUB_TYPE.SLIPRING_EDENTEC_DE_SHADING_1X1;
+                        blemishMapFileType = CALIB_SUB_TYPE.BLEMISH_B1x1;
                         break;
                     case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_BINNING_2X2:
-                        blemishMapFileType = CALIB_SUB_TYPE.SLIPRING_EDENTEC_DE_SHADING_2X2;
+                        blemishMapFileType = CALIB_SUB_TYPE.BLEMISH_B2x2;
                         break;
                     case P2K_EO_FCTID_TYPE.P2K_EO_FCTID_BINNING_4X4:
-                        blemishMapFileType = CALIB_SUB_TYPE.SLIPRING_EDENTEC_DE_SHADING_4X4;
+                        blemishMapFileType = CALIB_SUB_TYPE.BLEMISH_B4x4;
                         break;
                     default:
-                        blemishMapFileType = CALIB_SUB_TYPE.SLIPRING_EDENTEC_DE_SHADING_2X2;
+                        blemishMapFileType = CALIB_SUB_TYPE.BLEMISH_B2x2;
                         break;
                 }
-                blemishMapFile = (DeviceCalibrationFile)getMetaData.Invoke(DeviceCalibrationFile.GetMetadataKey(CALIB_MAIN_TYPE.SLIPRING, blemishMapFileType), -1);
+                blemishMapFile = (DeviceCalibrationFile)getMetaData.Invoke(DeviceCalibrationFile.GetMetadataKey(CALIB_MAIN_TYPE.CALIB_3D, blemishMapFileType), -1);
             }
 
-            else if (recordingBegin.Image.RecordingKind == P2K_EO_FCTID_TYPE.ACQ_PANO)
+            else if (recordingBegin.Image.RecordingKind == P2K_EO_FCTID_TYPE.P2K_EO_FCTID_RECORD_KIND_PAN)
             {
 
                 switch (recordingBegin.Image.Technology)
@@ -473,11 +473,11 @@ namespace Evvovik.DataProcessing.Tools.RCUCommon
                     case DEVICE_TECHNOLOGY_DESCRIPTION.APHELIOS:
                     case DEVICE_TECHNOLOGY_DESCRIPTION.APHELIOS_EDENTEC:
                     case DEVICE_TECHNOLOGY_DESCRIPTION.EXTERNAL_EDENTEC:
-                        blemishMapFile = (DeviceCalibrationFile)getMetaData.Invoke(DeviceCalibrationFile.GetMetadataKey(CALIB_MAIN_TYPE.APHELIOS, CALIB_SUB_TYPE.SLIPRING_EDENTEC_DE_SHADING_1X1),
+                        blemishMapFile = (DeviceCalibrationFile)getMetaData.Invoke(DeviceCalibrationFile.GetMetadataKey(CALIB_MAIN_TYPE.CALIB_2D_FP, CALIB_SUB_TYPE.BLEMISH_B1x1),
                             -1);
                         break;
                     case DEVICE_TECHNOLOGY_DESCRIPTION.APHELIOS_HPT:
-                        blemishMapFile = (DeviceCalibrationFile)getMetaData.Invoke(DeviceCalibrationFile.GetMetadataKey(CALIB_MAIN_TYPE.LATERAL, CALIB_SUB_TYPE.SLIPRING_EDENTEC_DE_SHADING_1X1),
+                        blemishMapFile = (DeviceCalibrationFile)getMetaData.Invoke(DeviceCalibrationFile.GetMetadataKey(CALIB_MAIN_TYPE.LATERAL, CALIB_SUB_TYPE.BLEMISH_B1x1),
                             -1);
                         break;
                 }

@@ -42,7 +42,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             IChainBlock sensorProcessing;
             switch (progType)
             {
-                case ProgramType.BlemishCalibration:
+                case ProgramType.Sided:
                     sensorProcessing = CreateSensorSpecificChainBlock(recordingBeginV2, dpConfigResolved, systemOptions, progType);
                     break;
                 case ProgramType.AdjustPan:
@@ -214,8 +214,8 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
                     return "Test";
                 case ProgramType.FServicePC:
                     return "QC";
-                case ProgramType.BlemishCalibration:
-                case ProgramType.DarkCalibration:
+                case ProgramType.Sided:
+                case ProgramType.Intraoral:
                 case ProgramType.AdjustPan:
                 case ProgramType.AdjustSingleShot:
                     return "Service";
@@ -268,7 +268,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
                 {
                     switch (progType)
                     {
-                        case ProgramType.DarkCalibration:
+                        case ProgramType.Intraoral:
                         case ProgramType.AdjustPan:
                         case ProgramType.AdjustSingleShot:
                         case ProgramType.AdjustCeph:
@@ -303,10 +303,10 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
                 dpConfigCopy.ProjectionOutput.Add(new ProjectionInformation { FrameType = FrameType.Correction, Index = 0 });
             }
 
-            if (progType == ProgramType.Treatment || progType == ProgramType.FServicePC)
+            if (progType == ProgramType.Unknown || progType == ProgramType.FServicePC)
             {
                 // Output defaults are resolved from the original settings, not from the partly
-                // resolved copy. Volume output is only resolved for treatment and QC programs.
+                // resolved copy. Volume output is only resolved for treatment (patient) and QC programs.
                 dpConfigCopy.VolumeOutput = DPRecoConfig_3D.ResolveDefaultVolumeOutput(dpconfig, recordingBegin);
             }
             dpConfigCopy.PanOutput = DPRecoConfig_2D.ResolveDefaultPanOutput(dpconfig, recordingBegin);

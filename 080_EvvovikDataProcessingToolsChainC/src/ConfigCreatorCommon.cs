@@ -61,12 +61,12 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
         }
 
         /// <summary>
-        /// Writes corrected raw frames in count mode for the given number of frames; the prefix is
+        /// Writes corrected raw frames in multi-frame mode, the given number of frames per file; the prefix is
         /// both the writer's base name and the start of the component name.
         /// </summary>
         public static IChainBlock CreateSimWriterCorrectedRawData(string prefix, int framecount)
         {
-            var simWriterParam = new SIMWriterDataSinkParameter(framecount, prefix, DataObjectResultType.CORRECTED_RAW_DATA, ImageStorageMode.Count);
+            var simWriterParam = new SIMWriterDataSinkParameter(framecount, prefix, DataObjectResultType.CORRECTED_RAW_DATA, ImageStorageMode.MULTIFRAME);
             var simCompConfig = CreateComponentConfig<SIMWriterDataSinkParameter, SIMWriterDataSink>(prefix + "frameOut", simWriterParam);
             var simWriterBlock = new ChainBlock(simCompConfig, true);
             return simWriterBlock;
@@ -221,14 +221,14 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
         }
 
         /// <summary>
-        /// SK, DC and IMPLANT programs get the service parameter set; all other program types keep
+        /// Ortho, Intraoral and Sided programs get the service parameter set; all other program types keep
         /// the constructor defaults.
         /// </summary>
         public static IChainBlock CreateAjatGapCorrector(string prefix, DefsImType progType)
         {
-            bool bSKorDC = progType == DefsImType.DC || progType == DefsImType.SK;
+            bool bSKorDC = progType == DefsImType.Intraoral || progType == DefsImType.Ortho;
             var ajatGapCorrParams = new AjatGapCorrectorParameter();
-            if (bSKorDC || progType == DefsImType.IMPLANT)
+            if (bSKorDC || progType == DefsImType.Sided)
             {
                 ajatGapCorrParams.InitParameterForService();
             }
@@ -263,7 +263,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
         {
             var prog = imageType.ProgramNr;
             // Ceph branch: every path returns here. The continuous case only updates prog before
-            // break, so it still ends in UNDEFINED unless the sequence id matches.
+            // break, so it still ends in Unknown unless the sequence id matches.
             if (imageType.RecordingKind == P2K_EO_FCTID_TYPE.P2K_EO_FCTID_RECORD_KIND_CEPH)
             {
                 switch (prog)
@@ -275,21 +275,21 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
                     case P2K_EO_FCTID_TYPE.XRAY_CEPHSCAN_OFFSETCALIB_SELECTED_FAST:
                     case P2K_EO_FCTID_TYPE.XRAY_CEPHSCAN_OFFSETCALIB_SELECTED_POM:
                     case P2K_EO_FCTID_TYPE.XRAY_CEPHSCAN_OFFSETCALIB_SELECTED_POM_FAST:
-                        return DefsImType.DC;
+                        return DefsImType.Intraoral;
                     case P2K_EO_FCTID_TYPE.XRAY_CEPHSCAN_OFFSETCALIB_AIRSHADOW:
-                        return DefsImType.IMPLANT;
+                        return DefsImType.Sided;
                     case P2K_EO_FCTID_TYPE.XRAY_CEPHSCAN_OFFSETCALIB_GAP:
                     case P2K_EO_FCTID_TYPE.XRAY_CEPHSCAN_OFFSETCALIB_GAPFULLRES:
                     case P2K_EO_FCTID_TYPE.XRAY_CEPHSCAN_OFFSETCALIB_GAPLOWRES:
-                        return DefsImType.GC;
+                        return DefsImType.Apkp;
                     case P2K_EO_FCTID_TYPE.XRAY_CEPHSCAN_OFFSETCALIB_CONTINUOUS:
                         if (imageType.SequenceID == 39600) // Special case for AirshadowMax 
-                            return DefsImType.GC;
+                            return DefsImType.Apkp;
 
                         prog = imageType.PreselProgramNr;
                         break;
                 }
-                return DefsImType.UNDEFINED;
+                return DefsImType.Unknown;
             }
 
             // Generic programs are classified by their preselected program, as in
@@ -299,34 +299,34 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
 
             // Half-open range: the lower bound counts, the upper bound does not.
             if (prog >= P2K_EO_FCTID_TYPE.XRAY_CEPHSCAN_GECICKCPROGRAMCONST && prog < P2K_EO_FCTID_TYPE.XRAY_CEPHSCAN_GECICKCPROGRAMCONST_HR)
-                return DefsImType.UNDEFINED;
+                return DefsImType.Unknown;
 
-            // Within the special region only the two listed sequence ids count as GC; any other id
-            // is UNDEFINED, whatever the program number.
+            // Within the special region only the two listed sequence ids count as Apkp; any other id
+            // is Unknown, whatever the program number.
             if (prog >= P2K_EO_FCTID_TYPE.SW_EO_FCTID_SPECIALREGION1START && prog < P2K_EO_FCTID_TYPE.SW_EO_FCTID_SPECIALREGION1END)
             {
                 if (imageType.SequenceID == 9600 || imageType.SequenceID == 9640)  // Special case for AirshadowMax and Completeness AC
-                    return DefsImType.GC;
+                    return DefsImType.Apkp;
                 else
-                    return DefsImType.UNDEFINED;
+                    return DefsImType.Unknown;
             }
                 
             switch (prog)
             {
                 case P2K_EO_FCTID_TYPE.XRAY_CEPHSCAN_DENTAL_2CYL:
                 case P2K_EO_FCTID_TYPE.XRAY_CEPHSCAN_DENTAL_2CYLHR:
-                    return DefsImType.DC;
+                    return DefsImType.Intraoral;
 
                 case P2K_EO_FCTID_TYPE.SW_EO_FCTID_RECO_IMPLANT_COMPLETENESSCHECK:
                 case P2K_EO_FCTID_TYPE.XRAY_CEPHSCAN_IMPLANT_1024HR:
                 case P2K_EO_FCTID_TYPE.XRAY_CEPHSCAN_IMPLANT_640LR:
                 case P2K_EO_FCTID_TYPE.XRAY_CEPHSCAN_IMPLANT_SVS1024_2400:
                 case P2K_EO_FCTID_TYPE.XRAY_CEPHSCAN_IMPLANTSPLIT_1024HR:
-                    return DefsImType.FOV;
+                    return DefsImType.IAC;
 
                 case P2K_EO_FCTID_TYPE.XRAY_CEPHSCAN_ORTHO_1024HR:
                 case P2K_EO_FCTID_TYPE.XRAY_CEPHSCAN_ORTHO_1280VHR:
-                    return DefsImType.ORTHO;
+                    return DefsImType.Ceph;
 
                 case P2K_EO_FCTID_TYPE.XRAY_CEPHSCAN_OFFSETCALIB_CC:
                 case P2K_EO_FCTID_TYPE.XRAY_CEPHSCAN_OFFSETCALIB_CCFAST:
@@ -336,7 +336,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
                 case P2K_EO_FCTID_TYPE.XRAY_CEPHSCAN_OFFSETCALIB_CONTINOUS_CCFAST:
                 case P2K_EO_FCTID_TYPE.XRAY_CEPHSCAN_OFFSETCALIB_CONTINOUS_CCPOMORIG:
                 case P2K_EO_FCTID_TYPE.XRAY_CEPHSCAN_OFFSETCALIB_CONTINOUS_CCPOM_FAST:
-                    return DefsImType.SK;
+                    return DefsImType.Ortho;
 
                 case P2K_EO_FCTID_TYPE.XRAY_CEPHSCAN_OFFSETCALIB_DC:
                 case P2K_EO_FCTID_TYPE.XRAY_CEPHSCAN_OFFSETCALIB_DC_FAST:
@@ -348,7 +348,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
                 case P2K_EO_FCTID_TYPE.XRAY_CEPHSCAN_OFFSETCALIB_ORTHO_POM:
                 case P2K_EO_FCTID_TYPE.XRAY_CEPHSCAN_OFFSETCALIB_PAN:
                 case P2K_EO_FCTID_TYPE.XRAY_CEPHSCAN_OFFSETCALIB_PAN_FAST:
-                    return DefsImType.IMPLANT;
+                    return DefsImType.Sided;
 
                 case P2K_EO_FCTID_TYPE.XRAY_CEPHSCAN_OFFSETCALIB_TMJ:
                 case P2K_EO_FCTID_TYPE.XRAY_CEPHSCAN_OFFSETCALIB_COMPL:
@@ -358,24 +358,24 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
                 case P2K_EO_FCTID_TYPE.XRAY_CEPHSCAN_OFFSETCALIB_TAOMODE:
                 case P2K_EO_FCTID_TYPE.XRAY_CEPHSCAN_OFFSETCALIB_TAOMODE_FAST:
                 case P2K_EO_FCTID_TYPE.XRAY_CEPHSCAN_OFFSETCALIB_TMJFULL:
-                    return DefsImType.GC;
+                    return DefsImType.Apkp;
 
                 case P2K_EO_FCTID_TYPE.XRAY_CEPHSCAN_OFFSETCALIB_BLCAMSWITCH:
-                    return DefsImType.UNDEFINED;
+                    return DefsImType.Unknown;
 
                 default:
                     // Both survey and precalc ranges are closed, so their end values count too.
                     if (prog >= P2K_EO_FCTID_TYPE.XRAY_CEPHSCAN_REFSURVEY_START && prog <= P2K_EO_FCTID_TYPE.XRAY_CEPHSCAN_REFSURVEY_END)
-                        return DefsImType.DC;
+                        return DefsImType.Intraoral;
                     else if (prog >= P2K_EO_FCTID_TYPE.XRAY_CEPHSCAN_PRECALC_START && prog <= P2K_EO_FCTID_TYPE.XRAY_CEPHSCAN_PRECALC_END)
-                        return DefsImType.DC;
+                        return DefsImType.Intraoral;
 
                     // Checked only after the range tests, so a survey or precalc program with this
                     // sequence id stays DC.
                     if (imageType.SequenceID == 59580) // CompletenessCheck based on TrueHDTomo
-                        return DefsImType.IMPLANT;
+                        return DefsImType.Sided;
 
-                    return DefsImType.UNDEFINED;
+                    return DefsImType.Unknown;
             }
         }
 

@@ -385,7 +385,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             return new ChainBlock(config);
         }
 
-        private bool IsAPKP => this.ProgramType == ProgramType.APKP;
+        private bool IsAPKP => this.ProgramType == ProgramType.Apkp;
 
         /// <summary>
         /// Both ProgramType.Program and ProgramType.Service count as service here. Calibration does
@@ -434,7 +434,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
 
             // When pre-calc images are present, the normal image sinks sit behind an inverted
             // IsPreCalc gate so pre-calc data does not land in them. The layer and angle data each
-            // get a gated SIM writer with storage mode Forbidden.
+            // get a gated multi-frame SIM writer.
             if (panInfo.WritePreCalcImages == PreCalcMode.On)
             {
                 var degenerateGate = new GateParameter(GateParameter.GateType.OPGPRECALC_GATE) { Inverted = true };
@@ -444,14 +444,14 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
                 //Write PreCalc Layer only when needed
                 var preCalcLayerGate = new GateParameter(GateParameter.GateType.OPGPRECALCLAYER_GATE);
                 var preCalcLayerComponent = ConfigCreatorCommon.CreateComponentConfig<GateParameter, Gate>(localPrefix + "preCalcLayerGate", preCalcLayerGate);
-                var preCalcLayerSink = new SIMWriterDataSinkParameter(300, DataObjectResultType.PRECALC_LAYER, ImageStorageMode.Forbidden);
+                var preCalcLayerSink = new SIMWriterDataSinkParameter(300, DataObjectResultType.PRECALC_LAYER, ImageStorageMode.MULTIFRAME);
                 var preCalcLayerOut = new ChainBlock(ConfigCreatorCommon.CreateComponentConfig<SIMWriterDataSinkParameter, SIMWriterDataSink>(localPrefix + "layerOut", preCalcLayerSink), true);
                 var preCalcLayerOpg = preCalcLayerOut.Prepend(preCalcLayerComponent);
 
                 //Write PreCalc Angle only when needed
                 var preCalcAngleGate = new GateParameter(GateParameter.GateType.OPGPRECALCANGLE_GATE);
                 var preCalcAngleComponent = ConfigCreatorCommon.CreateComponentConfig<GateParameter, Gate>(localPrefix + "preCalcAngleGate", preCalcAngleGate);
-                var preCalcAngleSink = new SIMWriterDataSinkParameter(300, DataObjectResultType.PRECALC_ANGLES, ImageStorageMode.Forbidden);
+                var preCalcAngleSink = new SIMWriterDataSinkParameter(300, DataObjectResultType.PRECALC_ANGLES, ImageStorageMode.MULTIFRAME);
                 var preCalcAngleOut = new ChainBlock(ConfigCreatorCommon.CreateComponentConfig<SIMWriterDataSinkParameter, SIMWriterDataSink>(localPrefix + "angleOut", preCalcAngleSink), true);
                 var preCalcAngleOpg = preCalcAngleOut.Prepend(preCalcAngleComponent);
 
@@ -468,7 +468,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             // Both NA and NoDICOM mean that no DICOM file is written.
             if (panInfo.CreateDICOM != DicomMode.Default && panInfo.CreateDICOM != DicomMode.Off)
             {
-                var dicom = new DICOMDataSinkParameter(panInfo.BaseName, ImageStorageMode.Overwrite);
+                var dicom = new DICOMDataSinkParameter(panInfo.BaseName, ImageStorageMode.SINGLEFRAME);
                 var dicomOut = ConfigCreatorCommon.CreateComponentConfig<DICOMDataSinkParameter, DICOMDataSink>(localPrefix + "dcmOut", dicom);
                 retList.Add(new ChainBlock(dicomOut, true));
             }
@@ -606,7 +606,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
 
         /// <summary>
         /// Clinical Pano defaults to the filtered Omega, APKP to the original. Service, program,
-        /// calibration, test and unknown types default to off.
+        /// calibration, test and unlisted types default to off.
         /// </summary>
         public static OmegaMode ResolveDefaultOmega(ProgramType progType)
         {
@@ -614,12 +614,12 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             {
                 case ProgramType.Program:
                 case ProgramType.Service:
-                case ProgramType.Calibration:
+                case ProgramType.Sided:
                 case ProgramType.Test:
                     return OmegaMode.Off;
-                case ProgramType.APKP:
+                case ProgramType.Apkp:
                     return OmegaMode.OmegaOnOriginal;
-                case ProgramType.Pano:
+                case ProgramType.Unknown:
                     return OmegaMode.OmegaOnFiltered;
                 default:
                     return OmegaMode.Off;
@@ -646,7 +646,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             // Autofocus may only default to on for Pano. Every other program type defaults to off.
             if (result.AutoFocusEnabled == AutoFocusMode.Default)
             {
-                if (programType == ProgramType.Pano)
+                if (programType == ProgramType.Unknown)
                 {
                     result.AutoFocusEnabled = ResolveDefaultAutofocus(recordingBegin);
                 }
@@ -660,8 +660,8 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             {
                 switch (programType)
                 {
-                    case ProgramType.APKP:
-                    case ProgramType.Pano:
+                    case ProgramType.Apkp:
+                    case ProgramType.Unknown:
                         result.ReconstructionMode = ReconstructionMode.PatientScan;
                         break;
                     default:

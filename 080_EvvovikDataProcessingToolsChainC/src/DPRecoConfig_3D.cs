@@ -85,7 +85,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             {
                 case ProgramType.Blemish:
                     return null;
-                case ProgramType.Calibration:
+                case ProgramType.Sided:
                     return null;
                 case ProgramType.Adjust:
                 case ProgramType.Geometry:
@@ -93,7 +93,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
                     return new ChainBlock(ConfigCreatorCommon.CreateComponentConfig<GeoCalibratorParameter, GeoCalibrator>("geoCalibrator", param), false);
                 case ProgramType.CTDataAcq:
                     return null;
-                case ProgramType.ConeBeamHighQuality:
+                case ProgramType.Unknown:
                 default:
                     return CreateDefaultReconstructionSteps();
             }
@@ -112,14 +112,14 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
                     return "Adjust";
                 case ProgramType.Blemish:
                     return "Blemish";
-                case ProgramType.Calibration:
+                case ProgramType.Sided:
                     return "Calibration";
                 case ProgramType.Geometry:
                     return "Geometry";
                 case ProgramType.CTDataAcq:
                     return "3D";
                 case ProgramType.ConeBeamLowDose:
-                case ProgramType.ConeBeamHighQuality:
+                case ProgramType.Unknown:
                     switch (_chainsettings.RcuType)
                     {
                         case FBPRCUType.CPU_FAST:
@@ -141,7 +141,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             var effectiveFct = MiscStaticTools.IsGeneric(RecordingBegin.Image.ProgramNr) ? RecordingBegin.Image.PreselProgramNr : RecordingBegin.Image.ProgramNr;
 
             var preNamePart = new List<string>();
-            if (ProgramType == ProgramType.ConeBeamHighQuality)
+            if (ProgramType == ProgramType.Unknown)
             {
                 switch (_chainsettings.Resolution)
                 {
@@ -158,7 +158,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             }
             // The area part is added for both cone-beam programs, whereas the resolution part is
             // added only for high quality.
-            if (new[] { ProgramType.ConeBeamHighQuality, ProgramType.ConeBeamLowDose }.Contains(ProgramType))
+            if (new[] { ProgramType.Unknown, ProgramType.ConeBeamLowDose }.Contains(ProgramType))
             {
                 preNamePart.Add(GetVolAreaString(_chainsettings.VolArea));
             }
@@ -398,7 +398,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
 
             // Post filtering exists only for the cone-beam programs. Every other program returns
             // null.
-            if (ProgramType == ProgramType.ConeBeamHighQuality || ProgramType == ProgramType.ConeBeamLowDose)
+            if (ProgramType == ProgramType.Unknown || ProgramType == ProgramType.ConeBeamLowDose)
             {
                 if (volumeOutput.OutputFormat != VolumeFormat.Simplan)
                 {
@@ -461,7 +461,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             switch (ProgramType)
             {
                 case ProgramType.Blemish:
-                case ProgramType.Calibration:
+                case ProgramType.Sided:
                 case ProgramType.CTDataAcq:
                     break;
                 case ProgramType.Adjust:
@@ -507,7 +507,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
                     // output of DICOM supported?
                     if (volOutInfo.HasValue && volOutInfo.Value.CreateDICOM != DicomMode.Off && volOutInfo.Value.CreateDICOM != DicomMode.Both)
                     {
-                        var dicomParam = new DICOMDataSinkParameter(prefix + "Volume", ImageStorageMode.Archive);
+                        var dicomParam = new DICOMDataSinkParameter(prefix + "Volume", ImageStorageMode.MULTIFRAME);
                         var dicomOut = ConfigCreatorCommon.CreateComponentConfig<DICOMDataSinkParameter, DICOMDataSink>(prefix + "dcmOut", dicomParam);
                         storageSteps.Add(new ChainBlock(dicomOut, true));
                     }
@@ -550,7 +550,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             // judged against the program type, whereas Off or an empty list gives false.
             if (volInfo.ArtefactReductionMode.Contains(ArtefactReductionMode.Default))
             {
-                if (ProgramType == ProgramType.ConeBeamHighQuality)
+                if (ProgramType == ProgramType.Unknown)
                 {
                     return true;
                 }
@@ -569,7 +569,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             {
                 // Under Auto, CBAR applies only to a 17x13 cone-beam scan. That matches the rule
                 // ResolveDefaultVolumeOutput uses when it replaces Auto.
-                if ((ProgramType == ProgramType.ConeBeamHighQuality || ProgramType == ProgramType.ConeBeamLowDose) &&
+                if ((ProgramType == ProgramType.Unknown || ProgramType == ProgramType.ConeBeamLowDose) &&
                     (RecordingBegin.Position.VolumeArea == P2K_EO_FCTID_TYPE.P2K_EO_FCTID_3D_AREA_17X13))
                 {
                     return true;
@@ -791,8 +791,8 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
         private IChainBlock CreateSIMWriterBlock(string namePrefix, bool final, DataObjectResultType dort, string baseName = null)
         {
             var param = (baseName == null) ?
-                new SIMWriterDataSinkParameter(1024, dort, ImageStorageMode.Archive) :
-                new SIMWriterDataSinkParameter(1024, baseName, dort, ImageStorageMode.Archive);
+                new SIMWriterDataSinkParameter(1024, dort, ImageStorageMode.MULTIFRAME) :
+                new SIMWriterDataSinkParameter(1024, baseName, dort, ImageStorageMode.MULTIFRAME);
 
             // Legacy projection mode applies only to a final writer for 8x8 SD volumes.
             if (final && _chainsettings.VolArea == P2K_EO_FCTID_TYPE.P2K_EO_FCTID_3D_AREA_8X8 && _chainsettings.Resolution == P2K_EO_FCTID_TYPE.P2K_EO_FCTID_OP3D_RES_MODE_STD)

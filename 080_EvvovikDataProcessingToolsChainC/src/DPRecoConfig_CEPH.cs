@@ -139,7 +139,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             switch (ProgramType)
             {
                 case ProgramType.ZOOM: return "Adjust";
-                case ProgramType.OP: return "APKP";
+                case ProgramType.Apkp: return "APKP";
                 default: return "Ceph";
             }
         }
@@ -158,7 +158,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
                 case ProgramType.QuickDGA:
                 case ProgramType.PA:
                     return OmegaMode.LinearSample;
-                case ProgramType.OP:
+                case ProgramType.Apkp:
                     return OmegaMode.LinearPan;
                 case ProgramType.Ceph:
                     return OmegaMode.Pan;

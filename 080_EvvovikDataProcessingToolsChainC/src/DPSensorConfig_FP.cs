@@ -72,7 +72,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
                         //gather calibration data and add sink for it
                         destinations.AddRange(CreateBlemishStorage());
                         break;
-                    case ProgramType.Calibration:
+                    case ProgramType.Sided:
                         destinations.AddRange(CreateCalibrationStorage());
                         break;
                     case ProgramType.Unknown:
@@ -97,7 +97,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
                             destinations.Add(gate1.Append(tiffWriter));
                         }
                         break;
-                    case ProgramType.Panoramic:
+                    case ProgramType.AdjustPan:
                             // The flat-field rectangle is turned off only for the two pan sensor
                             // adjust programs.
                             var ffRect = !(programNrOrPresel == P2K_EO_FCTID_TYPE.EO_FCT_PAN_SENSORADJUST || programNrOrPresel == P2K_EO_FCTID_TYPE.EO_FCT_PAN_SENSORADJUST_003);
@@ -125,11 +125,11 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             P2K_EO_FCTID_TYPE programNrOrPresel = RecordingBegin.Image.ProgramNr.IsGeneric() ? RecordingBegin.Image.PreselProgramNr : RecordingBegin.Image.ProgramNr;
             switch (programType)
             {
-                case ProgramType.Calibration:
+                case ProgramType.Sided:
                     return CreateCalibrationBlock(MainType);
                 case ProgramType.Diagnostic:
                     return ConfigCreatorCommon.CreateTrackDataBlock(RecordingBegin);
-                case ProgramType.Panoramic:
+                case ProgramType.AdjustPan:
                     // 3D programs that count as panoramic only pass projection 50 on to blemish
                     // correction and an image filter with an empty operation set. They do no dark
                     // current or shading correction here.
@@ -138,7 +138,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
                         // 2x2 average binning selects the reduced blemish table; every other
                         // binning uses the standard one.
                         var blemishType = ((RecordingBegin.Image.PixelBinning == P2K_EO_FCTID_TYPE.P2K_EO_FCTID_BINNING_2X2)) ?
-                        CALIB_SUB_TYPE.CALIB_SUB_TYPE_FF3D_RED : CALIB_SUB_TYPE.CALIB_SUB_TYPE_FF3D_STD;
+                        CALIB_SUB_TYPE.BLEMISH_B2x2 : CALIB_SUB_TYPE.BLEMISH_B1x1;
                         var gateIndex = ConfigCreatorCommon.CreateIndexGateBlock("", "50");
                         var blemishCorrection = CreateBlemishCorrectionBlock("", MainType, blemishType);
                         var imageFilter = new ImageFilterCorrectorParameter();
@@ -184,7 +184,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
         {
             List<IChainBlock> blemishStorage = new List<IChainBlock>();
             CALIB_SUB_TYPE blemishType = ((RecordingBegin.Image.PixelBinning == P2K_EO_FCTID_TYPE.P2K_EO_FCTID_BINNING_2X2)) ?
-            CALIB_SUB_TYPE.CALIB_SUB_TYPE_FF3D_RED : CALIB_SUB_TYPE.CALIB_SUB_TYPE_FF3D_STD;
+            CALIB_SUB_TYPE.BLEMISH_B2x2 : CALIB_SUB_TYPE.BLEMISH_B1x1;
             ProgramType programType = ConfigCreatorCommon.IdentifyProgram(RecordingBegin.Image);
             // Extraction is relaxed for non-diagnostic programs. Since this method is only called
             // for Diagnostic, relaxed is false here.
@@ -213,9 +213,9 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             // file is stored with the 2D subtype. Both still follow the binning rule, reduced for
             // 2x2 average.
             CALIB_SUB_TYPE blemishTypePre = ((RecordingBegin.Image.PixelBinning == P2K_EO_FCTID_TYPE.P2K_EO_FCTID_BINNING_2X2)) ?
-                CALIB_SUB_TYPE.CALIB_SUB_TYPE_FF3D_RED : CALIB_SUB_TYPE.CALIB_SUB_TYPE_FF3D_STD;
+                CALIB_SUB_TYPE.BLEMISH_B2x2 : CALIB_SUB_TYPE.BLEMISH_B1x1;
             CALIB_SUB_TYPE blemishTypeFinal = ((RecordingBegin.Image.PixelBinning == P2K_EO_FCTID_TYPE.P2K_EO_FCTID_BINNING_2X2)) ?
-                CALIB_SUB_TYPE.CALIB_SUB_TYPE_FF2D_RED : CALIB_SUB_TYPE.CALIB_SUB_TYPE_FF2D_STD;
+                CALIB_SUB_TYPE.SHADING_B2x2 : CALIB_SUB_TYPE.SHADING_B1x1;
 
             List<IChainBlock> calibrationStorage = new List<IChainBlock>();
 
@@ -274,7 +274,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
         private IChainBlock CreateDefaultChain(ProgramType programType)
         {
             CALIB_SUB_TYPE blemishType = ((RecordingBegin.Image.PixelBinning == P2K_EO_FCTID_TYPE.P2K_EO_FCTID_BINNING_2X2)) ?
-                CALIB_SUB_TYPE.CALIB_SUB_TYPE_FF3D_RED : CALIB_SUB_TYPE.CALIB_SUB_TYPE_FF3D_STD;
+                CALIB_SUB_TYPE.BLEMISH_B2x2 : CALIB_SUB_TYPE.BLEMISH_B1x1;
             var frame = ConfigCreatorCommon.CreateTrackDataBlock(RecordingBegin);
 
             bool withShading = (programType == ProgramType.Bisection || programType == ProgramType.BiteWing);
@@ -334,7 +334,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
         private IChainBlock CreateBlemishExtractionBlock(string prefix, CALIB_MAIN_TYPE mainType, bool relaxed)
         {
             CALIB_SUB_TYPE blemishType = ((RecordingBegin.Image.PixelBinning == P2K_EO_FCTID_TYPE.P2K_EO_FCTID_BINNING_2X2)) ?
-                CALIB_SUB_TYPE.CALIB_SUB_TYPE_FF3D_RED : CALIB_SUB_TYPE.CALIB_SUB_TYPE_FF3D_STD;
+                CALIB_SUB_TYPE.BLEMISH_B2x2 : CALIB_SUB_TYPE.BLEMISH_B1x1;
             var blemRawParamsRelaxed = new BlemishExtractorParameter(mainType, blemishType, relaxed);
             // Only diagnostic programs log extractor statistics.
             if (ConfigCreatorCommon.IdentifyProgram(RecordingBegin.Image) == ProgramType.Diagnostic)

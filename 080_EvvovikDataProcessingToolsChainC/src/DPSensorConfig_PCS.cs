@@ -40,7 +40,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
         {
             // Calibration programs build a separate chain; the storage steps make the same check,
             // so the processing and storage sides always agree on the program type.
-            if (ConfigCreatorCommon.IdentifyProgram(RecordingBegin.Image) == ProgramType.Calibration)
+            if (ConfigCreatorCommon.IdentifyProgram(RecordingBegin.Image) == ProgramType.Sided)
             {
                 return CreateCalibrationBlock();
             }
@@ -93,7 +93,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
         {
             // Must make the same program check as CreateProcessingSteps, or the calibration chain
             // would be paired with the image storage steps.
-            if (ConfigCreatorCommon.IdentifyProgram(RecordingBegin.Image) == ProgramType.Calibration)
+            if (ConfigCreatorCommon.IdentifyProgram(RecordingBegin.Image) == ProgramType.Sided)
             {
                 return CreateCalibrationStorage();
             }

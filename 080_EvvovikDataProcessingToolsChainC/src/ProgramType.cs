@@ -1,54 +1,41 @@
 namespace Evvovik.DataProcessing.Tools.ChainConfig
 {
     /// <summary>
-    /// Kind of recording program that steers the choice of chain blocks. ConfigCreatorCommon.IdentifyProgram
-    /// maps a recording's program number to it.
+    /// Kind of recording program that steers the choice of chain blocks. ConfigCreatorCommon.IdentifyProgram and
+    /// the same function in AjatFrameCorrectorParameter map a recording's program number to one of the first seven
+    /// members; Unknown is the type of every program they do not list, the patient programs among them. The members
+    /// after them are named only by chain-creator branches; IdentifyProgram never returns them.
     /// </summary>
     public enum ProgramType
     {
-        UNDEFINED,
         Unknown,
-        DC,
-        SK,
-        GC,
-        FOV,
-        IMPLANT,
-        ORTHO,
-        Ortho,
-        PA,
-        OP,
-        ZOOM,
-        NNO,
-        QuickDGA,
-        Ceph,
-        Pano,
-        Panoramic,
-        BiteWing,
-        Bisection,
         Intraoral,
         Sided,
-        IAC,
         Apkp,
-        APKP,
+        IAC,
+        Ceph,
+        Ortho,
+
+        Diagnostic,
+        Bisection,
+        BiteWing,
         Program,
         Service,
         Test,
-        Calibration,
-        Diagnostic,
-        Treatment,
-        Adjust,
+        ZOOM,
+        NNO,
+        QuickDGA,
+        PA,
         AdjustPan,
         AdjustCeph,
         AdjustSingleShot,
-        AdjustmentXray,
-        Blemish,
-        BlemishCalibration,
-        DarkCalibration,
-        Geometry,
         FServicePC,
+        Blemish,
+        Adjust,
+        Geometry,
         CTDataAcq,
         ConeBeamLowDose,
-        ConeBeamHighQuality,
+        AdjustmentXray,
         MotorCorrectionFilm
     }
 }

@@ -38,7 +38,6 @@ namespace Evvovik.Acquisition.Common.Defines
         DEV_INFO_CALIB = 0x15,
         CM_GEN = 0x16,
         SLIPRING = 0x17,
-        APHELIOS = 0x18,
         LATERAL = 0x19,
         CALIB_PAN_BW_PRE = 0x1A,
         CALIB_PAN_CEPH_UNI = 0x1B,

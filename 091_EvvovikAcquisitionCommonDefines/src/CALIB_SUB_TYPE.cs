@@ -73,18 +73,10 @@ namespace Evvovik.Acquisition.Common.Defines
         DIAPHRAGM_8x8,
         DIAPHRAGM_11x10,
         DIAPHRAGM_LAST,
-        /* flat-field kinds of the chain creator */
-        CALIB_SUB_TYPE_FF2D_RED = 66,
-        CALIB_SUB_TYPE_FF2D_STD = 67,
-        CALIB_SUB_TYPE_FF3D_RED = 68,
-        CALIB_SUB_TYPE_FF3D_STD = 69,
 
         NVRAM = 70,
         FACTORY = 75,
         VENDOR_CALIB = 80,
-        SLIPRING_EDENTEC_DE_SHADING_1X1 = 81,
-        SLIPRING_EDENTEC_DE_SHADING_2X2 = 82,
-        SLIPRING_EDENTEC_DE_SHADING_4X4 = 83,
         BB_P13C = 84,
         BB_P14HC = 85,
         BB_P15C = 86,
@@ -131,7 +123,7 @@ namespace Evvovik.Acquisition.Common.Defines
         GEOMETRY_P16,
         GEOMETRY_P17,
         /* calibration file sink kinds: shading DARK_P1 to XRAY_FiltPost_p2, blemish BLMISH_XRAY to
-           BLEMISH_MAP_CLASS2, offline maps BINX1Y1 to BINX8Y8 (ranges the sink tests) */
+           BLEMISH_MAP_CLASS2 (ranges the sink tests) */
         CALIB_SUB_TYPE_DARK_P1 = 600,
         CALIB_SUB_TYPE_XRAY_Filt0_p1 = 601,
         CALIB_SUB_TYPE_XRAY_Filt0_p2 = 602,
@@ -139,10 +131,6 @@ namespace Evvovik.Acquisition.Common.Defines
         CALIB_SUB_TYPE_BLMISH_XRAY = 604,
         CALIB_SUB_TYPE_BLEMISH_MAP_CLASS1 = 605,
         CALIB_SUB_TYPE_BLEMISH_MAP_CLASS2 = 606,
-        CALIB_SUB_TYPE_MAP_OFFLINE_BINX1Y1 = 607,
-        CALIB_SUB_TYPE_MAP_OFFLINE_BINX2Y2 = 608,
-        CALIB_SUB_TYPE_MAP_OFFLINE_BINX4Y4 = 609,
-        CALIB_SUB_TYPE_MAP_OFFLINE_BINX8Y8 = 610,
         CALIB_SUB_TYPE_MAP_ONLINE = 611,
 
         /* ADJUST CALIBS '1000' */

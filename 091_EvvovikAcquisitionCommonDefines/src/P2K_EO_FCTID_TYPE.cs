@@ -554,8 +554,8 @@ namespace Evvovik.Acquisition.Common.Defines
         VOLAREA_SMALLTC = (0x0100100C),
 
         /* named by part 045 */
-        ACQ_PANO = (0x0100100D),
-        ACQ_WAIT_FOR_TRIGGER_VOLUME = (0x0100100E),
+        ACQ_PANO = P2K_EO_FCTID_RECORD_KIND_PAN,
+        ACQ_WAIT_FOR_TRIGGER_VOLUME = P2K_EO_FCTID_RECORD_KIND_OP_VOLUME,
         COLLIMATED_BOTTOM = (0x0100100F),
         COLLIMATED_LEFT = (0x01001010),
         COLLIMATED_RIGHT = (0x01001011),

@@ -341,23 +341,23 @@ namespace Evvovik.DataProcessing.Plugins.CalibrationFileDataSink
                 switch ((uint)genericImageProcessingTaskImageBinning)
                 {
                     case 0x00000011:
-                        _params.SubType = CALIB_SUB_TYPE.CALIB_SUB_TYPE_MAP_OFFLINE_BINX1Y1;
+                        _params.SubType = CALIB_SUB_TYPE.BLEMISH_B1x1;
                         break;
 
                     case 0x00000022:
-                        _params.SubType = CALIB_SUB_TYPE.CALIB_SUB_TYPE_MAP_OFFLINE_BINX2Y2;
+                        _params.SubType = CALIB_SUB_TYPE.BLEMISH_B2x2;
                         break;
 
                     case 0x00000044:
-                        _params.SubType = CALIB_SUB_TYPE.CALIB_SUB_TYPE_MAP_OFFLINE_BINX4Y4;
+                        _params.SubType = CALIB_SUB_TYPE.BLEMISH_B4x4;
                         break;
 
                     case 0x00000088:
-                        _params.SubType = CALIB_SUB_TYPE.CALIB_SUB_TYPE_MAP_OFFLINE_BINX8Y8;
+                        _params.SubType = CALIB_SUB_TYPE.BLEMISH_B8x8;
                         break;
 
                     default:
-                        _params.SubType = CALIB_SUB_TYPE.CALIB_SUB_TYPE_MAP_OFFLINE_BINX1Y1;
+                        _params.SubType = CALIB_SUB_TYPE.BLEMISH_B1x1;
                         break;
                 }
             }
@@ -484,7 +484,7 @@ namespace Evvovik.DataProcessing.Plugins.CalibrationFileDataSink
                 return true;
             }
             // This range is inclusive, unlike the shading range above.
-            if ((inType >= CALIB_SUB_TYPE.CALIB_SUB_TYPE_MAP_OFFLINE_BINX1Y1) && (inType <= CALIB_SUB_TYPE.CALIB_SUB_TYPE_MAP_OFFLINE_BINX8Y8))
+            if ((inType >= CALIB_SUB_TYPE.BLEMISH_B1x1) && (inType <= CALIB_SUB_TYPE.BLEMISH_B8x8))
             {
                 subtype = "BLEMISH";
 
@@ -681,7 +681,7 @@ namespace Evvovik.DataProcessing.Plugins.CalibrationFileDataSink
 
         private byte[] ProcessImage<T>(IImage<T> imageIn)
         {
-            const ImageStorageMode imageStorageMode = ImageStorageMode.UseServerCfg;
+            const ImageStorageMode imageStorageMode = ImageStorageMode.SINGLEFRAME;
             var idx = 0;
             const int frameCount = 1;      //1 Frame
 

@@ -369,6 +369,11 @@ namespace Evvovik.DataProcessing.Plugins.TrackDataAppender
             // log the timestamps of frame at the beginning, just for testing purpose can be possibly removed
             if (_estimateFPS)
             {
+                if (_projectionCounter == 0)
+                {
+                    _firstFrameTimeStamp = currentTimeStamp;
+                    _lastFrameTimeStamp = currentTimeStamp;
+                }
                 var timeDiff = currentTimeStamp - _firstFrameTimeStamp;
                 Logger.Debug(string.Format("currentTimeStamp {0} ms", currentTimeStamp));
                 Logger.Debug(string.Format("timeDiff {0} ms", timeDiff));

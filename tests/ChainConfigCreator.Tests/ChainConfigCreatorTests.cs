@@ -7,6 +7,7 @@ using System.Reflection.PortableExecutable;
 using System.Xml.Linq;
 using Evvovik.Acquisition.Common.Defines;
 using Evvovik.Acquisition.Common.Defines.DataProcessing;
+using Evvovik.Acquisition.Common.Defines.Media;
 using Evvovik.DataProcessing.Base.Definitions;
 using Evvovik.DataProcessing.Server.DPManager;
 using Evvovik.DataProcessing.Tools.ChainConfigInterfaces;
@@ -89,6 +90,33 @@ namespace ChainConfigCreator.Tests
             Assert.Contains("Evvovik.DataProcessing.Plugins.CalibrationFileDataSink.CalibrationFileDataSink", calibration);
             Assert.DoesNotContain("Evvovik.DataProcessing.Plugins.AjatCalibrationExtractor.AjatCalibrationExtractor", patient);
             Assert.DoesNotContain("Evvovik.DataProcessing.Plugins.CalibrationFileDataSink.CalibrationFileDataSink", patient);
+        }
+
+        /// <summary>
+        /// A patient cone-beam recording of a flat-panel sensor: with the default configuration the creator
+        /// resolves the default volume output and builds the reconstruction ending in the volume writer; with slices
+        /// requested it ends in the TIFF writer of the slices.
+        /// </summary>
+        [Fact]
+        public void CreatorBuildsTheConeBeamChain_WithTheDefaultAndWithARequestedVolumeOutput()
+        {
+            var creator = Creator();
+            var recording = Recording(P2K_SENSOR_TYPE.Hamamatsu_New, P2K_EO_FCTID_TYPE.P2K_EO_FCTID_RECORD_KIND_OP_VOLUME, (long)PatientProgram);
+            var slices = new DataProcessingConfiguration();
+            slices.VolumeOutput.Add(new VolumeInformation
+            {
+                ArtefactReductionMode = new List<ArtefactReductionMode> { ArtefactReductionMode.Default },
+                SliceDefinitions = new List<SliceDefinition> { new SliceDefinition { SliceNumber = 10, SliceOrientation = VolumeSliceOrientation.Axial } },
+            });
+
+            var standard = ClassNames(creator.GetOrder(recording, new DataProcessingConfiguration(), new SystemOptions(32, 32)));
+            var sliced = ClassNames(creator.GetOrder(recording, slices, new SystemOptions(32, 32)));
+
+            Assert.Contains("Evvovik.DataProcessing.Plugins.FBPRCU.FBPRCU", standard);
+            Assert.Contains("Evvovik.DataProcessing.Plugins.SIMWriterDataSink.SIMWriterDataSink", standard);
+            Assert.Equal(new[] { "Evvovik.DataProcessing.Plugins.FBPRCU.FBPRCU", "Evvovik.DataProcessing.Plugins.LUTFilter.LUTCorrector", "Evvovik.DataProcessing.Plugins.TiffWriterDataSink.TiffWriterDataSink" },
+                sliced.SkipWhile(n => !n.EndsWith(".FBPRCU")).Take(3));
+            Assert.DoesNotContain("Evvovik.DataProcessing.Plugins.SIMWriterDataSink.SIMWriterDataSink", sliced);
         }
 
         [Fact]

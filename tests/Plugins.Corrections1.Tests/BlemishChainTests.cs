@@ -27,7 +27,7 @@ namespace Plugins.Corrections1.Tests
             return new Dictionary<string, object>
             {
                 { "RecordingDataBeginV2Blob", new DPConvertibleBlob<byte[]>(XmlHelper<RecordingBeginV2>.SerializeToBlob(recording)) },
-                { DeviceCalibrationFile.GetMetadataKey(CALIB_MAIN_TYPE.APHELIOS, CALIB_SUB_TYPE.SLIPRING_EDENTEC_DE_SHADING_1X1), map },
+                { DeviceCalibrationFile.GetMetadataKey(CALIB_MAIN_TYPE.CALIB_2D_FP, CALIB_SUB_TYPE.BLEMISH_B1x1), map },
                 { DeviceCalibrationFile.GetMetadataKey(CALIB_MAIN_TYPE.CALIBRATION, CALIB_SUB_TYPE.BLEMISHMAP), map },
             };
         }

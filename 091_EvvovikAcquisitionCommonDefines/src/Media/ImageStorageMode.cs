@@ -5,11 +5,6 @@ namespace Evvovik.Acquisition.Common.Defines.Media
         SINGLEFRAME,
         MULTIFRAME,
         PACKAGE,
-        DICOMDIR,
-        Count,
-        Forbidden,
-        Archive,
-        Overwrite,
-        UseServerCfg
+        DICOMDIR
     }
 }
