@@ -277,10 +277,11 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
                 CALIB_SUB_TYPE.BLEMISH_B2x2 : CALIB_SUB_TYPE.BLEMISH_B1x1;
             var frame = ConfigCreatorCommon.CreateTrackDataBlock(RecordingBegin);
 
-            bool withShading = (programType == ProgramType.Bisection || programType == ProgramType.BiteWing);
+            // Shading correction applies to every 3D recording (it gives the reconstruction's log step float
+            // frames and their I0 norm value) and to Bisection or BiteWing programs in 2D.
+            bool withShading = MainType == CALIB_MAIN_TYPE.CALIB_3D || programType == ProgramType.Bisection || programType == ProgramType.BiteWing;
 
-            // Diaphragm correction applies only to 3D recordings of Bisection or BiteWing
-            // programs; shading correction applies to those programs in both 2D and 3D.
+            // Diaphragm correction applies only to 3D recordings of Bisection or BiteWing programs.
             bool withDiaCorr = (MainType == CALIB_MAIN_TYPE.CALIB_3D) && (programType == ProgramType.Bisection || programType == ProgramType.BiteWing);
 
             // BW+ counts as set when either the actual or the preselected program number matches,

@@ -41,7 +41,6 @@ namespace Evvovik.Acquisition.Common.Defines
         LSQG_CALIB_FILES = 34,
         CS_TILE_MAP = 35,
         /* shading kinds of the shading corrector (the SHADING range above is full) */
-        CSt1x1x0 = 36,
         CSt1x1x1 = 37,
         CSt3x3x0 = 38,
         CSt3x3x1 = 39,

@@ -37,7 +37,7 @@ namespace Evvovik.DataProcessing.Plugins.ShadingCorrector
                 default:
                     BlemishThreshold = 100;
                     DoseNormalization = false;
-                    BinningMode = CALIB_SUB_TYPE.CSt1x1x0;
+                    BinningMode = CALIB_SUB_TYPE.SHADING_B1x1;
                     break;
             }
         }
@@ -48,11 +48,11 @@ namespace Evvovik.DataProcessing.Plugins.ShadingCorrector
         public ShadingCorrectorParameter(CALIB_MAIN_TYPE opMode, RecordingBeginV2 imgBegin)
             : this(opMode)
         {
-            // Pbm000 recordings always get CSt1x1x0 and skip the diaphragm filter check, so the
+            // Pbm000 recordings always get SHADING_B1x1 and skip the diaphragm filter check, so the
             // filter type only matters for binned recordings.
             if (imgBegin.Image.PixelBinning == PixelBinningMode.Pbm000)
             {
-                BinningMode = CALIB_SUB_TYPE.CSt1x1x0;
+                BinningMode = CALIB_SUB_TYPE.SHADING_B1x1;
                 return;
             }
             switch (imgBegin.Diaphragm.FilterType)

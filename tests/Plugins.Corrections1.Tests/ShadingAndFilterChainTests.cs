@@ -78,7 +78,7 @@ namespace Plugins.Corrections1.Tests
             var error = Assert.ThrowsAny<System.Exception>(() =>
                 new PluginChain(Recording(), ("shading", Ns + "ShadingCorrector.ShadingCorrector", ShadingParams), ("sink", Sink, null)));
 
-            Assert.Contains("Shading Matrix CALIB_2D_FP_CSt1x1x0 not present", error.ToString());
+            Assert.Contains("Shading Matrix CALIB_2D_FP_SHADING_B1x1 not present", error.ToString());
         }
 
         [Fact]
