@@ -76,6 +76,8 @@ namespace Evvovik.DataProcessing.Plugins.WeightingCorrector
 				ProcessImageStack(images);
 				_buffer.RemoveRange(0, 100);
 			}
+			// Stacks that came in whole leave no single projections behind.
+			if (_buffer.Count > 0)
 			{
 				var images = new BasicImageStack<float, ProjectionImage<float>, IProjectionImage<float>>(_buffer);
 				ProcessImageStack(images);

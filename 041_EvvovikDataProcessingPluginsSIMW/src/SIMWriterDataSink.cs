@@ -464,9 +464,8 @@ namespace Evvovik.DataProcessing.Plugins.SIMWriterDataSink
             packageInfo.SensorInfo.Size.Width = GetMetaData<int>("DeviceFrameHeight", -1, (int)(_trackDataStorage.GetConstants().GetSensorWidth()/XBinningValue));
             packageInfo.SensorInfo.Size.Height = GetMetaData<int>("DeviceFrameWidth", -1, (int)(_trackDataStorage.GetConstants().GetSensorHeight()/YBinningValue));
 
-            // "FirstImageROI" is expected to be present. If it is missing, the cast result is null
-            // and the following dereferences throw.
-            var firstImageRoi = (IRoi)GetMetaData("FirstImageROI", -1);
+            // "FirstImageROI" comes from the diaphragm correction; a chain without one radiates the whole frame.
+            var firstImageRoi = GetMetaData("FirstImageROI", -1, (IRoi)new BasicRoi(0, 0, packageInfo.SensorInfo.Size.Width, packageInfo.SensorInfo.Size.Height));
 
             packageInfo.RadiatedArea.Left = firstImageRoi.X;
             packageInfo.RadiatedArea.Right = firstImageRoi.EndX();

@@ -541,7 +541,7 @@ namespace Evvovik.DataProcessing.Tools.RCUCommon
                 return string.Empty;
             }
 
-            return DeviceCalibrationFile.GetMetadataKey(CALIB_MAIN_TYPE.SLIPRING, GetGeoCalibSubType(geoCalibID));
+            return DeviceCalibrationFile.GetMetadataKey(CALIB_MAIN_TYPE.CALIB_3D, GetGeoCalibSubType(geoCalibID));
         } //GetGeoFile
 
 

@@ -668,6 +668,8 @@ namespace Evvovik.DataProcessing.Plugins.TrackDataAppender
                 {
                     return false;
                 }
+                // the reconstruction steps read the matrices of this recording's frames from here
+                SetMetaData("ProjectionMatrixStore", _projectionMatrixStorage);
             }
 
             return true;

@@ -23,7 +23,7 @@ namespace DPManagerService.Tests
     [Collection("Service")]
     public class RecordingTests
     {
-        private const int Width = 80, Height = 120, DarkFrames = 15;
+        internal const int Width = 80, Height = 120, DarkFrames = 15;
         private readonly ServiceFixture _service;
 
         public RecordingTests(ServiceFixture service)
@@ -90,7 +90,7 @@ namespace DPManagerService.Tests
             Assert.True(file.CalibData.AsSpan().IndexOf(row) >= 0);
         }
 
-        private static RecordingBeginV2 Begin(P2K_EO_FCTID_TYPE recordingKind, P2K_EO_FCTID_TYPE program)
+        internal static RecordingBeginV2 Begin(P2K_EO_FCTID_TYPE recordingKind, P2K_EO_FCTID_TYPE program)
         {
             var begin = new RecordingBeginV2();
             begin.Device.SensorTypeLong = (long)P2K_SENSOR_TYPE.Hamamatsu_New;
@@ -105,7 +105,7 @@ namespace DPManagerService.Tests
             return begin;
         }
 
-        private async Task Record(Session session, RecordingBeginV2 begin, IReadOnlyList<ushort[]> frames)
+        internal static async Task Record(Session session, RecordingBeginV2 begin, IReadOnlyList<ushort[]> frames, byte protocol = 6 /* DevicePKGProtocol.PanIAS */)
         {
             var end = new RecordingEnd
             {
@@ -113,7 +113,7 @@ namespace DPManagerService.Tests
                 Image = new RecordingEnd.ImageSize { NoOfColums = Width, NoOfRows = Height },
             };
             await Upload(session, "begin.xml", ProtoFileType.RecordingdataBeginv2, XmlHelper<RecordingBeginV2>.SerializeToBlob(begin));
-            await Upload(session, "frames.raw", ProtoFileType.Rawimagedata, Package(frames));
+            await Upload(session, "frames.raw", ProtoFileType.Rawimagedata, Package(frames, protocol));
             await Upload(session, "track.bin", ProtoFileType.Trackdata, Track(frames.Count - DarkFrames));
             await Upload(session, "end.xml", ProtoFileType.RecordingdataEnd, XmlHelper<RecordingEnd>.SerializeToBlob(end));
 
@@ -121,14 +121,14 @@ namespace DPManagerService.Tests
             await session.ReleaseAsync();
         }
 
-        private static Task<DataResponse> Upload(Session session, string name, ProtoFileType type, byte[] data) =>
+        internal static Task<DataResponse> Upload(Session session, string name, ProtoFileType type, byte[] data) =>
             ServiceFixture.Upload(session.Client, session.Auth, name, type, data);
 
         /// <summary>
         /// The dark frames (the dark current corrector drops 5 and averages 10), then the X-ray frames: the dark
         /// level plus xray(frame, x, y).
         /// </summary>
-        private static ushort[][] Frames(int xrayFrames, Func<int, int, int, int> xray)
+        internal static ushort[][] Frames(int xrayFrames, Func<int, int, int, int> xray)
         {
             return Enumerable.Range(0, DarkFrames + xrayFrames).Select(f =>
             {
@@ -155,7 +155,7 @@ namespace DPManagerService.Tests
         /// A calibration file as the calibration-file sink writes it for a blemish map: the map's blob with the
         /// calibration info (main type, per-binning blemish sub type, sensor) in front.
         /// </summary>
-        private static byte[] BlemishMapFile(CALIB_MAIN_TYPE mainType, params int[] defects)
+        internal static byte[] BlemishMapFile(CALIB_MAIN_TYPE mainType, params int[] defects)
         {
             var info = new XMLInfo(mainType, CALIB_SUB_TYPE.BLEMISH_B1x1, VendorDeviceID.Rvg3000, "FP-0001");
             return new DeviceCalibrationFile(info, new BlemishMap(Width, Height, 0, 0, defects).WriteBlemishMap()).ConvertToByteArray();
@@ -164,21 +164,21 @@ namespace DPManagerService.Tests
         // The track appender reads a frame at its time stamp (1 tick = 1 µs) less 1 s plus the clock offset of this
         // sensor (0.215187 s), and takes the frame rate from the frames before the first pause. Frames lie in the
         // middle of 4 ms track cycles: the dark frames in cycles 0 to 14, after a pause the X-ray frames in cycles 50 on.
-        private static ulong TimeStamp(int frame) => (ulong)(1000000 - 215187 + 2000 + 4000 * (frame < DarkFrames ? frame : frame - DarkFrames + 50));
+        internal static ulong TimeStamp(int frame) => (ulong)(1000000 - 215187 + 2000 + 4000 * (frame < DarkFrames ? frame : frame - DarkFrames + 50));
 
         /// <summary>
         /// One raw package of a flat-panel sensor (revision 1): vendor, header length, protocol, revision, the
         /// big-endian extended header (file size, frame size, width, height, binning, offsets, frame count), then
         /// per frame its header (magic tag, time stamp, block id) and the 16-bit pixels.
         /// </summary>
-        private static byte[] Package(IReadOnlyList<ushort[]> frames)
+        private static byte[] Package(IReadOnlyList<ushort[]> frames, byte protocol)
         {
             const int headerBytes = 36, frameHeaderBytes = 20;
             int frameSize = frameHeaderBytes + Width * Height * 2;
             var data = new byte[headerBytes + frames.Count * frameSize];
             data[0] = (byte)VendorDeviceID.Rvg3000;
             data[1] = headerBytes / 4;
-            data[2] = 6; // DevicePKGProtocol.PanIAS
+            data[2] = protocol;
             data[3] = 1;
             var extended = new[] { data.Length, frameSize, Width, Height, 0x11, 0, 0, frames.Count };
             for (int i = 0; i < extended.Length; i++)

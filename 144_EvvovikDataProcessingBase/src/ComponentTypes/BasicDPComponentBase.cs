@@ -225,7 +225,7 @@ namespace Evvovik.DataProcessing.Base.ComponentTypes
                     dpDataObject.Release("ForwardDataObject");
                 }
 
-                if (attribute != null && !attribute.AcceptImageStack && item.IsImageStack())
+                if (attribute != null && !attribute.AcceptImageStack && item.IsImageStack() && !(item is IVolume<float>))
                 {
                     foreach (IDPDataObject slice in GetStackSlices(item))
                     {

@@ -58,6 +58,9 @@ namespace Evvovik.DataProcessing.Base.ComponentTypes
                 if (_data is DeviceCalibrationFile)
                     return (_data as DeviceCalibrationFile).ConvertToByteArray();
 
+                if (_data is Tools.CommonUtils.DPTempFile)
+                    return (_data as Tools.CommonUtils.DPTempFile).ReadAllBytesAndRemove();
+
                 var bf = new BinaryFormatter();
                 using (var ms = new MemoryStream())
                 {
