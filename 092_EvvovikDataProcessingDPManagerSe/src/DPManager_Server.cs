@@ -411,13 +411,7 @@ namespace Evvovik.DataProcessing.DPManagerServer
 
             // Stops the running consumer first. Only then are the collection and token source
             // disposed and replaced, so the old task never touches disposed objects.
-            if (_inputBufferConsumingTask != null && !_inputBufferConsumingTask.IsCompleted)        // finish off pending Reconstruction
-            {
-                _inputBuffer.CompleteAdding();
-                _cts.Cancel();
-
-                await _inputBufferConsumingTask;
-            }
+            await StopInputBufferConsumer();        // finish off pending Reconstruction
 
             // Dispose here to reconstruct ( = garbage collect) waiting/running dataobjects
             MiscStaticTools.SafeDispose(ref _cts);
@@ -500,13 +494,7 @@ namespace Evvovik.DataProcessing.DPManagerServer
             if (this.CurrentState.DPState == DPState.DP_ERROR)
             {
                 _logger.Warn("Error state, waiting only 3 seconds for data to be retrieved");
-                if (_inputBufferConsumingTask != null && !_inputBufferConsumingTask.IsCompleted)        // finish off pending Reconstruction
-                {
-                    _inputBuffer.CompleteAdding();
-                    _cts.Cancel();
-
-                    await _inputBufferConsumingTask;
-                }
+                await StopInputBufferConsumer();        // finish off pending Reconstruction
             }
 
             // On a normal state this loop has no limit and waits, checking every second, until
@@ -564,10 +552,7 @@ namespace Evvovik.DataProcessing.DPManagerServer
 
             // Stops a consumer that still waits, for input (after Reset or Initialize alone) or for
             // DP_INITIALIZED, so that it is complete when it is disposed.
-            _inputBuffer.CompleteAdding();
-            _cts.Cancel();
-            if (_inputBufferConsumingTask != null)
-                await _inputBufferConsumingTask;
+            await StopInputBufferConsumer();
 
             // Release here to avoid waiting for Reconstructions to finish killed = closed DLLs and access violations
             MiscStaticTools.SafeDispose(ref _cts);
@@ -575,6 +560,20 @@ namespace Evvovik.DataProcessing.DPManagerServer
             MiscStaticTools.SafeDispose(ref _inputBufferConsumingTask);
 
             return this.CurrentState;
+        }
+
+        /// <summary>
+        /// Ends the input consumer: no more input, its waits cancelled; returns once it has finished.
+        /// </summary>
+        private async Task StopInputBufferConsumer()
+        {
+            if (_inputBufferConsumingTask != null && !_inputBufferConsumingTask.IsCompleted)
+            {
+                _inputBuffer.CompleteAdding();
+                _cts.Cancel();
+
+                await _inputBufferConsumingTask;
+            }
         }
 
         #region dataprocessing

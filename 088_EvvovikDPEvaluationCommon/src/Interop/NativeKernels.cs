@@ -400,9 +400,9 @@ namespace Evvovik.DPEvaluation.Common.Interop
                 var ends = alongX
                     ? new IRoi[] { new BasicRoi(c.X, c.Y, w, c.Height), new BasicRoi(c.X + c.Width - w, c.Y, w, c.Height) }
                     : new IRoi[] { new BasicRoi(c.X, c.Y, c.Width, h), new BasicRoi(c.X, c.Y + c.Height - h, c.Width, h) };
-                var stats = ends.Select(h =>
+                var stats = ends.Select(end =>
                 {
-                    var r = GetFloatImageRoi(img, h);
+                    var r = GetFloatImageRoi(img, end);
                     return (mean: ComputeMean(r), sd: ComputeStdDev(r));
                 }).ToArray();
                 var contrast = Math.Abs(stats[0].mean - stats[1].mean);
