@@ -11,6 +11,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
+using Evvovik.Tests.Shared;
 using Xunit;
 
 namespace DPManagerService.Tests
@@ -194,29 +195,8 @@ namespace DPManagerService.Tests
             return data;
         }
 
-        /// <summary>
-        /// Track data in the stand-in's layout: header (generation, version, cycles of 4 ms), program parameters,
-        /// the five drive channels (the sensor moving 0.1 mm per cycle, the X-ray signal on from cycle 50 for the X-ray
-        /// frames), one part image starting at 0.
-        /// </summary>
-        private static byte[] Track(int xrayFrames)
-        {
-            int cycles = 55 + xrayFrames;
-            var ms = new MemoryStream();
-            using (var bw = new BinaryWriter(ms))
-            {
-                bw.Write(1); bw.Write(3u); bw.Write((uint)cycles);
-                bw.Write(0);
-                bw.Write(60000u); bw.Write(90000u); bw.Write(1000u); bw.Write(0u);
-                bw.Write(false); bw.Write(false);
-                for (int i = 0; i < 8; i++) bw.Write(0);
-                bw.Write(1.0f);
-                for (int channel = 0; channel < 5; channel++)
-                    for (int i = 0; i <= cycles; i++)
-                        bw.Write(channel == 3 ? i * 0.1f : channel == 4 && i >= 50 && i < 50 + xrayFrames ? 2f : 0f);
-                bw.Write(1u); bw.Write(0.0f); bw.Write(0u);
-            }
-            return ms.ToArray();
-        }
+        /// <summary>Track data of 4 ms cycles, the X-ray signal on from cycle 50 for the X-ray frames.</summary>
+        private static byte[] Track(int xrayFrames) =>
+            TrackBlob.Write((uint)(55 + xrayFrames), 0, i => i >= 50 && i < 50 + xrayFrames ? 2f : 0f);
     }
 }

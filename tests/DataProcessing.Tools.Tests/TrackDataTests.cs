@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Evvovik.DataProcessing.Tools.TrackDataStorage;
+using Evvovik.Tests.Shared;
 using Xunit;
 
 namespace DataProcessing.Tools.Tests
@@ -9,35 +10,11 @@ namespace DataProcessing.Tools.Tests
     {
         private const uint Size = 50;
 
-        // Track blob: 50 cycles, the sensor moving 0.1 mm per cycle, x-ray (DX6 = 512) from cycle 10 to 39.
-        private static byte[] WriteTrackBlob()
-        {
-            var ms = new MemoryStream();
-            using (var bw = new BinaryWriter(ms))
-            {
-                bw.Write(1); bw.Write(3u); bw.Write(Size);                        // header: generation, version, size
-                bw.Write((int)CProgPars.TRACKTYPE.STANDARD);
-                bw.Write(60000u); bw.Write(90000u); bw.Write(1000u); bw.Write(0u); // kV, upper kV, mA, pulses
-                bw.Write(false); bw.Write(false);
-                for (int i = 0; i < 8; i++) bw.Write(0);                          // dX, dY, dAlpha, geo id, offsets
-                bw.Write(1.0f);                                                   // pixel binning
-                for (int channel = 0; channel < 5; channel++)
-                {
-                    for (uint i = 0; i <= Size; i++)
-                    {
-                        float value = channel == 3 ? i * 0.1f : channel == 4 ? (i >= 10 && i < 40 ? 512f : 0f) : 0f;
-                        bw.Write(value);
-                    }
-                }
-                bw.Write(1u); bw.Write(0.0f); bw.Write(0u);                       // one part image
-            }
-            return ms.ToArray();
-        }
-
         [Fact]
         public void TrackData_LoadsAndInterpolates()
         {
-            using (var track = CTrackData.Decode(WriteTrackBlob()))
+            // 50 cycles, the sensor moving 0.1 mm per cycle, x-ray (DX6 = 512) from cycle 10 to 39
+            using (var track = CTrackData.Decode(TrackBlob.Write(Size, (int)CProgPars.TRACKTYPE.STANDARD, i => i >= 10 && i < 40 ? 512f : 0f)))
             {
                 float cycle = track.GetConstants().GetTrackCycleTime();
 

@@ -3,10 +3,13 @@ using System.Collections.Concurrent;
 using System.Linq;
 using System.Threading;
 using System.Xml.Linq;
+using Evvovik.Acquisition.Common.Defines;
 using Evvovik.DataProcessing.Base.ComponentTypes;
 using Evvovik.DataProcessing.Base.DataTypes;
+using Evvovik.DataProcessing.Base.Definitions;
 using Evvovik.DataProcessing.Base.Interfaces;
 using Evvovik.DataProcessing.Plugins.Utilities;
+using Evvovik.DataProcessing.Tools.CommonUtils;
 using Evvovik.DataProcessing.Tools.DPMetaDataStorage;
 using Xunit;
 
@@ -135,5 +138,39 @@ namespace DataProcessing.Utilities.Tests
             Assert.Equal("H2O", xml.Descendants("DeveloperReadableName").Single().Value);
             Assert.Equal(-1, floatVolume.GetMetaDataIndex("materialinformation"));
         }
-}
+
+        [Fact]
+        public void HUPostFilterConvertsVolumeToShiftedHounsfieldValues()
+        {
+            var recording = new RecordingBeginV2();
+            recording.Position.VolumeAreaLong = (uint)P2K_EO_FCTID_TYPE.VOLUME_6X6;
+            _meta.SetMetaData("RecordingDataBeginV2Blob", new DPConvertibleBlob<byte[]>(XmlHelper<RecordingBeginV2>.SerializeToBlob(recording)));
+            var volume = new Volume<float>(2, 1, 1);
+            volume.GetSlice(0).Data[1] = 1;
+
+            var filter = Chain(new HUPostFilter(), null);
+            filter.ProcessDataObject(null, volume);
+            Finish(filter);
+
+            // 6x6 parameters: slope 0.5067495, offset 0.07292086, mu water 0.227 * slope + offset
+            double slope = 0.5067495f, offset = 0.07292086f, muWater = 0.227f * 0.5067495f + 0.07292086f;
+            Func<double, double> hu = v => (v * slope + offset - muWater) / muWater * 1000;
+            int shift = Math.Abs((int)(hu(0) + 0.5));
+            var output = Assert.IsAssignableFrom<IVolume<ushort>>(Assert.Single(_received));
+            Assert.Equal(new[] { (ushort)(hu(0) + shift + 0.5), (ushort)(hu(1) + shift + 0.5) }, output.GetSlice(0).Data);
+        }
+
+        [Fact]
+        public void RebinningCorrectorAveragesBlocksAndScales()
+        {
+            var image = new ProjectionImage<ushort>(4, 2, new ushort[] { 1, 3, 10, 20, 5, 7, 30, 40 }) { Roi = new BasicRoi(0, 0, 4, 2) };
+
+            var rebinning = Chain(new RebinningCorrector(), "<Params><BinningX>2</BinningX><BinningY>2</BinningY><Factor>2</Factor><Mode>Mean</Mode></Params>");
+            rebinning.ProcessDataObject(null, image);
+            Finish(rebinning);
+
+            var output = Assert.IsAssignableFrom<IImage<ushort>>(Assert.Single(_received));
+            Assert.Equal(new ushort[] { 8, 50 }, output.Data);
+        }
+    }
 }

@@ -14,26 +14,6 @@ namespace Plugins.Managed1.Tests
 {
     public class DiaphragmCorrectorJobTests
     {
-        // Track blob: 50 cycles, one track part, track type TRACK_CASSETTE_FLUROSCOPIC (12) (layout as in DataProcessing.Tools.Tests).
-        private static byte[] TrackBlob()
-        {
-            var ms = new MemoryStream();
-            using (var bw = new BinaryWriter(ms))
-            {
-                bw.Write(1); bw.Write(3u); bw.Write(50u);
-                bw.Write(12);
-                bw.Write(60000u); bw.Write(90000u); bw.Write(1000u); bw.Write(0u);
-                bw.Write(false); bw.Write(false);
-                for (int i = 0; i < 8; i++) bw.Write(0);
-                bw.Write(1.0f);
-                for (int channel = 0; channel < 5; channel++)
-                    for (uint i = 0; i <= 50; i++)
-                        bw.Write(channel == 3 ? i * 0.1f : 0f);
-                bw.Write(1u); bw.Write(0.0f); bw.Write(0u);
-            }
-            return ms.ToArray();
-        }
-
         [Fact]
         public void DiaphragmCorrectorMasksOutsideTheRadiatedAreaAndFadesItsBorder()
         {
@@ -47,7 +27,7 @@ namespace Plugins.Managed1.Tests
             var meta = new Dictionary<string, object>
             {
                 { "RecordingDataBeginV2Blob", new DPConvertibleBlob<byte[]>(XmlHelper<RecordingBeginV2>.SerializeToBlob(begin)) },
-                { "TrackDataBlob", new DPConvertibleBlob<byte[]>(TrackBlob()) },
+                { "TrackDataBlob", new DPConvertibleBlob<byte[]>(TrackBlob.Write(50, 12 /* TRACK_CASSETTE_FLUROSCOPIC */, i => 0f)) },
             };
             var parameters = XElement.Parse("<Params><DecayLength>3</DecayLength><PaddingMode>PaddingModeHann</PaddingMode>" +
                 "<SafetyBorderLeftInMM>0.2</SafetyBorderLeftInMM><SafetyBorderRightInMM>0.2</SafetyBorderRightInMM>" +

@@ -17,30 +17,10 @@ namespace Plugins.Managed2.Tests
     {
         private const string Appender = "Evvovik.DataProcessing.Plugins.TrackDataAppender.TrackDataAppender";
 
-        // Track blob: 50 cycles, the sensor moving 0.1 mm per cycle, x-ray from cycle 10 to 39 (layout as in DataProcessing.Tools.Tests).
-        private static byte[] TrackBlob()
-        {
-            var ms = new MemoryStream();
-            using (var bw = new BinaryWriter(ms))
-            {
-                bw.Write(1); bw.Write(3u); bw.Write(50u);
-                bw.Write((int)CProgPars.TRACKTYPE.STANDARD);
-                bw.Write(60000u); bw.Write(90000u); bw.Write(1000u); bw.Write(0u);
-                bw.Write(false); bw.Write(false);
-                for (int i = 0; i < 8; i++) bw.Write(0);
-                bw.Write(1.0f);
-                for (int channel = 0; channel < 5; channel++)
-                    for (uint i = 0; i <= 50; i++)
-                        bw.Write(channel == 3 ? i * 0.1f : channel == 4 ? (i >= 10 && i < 40 ? 512f : 0f) : 0f);
-                bw.Write(1u); bw.Write(0.0f); bw.Write(0u);
-            }
-            return ms.ToArray();
-        }
-
         [Fact]
         public void TrackDataAppenderClassifiesAndNumbersFramesByTrackData()
         {
-            var blob = TrackBlob();
+            var blob = TrackBlob.Write(50, (int)CProgPars.TRACKTYPE.STANDARD, i => i >= 10 && i < 40 ? 512f : 0f); // x-ray from cycle 10 to 39
             var begin = new RecordingBeginV2();
             begin.Image.ProgramNrLong = (long)P2K_EO_FCTID_TYPE.P2K_EO_FCT_1E;
             var meta = new Dictionary<string, object>

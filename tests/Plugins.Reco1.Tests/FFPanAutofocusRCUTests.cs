@@ -24,7 +24,7 @@ namespace Plugins.Reco1.Tests
             {
                 { "RecordingDataBeginV2Blob", new DPConvertibleBlob<byte[]>(XmlHelper<RecordingBeginV2>.SerializeToBlob(begin)) },
                 { "RecordingDataEndBlob", new DPConvertibleBlob<byte[]>(XmlHelper<RecordingEnd>.SerializeToBlob(end)) },
-                { "TrackDataBlob", new DPConvertibleBlob<byte[]>(FFPanRCUTests.TrackBlob()) },
+                { "TrackDataBlob", new DPConvertibleBlob<byte[]>(TrackBlob.Write(50, 0, i => 0f)) },
                 { "ProjectionMatrices", new[] { new List<ProjectionMatrix>() } },
                 { "SensorPoints", new[] { new List<float[]>() } },
                 { "NumberOfExpectedFramesPerPartImage", new[] { 20 } },

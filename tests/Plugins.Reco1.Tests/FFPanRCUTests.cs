@@ -14,26 +14,6 @@ namespace Plugins.Reco1.Tests
 {
     public class FFPanRCUTests
     {
-        // Track blob: 50 cycles, one track part (layout as in DataProcessing.Tools.Tests).
-        internal static byte[] TrackBlob()
-        {
-            var ms = new MemoryStream();
-            using (var bw = new BinaryWriter(ms))
-            {
-                bw.Write(1); bw.Write(3u); bw.Write(50u);
-                bw.Write(0);
-                bw.Write(60000u); bw.Write(90000u); bw.Write(1000u); bw.Write(0u);
-                bw.Write(false); bw.Write(false);
-                for (int i = 0; i < 8; i++) bw.Write(0);
-                bw.Write(1.0f);
-                for (int channel = 0; channel < 5; channel++)
-                    for (uint i = 0; i <= 50; i++)
-                        bw.Write(channel == 3 ? i * 0.1f : 0f);
-                bw.Write(1u); bw.Write(0.0f); bw.Write(0u);
-            }
-            return ms.ToArray();
-        }
-
         [Fact]
         public void FFPanRCUShiftsAndAddsTheFramesOfAPartImage()
         {
@@ -44,7 +24,7 @@ namespace Plugins.Reco1.Tests
             {
                 { "RecordingDataBeginV2Blob", new DPConvertibleBlob<byte[]>(XmlHelper<RecordingBeginV2>.SerializeToBlob(begin)) },
                 { "RecordingDataEndBlob", new DPConvertibleBlob<byte[]>(XmlHelper<RecordingEnd>.SerializeToBlob(end)) },
-                { "TrackDataBlob", new DPConvertibleBlob<byte[]>(TrackBlob()) },
+                { "TrackDataBlob", new DPConvertibleBlob<byte[]>(TrackBlob.Write(50, 0, i => 0f)) },
                 { "ProjectionMatrices", new[] { new List<ProjectionMatrix>() } },
                 { "SensorPoints", new[] { new List<float[]>() } },
                 { "NumberOfExpectedFramesPerPartImage", new[] { 3 } },

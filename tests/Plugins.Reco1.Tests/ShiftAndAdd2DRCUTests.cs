@@ -26,7 +26,7 @@ namespace Plugins.Reco1.Tests
             };
             if (withTrackData)
             {
-                meta.Add("TrackDataBlob", new DPConvertibleBlob<byte[]>(FFPanRCUTests.TrackBlob()));
+                meta.Add("TrackDataBlob", new DPConvertibleBlob<byte[]>(TrackBlob.Write(50, 0, i => 0f)));
             }
             return meta;
         }
