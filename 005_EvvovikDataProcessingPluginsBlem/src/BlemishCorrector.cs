@@ -61,7 +61,8 @@ namespace Evvovik.DataProcessing.Plugins.BlemishCorrector
                     case CALIB_MAIN_TYPE.OFFSET:
                     case CALIB_MAIN_TYPE.CALIB_2D_FP:
                     case CALIB_MAIN_TYPE.CALIB_3D:
-                        // In offset mode and for the flat-panel main types the chain creator passes,
+                    case CALIB_MAIN_TYPE.GEOMETRY_PRIMARY:
+                        // In offset mode and for the sensor main types the chain creator passes,
                         // BinningMode is used as the sub type of the map key. Only
                         // the BLEMISHMAP sub type pairs with RAW1; every other value uses RAW2.
                         tmpBlemishMapMetadataKey = DeviceCalibrationFile.GetMetadataKey(_params.OpMode,

@@ -480,6 +480,10 @@ namespace Evvovik.DataProcessing.Tools.RCUCommon
                         blemishMapFile = (DeviceCalibrationFile)getMetaData.Invoke(DeviceCalibrationFile.GetMetadataKey(CALIB_MAIN_TYPE.LATERAL, CALIB_SUB_TYPE.BLEMISH_B1x1),
                             -1);
                         break;
+                    case DEVICE_TECHNOLOGY_DESCRIPTION.P2K_PAN_TECHNOLOGY_SPCS_TYPE1:
+                        blemishMapFile = (DeviceCalibrationFile)getMetaData.Invoke(DeviceCalibrationFile.GetMetadataKey(CALIB_MAIN_TYPE.GEOMETRY_PRIMARY, CALIB_SUB_TYPE.SENSOR_DATA),
+                            -1);
+                        break;
                 }
             }
 

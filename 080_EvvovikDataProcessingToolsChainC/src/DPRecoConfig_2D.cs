@@ -171,8 +171,8 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             }
 
             // The 31SL_02/04/04F variants use the Ajat gap sets, and BWp gets its own filtered
-            // set. SENSOR_RAY_PCS maps to the Cmos31 sets. Every other sensor, including plain
-            // SENSOR_RAY_31SL, falls to the PCS sets.
+            // set. PCS_IMEC maps to the SPCS sets. Every other sensor, including plain
+            // SENSOR_RAY_31SL, falls to the flat-panel sets.
             switch (RecordingBegin.Device.SensorType)
             {
                 case P2K_SENSOR_TYPE.SENSOR_RAY_31SL_02:
@@ -190,7 +190,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
                     {
                         return OmegaPostFilterParameter.OmegaParamType.DCS_PAN;
                     }
-                case P2K_SENSOR_TYPE.SENSOR_RAY_PCS:
+                case P2K_SENSOR_TYPE.PCS_IMEC:
                     if (omegaMode == OmegaMode.OmegaOnOriginal)
                     {
                         return OmegaPostFilterParameter.OmegaParamType.SPCS_PAN;
@@ -205,7 +205,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
             }
         }
 
-        public bool IsPCSSensor => RecordingBegin.Device.SensorType == P2K_SENSOR_TYPE.SENSOR_RAY_PCS;
+        public bool IsPCSSensor => RecordingBegin.Device.SensorType == P2K_SENSOR_TYPE.PCS_IMEC;
         /// <summary>
         /// Only plain SENSOR_RAY_31SL matches here. The 31SL_02/04/04F variants do not count as
         /// Ajat for gap correction.

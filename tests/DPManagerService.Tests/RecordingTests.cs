@@ -106,7 +106,8 @@ namespace DPManagerService.Tests
             return begin;
         }
 
-        internal static async Task Record(Session session, RecordingBeginV2 begin, IReadOnlyList<ushort[]> frames, byte protocol = 6 /* DevicePKGProtocol.PanIAS */)
+        internal static async Task Record(Session session, RecordingBeginV2 begin, IReadOnlyList<ushort[]> frames, byte protocol = 6 /* DevicePKGProtocol.PanIAS */,
+            Func<IReadOnlyList<ushort[]>, byte[]> package = null)
         {
             var end = new RecordingEnd
             {
@@ -114,7 +115,7 @@ namespace DPManagerService.Tests
                 Image = new RecordingEnd.ImageSize { NoOfColums = Width, NoOfRows = Height },
             };
             await Upload(session, "begin.xml", ProtoFileType.RecordingdataBeginv2, XmlHelper<RecordingBeginV2>.SerializeToBlob(begin));
-            await Upload(session, "frames.raw", ProtoFileType.Rawimagedata, Package(frames, protocol));
+            await Upload(session, "frames.raw", ProtoFileType.Rawimagedata, package?.Invoke(frames) ?? Package(frames, protocol));
             await Upload(session, "track.bin", ProtoFileType.Trackdata, Track(frames.Count - DarkFrames));
             await Upload(session, "end.xml", ProtoFileType.RecordingdataEnd, XmlHelper<RecordingEnd>.SerializeToBlob(end));
 
@@ -142,7 +143,7 @@ namespace DPManagerService.Tests
         }
 
         /// <summary>The pan image of the image container the client got: width, height, 16-bit pixels.</summary>
-        private static (int Width, int Height, ushort[] Pixels) PanImage(Session session)
+        internal static (int Width, int Height, ushort[] Pixels) PanImage(Session session)
         {
             var container = Assert.Single(session.Results.Select(r => r.Data).Where(d => Encoding.UTF8.GetString(d).Contains("<ImageContainer")));
             var image = XmlHelper<ImageContainer>.DeserializeFromBlob(container);
