@@ -378,8 +378,8 @@ namespace Evvovik.DataProcessing.Plugins.AjatFrameCorrector
 
         private DeviceCalibrationFile GetNvRamCalibrationFile()
         {
-            var nvRamCalibMetaDataKey = DeviceCalibrationFile.GetMetadataKey(CALIB_MAIN_TYPE.CALIB_2D_DCS,
-                CALIB_SUB_TYPE.PROD_CALIB_PATCH_FILE);
+            var nvRamCalibMetaDataKey = DeviceCalibrationFile.GetMetadataKey(CALIB_MAIN_TYPE.CALIB_2D_FP,
+                CALIB_SUB_TYPE.NVRAM);
 
             return GetMetaData(nvRamCalibMetaDataKey, -1, (DeviceCalibrationFile) null);
         }
@@ -448,7 +448,7 @@ namespace Evvovik.DataProcessing.Plugins.AjatFrameCorrector
 
             switch (e.CurrentSection.FrameType)
             {
-                case FRAME_TYPE.FRM_TYPE_PREDARK:
+                case FRAME_TYPE.FT_DARK:
                     // A dark segment counts as pre-dark while no x-ray stack has been added to
                     // this partial image yet. Once x-ray frames are present, any further dark
                     // segment goes to the final dark set.
@@ -462,7 +462,7 @@ namespace Evvovik.DataProcessing.Plugins.AjatFrameCorrector
                     }
 
                     break;
-                case FRAME_TYPE.FRM_TYPE_DCS:
+                case FRAME_TYPE.FT_XRAY:
                     m_currentPartialImage.XRay.Add(stack);
                     break;
                 default:
@@ -494,7 +494,7 @@ namespace Evvovik.DataProcessing.Plugins.AjatFrameCorrector
             // Only dark and x-ray frames are sectioned here; any other frame type is logged and
             // skipped. Slices added through a stack bypass this check and go straight to
             // sectioning.
-            if (frame.FrameTypeSi == FRAME_TYPE.FRM_TYPE_PREDARK || frame.FrameTypeSi == FRAME_TYPE.FRM_TYPE_DCS)
+            if (frame.FrameTypeSi == FRAME_TYPE.FT_DARK || frame.FrameTypeSi == FRAME_TYPE.FT_XRAY)
             {
                 m_sectioning.Add(frame);
             }

@@ -1,6 +1,7 @@
-// Stand-in for the absent native AjatCorrections AjatCalibrationWrapper (vendor SPINOS calibration library): per exposure the mean dark frame and the mean dark-corrected X-ray frame, packed as the calibration blob.
+// Stand-in for the absent native AjatCorrections AjatCalibrationWrapper (vendor SPINOS calibration library): per exposure the mean dark frame and the mean dark-corrected X-ray frame, packed as the calibration blob in a calibration archive beside the factory calibration's calib.xml.
 using System;
 using System.IO;
+using System.IO.Compression;
 using Evvovik.DataProcessing.Base.Interfaces;
 using Evvovik.DataProcessing.Plugins.AjatCorrections.Interop.CalibrationResult;
 using Evvovik.DataProcessing.Plugins.AjatCorrections.Interop.Parameter;
@@ -80,7 +81,9 @@ namespace Evvovik.DataProcessing.Plugins.AjatCorrections.Managed.Wrappers
         }
 
         /// <summary>
-        /// Blob: exposure count, width, height, then per exposure kV, mA, the mean dark frame and the mean X-ray frame minus it (floats).
+        /// The calibration archive: calib.xml of the factory (temperature) calibration archive, when given, and the
+        /// blob (FrameCorrectionWrapper.CalibrationEntry): exposure count, width, height, then per exposure kV, mA,
+        /// the mean dark frame and the mean X-ray frame minus it (floats).
         /// </summary>
         public byte[] CalibrationBeginCalculate(byte[] temperatureCalibration)
         {
@@ -106,7 +109,24 @@ namespace Evvovik.DataProcessing.Plugins.AjatCorrections.Managed.Wrappers
                     }
                 }
                 writer.Flush();
-                return stream.ToArray();
+                var archive = new MemoryStream();
+                using (var zip = new ZipArchive(archive, ZipArchiveMode.Create))
+                {
+                    if (temperatureCalibration != null)
+                    {
+                        using (var factory = new ZipArchive(new MemoryStream(temperatureCalibration)))
+                        using (var xml = factory.GetEntry("calib.xml").Open())
+                        using (var target = zip.CreateEntry("calib.xml").Open())
+                        {
+                            xml.CopyTo(target);
+                        }
+                    }
+                    using (var target = zip.CreateEntry(FrameCorrectionWrapper.CalibrationEntry).Open())
+                    {
+                        target.Write(stream.ToArray());
+                    }
+                }
+                return archive.ToArray();
             }
         }
 

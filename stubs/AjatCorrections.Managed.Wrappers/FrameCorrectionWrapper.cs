@@ -1,7 +1,8 @@
-// Stand-in for the absent native AjatCorrections FrameCorrectionWrapper (vendor frame correction library): per-pixel offset and gain correction of the x-ray frames from the calibration blob of AjatCalibrationWrapper, stored with the Offset 50 that AjatFrameCorrector marks them with.
+// Stand-in for the absent native AjatCorrections FrameCorrectionWrapper (vendor frame correction library): per-pixel offset and gain correction of the x-ray frames from the calibration blob of AjatCalibrationWrapper (the calibration.bin entry of the calibration archive), stored with the Offset 50 that AjatFrameCorrector marks them with.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using Evvovik.DataProcessing.Base.DataTypes;
 using Evvovik.DataProcessing.Plugins.AjatCorrections.Interop;
 using Evvovik.DataProcessing.Plugins.AjatCorrections.Interop.Exception;
@@ -13,6 +14,9 @@ namespace Evvovik.DataProcessing.Plugins.AjatCorrections.Managed.Wrappers
     {
         // AjatFrameCorrector marks every corrected frame with Offset 50: stored value = corrected value + Offset.
         private const int ValueOffset = 50;
+
+        // The entry of the calibration archive (beside its calib.xml) that holds the offset/gain blob.
+        public const string CalibrationEntry = "calibration.bin";
 
         /// <summary>
         /// Offset: the mean of the partial image's dark frames, else the calibration's mean dark frame (first exposure).
@@ -28,7 +32,8 @@ namespace Evvovik.DataProcessing.Plugins.AjatCorrections.Managed.Wrappers
             int height;
             try
             {
-                using (var reader = new BinaryReader(new MemoryStream(calibration)))
+                using (var archive = new ZipArchive(new MemoryStream(calibration)))
+                using (var reader = new BinaryReader(archive.GetEntry(CalibrationEntry)?.Open() ?? throw new InvalidDataException("no " + CalibrationEntry + " in calibration archive")))
                 {
                     int exposures = reader.ReadInt32();
                     width = reader.ReadInt32();

@@ -1,4 +1,4 @@
-// Stand-in for the absent native AjatCorrections ReorderWrapper (vendor packet reorder library): cuts the frame data of each package into consecutive frames of the sensor's size, in arrival order.
+// Stand-in for the absent native AjatCorrections ReorderWrapper (vendor packet reorder library): cuts the frame data of each package into consecutive frames of the sensor's size, in arrival order, each stamped with its acquisition time at the sensor's frame rate.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,6 +12,8 @@ namespace Evvovik.DataProcessing.Plugins.AjatCorrections.Managed.Wrappers
 {
     public class ReorderWrapper : IDisposable
     {
+        // The sensor clock counts microseconds (TrackDataAppender's ToSecConversionFactor for this sensor).
+        private const double TicksPerSecond = 1000000;
         private readonly int _maxNumFrames;
         private readonly SortedDictionary<int, IAjatProjectionImage<ushort>> _frames = new SortedDictionary<int, IAjatProjectionImage<ushort>>();
         private readonly List<byte> _pending = new List<byte>();
@@ -23,8 +25,9 @@ namespace Evvovik.DataProcessing.Plugins.AjatCorrections.Managed.Wrappers
         }
 
         /// <summary>
-        /// Frames are numbered from 1; a rest shorter than a frame waits for the next package, or becomes a
-        /// zero-padded PARTIAL frame with the last package.
+        /// Frames are numbered from 1 and stamped with their acquisition time in sensor ticks, frame 1 at 0 and
+        /// one frame period (1 / FrameRate) per frame; a rest shorter than a frame waits for the next package, or
+        /// becomes a zero-padded PARTIAL frame with the last package.
         /// </summary>
         public void ReorderData(FFPAjatWrapperSensorParams sensorParams, ArraySegment<byte> data, bool lastPackage)
         {
@@ -59,7 +62,7 @@ namespace Evvovik.DataProcessing.Plugins.AjatCorrections.Managed.Wrappers
                     FrameState = count == frameBytes
                         ? FFPAjatWrapperDefinitions.AjatReorderFrameStateWrapper.AJAT_RFS_FULL
                         : FFPAjatWrapperDefinitions.AjatReorderFrameStateWrapper.AJAT_RFS_PARTIAL,
-                    TimeStampAjat = (ulong)_frameCount,
+                    TimeStampAjat = (ulong)Math.Round((_frameCount - 1) * TicksPerSecond / sensorParams.FrameRate),
                 };
             }
         }

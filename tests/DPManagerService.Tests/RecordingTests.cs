@@ -106,16 +106,17 @@ namespace DPManagerService.Tests
             return begin;
         }
 
-        internal static async Task Record(Session session, RecordingBeginV2 begin, IReadOnlyList<ushort[]> frames, byte protocol = 6 /* DevicePKGProtocol.PanIAS */)
+        internal static async Task Record(Session session, RecordingBeginV2 begin, IReadOnlyList<ushort[]> frames, byte protocol = 6 /* DevicePKGProtocol.PanIAS */,
+            byte[] package = null, byte[] track = null, int rows = Height)
         {
             var end = new RecordingEnd
             {
                 Dose = new RecordingEnd.DoseType { TerminationStateLong = (long)P2K_TAKE_TERMINATION_STATE.P2K_TERMINATION_OK },
-                Image = new RecordingEnd.ImageSize { NoOfColums = Width, NoOfRows = Height },
+                Image = new RecordingEnd.ImageSize { NoOfColums = Width, NoOfRows = rows },
             };
             await Upload(session, "begin.xml", ProtoFileType.RecordingdataBeginv2, XmlHelper<RecordingBeginV2>.SerializeToBlob(begin));
-            await Upload(session, "frames.raw", ProtoFileType.Rawimagedata, Package(frames, protocol));
-            await Upload(session, "track.bin", ProtoFileType.Trackdata, Track(frames.Count - DarkFrames));
+            await Upload(session, "frames.raw", ProtoFileType.Rawimagedata, package ?? Package(frames, protocol));
+            await Upload(session, "track.bin", ProtoFileType.Trackdata, track ?? Track(frames.Count - DarkFrames));
             await Upload(session, "end.xml", ProtoFileType.RecordingdataEnd, XmlHelper<RecordingEnd>.SerializeToBlob(end));
 
             Assert.Equal(DataProcessingState.Datacomplete, session.Client.DataComplete(new DataCompleteRequest(), session.Auth, DateTime.UtcNow.AddMinutes(2)).State.DPState);
@@ -142,7 +143,7 @@ namespace DPManagerService.Tests
         }
 
         /// <summary>The pan image of the image container the client got: width, height, 16-bit pixels.</summary>
-        private static (int Width, int Height, ushort[] Pixels) PanImage(Session session)
+        internal static (int Width, int Height, ushort[] Pixels) PanImage(Session session)
         {
             var container = Assert.Single(session.Results.Select(r => r.Data).Where(d => Encoding.UTF8.GetString(d).Contains("<ImageContainer")));
             var image = XmlHelper<ImageContainer>.DeserializeFromBlob(container);

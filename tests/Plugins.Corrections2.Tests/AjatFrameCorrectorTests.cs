@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Xml.Linq;
 using Evvovik.Acquisition.Common.Defines;
@@ -24,7 +25,7 @@ namespace Plugins.Corrections2.Tests
             // adjustment program: the factory calibration blob is used as it is
             var recording = new RecordingBeginV2();
             recording.Image.ProgramNrLong = 0x03000002;
-            // calibration blob as AjatCalibrationWrapper writes it: one exposure, dark 0, signal 100 / 300 alternating (mean 200)
+            // calibration archive as AjatCalibrationWrapper writes it, its blob one exposure: dark 0, signal 100 / 300 alternating (mean 200)
             var blob = new MemoryStream();
             using (var writer = new BinaryWriter(blob))
             {
@@ -32,7 +33,11 @@ namespace Plugins.Corrections2.Tests
                 for (int i = 0; i < W * H; i++) writer.Write(0f);
                 for (int i = 0; i < W * H; i++) writer.Write(i % 2 == 0 ? 100f : 300f);
             }
-            var calib = new DeviceCalibrationFile(new XMLInfo(CALIB_MAIN_TYPE.CALIB_2D_DCS, CALIB_SUB_TYPE.FACTORY_CALIB_DCS_BLEMISH, VendorDeviceID.AJAT_XS150, "SN1"), blob.ToArray());
+            var archive = new MemoryStream();
+            using (var zip = new ZipArchive(archive, ZipArchiveMode.Create))
+            using (var entry = zip.CreateEntry("calibration.bin").Open())
+                entry.Write(blob.ToArray());
+            var calib = new DeviceCalibrationFile(new XMLInfo(CALIB_MAIN_TYPE.CALIB_2D_DCS, CALIB_SUB_TYPE.FACTORY_CALIB_DCS_BLEMISH, VendorDeviceID.AJAT_XS150, "SN1"), archive.ToArray());
             var metaData = new Dictionary<string, object>
             {
                 { "RecordingDataBeginV2Blob", new DPConvertibleBlob<byte[]>(XmlHelper<RecordingBeginV2>.SerializeToBlob(recording)) },
@@ -44,8 +49,8 @@ namespace Plugins.Corrections2.Tests
                 ("sink", "EchoDataSink", null));
             // dark frame 10, x-ray frame 10 + signal: offset and gain make it flat at the mean signal 200; pixel 0 at the
             // dark level, pixel 1 one below it
-            var dark = new AjatProjectionImage<ushort>(W, H, Enumerable.Repeat((ushort)10, W * H).ToArray()) { FrameTypeSi = FRAME_TYPE.FRM_TYPE_PREDARK };
-            var xray = new AjatProjectionImage<ushort>(W, H, Enumerable.Range(0, W * H).Select(i => (ushort)(i == 0 ? 10 : i == 1 ? 9 : i % 2 == 0 ? 110 : 310)).ToArray()) { FrameTypeSi = FRAME_TYPE.FRM_TYPE_DCS };
+            var dark = new AjatProjectionImage<ushort>(W, H, Enumerable.Repeat((ushort)10, W * H).ToArray()) { FrameTypeSi = FRAME_TYPE.FT_DARK };
+            var xray = new AjatProjectionImage<ushort>(W, H, Enumerable.Range(0, W * H).Select(i => (ushort)(i == 0 ? 10 : i == 1 ? 9 : i % 2 == 0 ? 110 : 310)).ToArray()) { FrameTypeSi = FRAME_TYPE.FT_XRAY };
 
             var results = chain.Run(dark, xray);
 

@@ -1,0 +1,130 @@
+using Evvovik.Acquisition.Common.Defines;
+using Evvovik.Acquisition.Common.Defines.DataProcessing;
+using Evvovik.DataProcessing.Base.DataTypes;
+using Evvovik.DataProcessing.DPManagerService;
+using System;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Text;
+using System.Threading.Tasks;
+using Evvovik.Tests.Shared;
+using Xunit;
+using static DPManagerService.Tests.RecordingTests;
+
+namespace DPManagerService.Tests
+{
+    /// <summary>
+    /// A pan recording of the DCS line sensor (Ajat) through the service, with the sensor's NVRAM blob and its
+    /// on-site frame calibration uploaded first as CALIBDATA.
+    /// </summary>
+    [Collection("Service")]
+    public class DcsPanRecordingTests
+    {
+        // frames of 80 x 240 pixels (0.1 mm) at 25 frames per second: 20 dark frames, then the X-ray frames
+        private const int Rows = 240, FrameRate = 25, Dark = 20, Xray = 40;
+        private const string Serial = "DCS-0001", VendorSerial = "AJ-0001";
+        private readonly ServiceFixture _service;
+
+        public DcsPanRecordingTests(ServiceFixture service)
+        {
+            _service = service;
+        }
+
+        /// <summary>
+        /// The reorder step cuts the package into frames stamped at the sensor's frame rate, the track data tells dark
+        /// from X-ray frames, the frame corrector takes off the dark level, and the shift-and-add of the X-ray frames
+        /// comes back as the pan image of the image container.
+        /// </summary>
+        [Fact]
+        public async Task DcsPanRecording_WithItsNvramAndFrameCalibrationUploaded_GivesThePanImageOfItsFrames()
+        {
+            var session = new Session(_service.CreateClient());
+            var config = new DataProcessingConfiguration();
+            config.PanOutput.Add(new PanInformation { OmegaMode = OmegaMode.Off });
+            Assert.Equal(DataProcessingState.Ready, session.Initialize(ServiceFixture.DPConfig(config)).DPState);
+
+            var nvram = $"<FFPAjatWrapperSensorParams><FrameHeight>{Rows}</FrameHeight><FrameRate>{FrameRate}</FrameRate><FrameWidth>{Width}</FrameWidth>" +
+                $"<GapHeight>0</GapHeight><HybridHeight>{Rows / 2}</HybridHeight><PixelDepth>16</PixelDepth><SerialNumber>{VendorSerial}</SerialNumber></FFPAjatWrapperSensorParams>";
+            await Upload(session, "nvram.bin", ProtoFileType.Calibdata, CalibrationFile(CALIB_MAIN_TYPE.CALIB_2D_FP, CALIB_SUB_TYPE.NVRAM, Encoding.UTF8.GetBytes(nvram)));
+            await Upload(session, "dcs.bin", ProtoFileType.Calibdata, CalibrationFile(CALIB_MAIN_TYPE.CALIB_2D_DCS, CALIB_SUB_TYPE.DCS_BLEMISH, FrameCalibration()));
+
+            // dark level 200 + x; in the X-ray frames an object the sensor passes one column per frame, 10 up per column
+            // and 20 per row
+            var frames = Enumerable.Range(0, Dark + Xray).Select(f =>
+            {
+                var frame = new ushort[Width * Rows];
+                for (int y = 0; y < Rows; y++)
+                    for (int x = 0; x < Width; x++)
+                        frame[y * Width + x] = (ushort)(200 + x + (f < Dark ? 0 : 1000 + 10 * (f - Dark + x) + 20 * y));
+                return frame;
+            }).ToArray();
+            await Record(session, Begin(), frames, package: Package(frames), track: Track(), rows: Rows);
+
+            var (width, height, pixels) = PanImage(session);
+            int P(int x, int y) => pixels[y * width + x];
+            // rows and columns rise as in the frames; in the middle a step along the track is half a step down
+            for (int y = 0; y < height; y++)
+                for (int x = 0; x < width; x++)
+                {
+                    Assert.True(x + 1 == width || P(x + 1, y) > P(x, y));
+                    Assert.True(y + 1 == height || P(x, y + 1) > P(x, y));
+                }
+            int cx = width / 2, cy = height / 2;
+            Assert.InRange((P(cx + 1, cy) - P(cx, cy)) / (double)(P(cx, cy + 1) - P(cx, cy)), 0.45, 0.55);
+        }
+
+        private static RecordingBeginV2 Begin()
+        {
+            var begin = RecordingTests.Begin(P2K_EO_FCTID_TYPE.P2K_EO_FCTID_RECORD_KIND_PAN, P2K_EO_FCTID_TYPE.P2K_EO_FCTID_PRG_P1);
+            begin.Device.SensorTypeLong = (long)P2K_SENSOR_TYPE.DCS_IMEC;
+            begin.Device.SensorSerialNo = Serial;
+            return begin;
+        }
+
+        /// <summary>A calibration file of the sensor: the calibration info (with the Ajat serial) in front of the data.</summary>
+        private static byte[] CalibrationFile(CALIB_MAIN_TYPE mainType, CALIB_SUB_TYPE subType, byte[] data)
+        {
+            var info = new XMLInfo(mainType, subType, VendorDeviceID.AJAT_XS150, Serial);
+            info.DevInfo.Sensor.VendorSerialNumber = VendorSerial;
+            return new DeviceCalibrationFile(info, data).ConvertToByteArray();
+        }
+
+        /// <summary>
+        /// The on-site frame calibration: the vendor's archive, calib.xml with the sensor's serial (ending in a line
+        /// break, which its reader drops) and the offset/gain blob (one exposure: a dark frame of 0, the same signal in
+        /// every pixel).
+        /// </summary>
+        private static byte[] FrameCalibration()
+        {
+            var blob = new MemoryStream();
+            using (var writer = new BinaryWriter(blob))
+            {
+                writer.Write(1); writer.Write(Width); writer.Write(Rows); writer.Write(60f); writer.Write(8f);
+                for (int i = 0; i < Width * Rows; i++) writer.Write(0f);
+                for (int i = 0; i < Width * Rows; i++) writer.Write(1000f);
+            }
+            var archive = new MemoryStream();
+            using (var zip = new ZipArchive(archive, ZipArchiveMode.Create))
+            {
+                using (var xml = new StreamWriter(zip.CreateEntry("calib.xml").Open()))
+                    xml.Write($"<Calibration><sensorInfo><serialNumber>{VendorSerial}</serialNumber></sensorInfo></Calibration>\r\n");
+                using (var data = zip.CreateEntry("calibration.bin").Open())
+                    data.Write(blob.ToArray());
+            }
+            return archive.ToArray();
+        }
+
+        /// <summary>One Ajat package (revision 2: vendor/device, header length, protocol, revision, part counters), then the frames' pixels.</summary>
+        private static byte[] Package(ushort[][] frames)
+        {
+            var header = new byte[] { (byte)VendorDeviceID.AJAT_XS150, 2, 6, 2, 0, 1, 0, 1 };
+            return header.Concat(frames.SelectMany(f => f.SelectMany(BitConverter.GetBytes))).ToArray();
+        }
+
+        // The track appender reads frame k at k / FrameRate less 1 s plus the clock offset of this sensor (0.215187 s):
+        // the dark frames before the track's start, the X-ray frames 40 ms (10 track cycles) apart from 15.187 ms on.
+        // The X-ray signal is on from cycle 2 to past the last X-ray frame.
+        private static byte[] Track() => TrackBlob.Write(10 * Xray + 10, 0, i => i >= 2 && i < 10 * Xray + 4 ? 2f : 0f);
+    }
+}
