@@ -53,20 +53,11 @@ namespace DPManagerService.Tests
             begin.Device.SensorTypeLong = (long)P2K_SENSOR_TYPE.PCS_IMEC;
             begin.Device.SensorSerialNo = "PCS-0001";
             begin.Image.TechnologyLong = (long)DEVICE_TECHNOLOGY_DESCRIPTION.P2K_PAN_TECHNOLOGY_SPCS_TYPE1;
-            await Record(session, begin, frames, package: SpcsPackage);
+            await Record(session, begin, frames, package: SpcsPackage(frames));
 
-            var (width, height, pixels) = PanImage(session);
-            int P(int x, int y) => pixels[y * width + x];
-            // rows and columns rise as the frames do, also where the defect pixel's trace lies (its row, the middle)
-            for (int y = 0; y < height; y++)
-                for (int x = 0; x < width; x++)
-                {
-                    Assert.True(x + 1 == width || P(x + 1, y) > P(x, y));
-                    Assert.True(y + 1 == height || P(x, y + 1) > P(x, y));
-                }
-            // in the middle, where every frame adds to the pan pixel, a step along the track is ten steps down, as in the frames
-            int cx = width / 2, cy = height / 2;
-            Assert.InRange((P(cx + 1, cy) - P(cx, cy)) / (double)(P(cx, cy + 1) - P(cx, cy)), 9.5, 10.5);
+            // rows and columns rise as the frames do, also where the defect pixel's trace lies (its row, the middle);
+            // a step along the track is ten steps down, as in the frames
+            AssertPanImageFollowsTheFrames(session, 10);
         }
 
         private static byte[] CalibrationFile(CALIB_MAIN_TYPE mainType, CALIB_SUB_TYPE subType, byte[] data) =>

@@ -53,18 +53,9 @@ namespace DPManagerService.Tests
                 frame[defect] = 60000;
             await Record(session, Begin(P2K_EO_FCTID_TYPE.P2K_EO_FCTID_RECORD_KIND_PAN, P2K_EO_FCTID_TYPE.P2K_EO_FCTID_PRG_P1), frames);
 
-            var (width, height, pixels) = PanImage(session);
-            int P(int x, int y) => pixels[y * width + x];
-            // rows and columns rise as the frames do, also where the defect pixel's trace lies (its row, the middle)
-            for (int y = 0; y < height; y++)
-                for (int x = 0; x < width; x++)
-                {
-                    Assert.True(x + 1 == width || P(x + 1, y) > P(x, y));
-                    Assert.True(y + 1 == height || P(x, y + 1) > P(x, y));
-                }
-            // in the middle, where every frame adds to the pan pixel, a step along the track is ten steps down, as in the frames
-            int cx = width / 2, cy = height / 2;
-            Assert.InRange((P(cx + 1, cy) - P(cx, cy)) / (double)(P(cx, cy + 1) - P(cx, cy)), 9.5, 10.5);
+            // rows and columns rise as the frames do, also where the defect pixel's trace lies (its row, the middle);
+            // a step along the track is ten steps down, as in the frames
+            AssertPanImageFollowsTheFrames(session, 10);
         }
 
         /// <summary>
@@ -107,16 +98,16 @@ namespace DPManagerService.Tests
         }
 
         internal static async Task Record(Session session, RecordingBeginV2 begin, IReadOnlyList<ushort[]> frames, byte protocol = 6 /* DevicePKGProtocol.PanIAS */,
-            Func<IReadOnlyList<ushort[]>, byte[]> package = null)
+            byte[] package = null, byte[] track = null, int rows = Height)
         {
             var end = new RecordingEnd
             {
                 Dose = new RecordingEnd.DoseType { TerminationStateLong = (long)P2K_TAKE_TERMINATION_STATE.P2K_TERMINATION_OK },
-                Image = new RecordingEnd.ImageSize { NoOfColums = Width, NoOfRows = Height },
+                Image = new RecordingEnd.ImageSize { NoOfColums = Width, NoOfRows = rows },
             };
             await Upload(session, "begin.xml", ProtoFileType.RecordingdataBeginv2, XmlHelper<RecordingBeginV2>.SerializeToBlob(begin));
-            await Upload(session, "frames.raw", ProtoFileType.Rawimagedata, package?.Invoke(frames) ?? Package(frames, protocol));
-            await Upload(session, "track.bin", ProtoFileType.Trackdata, Track(frames.Count - DarkFrames));
+            await Upload(session, "frames.raw", ProtoFileType.Rawimagedata, package ?? Package(frames, protocol));
+            await Upload(session, "track.bin", ProtoFileType.Trackdata, track ?? Track(frames.Count - DarkFrames));
             await Upload(session, "end.xml", ProtoFileType.RecordingdataEnd, XmlHelper<RecordingEnd>.SerializeToBlob(end));
 
             Assert.Equal(DataProcessingState.Datacomplete, session.Client.DataComplete(new DataCompleteRequest(), session.Auth, DateTime.UtcNow.AddMinutes(2)).State.DPState);
@@ -142,8 +133,26 @@ namespace DPManagerService.Tests
             }).ToArray();
         }
 
+        /// <summary>
+        /// The pan image's rows and columns rise as the frames do; in the middle, where every frame adds to the pan pixel,
+        /// a step along the track is <paramref name="columnStepPerRowStep"/> steps down, as in the frames.
+        /// </summary>
+        internal static void AssertPanImageFollowsTheFrames(Session session, double columnStepPerRowStep)
+        {
+            var (width, height, pixels) = PanImage(session);
+            int P(int x, int y) => pixels[y * width + x];
+            for (int y = 0; y < height; y++)
+                for (int x = 0; x < width; x++)
+                {
+                    Assert.True(x + 1 == width || P(x + 1, y) > P(x, y));
+                    Assert.True(y + 1 == height || P(x, y + 1) > P(x, y));
+                }
+            int cx = width / 2, cy = height / 2;
+            Assert.InRange((P(cx + 1, cy) - P(cx, cy)) / (double)(P(cx, cy + 1) - P(cx, cy)), 0.95 * columnStepPerRowStep, 1.05 * columnStepPerRowStep);
+        }
+
         /// <summary>The pan image of the image container the client got: width, height, 16-bit pixels.</summary>
-        internal static (int Width, int Height, ushort[] Pixels) PanImage(Session session)
+        private static (int Width, int Height, ushort[] Pixels) PanImage(Session session)
         {
             var container = Assert.Single(session.Results.Select(r => r.Data).Where(d => Encoding.UTF8.GetString(d).Contains("<ImageContainer")));
             var image = XmlHelper<ImageContainer>.DeserializeFromBlob(container);
