@@ -39,10 +39,7 @@ namespace DPManagerService.Tests
         [Fact]
         public async Task DcsPanRecording_WithItsNvramAndFrameCalibrationUploaded_GivesThePanImageOfItsFrames()
         {
-            var session = new Session(_service.CreateClient());
-            var config = new DataProcessingConfiguration();
-            config.PanOutput.Add(new PanInformation { OmegaMode = OmegaMode.Off });
-            Assert.Equal(DataProcessingState.Ready, session.Initialize(ServiceFixture.DPConfig(config)).DPState);
+            var session = PanSession(_service);
 
             var nvram = $"<FFPAjatWrapperSensorParams><FrameHeight>{Rows}</FrameHeight><FrameRate>{FrameRate}</FrameRate><FrameWidth>{Width}</FrameWidth>" +
                 $"<GapHeight>0</GapHeight><HybridHeight>{Rows / 2}</HybridHeight><PixelDepth>16</PixelDepth><SerialNumber>{VendorSerial}</SerialNumber></FFPAjatWrapperSensorParams>";

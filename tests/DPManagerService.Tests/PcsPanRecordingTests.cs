@@ -34,10 +34,7 @@ namespace DPManagerService.Tests
         [Fact]
         public async Task PcsPanRecording_WithTheCalibrationFilesItsChainNames_GivesThePanImageOfItsCorrectedFrames()
         {
-            var session = new Session(_service.CreateClient());
-            var config = new DataProcessingConfiguration();
-            config.PanOutput.Add(new PanInformation { OmegaMode = OmegaMode.Off });
-            Assert.Equal(DataProcessingState.Ready, session.Initialize(ServiceFixture.DPConfig(config)).DPState);
+            var session = PanSession(_service);
 
             // the defect pixel the sensor-data map names is hot in the X-ray frames; no tile seams, gain 1 and offset 0
             // per pixel, no residual offset from the frame before

@@ -40,10 +40,7 @@ namespace DPManagerService.Tests
         [Fact]
         public async Task PanRecording_WithItsBlemishMapUploaded_GivesThePanImageOfItsCorrectedFrames()
         {
-            var session = new Session(_service.CreateClient());
-            var config = new DataProcessingConfiguration();
-            config.PanOutput.Add(new PanInformation { OmegaMode = OmegaMode.Off });
-            Assert.Equal(DataProcessingState.Ready, session.Initialize(ServiceFixture.DPConfig(config)).DPState);
+            var session = PanSession(_service);
 
             // the defect pixel the map names is hot in the X-ray frames
             const int defect = 60 * Width + 40;
@@ -80,6 +77,16 @@ namespace DPManagerService.Tests
             // the shading matrix (the mean of the corrected X-ray frames) is stored in the file: here its row 10
             var row = Enumerable.Range(0, Width).SelectMany(x => BitConverter.GetBytes(1000f + 10 * x + 10)).ToArray();
             Assert.True(file.CalibData.AsSpan().IndexOf(row) >= 0);
+        }
+
+        /// <summary>A session initialised for pan recordings whose image comes back without the Omega filter.</summary>
+        internal static Session PanSession(ServiceFixture service)
+        {
+            var session = new Session(service.CreateClient());
+            var config = new DataProcessingConfiguration();
+            config.PanOutput.Add(new PanInformation { OmegaMode = OmegaMode.Off });
+            Assert.Equal(DataProcessingState.Ready, session.Initialize(ServiceFixture.DPConfig(config)).DPState);
+            return session;
         }
 
         internal static RecordingBeginV2 Begin(P2K_EO_FCTID_TYPE recordingKind, P2K_EO_FCTID_TYPE program)
