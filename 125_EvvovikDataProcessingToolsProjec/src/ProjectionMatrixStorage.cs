@@ -675,9 +675,10 @@ namespace Evvovik.DataProcessing.Tools.ProjectionMatrixStorage
 			var newIndex = (long)(EndTimeStamp * 100000);
 			try
 			{
-				// Take the nearest original keys strictly below and above the request. If none
-				// exists, the stamp derived from StartTimeStamp or EndTimeStamp stays in place.
-				oldIndex = _original.Keys.Last(key => key < longTimeStamp);
+				// Take the nearest original keys at or below and strictly above the request, so a
+				// request at a stored stamp gets that matrix (weight 1). If none exists, the stamp
+				// derived from StartTimeStamp or EndTimeStamp stays in place.
+				oldIndex = _original.Keys.Last(key => key <= longTimeStamp);
 			}
 			catch (Exception ee)
 			{

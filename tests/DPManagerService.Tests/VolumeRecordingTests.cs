@@ -38,7 +38,7 @@ namespace DPManagerService.Tests
 
             // the default configuration: MAR double reconstruction, 12-bit volume and DICOM
             var volume = await RecordVolume(new DataProcessingConfiguration(), shading);
-            AssertBandIsDenser(Dicom(volume), VolumeSize / 2);
+            AssertCylinderAtItsPlace(Dicom(volume), VolumeSize / 2);
 
             // VolumeOutput set to one axial slice through the middle: the slice alone comes back (TIFF and DICOM)
             var config = new DataProcessingConfiguration();
@@ -49,7 +49,7 @@ namespace DPManagerService.Tests
                 SliceDefinitions = new List<SliceDefinition> { new SliceDefinition { SliceNumber = 192, SliceOrientation = VolumeSliceOrientation.Axial } },
             });
             var slice = await RecordVolume(config, shading);
-            AssertBandIsDenser(Dicom(slice), 0);
+            AssertCylinderAtItsPlace(Dicom(slice), 0);
         }
 
         // the 5x5 SD volume of the lower jaw: 320 x 320 voxels of 0.16 mm, 384 slices
@@ -66,20 +66,25 @@ namespace DPManagerService.Tests
         }
 
         /// <summary>
-        /// The band the frames attenuate stands round the rotation axis: it comes back as a denser cylinder, 6.8 mm
-        /// in radius, in the middle of the axial slice, brighter than the voxels 16 mm off the axis.
+        /// The cylinder comes back at its place in the axial slice: the dense voxels (above half way between the
+        /// slice's median and its densest voxel) centre within a voxel of it, and the rotation axis is not dense. The
+        /// volume is centred on the rotation axis: voxel (x, y) stands at the axis plus ((x, y) + 0.5 - VolumeSize / 2) * 0.16 mm.
         /// </summary>
-        private static void AssertBandIsDenser(ushort[] pixels, int slice)
+        private static void AssertCylinderAtItsPlace(ushort[] pixels, int slice)
         {
-            double Mean(int cx, int cy) => Enumerable.Range(-5, 10).SelectMany(dy => Enumerable.Range(-5, 10)
-                .Select(dx => (double)pixels[(slice * VolumeSize + cy + dy) * VolumeSize + cx + dx])).Average();
-            int c = VolumeSize / 2;
-            Assert.True(Mean(c, c) > Mean(c + 100, c));
+            var axial = pixels.Skip(slice * VolumeSize * VolumeSize).Take(VolumeSize * VolumeSize).ToArray();
+            var sorted = axial.OrderBy(p => p).ToArray();
+            double threshold = (sorted[sorted.Length / 2] + sorted[^1]) / 2.0;
+            var dense = Enumerable.Range(0, axial.Length).Where(i => axial[i] > threshold).ToArray();
+            double Voxel(double mm) => mm / 0.16 + VolumeSize / 2 - 0.5;
+            Assert.InRange(dense.Average(i => i % VolumeSize), Voxel(CylinderX - AxisX) - 1, Voxel(CylinderX - AxisX) + 1);
+            Assert.InRange(dense.Average(i => i / VolumeSize), Voxel(CylinderY - AxisY) - 1, Voxel(CylinderY - AxisY) + 1);
+            Assert.True(axial[(VolumeSize / 2) * VolumeSize + VolumeSize / 2] < threshold);
         }
 
         /// <summary>
-        /// A 5x5 cone-beam recording (lower jaw, low dose) with the calibration files uploaded first: in every X-ray
-        /// frame a band 20 pixels wide round the detector's middle column lets through a quarter of the dose.
+        /// A 5x5 cone-beam recording (lower jaw, low dose) with the calibration files uploaded first: every X-ray frame
+        /// shows the cylinder through its own projection matrix, the dose falling with the path length through it.
         /// </summary>
         private async Task<Session> RecordVolume(DataProcessingConfiguration config, byte[] shading)
         {
@@ -95,19 +100,53 @@ namespace DPManagerService.Tests
             begin.Position.JawRegionLong = (long)P2K_EO_FCTID_TYPE.P2K_EO_FCTID_JAW_REGION_BOTTOM;
             begin.Image.TakeDate = "2026-12-14";
             begin.Image.TakeTime = "10:00:00";
-            await Record(session, begin, Frames(XrayFrames, (f, x, y) => Math.Abs(x - Width / 2) < 10 ? 1000 : 4000), 2 /* DevicePKGProtocol.IMAGE_FILE_3D_SD */);
+            await Record(session, begin, Frames(XrayFrames, (f, x, y) => (int)(4000 * Math.Exp(-0.05 * PathInCylinder(f, x, y)))),
+                2 /* DevicePKGProtocol.IMAGE_FILE_3D_SD */);
             return session;
         }
 
+        // The source turns once round the vertical axis through the 5x5 volume's centre (0, -25, -50) mm, 300 mm from it
+        // and 500 mm from the detector of 1.2 mm pixels; the cylinder, 4 mm in radius, stands upright 12 mm off that axis.
+        private const double AxisX = 0, AxisY = -25, AxisZ = -50, CylinderX = 9, CylinderY = -17, CylinderRadius = 4;
+
+        /// <summary>X-ray frame i's source and projection matrix (rows of 4): pixel (u, v) = (row 0, row 1) / row 2.</summary>
+        private static (double[] Source, double[][] Rows) Projection(int i)
+        {
+            const double sourceAxis = 300, focal = 500 / 1.2;
+            double angle = 2 * Math.PI * i / XrayFrames, c = Math.Cos(angle), s = Math.Sin(angle);
+            double[] source = { AxisX + sourceAxis * c, AxisY + sourceAxis * s, AxisZ };
+            double[][] rows =
+            {
+                new[] { -focal * s - (Width - 1) / 2.0 * c, focal * c - (Width - 1) / 2.0 * s, 0 },
+                new[] { -(Height - 1) / 2.0 * c, -(Height - 1) / 2.0 * s, -focal },
+                new[] { -c, -s, 0.0 },
+            };
+            return (source, rows.Select(r => new[] { r[0], r[1], r[2], -(r[0] * source[0] + r[1] * source[1] + r[2] * source[2]) }).ToArray());
+        }
+
         /// <summary>
-        /// A geometry calibration file (GEOMETRY_P17, geo calibration id 11) as the calibration-file sink writes a
-        /// projection matrix store: id, header, then per X-ray frame its time stamp (1e-5 units), quality and 3x4 matrix,
-        /// row-wise. The source turns once round the vertical axis through the 5x5 volume's centre (0, -25, -50) mm,
-        /// 300 mm from it and 500 mm from the detector of 1.2 mm pixels.
+        /// The path length (mm) through the cylinder of the ray from frame f's source to pixel (x, y): the ray's
+        /// direction d lies in the planes (row 0 - x row 2) and (row 1 - y row 2), so it is their cross product.
+        /// </summary>
+        private static double PathInCylinder(int f, int x, int y)
+        {
+            var (source, m) = Projection(f);
+            double[] a = Enumerable.Range(0, 3).Select(k => m[0][k] - x * m[2][k]).ToArray();
+            double[] b = Enumerable.Range(0, 3).Select(k => m[1][k] - y * m[2][k]).ToArray();
+            double[] d = { a[1] * b[2] - a[2] * b[1], a[2] * b[0] - a[0] * b[2], a[0] * b[1] - a[1] * b[0] };
+            double flat = Math.Sqrt(d[0] * d[0] + d[1] * d[1]);
+            double off = ((CylinderX - source[0]) * d[1] - (CylinderY - source[1]) * d[0]) / flat;
+            return off * off < CylinderRadius * CylinderRadius
+                ? 2 * Math.Sqrt(CylinderRadius * CylinderRadius - off * off) * Math.Sqrt(flat * flat + d[2] * d[2]) / flat : 0;
+        }
+
+        /// <summary>
+        /// A geometry calibration file (GEOMETRY_P17, geo calibration id 11) as the calibration-file sink writes the
+        /// geometry calibrator's projection matrix store: id, header, then per X-ray frame the frame's time stamp (its
+        /// ticks in seconds, as the track appender reads them, in 1e-5 s units), quality and 3x4 matrix, row-wise.
         /// </summary>
         private static byte[] GeometryFile(int xrayFrames)
         {
-            const double axisX = 0, axisY = -25, axisZ = -50, sourceAxis = 300, focal = 500 / 1.2;
             var ms = new MemoryStream();
             using (var bw = new BinaryWriter(ms))
             {
@@ -116,22 +155,10 @@ namespace DPManagerService.Tests
                 bw.Write(xrayFrames);
                 for (int i = 0; i < xrayFrames; i++)
                 {
-                    double angle = 2 * Math.PI * i / xrayFrames, c = Math.Cos(angle), s = Math.Sin(angle);
-                    double[] source = { axisX + sourceAxis * c, axisY + sourceAxis * s, axisZ };
-                    double[][] rows =
-                    {
-                        new[] { -focal * s - (Width - 1) / 2.0 * c, focal * c - (Width - 1) / 2.0 * s, 0 },
-                        new[] { -(Height - 1) / 2.0 * c, -(Height - 1) / 2.0 * s, -focal },
-                        new[] { -c, -s, 0.0 },
-                    };
-                    bw.Write((long)(TimeStamp(DarkFrames + i) * 100000.0));
+                    bw.Write((long)(TimeStamp(DarkFrames + i) * 0.000001 * 100000));
                     bw.Write(1.0);
                     bw.Write(12);
-                    foreach (var row in rows)
-                    {
-                        foreach (var value in row) bw.Write(value);
-                        bw.Write(-(row[0] * source[0] + row[1] * source[1] + row[2] * source[2]));
-                    }
+                    foreach (var value in Projection(i).Rows.SelectMany(r => r)) bw.Write(value);
                 }
             }
             var info = new XMLInfo(CALIB_MAIN_TYPE.CALIB_3D, CALIB_SUB_TYPE.GEOMETRY_P17, VendorDeviceID.Rvg3000, "FP-0001");
