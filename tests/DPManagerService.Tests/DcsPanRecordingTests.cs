@@ -48,14 +48,7 @@ namespace DPManagerService.Tests
 
             // dark level 200 + x; in the X-ray frames an object the sensor passes one column per frame, 10 up per column
             // and 20 per row
-            var frames = Enumerable.Range(0, Dark + Xray).Select(f =>
-            {
-                var frame = new ushort[Width * Rows];
-                for (int y = 0; y < Rows; y++)
-                    for (int x = 0; x < Width; x++)
-                        frame[y * Width + x] = (ushort)(200 + x + (f < Dark ? 0 : 1000 + 10 * (f - Dark + x) + 20 * y));
-                return frame;
-            }).ToArray();
+            var frames = Frames(Xray, (f, x, y) => 1000 + 10 * (f + x) + 20 * y, Rows, Dark);
             await Record(session, Begin(), frames, package: Package(frames), track: Track(), rows: Rows);
 
             // rows and columns rise as in the frames; in the middle a step along the track is half a step down
@@ -70,13 +63,9 @@ namespace DPManagerService.Tests
             return begin;
         }
 
-        /// <summary>A calibration file of the sensor: the calibration info (with the Ajat serial) in front of the data.</summary>
-        private static byte[] CalibrationFile(CALIB_MAIN_TYPE mainType, CALIB_SUB_TYPE subType, byte[] data)
-        {
-            var info = new XMLInfo(mainType, subType, VendorDeviceID.AJAT_XS150, Serial);
-            info.DevInfo.Sensor.VendorSerialNumber = VendorSerial;
-            return new DeviceCalibrationFile(info, data).ConvertToByteArray();
-        }
+        /// <summary>A calibration file of the sensor, with the Ajat serial.</summary>
+        private static byte[] CalibrationFile(CALIB_MAIN_TYPE mainType, CALIB_SUB_TYPE subType, byte[] data) =>
+            RecordingTests.CalibrationFile(mainType, subType, data, VendorDeviceID.AJAT_XS150, Serial, VendorSerial);
 
         /// <summary>
         /// The on-site frame calibration: the vendor's archive, calib.xml with the sensor's serial (ending in a line

@@ -58,7 +58,7 @@ namespace DPManagerService.Tests
         }
 
         private static byte[] CalibrationFile(CALIB_MAIN_TYPE mainType, CALIB_SUB_TYPE subType, byte[] data) =>
-            new DeviceCalibrationFile(new XMLInfo(mainType, subType, VendorDeviceID.OC_CONUS_TWIN, "PCS-0001"), data).ConvertToByteArray();
+            RecordingTests.CalibrationFile(mainType, subType, data, VendorDeviceID.OC_CONUS_TWIN, "PCS-0001");
 
         private static byte[] Floats(IEnumerable<float> values) => values.SelectMany(BitConverter.GetBytes).ToArray();
 

@@ -128,14 +128,14 @@ namespace DPManagerService.Tests
         /// The dark frames (the dark current corrector drops 5 and averages 10), then the X-ray frames: the dark
         /// level plus xray(frame, x, y).
         /// </summary>
-        internal static ushort[][] Frames(int xrayFrames, Func<int, int, int, int> xray)
+        internal static ushort[][] Frames(int xrayFrames, Func<int, int, int, int> xray, int rows = Height, int darkFrames = DarkFrames)
         {
-            return Enumerable.Range(0, DarkFrames + xrayFrames).Select(f =>
+            return Enumerable.Range(0, darkFrames + xrayFrames).Select(f =>
             {
-                var frame = new ushort[Width * Height];
-                for (int y = 0; y < Height; y++)
+                var frame = new ushort[Width * rows];
+                for (int y = 0; y < rows; y++)
                     for (int x = 0; x < Width; x++)
-                        frame[y * Width + x] = (ushort)(200 + x + (f < DarkFrames ? 0 : xray(f - DarkFrames, x, y)));
+                        frame[y * Width + x] = (ushort)(200 + x + (f < darkFrames ? 0 : xray(f - darkFrames, x, y)));
                 return frame;
             }).ToArray();
         }
@@ -173,10 +173,17 @@ namespace DPManagerService.Tests
         /// A calibration file as the calibration-file sink writes it for a blemish map: the map's blob with the
         /// calibration info (main type, per-binning blemish sub type, sensor) in front.
         /// </summary>
-        internal static byte[] BlemishMapFile(CALIB_MAIN_TYPE mainType, params int[] defects)
+        internal static byte[] BlemishMapFile(CALIB_MAIN_TYPE mainType, params int[] defects) =>
+            CalibrationFile(mainType, CALIB_SUB_TYPE.BLEMISH_B1x1, new BlemishMap(Width, Height, 0, 0, defects).WriteBlemishMap());
+
+        /// <summary>A calibration file of a sensor: the calibration info (type, sensor, serials) in front of the data.</summary>
+        internal static byte[] CalibrationFile(CALIB_MAIN_TYPE mainType, CALIB_SUB_TYPE subType, byte[] data,
+            VendorDeviceID sensor = VendorDeviceID.Rvg3000, string serial = "FP-0001", string vendorSerial = null)
         {
-            var info = new XMLInfo(mainType, CALIB_SUB_TYPE.BLEMISH_B1x1, VendorDeviceID.Rvg3000, "FP-0001");
-            return new DeviceCalibrationFile(info, new BlemishMap(Width, Height, 0, 0, defects).WriteBlemishMap()).ConvertToByteArray();
+            var info = new XMLInfo(mainType, subType, sensor, serial);
+            if (vendorSerial != null)
+                info.DevInfo.Sensor.VendorSerialNumber = vendorSerial;
+            return new DeviceCalibrationFile(info, data).ConvertToByteArray();
         }
 
         // The track appender reads a frame at its time stamp (1 tick = 1 µs) less 1 s plus the clock offset of this

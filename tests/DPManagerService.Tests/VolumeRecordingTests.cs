@@ -100,7 +100,8 @@ namespace DPManagerService.Tests
             begin.Position.JawRegionLong = (long)P2K_EO_FCTID_TYPE.P2K_EO_FCTID_JAW_REGION_BOTTOM;
             begin.Image.TakeDate = "2026-12-14";
             begin.Image.TakeTime = "10:00:00";
-            await Record(session, begin, Frames(XrayFrames, (f, x, y) => (int)(4000 * Math.Exp(-0.05 * PathInCylinder(f, x, y)))),
+            var projections = Enumerable.Range(0, XrayFrames).Select(Projection).ToArray();
+            await Record(session, begin, Frames(XrayFrames, (f, x, y) => (int)(4000 * Math.Exp(-0.05 * PathInCylinder(projections[f], x, y)))),
                 2 /* DevicePKGProtocol.IMAGE_FILE_3D_SD */);
             return session;
         }
@@ -125,12 +126,12 @@ namespace DPManagerService.Tests
         }
 
         /// <summary>
-        /// The path length (mm) through the cylinder of the ray from frame f's source to pixel (x, y): the ray's
+        /// The path length (mm) through the cylinder of the ray from a frame's source to pixel (x, y): the ray's
         /// direction d lies in the planes (row 0 - x row 2) and (row 1 - y row 2), so it is their cross product.
         /// </summary>
-        private static double PathInCylinder(int f, int x, int y)
+        private static double PathInCylinder((double[] Source, double[][] Rows) projection, int x, int y)
         {
-            var (source, m) = Projection(f);
+            var (source, m) = projection;
             double[] a = Enumerable.Range(0, 3).Select(k => m[0][k] - x * m[2][k]).ToArray();
             double[] b = Enumerable.Range(0, 3).Select(k => m[1][k] - y * m[2][k]).ToArray();
             double[] d = { a[1] * b[2] - a[2] * b[1], a[2] * b[0] - a[0] * b[2], a[0] * b[1] - a[1] * b[0] };
@@ -161,8 +162,7 @@ namespace DPManagerService.Tests
                     foreach (var value in Projection(i).Rows.SelectMany(r => r)) bw.Write(value);
                 }
             }
-            var info = new XMLInfo(CALIB_MAIN_TYPE.CALIB_3D, CALIB_SUB_TYPE.GEOMETRY_P17, VendorDeviceID.Rvg3000, "FP-0001");
-            return new DeviceCalibrationFile(info, ms.ToArray()).ConvertToByteArray();
+            return CalibrationFile(CALIB_MAIN_TYPE.CALIB_3D, CALIB_SUB_TYPE.GEOMETRY_P17, ms.ToArray());
         }
     }
 }
