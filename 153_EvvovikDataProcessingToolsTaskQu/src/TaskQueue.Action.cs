@@ -10,7 +10,8 @@ namespace Evvovik.DataProcessing.Tools.TaskQueue
     /// <summary>
     /// Runs queued jobs on a fixed number of workers. The workers start with the first Add, after the
     /// init action; errors of jobs go to the onError callback. After CompleteAdding, when all jobs are
-    /// done and the queue was not cancelled, the finish action runs.
+    /// done and the queue was not cancelled, the finish action runs. A failed init drops all jobs but
+    /// the finish action still runs after CompleteAdding.
     /// With a lock object every job runs while holding that lock (e.g. one GPU shared by components).
     /// </summary>
     public class TaskQueue : IDisposable
@@ -207,8 +208,15 @@ namespace Evvovik.DataProcessing.Tools.TaskQueue
                     workers[i] = Task.Factory.StartNew(Consume, CancellationToken.None, TaskCreationOptions.LongRunning, TaskScheduler.Default);
                 await Task.WhenAll(workers).ConfigureAwait(false);
 
+                // After a failed init the dropped jobs are drained until CompleteAdding or Release.
+                if (!init)
+                {
+                    foreach (var job in _jobs.GetConsumingEnumerable())
+                        Interlocked.Increment(ref _jobsProcessed);
+                }
+
                 var finishAction = _finishAction;
-                if (_finishRequested && !Cancelled && finishAction != null)
+                if (_finishRequested && (!Cancelled || !init) && finishAction != null)
                 {
                     _finishThreadId = Environment.CurrentManagedThreadId;
                     try

@@ -21,24 +21,6 @@ namespace Plugins.Corrections2.Tests
             return image;
         }
 
-        /// <summary>
-        /// A failed initialisation cancels the component's queue, so the chain never completes: wait for the error instead.
-        /// </summary>
-        private static bool RunUntilError(PluginChain chain, string expected, params object[] inputs)
-        {
-            foreach (var input in inputs)
-            {
-                chain.Builder.StartComponent.ProcessDataObject(null, input);
-            }
-            chain.Builder.StartComponent.DataComplete(null);
-            var watch = System.Diagnostics.Stopwatch.StartNew();
-            while (!chain.Errors.Any(e => e.Contains(expected)) && watch.ElapsedMilliseconds < 20000)
-            {
-                System.Threading.Thread.Sleep(50);
-            }
-            return chain.Errors.Any(e => e.Contains(expected));
-        }
-
         [Fact]
         public void ImageBlenderSubtractsPartnerProjection()
         {
@@ -97,7 +79,9 @@ namespace Plugins.Corrections2.Tests
             var parameters = XElement.Parse("<Params><Operation><ConeBeamWeightingMode>WEIGHT_COSB</ConeBeamWeightingMode></Operation></Params>");
             using var chain = new PluginChain(("weight", "Evvovik.DataProcessing.Plugins.WeightingCorrector.WeightingCorrector", parameters), ("sink", Sink, null));
 
-            Assert.True(RunUntilError(chain, "_matrixStorage is null", Projection(0, 4, 4, i => 1f)));
+            // the failed init drops the projection, and the chain still completes
+            Assert.Empty(chain.Run(Projection(0, 4, 4, i => 1f)));
+            Assert.Contains(chain.Errors, e => e.Contains("_matrixStorage is null"));
         }
     }
 }

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using System.Xml.Linq;
 using Evvovik.Acquisition.Common.Defines;
 using Evvovik.DataProcessing.Base.DataTypes;
@@ -111,11 +110,11 @@ namespace Plugins.Managed1.Tests
         {
             using var chain = new PluginChain(("meta", "MetaDataSink", null));
 
-            // the failed init stops the component's queue, so the chain does not complete: wait for the error only
-            chain.Builder.StartComponent.ProcessDataObject(null, new BasicResult(new byte[] { 1 }, DataObjectResultType.XML_DOCUMENT));
+            // the failed init drops the component's jobs, and the chain still completes
+            var results = chain.Run(new BasicResult(new byte[] { 1 }, DataObjectResultType.XML_DOCUMENT));
 
-            Assert.True(SpinWait.SpinUntil(() => chain.Errors.Any(e => e.Contains("RecordingDataEnd not found")), 10000));
-            Assert.Empty(chain.Results);
+            Assert.Contains(chain.Errors, e => e.Contains("RecordingDataEnd not found"));
+            Assert.Empty(results);
         }
     }
 }

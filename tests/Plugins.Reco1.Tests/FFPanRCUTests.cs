@@ -14,8 +14,7 @@ namespace Plugins.Reco1.Tests
 {
     public class FFPanRCUTests
     {
-        [Fact]
-        public void FFPanRCUShiftsAndAddsTheFramesOfAPartImage()
+        private static PluginChain Chain()
         {
             var begin = new RecordingBeginV2();
             begin.Image.ProgramNrLong = (long)P2K_EO_FCTID_TYPE.FctidPrgBw1p;
@@ -30,9 +29,15 @@ namespace Plugins.Reco1.Tests
                 { "NumberOfExpectedFramesPerPartImage", new[] { 3 } },
                 { "FramesPerSecond", 50f },
             };
-            using var chain = new PluginChain(meta,
+            return new PluginChain(meta,
                 ("pan", "Evvovik.DataProcessing.Plugins.FFPanRCU.FFPanRCU", XElement.Parse("<Params><UseFullSensorArea>true</UseFullSensorArea></Params>")),
                 ("sink", "EchoDataSink", null));
+        }
+
+        [Fact]
+        public void FFPanRCUShiftsAndAddsTheFramesOfAPartImage()
+        {
+            using var chain = Chain();
 
             var frames = Enumerable.Range(1, 3).Select(v =>
             {
@@ -48,6 +53,17 @@ namespace Plugins.Reco1.Tests
             Assert.Equal(2, pan.Height);
             Assert.Equal(new[] { 1f, 1.5f, 2f, 2f, 2.5f, 3f }, pan.Data.Take(6));
             Assert.True(pan.ReconstructionComplete);
+        }
+
+        [Fact]
+        public void FFPanRCUWithAFrameOfAnUnknownPartImageWarnsAndStillCompletes()
+        {
+            using var chain = Chain();
+            var frame = new PanProjectionImage<float>(4, 2) { PartialImageNumber = 1, TotalPartImages = 1, FrameTypeSi = FRAME_TYPE.FT_XRAY, PixelSize = new PixelSize(0.1f, 0.1f) };
+
+            // the init fails after a warning only: the frame is dropped and DataComplete is still forwarded
+            Assert.Empty(chain.Run(frame));
+            Assert.Contains(chain.Errors, e => e.Contains("frame.PartialImageNumber >= frame.TotalPartImages"));
         }
     }
 }
