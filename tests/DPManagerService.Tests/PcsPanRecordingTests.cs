@@ -43,9 +43,7 @@ namespace DPManagerService.Tests
             await Upload(session, "tiles.bin", ProtoFileType.Calibdata, CalibrationFile(CALIB_MAIN_TYPE.CM_GEN, CALIB_SUB_TYPE.CS_TILE_MAP, new BlemishMap(Width, Height, 0, 0, new int[0]).WriteBlemishMap()));
             await Upload(session, "response.bin", ProtoFileType.Calibdata, CalibrationFile(CALIB_MAIN_TYPE.CM_GEN, CALIB_SUB_TYPE.LSQG_CALIB_FILES, Floats(Enumerable.Range(0, 2 * area).Select(i => i < area ? 1f : 0f))));
             await Upload(session, "lag.bin", ProtoFileType.Calibdata, CalibrationFile(CALIB_MAIN_TYPE.DEV_INFO_CALIB, CALIB_SUB_TYPE.SENSOR_CHARACTERISTIC_DATA, Floats(new[] { 0f })));
-            var frames = Frames(5, (f, x, y) => 1000 + 100 * f + 10 * x + y);
-            foreach (var frame in frames.Skip(DarkFrames))
-                frame[defect] = 60000;
+            var frames = PanFramesWithHotPixel(defect);
             var begin = Begin(P2K_EO_FCTID_TYPE.P2K_EO_FCTID_RECORD_KIND_PAN, P2K_EO_FCTID_TYPE.P2K_EO_FCTID_PRG_P1);
             begin.Device.SensorTypeLong = (long)P2K_SENSOR_TYPE.PCS_IMEC;
             begin.Device.SensorSerialNo = "PCS-0001";

@@ -45,9 +45,7 @@ namespace DPManagerService.Tests
             // the defect pixel the map names is hot in the X-ray frames
             const int defect = 60 * Width + 40;
             await Upload(session, "blemish.bin", ProtoFileType.Calibdata, BlemishMapFile(CALIB_MAIN_TYPE.CALIB_2D_FP, defect));
-            var frames = Frames(5, (f, x, y) => 1000 + 100 * f + 10 * x + y);
-            foreach (var frame in frames.Skip(DarkFrames))
-                frame[defect] = 60000;
+            var frames = PanFramesWithHotPixel(defect);
             await Record(session, Begin(P2K_EO_FCTID_TYPE.P2K_EO_FCTID_RECORD_KIND_PAN, P2K_EO_FCTID_TYPE.P2K_EO_FCTID_PRG_P1), frames);
 
             // rows and columns rise as the frames do, also where the defect pixel's trace lies (its row, the middle);
@@ -138,6 +136,18 @@ namespace DPManagerService.Tests
                         frame[y * Width + x] = (ushort)(200 + x + (f < darkFrames ? 0 : xray(f - darkFrames, x, y)));
                 return frame;
             }).ToArray();
+        }
+
+        /// <summary>
+        /// Five pan X-ray frames whose rows and columns rise (a step along the track is ten steps down), with the pixel
+        /// <paramref name="defect"/> hot in every X-ray frame.
+        /// </summary>
+        internal static ushort[][] PanFramesWithHotPixel(int defect)
+        {
+            var frames = Frames(5, (f, x, y) => 1000 + 100 * f + 10 * x + y);
+            foreach (var frame in frames.Skip(DarkFrames))
+                frame[defect] = 60000;
+            return frames;
         }
 
         /// <summary>
