@@ -21,7 +21,7 @@ namespace Evvovik.DataProcessing.Plugins.ForwardProjector
     /// </summary>
     /// <seealso cref="Evvovik.DataProcessing.Base.ComponentTypes.BasicDPComponentTQ" />
     /// <seealso cref="Evvovik.DataProcessing.Base.ComponentTypes.IPostFilter" />
-    [DPComponent(ComponentType = typeof(ForwardProjector), ReqVersion = 1, OverwritesInput = false, UseGpu = GPU_OPTIONS.Mandatory, AcceptImageStack = true)]
+    [DPComponent(ComponentType = typeof(ForwardProjector), ReqVersion = 1, OverwritesInput = false, UseGpu = GPU_OPTIONS.Optional, AcceptImageStack = true)]
     public class ForwardProjector : BasicDPComponentTQ, IPostFilter
     {
         /// <summary>
