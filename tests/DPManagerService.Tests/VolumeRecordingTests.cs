@@ -28,13 +28,7 @@ namespace DPManagerService.Tests
         [Fact]
         public async Task ConeBeamRecording_GivesVolumeSlicesOfItsFrames()
         {
-            // the flat-field calibration of the 3D sensor: its shading matrix comes back as a calibration file
-            var calibration = new Session(_service.CreateClient());
-            Assert.Equal(DataProcessingState.Ready, calibration.Initialize(ServiceFixture.DPConfig(new DataProcessingConfiguration())).DPState);
-            await Upload(calibration, "blemish.bin", ProtoFileType.Calibdata, BlemishMapFile(CALIB_MAIN_TYPE.CALIB_3D));
-            await Record(calibration, Begin(P2K_EO_FCTID_TYPE.P2K_EO_FCTID_RECORD_KIND_OP_VOLUME, P2K_EO_FCTID_TYPE.XRAY_CEPHSCAN_OFFSETCALIB_PAN),
-                Frames(10, (f, x, y) => 4000), 2);
-            var shading = Assert.Single(calibration.Results, r => r.Info.FileInfo.Type == ProtoFileType.Calibdata).Data;
+            var shading = await Shading();
 
             // the default configuration: MAR double reconstruction, 12-bit volume and DICOM
             var volume = await RecordVolume(new DataProcessingConfiguration(), shading);
@@ -52,8 +46,66 @@ namespace DPManagerService.Tests
             AssertCylinderAtItsPlace(Dicom(slice), 0);
         }
 
-        // the 5x5 SD volume of the lower jaw: 320 x 320 voxels of 0.16 mm, 384 slices
+        /// <summary>
+        /// A dense cylinder (0.6 /mm, dense enough for the MAR detection's MetalThreshold, 0.13) from z -52 to -46 mm,
+        /// seen by a detector of 0.2 mm rows, so that a voxel of the MAR pass (0.32 mm) spans about three rows. With the
+        /// default configuration (MAR double reconstruction) the cylinder comes back at its place, with no more saturated
+        /// voxels away from it than with ArtefactReductionMode Off, and its streaks (the deviation in a ring 2 to 6 mm
+        /// round it, in the slice through its middle) are below a quarter of those with Off.
+        /// </summary>
+        [Fact]
+        public async Task DenseObject_WithTheDefaultMar_ComesBackAtItsPlace_WithoutMetalAwayFromIt_AndFewerStreaksThanWithOff()
+        {
+            var shading = await Shading();
+            const double bottom = -52, top = -46, attenuation = 0.6, rowPitch = 0.2;
+            var mar = Dicom(await RecordVolume(new DataProcessingConfiguration(), shading, attenuation, bottom, top, rowPitch));
+            var off = Dicom(await RecordVolume(Volume(ArtefactReductionMode.Off), shading, attenuation, bottom, top, rowPitch));
+
+            Assert.InRange(SaturatedAway(mar, bottom, top), 0, SaturatedAway(off, bottom, top));
+            int middle = (int)(((bottom + top) / 2 - VolumeBottom) / 0.16);
+            AssertCylinderAtItsPlace(mar, middle);
+            Assert.InRange(Streaks(mar, middle), 0, Streaks(off, middle) / 4);
+        }
+
+        /// <summary>
+        /// With the service's shipped setting GPUReconEnabled false, a recording with ArtefactReductionMode CBAR (whose
+        /// forward projector then runs on the CPU) reaches DataComplete and gives the cylinder at its place.
+        /// </summary>
+        [Fact]
+        public async Task CbarRecording_WithTheGpuDisabled_ReachesDataComplete_AndGivesTheCylinderAtItsPlace()
+        {
+            var volume = await RecordVolume(Volume(ArtefactReductionMode.CBAR), await Shading());
+            AssertCylinderAtItsPlace(Dicom(volume), VolumeSize / 2);
+        }
+
+        /// <summary>The flat-field calibration of the 3D sensor: its shading matrix comes back as a calibration file.</summary>
+        private async Task<byte[]> Shading()
+        {
+            var calibration = new Session(_service.CreateClient());
+            Assert.Equal(DataProcessingState.Ready, calibration.Initialize(ServiceFixture.DPConfig(new DataProcessingConfiguration())).DPState);
+            await Upload(calibration, "blemish.bin", ProtoFileType.Calibdata, BlemishMapFile(CALIB_MAIN_TYPE.CALIB_3D));
+            await Record(calibration, Begin(P2K_EO_FCTID_TYPE.P2K_EO_FCTID_RECORD_KIND_OP_VOLUME, P2K_EO_FCTID_TYPE.XRAY_CEPHSCAN_OFFSETCALIB_PAN),
+                Frames(10, (f, x, y) => 4000), 2);
+            return Assert.Single(calibration.Results, r => r.Info.FileInfo.Type == ProtoFileType.Calibdata).Data;
+        }
+
+        /// <summary>A configuration of one whole volume with the artefact reduction <paramref name="mode"/>.</summary>
+        private static DataProcessingConfiguration Volume(ArtefactReductionMode mode)
+        {
+            var config = new DataProcessingConfiguration();
+            config.VolumeOutput.Add(new VolumeInformation
+            {
+                OutputFormat = VolumeFormat.Default,
+                ArtefactReductionMode = new List<ArtefactReductionMode> { mode },
+                SliceDefinitions = new List<SliceDefinition>(),
+            });
+            return config;
+        }
+
+        // the 5x5 SD volume of the lower jaw: 320 x 320 voxels of 0.16 mm, 384 slices; the reconstruction sets its lowest
+        // slice's bottom 4.356 mm below the source (from the detector's bottom row)
         private const int VolumeSize = 320, VolumeSlices = 384;
+        private const double VolumeBottom = AxisZ - 4.356;
 
         /// <summary>The 16-bit pixels of the session's DICOM file: its pixel data element closes the file.</summary>
         private static ushort[] Dicom(Session session)
@@ -82,17 +134,39 @@ namespace DPManagerService.Tests
             Assert.True(axial[(VolumeSize / 2) * VolumeSize + VolumeSize / 2] < threshold);
         }
 
+        /// <summary>The distance (mm) of voxel i of an axial slice from the cylinder's axis.</summary>
+        private static double FromCylinder(int i) =>
+            Math.Sqrt(Math.Pow(AxisX + (i % VolumeSize + 0.5 - VolumeSize / 2) * 0.16 - CylinderX, 2)
+                + Math.Pow(AxisY + (i / VolumeSize + 0.5 - VolumeSize / 2) * 0.16 - CylinderY, 2));
+
+        /// <summary>The saturated voxels (4095, the top of the 12-bit volume) more than 1 mm outside the cylinder.</summary>
+        private static int SaturatedAway(ushort[] pixels, double bottom, double top) =>
+            Enumerable.Range(0, pixels.Length).Count(i => pixels[i] == 4095
+                && (FromCylinder(i % (VolumeSize * VolumeSize)) > CylinderRadius + 1
+                    || VolumeBottom + (i / (VolumeSize * VolumeSize) + 0.5) * 0.16 is var z && (z < bottom - 1 || z > top + 1)));
+
+        /// <summary>The streaks round the cylinder: the standard deviation of an axial slice's voxels 2 to 6 mm outside it.</summary>
+        private static double Streaks(ushort[] pixels, int slice)
+        {
+            var ring = Enumerable.Range(0, VolumeSize * VolumeSize).Where(i => FromCylinder(i) is var r && r >= CylinderRadius + 2 && r <= CylinderRadius + 6)
+                .Select(i => (double)pixels[slice * VolumeSize * VolumeSize + i]).ToArray();
+            double mean = ring.Average();
+            return Math.Sqrt(ring.Average(p => (p - mean) * (p - mean)));
+        }
+
         /// <summary>
         /// A 5x5 cone-beam recording (lower jaw, low dose) with the calibration files uploaded first: every X-ray frame
-        /// shows the cylinder through its own projection matrix, the dose falling with the path length through it.
+        /// shows the cylinder (between heights bottom and top, in mm) through its own projection matrix (the detector's
+        /// rows rowPitch mm apart), the dose falling with the path length through it times attenuation (/mm).
         /// </summary>
-        private async Task<Session> RecordVolume(DataProcessingConfiguration config, byte[] shading)
+        private async Task<Session> RecordVolume(DataProcessingConfiguration config, byte[] shading, double attenuation = 0.05,
+            double bottom = double.NegativeInfinity, double top = double.PositiveInfinity, double rowPitch = 1.2)
         {
             var session = new Session(_service.CreateClient());
             Assert.Equal(DataProcessingState.Ready, session.Initialize(ServiceFixture.DPConfig(config)).DPState);
             await Upload(session, "blemish.bin", ProtoFileType.Calibdata, BlemishMapFile(CALIB_MAIN_TYPE.CALIB_3D));
             await Upload(session, "shading.bin", ProtoFileType.Calibdata, shading);
-            await Upload(session, "geometry.bin", ProtoFileType.Calibdata, GeometryFile(XrayFrames));
+            await Upload(session, "geometry.bin", ProtoFileType.Calibdata, GeometryFile(XrayFrames, rowPitch));
             var begin = Begin(P2K_EO_FCTID_TYPE.P2K_EO_FCTID_RECORD_KIND_OP_VOLUME, P2K_EO_FCTID_TYPE.P2K_EO_FCTID_PRG_P1);
             begin.Position.VolumeAreaLong = (long)P2K_EO_FCTID_TYPE.P2K_EO_FCTID_3D_AREA_5X5;
             begin.Image.ResolutionModeLong = (long)P2K_EO_FCTID_TYPE.P2K_EO_FCTID_OP3D_RES_MODE_STD_LOW_DOSE;
@@ -100,18 +174,22 @@ namespace DPManagerService.Tests
             begin.Position.JawRegionLong = (long)P2K_EO_FCTID_TYPE.P2K_EO_FCTID_JAW_REGION_BOTTOM;
             begin.Image.TakeDate = "2026-12-14";
             begin.Image.TakeTime = "10:00:00";
-            var projections = Enumerable.Range(0, XrayFrames).Select(Projection).ToArray();
-            await Record(session, begin, Frames(XrayFrames, (f, x, y) => (int)(4000 * Math.Exp(-0.05 * PathInCylinder(projections[f], x, y)))),
+            var projections = Enumerable.Range(0, XrayFrames).Select(i => Projection(i, rowPitch)).ToArray();
+            await Record(session, begin, Frames(XrayFrames, (f, x, y) => (int)(4000 * Math.Exp(-attenuation * PathInCylinder(projections[f], x, y, bottom, top)))),
                 2 /* DevicePKGProtocol.IMAGE_FILE_3D_SD */);
             return session;
         }
 
         // The source turns once round the vertical axis through the 5x5 volume's centre (0, -25, -50) mm, 300 mm from it
-        // and 500 mm from the detector of 1.2 mm pixels; the cylinder, 4 mm in radius, stands upright 12 mm off that axis.
+        // and 500 mm from the detector of 1.2 mm columns (and rows, unless finer); the cylinder, 4 mm in radius, stands
+        // upright 12 mm off that axis.
         private const double AxisX = 0, AxisY = -25, AxisZ = -50, CylinderX = 9, CylinderY = -17, CylinderRadius = 4;
 
-        /// <summary>X-ray frame i's source and projection matrix (rows of 4): pixel (u, v) = (row 0, row 1) / row 2.</summary>
-        private static (double[] Source, double[][] Rows) Projection(int i)
+        /// <summary>
+        /// X-ray frame i's source and projection matrix (rows of 4), the detector's rows rowPitch mm apart: pixel (u, v) =
+        /// (row 0, row 1) / row 2.
+        /// </summary>
+        private static (double[] Source, double[][] Rows) Projection(int i, double rowPitch)
         {
             const double sourceAxis = 300, focal = 500 / 1.2;
             double angle = 2 * Math.PI * i / XrayFrames, c = Math.Cos(angle), s = Math.Sin(angle);
@@ -119,17 +197,18 @@ namespace DPManagerService.Tests
             double[][] rows =
             {
                 new[] { -focal * s - (Width - 1) / 2.0 * c, focal * c - (Width - 1) / 2.0 * s, 0 },
-                new[] { -(Height - 1) / 2.0 * c, -(Height - 1) / 2.0 * s, -focal },
+                new[] { -(Height - 1) / 2.0 * c, -(Height - 1) / 2.0 * s, -500 / rowPitch },
                 new[] { -c, -s, 0.0 },
             };
             return (source, rows.Select(r => new[] { r[0], r[1], r[2], -(r[0] * source[0] + r[1] * source[1] + r[2] * source[2]) }).ToArray());
         }
 
         /// <summary>
-        /// The path length (mm) through the cylinder of the ray from a frame's source to pixel (x, y): the ray's
-        /// direction d lies in the planes (row 0 - x row 2) and (row 1 - y row 2), so it is their cross product.
+        /// The path length (mm) through the cylinder, between heights bottom and top (mm), of the ray from a frame's
+        /// source to pixel (x, y): the ray's direction d lies in the planes (row 0 - x row 2) and (row 1 - y row 2), so
+        /// it is their cross product; the ray is source + t d, and the path is the stretch of t inside both.
         /// </summary>
-        private static double PathInCylinder((double[] Source, double[][] Rows) projection, int x, int y)
+        private static double PathInCylinder((double[] Source, double[][] Rows) projection, int x, int y, double bottom, double top)
         {
             var (source, m) = projection;
             double[] a = Enumerable.Range(0, 3).Select(k => m[0][k] - x * m[2][k]).ToArray();
@@ -137,8 +216,13 @@ namespace DPManagerService.Tests
             double[] d = { a[1] * b[2] - a[2] * b[1], a[2] * b[0] - a[0] * b[2], a[0] * b[1] - a[1] * b[0] };
             double flat = Math.Sqrt(d[0] * d[0] + d[1] * d[1]);
             double off = ((CylinderX - source[0]) * d[1] - (CylinderY - source[1]) * d[0]) / flat;
-            return off * off < CylinderRadius * CylinderRadius
-                ? 2 * Math.Sqrt(CylinderRadius * CylinderRadius - off * off) * Math.Sqrt(flat * flat + d[2] * d[2]) / flat : 0;
+            if (off * off >= CylinderRadius * CylinderRadius)
+                return 0;
+            double along = ((CylinderX - source[0]) * d[0] + (CylinderY - source[1]) * d[1]) / (flat * flat);
+            double half = Math.Sqrt(CylinderRadius * CylinderRadius - off * off) / flat;
+            double low = (bottom - source[2]) / d[2], high = (top - source[2]) / d[2];
+            double inside = Math.Min(along + half, Math.Max(low, high)) - Math.Max(along - half, Math.Min(low, high));
+            return Math.Max(inside, 0) * Math.Sqrt(flat * flat + d[2] * d[2]);
         }
 
         /// <summary>
@@ -146,7 +230,7 @@ namespace DPManagerService.Tests
         /// geometry calibrator's projection matrix store: id, header, then per X-ray frame the frame's time stamp (its
         /// ticks in seconds, as the track appender reads them, in 1e-5 s units), quality and 3x4 matrix, row-wise.
         /// </summary>
-        private static byte[] GeometryFile(int xrayFrames)
+        private static byte[] GeometryFile(int xrayFrames, double rowPitch)
         {
             var ms = new MemoryStream();
             using (var bw = new BinaryWriter(ms))
@@ -159,7 +243,7 @@ namespace DPManagerService.Tests
                     bw.Write((long)(TimeStamp(DarkFrames + i) * 0.000001 * 100000));
                     bw.Write(1.0);
                     bw.Write(12);
-                    foreach (var value in Projection(i).Rows.SelectMany(r => r)) bw.Write(value);
+                    foreach (var value in Projection(i, rowPitch).Rows.SelectMany(r => r)) bw.Write(value);
                 }
             }
             return CalibrationFile(CALIB_MAIN_TYPE.CALIB_3D, CALIB_SUB_TYPE.GEOMETRY_P17, ms.ToArray());
