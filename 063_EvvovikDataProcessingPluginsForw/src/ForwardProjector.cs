@@ -168,8 +168,8 @@ namespace Evvovik.DataProcessing.Plugins.ForwardProjector
 
 
         /// <summary>
-        /// Waits for the shared GPU lock until it is held or the token is cancelled. The task queue of a
-        /// mandatory-GPU component already holds it on the job's thread, which then counts as acquired.
+        /// Waits for the shared GPU lock until it is held or the token is cancelled. A lock this thread
+        /// already holds counts as acquired.
         /// </summary>
         private bool AcquireGPULock(CancellationToken token)
         {
