@@ -11,11 +11,15 @@ namespace Evvovik.Acquisition.Common.Defines
     [DataContract]
     public class AcquisitionServerErrorExt
     {
+        [DataMember]
         public AcquisitionServerError Error;
 
+        [DataMember]
         public string ClientId;
 
+        [DataMember]
         public string Sender;
+        [DataMember]
         public Guid OrderId;
     }
 }
