@@ -22,6 +22,11 @@ namespace Evvovik.Acquisition.Common.Defines
         [XmlElement(ElementName = "InfoDetails")]
         public string InfoDetails { get; set; }
 
+        public AcquisitionServerInfo()
+            : this((string)null)
+        {
+        }
+
         /// <summary>
         /// Message and details start as empty strings rather than null.
         /// </summary>
