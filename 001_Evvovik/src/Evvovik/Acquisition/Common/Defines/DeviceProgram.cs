@@ -164,11 +164,25 @@ namespace Evvovik.Acquisition.Common.Defines
             {
                 var hashCode = (int)Technology;
                 hashCode = (hashCode * 397) ^ (int)Program;
-                // Takes the reference hash of each list, not of its contents, so two equal
-                // programs with different list instances usually hash differently.
-                hashCode = (hashCode * 397) ^ (OptionList != null ? OptionList.GetHashCode() : 0);
-                hashCode = (hashCode * 397) ^ (PreselectionParamList != null ? PreselectionParamList.GetHashCode() : 0);
+                // Hashes the contents of each list in order, matching the item-by-item comparison
+                // in Equals.
+                hashCode = (hashCode * 397) ^ ListHash(OptionList);
+                hashCode = (hashCode * 397) ^ ListHash(PreselectionParamList);
                 return hashCode;
+            }
+        }
+
+        private static int ListHash<T>(List<T> list)
+        {
+            if (list == null) return 0;
+            unchecked
+            {
+                int hash = 17;
+                foreach (T item in list)
+                {
+                    hash = (hash * 31) + EqualityComparer<T>.Default.GetHashCode(item);
+                }
+                return hash;
             }
         }
 
