@@ -107,10 +107,10 @@ namespace Evvovik.Acquisition.Common.Defines
         {
             unchecked
             {
-                // Reference hashes of the lists, so equal technologies built from separate lists
-                // seldom share a hash code.
-                var hashCode = (ProgramList != null ? ProgramList.GetHashCode() : 0);
-                hashCode = (hashCode * 397) ^ (ServiceProgramList != null ? ServiceProgramList.GetHashCode() : 0);
+                // Counts of the lists, so equal technologies built from separate lists
+                // share a hash code.
+                var hashCode = (ProgramList != null ? ProgramList.Count : 0);
+                hashCode = (hashCode * 397) ^ (ServiceProgramList != null ? ServiceProgramList.Count : 0);
                 hashCode = (hashCode * 397) ^ (int) TechnologyDesc;
                 return hashCode;
             }
