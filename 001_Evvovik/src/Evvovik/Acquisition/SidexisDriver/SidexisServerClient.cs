@@ -85,14 +85,13 @@ namespace Evvovik.Acquisition.SidexisDriver
         /// <exception cref="HttpRequestException">The requested patient could not being fetched.</exception>
         public async Task<PatientInfo> GetPatientAsync(Guid patientGuid)
         {
-            // Every exception from the patient call is caught here, not only a missing patient, so
-            // callers get null both for an unknown id and for a failed request and cannot tell the
-            // two apart.
+            // Only a not-found answer is turned into null. Any other failed request is passed on
+            // to the caller.
             try
             {
                 return await _patient.GetAsync(patientGuid).ConfigureAwait(false);
             }
-            catch
+            catch (global::Api.Errors.ApiException e) when (e.GetStatusCode() == 404)
             {
                 return null;
             }
