@@ -139,8 +139,9 @@ namespace Evvovik.Acquisition.SidexisDriver
 
             var content = new StringContent(json, Encoding.UTF8, "application/json");
             using var client = new SidexisSystemDebugHttpClient();
-            // The response is not inspected, so an unsuccessful status raises no exception here.
+            // An unsuccessful status raises an exception here.
             var response = await client.PostAsync("http://localhost:23999/api/v0/Services/sidexis/UpdateServerConfiguration", content);
+            response.EnsureSuccessStatusCode();
         }
 
         public async Task UnregisterAcquisitionServer()
