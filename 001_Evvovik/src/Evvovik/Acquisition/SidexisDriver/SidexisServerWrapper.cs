@@ -128,13 +128,16 @@ namespace Evvovik.Acquisition.SidexisDriver
         }
 
         /// <summary>
-        /// The search by name runs first. The search by PatientId runs only when the name search
-        /// returns null, so a name match wins even if the ids differ.
+        /// The search by PatientId runs first. The search by name runs only when the patient has
+        /// no PatientId, so a name match never wins over a differing id.
         /// </summary>
         private async Task<PatientInfo> TryFindExistingPatient(Evvovik.Acquisition.Common.Defines.Patient patient)
         {
-            return await ServiceFacade.TryFindPatientByName(patient)
-                ?? await ServiceFacade.TryFindPatientByPatientId(patient);
+            if (!string.IsNullOrEmpty(patient.PatientId))
+            {
+                return await ServiceFacade.TryFindPatientByPatientId(patient);
+            }
+            return await ServiceFacade.TryFindPatientByName(patient);
         }
 
         public async Task UpdateOrderModel(Guid orderId, AcquisitionOrderParams orderParams, DeviceProgram deviceProgram)
