@@ -153,7 +153,7 @@ namespace Evvovik.Acquisition.Tools.UnProvisioning
 
             var section = configuration.GetSection(nameof(NodeAuthenticationOptions));
             services.Configure<NodeAuthenticationOptions>(section);
-            if (section.Exists())
+            if (section.Exists() && string.Equals(configuration[HostDefaults.EnvironmentKey], Environments.Development, StringComparison.OrdinalIgnoreCase))
             {
                 services.Configure<NodeAuthenticationOptions>(options => options.DevelopmentMode = true);
             }
