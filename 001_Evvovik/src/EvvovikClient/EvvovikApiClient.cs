@@ -55,7 +55,7 @@ namespace EvvovikClient
             this.httpClient = new System.Net.Http.HttpClient(httpClientHandler);
             this.httpClient.BaseAddress = new System.Uri(baseUrl);
             this.httpClient.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Basic", token);
-            this.uri = string.Concat(baseUrl, "", version);
+            this.uri = string.Concat(baseUrl, baseUrl.EndsWith("/") ? "" : "/", version);
 
             ConfigureHttpClient();
             Initialize();
