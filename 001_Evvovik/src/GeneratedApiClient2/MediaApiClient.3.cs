@@ -12,7 +12,7 @@ public partial class MediaApiClient
     public async System.Threading.Tasks.Task<System.Collections.Generic.ICollection<Evvovik.Api.AppServices.Latest.Types.Media.MediaInfo>> GetMediaInfosAsync(System.Guid patient, System.Threading.CancellationToken cancellationToken)
     {
         var urlBuilder_ = new System.Text.StringBuilder();
-        urlBuilder_.Append(BaseUrl != null ? BaseUrl.TrimEnd('/') : "").Append("api/V1.7/Medias/Entity/Patient/{patient}");
+        urlBuilder_.Append(BaseUrl != null ? BaseUrl.TrimEnd('/') + "/" : "").Append("api/V1.7/Medias/Entity/Patient/{patient}");
         urlBuilder_.Replace("{patient}", System.Uri.EscapeDataString(ConvertToString(patient, System.Globalization.CultureInfo.InvariantCulture)));
 
         var client_ = httpClient;
