@@ -421,8 +421,8 @@ namespace Evvovik.Acquisition.Common.Utils
                     else if (typeof(T) == typeof(XElement))
                     {
                         // For XElement the first child of the tag is returned, not the tag itself,
-                        // and a tag with no children throws.
-                        returnValue = (T)Convert.ChangeType(metaDataNode.Elements().First(), typeof(T), CultureInfo.InvariantCulture);
+                        // and a tag with no children gives null.
+                        returnValue = (T)Convert.ChangeType(metaDataNode.Elements().FirstOrDefault(), typeof(T), CultureInfo.InvariantCulture);
                     }
                     else if (typeof(T) == typeof(byte[]))
                     {
