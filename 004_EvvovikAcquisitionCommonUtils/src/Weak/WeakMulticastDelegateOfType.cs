@@ -230,7 +230,7 @@ namespace Evvovik.Acquisition.Common.Utils.Weak
             TDelegate result;
 
             var currTarget = _weakRef.Target;
-            if (currTarget != null
+            if ((currTarget != null || _methodInfo.IsStatic)
                 && currTarget == realDelegate.Target
                 && _methodInfo == realDelegate.Method)
             {
@@ -246,14 +246,13 @@ namespace Evvovik.Acquisition.Common.Utils.Weak
                 {
                     var target = weakDelegate._weakRef.Target;
 
-                    if (target != null
+                    if ((target != null || weakDelegate._methodInfo.IsStatic)
                         && target == realDelegate.Target
                         && weakDelegate._methodInfo == realDelegate.Method)
                     {
-                        // The removed node is detached, so a walk still in progress over it ends
-                        // there.
+                        // The removed node keeps its link, so a walk still in progress over it
+                        // continues to the remaining nodes.
                         prevWeakDelegate._previous = weakDelegate._previous;
-                        weakDelegate._previous = default(TDelegate);
                         break;
                     }
                     
