@@ -265,9 +265,10 @@ namespace Evvovik.DataProcessing.Plugins.BlemishCorrector
 
         private void ProcessImageStack<T, TSliceType>(IImageStack<T, TSliceType> imagestack)
         {
-            // The stack is locked as float first, and then as ushort. Each accessor is released by
-            // its using block before the next attempt.
-            using (var px = imagestack.Lock() as IPixelAccessor<float>)
+            // The stack is locked once, and its accessor is tried as float first, and then as
+            // ushort. The accessor is released by the using block of the type that matches.
+            var locked = imagestack.Lock();
+            using (var px = locked as IPixelAccessor<float>)
             {
                 if (px != null)
                 {
@@ -282,7 +283,7 @@ namespace Evvovik.DataProcessing.Plugins.BlemishCorrector
                 }
             }
 
-            using (var px = imagestack.Lock() as IPixelAccessor<ushort>)
+            using (var px = locked as IPixelAccessor<ushort>)
             {
                 if (px != null)
                 {
@@ -295,6 +296,7 @@ namespace Evvovik.DataProcessing.Plugins.BlemishCorrector
                 }
             }
 
+            (locked as IDisposable)?.Dispose();
             Logger.Warn("Neither float nor ushort imagestack encountered");
         }
 
