@@ -148,8 +148,15 @@ namespace DPManager_GRPCService.Controller
                         switch (name)
                         {
                             case "File":
-                                using (var ms = new MemoryStream(buffer))
-                                        await section.Body.CopyToAsync(ms);                               
+                                using (var ms = new MemoryStream())
+                                {
+                                    await section.Body.CopyToAsync(ms);
+                                    if (ms.Length != chunkLength)
+                                    {
+                                        return BadRequest();
+                                    }
+                                    buffer = ms.ToArray();
+                                }
                                 break;
                             default:
                                 return BadRequest();
