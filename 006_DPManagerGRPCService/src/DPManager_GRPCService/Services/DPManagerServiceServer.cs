@@ -261,7 +261,7 @@ namespace DPManager_GRPCService.Services
                 });
 
                 // connect dataflow block with output queue
-                _session.ResponseBuffer.LinkTo(sender);
+                using var link = _session.ResponseBuffer.LinkTo(sender);
 
                 // decouple server completion wait and sender buffer - a call of Complete results in an InvalidOperationException
                 // if one wants to call LinkTo afterwards...
