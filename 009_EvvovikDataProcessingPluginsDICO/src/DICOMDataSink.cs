@@ -227,12 +227,13 @@ namespace Evvovik.DataProcessing.Plugins.DICOMDataSink
                         if(tmpMetaData != null) // if we dont find the calib in globalData -> return current date
                         {
                                 // The expected format is, for example, "20240131-142530" for 31
-                                // Jan 2024 14:25:30. A failed parse sets calDate to
-                                // DateTime.MinValue, which is then returned.
+                                // Jan 2024 14:25:30. A failed parse falls back to the
+                                // current time.
                                 if(!DateTime.TryParseExact(tmpMetaData.Info.CreationDate, "yyyyMMdd-HHmmss",
                                         CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out calDate))
                                 {
                                         Logger.Warn("Unable to parse date string "+tmpMetaData.Info.CreationDate+". Using Now as last calibration date");
+                                        calDate = DateTime.Now;
                                 }
                         }
                         return calDate;
@@ -363,10 +364,12 @@ namespace Evvovik.DataProcessing.Plugins.DICOMDataSink
                                 var tmpFilePath = Path.Combine(_tmpDicomDir, tmpFileName);
                                 if (File.Exists(tmpFilePath ))
                                 {
-                                        return File.ReadAllBytes(tmpFilePath);
+                                        var imageBytes = File.ReadAllBytes(tmpFilePath);
+                                        File.Delete(tmpFilePath);
+                                        return imageBytes;
                                 }
-                                // In non-zip modes the written file is never deleted here, so it
-                                // stays in the temp path.
+                                // In non-zip modes the written file is deleted once it has been
+                                // read back.
                                 Logger.Error("Error storing image");
 
                         }
@@ -413,7 +416,9 @@ namespace Evvovik.DataProcessing.Plugins.DICOMDataSink
                                 var tmpFilePath = Path.Combine(_tmpDicomDir, tmpFileName);
                                 if(File.Exists(tmpFilePath))
                                 {
-                                        return File.ReadAllBytes(tmpFilePath);
+                                        var volumeBytes = File.ReadAllBytes(tmpFilePath);
+                                        File.Delete(tmpFilePath);
+                                        return volumeBytes;
                                 }
                                 Logger.Error("Error storing volume");
 
