@@ -14,6 +14,18 @@ namespace Evvovik.DeviceManager.Modules.EO.MigrationModule.DataFetcher
     {
         private readonly IMetadataService _metadataService;
 
+        // These elements are excluded from deserialization and left at their defaults
+        // on the result. A serializer built with overrides is created once and reused.
+        private static readonly Lazy<XmlSerializer> QualityCheckSerializer = new Lazy<XmlSerializer>(() =>
+        {
+            XmlAttributeOverrides overrides = new XmlOverridesBuilder(typeof(QualityCheckInfo))
+                .Ignore("DataResult")
+                .Ignore("ImageContainer")
+                .Ignore("TiffImage")
+                .Build();
+            return new XmlSerializer(typeof(QualityCheckInfo), overrides);
+        });
+
         public QualityCheckDataFetcher(IMetadataService metadataService)
         {
             _metadataService = metadataService;
@@ -55,15 +67,7 @@ namespace Evvovik.DeviceManager.Modules.EO.MigrationModule.DataFetcher
                 // The metadata stream is disposed here whether or not deserialization succeeds.
                 using(stream)
                 {
-                    // These elements are excluded from deserialization and left at their defaults
-                    // on the result.
-                    XmlAttributeOverrides overrides = new XmlOverridesBuilder(typeof(QualityCheckInfo))
-                        .Ignore("DataResult")
-                        .Ignore("ImageContainer")
-                        .Ignore("TiffImage")
-                        .Build();
-                    // A serializer built with overrides is created anew on every call.
-                    XmlSerializer xmlSerializer = new XmlSerializer(typeof(QualityCheckInfo), overrides);
+                    XmlSerializer xmlSerializer = QualityCheckSerializer.Value;
                     return (QualityCheckInfo) xmlSerializer.Deserialize(reader);
                 }
             }
