@@ -28,6 +28,8 @@ namespace Evvovik.DeviceManager.Modules.EO.MigrationModule.Display.MigrationStat
     {
         private readonly IList<IMigrationItem> _migrationItems;
         private double _progress;
+        private int _notMigrated;
+        private int _failed;
 
         public MigrationStatistics(List<IMigrationItem> migrationItems)
         {
@@ -60,9 +62,17 @@ namespace Evvovik.DeviceManager.Modules.EO.MigrationModule.Display.MigrationStat
         /// Counts every item not yet migrated, so failed items are included here as well as in
         /// Failed.
         /// </summary>
-        public int NotMigrated => _migrationItems.Count(it => it.State != ItemMigrationState.Migrated);
+        public int NotMigrated
+        {
+            get => _notMigrated;
+            private set => SetProperty(ref _notMigrated, value);
+        }
 
-        public int Failed => _migrationItems.Count(it => it.State == ItemMigrationState.Failed);
+        public int Failed
+        {
+            get => _failed;
+            private set => SetProperty(ref _failed, value);
+        }
 
         public bool HasItems => _migrationItems.Any();
 
@@ -89,6 +99,9 @@ namespace Evvovik.DeviceManager.Modules.EO.MigrationModule.Display.MigrationStat
                 });
 
             ItemCounts.AddRange(itemCounts);
+
+            NotMigrated = _migrationItems.Count(it => it.State != ItemMigrationState.Migrated);
+            Failed = _migrationItems.Count(it => it.State == ItemMigrationState.Failed);
 
             // Percentage of migrated items, e.g. 8 items with 2 not migrated gives 75; with no
             // items this is 0 divided by 0, giving NaN.
