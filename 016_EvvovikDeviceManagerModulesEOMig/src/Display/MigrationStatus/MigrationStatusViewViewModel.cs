@@ -222,6 +222,12 @@ namespace Evvovik.DeviceManager.Modules.EO.MigrationModule.Display.MigrationStat
                 State = _databaseMigration.MigrationState;
                 MigrationMessage = Resources.MigrationAborted;
             }
+            catch (Exception ex)
+            {
+                _logger.Error("Migration failed", ex);
+                State = _databaseMigration.MigrationState;
+                IsError = true;
+            }
             finally
             {
                 // Always cleared, even on an unexpected exception, so Start and Abort buttons
