@@ -67,9 +67,9 @@ namespace Evvovik.DeviceManager.Modules.EO.MigrationModule.Migrators
 
             foreach (IMigrationItem item in items)
             {
-                // Constancy items fall through here on purpose; they are sent only after the
-                // acceptance block has drained, so their parent acceptances already exist. Unknown
-                // item types are dropped silently.
+                // Acceptance and constancy items fall through here on purpose; each kind is sent only
+                // after the blocks holding its parents have drained, so those parents already exist.
+                // Unknown item types are dropped silently.
                 switch (item)
                 {
                     case DeviceMigrationItem deviceItem:
@@ -81,24 +81,31 @@ namespace Evvovik.DeviceManager.Modules.EO.MigrationModule.Migrators
                     case HardwareSetMigrationItem hwSetItem:
                         await _hardwareSetMigrationBlock.SendAsync(hwSetItem, token);
                         break;
+                }
+            }
 
+            // Completing the device and hardware set blocks stops further input; waiting for them
+            // ensures every parent device and hardware set exists before acceptance items are queued.
+            _deviceMigrationBlock.Complete();
+            _hardwareSetMigrationBlock.Complete();
+            await Task.WhenAll(_deviceMigrationBlock.Completion, _hardwareSetMigrationBlock.Completion);
+
+            foreach (IMigrationItem item in items)
+            {
+                switch (item)
+                {
                     case AcceptanceTestMigrationItem atItem:
                         await _atMigrationBlock.SendAsync(atItem, token);
                         break;
                 }
             }
 
-            // Completing the device and hardware set blocks only stops further input; their queued
-            // items keep running in parallel with the acceptance and constancy work.
-            _deviceMigrationBlock.Complete();
-            _hardwareSetMigrationBlock.Complete();
-
             _atMigrationBlock.Complete();
             // This wait is the ordering barrier: every acceptance item has finished, whether it
             // succeeded or failed, before any constancy item is queued. If the acceptance block
             // faults or is cancelled, this await throws and no constancy item is sent.
             await _atMigrationBlock.Completion;
-            // The item sequence is enumerated a second time, so it must yield the same items on
+            // The item sequence is enumerated again, so it must yield the same items on
             // each pass, as a materialized list does.
             foreach (IMigrationItem item in items)
             {
@@ -112,8 +119,7 @@ namespace Evvovik.DeviceManager.Modules.EO.MigrationModule.Migrators
 
             _ctMigrationBlock.Complete();
 
-            // Awaiting all four completions surfaces a fault or cancellation from any block,
-            // including the device and hardware set blocks, which were never awaited on their own.
+            // Awaiting all four completions surfaces a fault or cancellation from any block.
             await Task.WhenAll(
                 _deviceMigrationBlock.Completion,
                 _hardwareSetMigrationBlock.Completion,
