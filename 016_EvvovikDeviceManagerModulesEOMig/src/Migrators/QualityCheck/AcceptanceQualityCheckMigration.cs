@@ -69,9 +69,9 @@ namespace Evvovik.DeviceManager.Modules.EO.MigrationModule.Migrators.QualityChec
                         .ConfigureAwait(false);
                 }
 
-                // The delete call runs only when the stored test is not already marked deleted, so
-                // an already deleted test is never deleted twice.
-                if (!acceptanceQualityCheckInfo.IsDeleted)
+                // The delete call runs only when the stored test is marked deleted, so a deleted
+                // test stays deleted and an active test stays active after migration.
+                if (acceptanceQualityCheckInfo.IsDeleted)
                 {
                     await _qualityCheckReportService.DeleteQualityCheckAsync(
                         acceptanceQualityCheckInfo.Guid);
