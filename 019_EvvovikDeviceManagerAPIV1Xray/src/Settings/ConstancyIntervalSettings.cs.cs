@@ -90,9 +90,21 @@ namespace Evvovik.DeviceManager.API.V1.Xray.Settings
                 return false;
             }
 
-            // List.Equals compares references, so two separately loaded lists with identical
-            // entries are not equal.
-            return IntervalSettingsList.Equals(other.IntervalSettingsList) && CheckOnSystemStart == other.CheckOnSystemStart;
+            // Lists are compared entry by entry on TypeKey, Value and Unit.
+            return IntervalListsEqual(IntervalSettingsList, other.IntervalSettingsList) && CheckOnSystemStart == other.CheckOnSystemStart;
+        }
+
+        private static bool IntervalListsEqual(List<IntervalSetting> first, List<IntervalSetting> second)
+        {
+            if (first == null || second == null)
+            {
+                return first == second;
+            }
+
+            return first.Count == second.Count
+                && first.Zip(second, (a, b) => ReferenceEquals(a, b)
+                    || (a != null && b != null && a.TypeKey == b.TypeKey && a.Value == b.Value && a.Unit == b.Unit))
+                    .All(same => same);
         }
     }
 }
