@@ -24,7 +24,7 @@ namespace Evvovik.Phobos.Common
         }
 
         /// <summary>
-        /// Precision is assigned first because the Reference and Value setters round with it;
+        /// Precision is assigned first because the Value setter rounds with it;
         /// moving it later would round with the old precision.
         /// </summary>
         public ParamBaseClass(double reference, double lowerTolerance, double upperTolerance, double? value = null, int precision = 3)
@@ -88,10 +88,10 @@ namespace Evvovik.Phobos.Common
         [XmlElement(ElementName = "Reference", Order = 1)]
         public double Reference
         {
-            get => _reference;
-            // Rounds with the Precision in effect at assignment time, for example 1.23456 with
-            // precision 3 stores 1.235.
-            set => _reference = Math.Round(value, Precision, MidpointRounding.AwayFromZero);
+            get => Math.Round(_reference, Precision, MidpointRounding.AwayFromZero);
+            // Rounds with the current Precision when read, for example 1.23456 with
+            // precision 3 reads 1.235.
+            set => _reference = value;
         }
 
         [XmlElement(ElementName = "UpperTolerance", Order = 4)]
