@@ -69,6 +69,8 @@ namespace Evvovik.DataProcessing.Plugins.FFPanRCU
             base.Initialize(name, xmlConfig, globalMetaData, 1, TimeoutMS);
 
             _finishedImageCount = 0;
+            _numberOfExpectedPartImages = 0;
+            _numberOfInitalizedPartImages = 0;
 
             Interlocked.Increment(ref _initCalls);
             Logger.Debug("Initialize() {0}. call START ------------------------------------  ", _initCalls);
@@ -824,6 +826,7 @@ namespace Evvovik.DataProcessing.Plugins.FFPanRCU
                 // Pan properties and markers are therefore applied to them again before
                 // forwarding.
                 var finalGapImage = new OPGPreCalcAngleImage<ushort>(_finalGapImage.Width, _finalGapImage.Height, _finalGapImage.Data, beamAngle);
+                finalGapImage.IsGapImage = true;
                 ForwardDataObject(finalGapImage);
             }
 
