@@ -67,10 +67,16 @@ namespace Evvovik.DeviceManager.Common.Controls.Helpers
             }
 
             var text = e.SourceDataObject.GetData(DataFormats.UnicodeText) as string;
+            var textBox = sender as TextBox;
+            var decimalSeparator = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+            var combined = (textBox == null ? string.Empty : textBox.Text.Remove(textBox.SelectionStart, textBox.SelectionLength)) + text;
             double _;
-            // Only the pasted text is checked, as a double in the current culture; empty or
-            // unparsable text cancels the paste.
-            if (string.IsNullOrEmpty(text) || !double.TryParse(text, out _))
+            // The pasted text, surrounding white space aside, must be digits and separators that
+            // parse as a double in the current culture, and the box may hold at most one separator
+            // after the paste; otherwise the paste is cancelled.
+            if (string.IsNullOrEmpty(text) || !double.TryParse(text, out _)
+                || !text.Trim().Replace(decimalSeparator, string.Empty).All(char.IsDigit)
+                || combined.Length - combined.Replace(decimalSeparator, string.Empty).Length > decimalSeparator.Length)
             {
                 e.CancelCommand();
             }
