@@ -470,7 +470,7 @@ namespace Evvovik.DeviceManager.Common.Controls.ImageEditor
 					{
 						if (!(sender is BitmapSource downloadedSource)) return;
 						downloadedSource.DownloadCompleted -= handler;
-						editor.ComparisonImageLoaded();
+						if (editor.ComparisonImage == downloadedSource) editor.ComparisonImageLoaded();
 					};
 					source.DownloadCompleted += handler;
 				}
@@ -498,7 +498,7 @@ namespace Evvovik.DeviceManager.Common.Controls.ImageEditor
 					{
 						if (!(sender is BitmapSource downloadedSource)) return;
 						downloadedSource.DownloadCompleted -= handler;
-						editor.ImageLoaded();
+						if (editor.Image == downloadedSource) editor.ImageLoaded();
 					};
 					source.DownloadCompleted += handler;
 				}
@@ -597,16 +597,18 @@ namespace Evvovik.DeviceManager.Common.Controls.ImageEditor
 			IsToolBarEnabled = true;
 			IsZoomEnabled = true;
 			IsImageLoaded = true;
-			// If Image is replaced while a conversion is running, both conversions finish
-			// independently and whichever completes last sets ImageContainer.Source.
+			// If Image is replaced while a conversion is running, only the conversion for the
+			// current Image sets ImageContainer.Source.
 			if (Image.Format == PixelFormats.Gray16)
 				try
 				{
-					var converter = new BitmapSourceConverter(Image);
+					var image = Image;
+					var converter = new BitmapSourceConverter(image);
 
 					ImageBusySpinner.Visibility = Visibility.Visible;
 
-					ImageContainer.Source = await Task.Run(() => converter.NormalizeTiffTo8BitImage());
+					var converted = await Task.Run(() => converter.NormalizeTiffTo8BitImage());
+					if (image == Image) ImageContainer.Source = converted;
 				}
 				finally
 				{
