@@ -195,6 +195,8 @@ namespace Evvovik.DeviceManager.Common.Controls.ReportEditor
         /// </param>
         private void OnUnloaded(object sender, RoutedEventArgs e)
         {
+            KeyDown -= WindowKeyDown;
+            KeyUp -= WindowKeyUp;
             var window = Window.GetWindow(this);
             if (window != null)
             {
