@@ -316,6 +316,7 @@ namespace Evvovik.DeviceManager.Common.Controls.Ui.ImageComparison
 			InversionToggleButton.IsEnabled = isEnabled;
 			PseudoColorsToggleButton.IsEnabled = isEnabled;
 			MeasurementToggleButton.IsEnabled = isEnabled;
+			if (!isEnabled) { MeasurementToggleButton.IsChecked = false; }
 
 			//PotiSliders
 			ContrastPotiSlider.IsEnabled = isEnabled;
