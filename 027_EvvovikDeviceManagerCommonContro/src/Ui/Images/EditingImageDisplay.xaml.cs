@@ -540,6 +540,10 @@ namespace Evvovik.DeviceManager.Common.Controls.Ui.Images
             InversionToggleButton.IsEnabled = isEnabled;
             PseudoColorsToggleButton.IsEnabled = isEnabled;
             MeasurementToggleButton.IsEnabled = isEnabled;
+            if (!isEnabled)
+            {
+                MeasurementToggleButton.IsChecked = false;
+            }
             ContrastPotiSlider.IsEnabled = isEnabled;
             BrightnessPotiSlider.IsEnabled = isEnabled;
         }
