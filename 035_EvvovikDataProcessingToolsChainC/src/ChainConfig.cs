@@ -92,7 +92,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfig
 			StartComponent = components.Where(x => x.Name.ToLowerInvariant().Equals(configXML.Element("FilterChain").Element("Start").Value.ToLowerInvariant())).First();
 
 			// Setup GlobalParameter
-			var globalParameter = configXML.Root.Element("GlobalParameter")?.Descendants();
+			var globalParameter = configXML.Root.Element("GlobalParameter")?.Descendants() ?? Enumerable.Empty<XElement>();
 			foreach (var globalP in globalParameter)
 			{
 				// Descendants includes nested elements, so grouped parameters are flattened into
@@ -121,8 +121,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfig
 		{
 			get
 			{
-				// The cached string is cleared only by SetComponentList, and AddGlobalParameter
-				// does not clear it.
+				// The cached string is cleared by SetComponentList and AddGlobalParameter.
 				if(m_xmlString == null)
 				{
 					GenerateXMLString();
@@ -142,6 +141,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfig
 		{
 			// Duplicate keys are kept and are all written as separate elements.
 			m_globalParameter.Add(new KeyValuePair<string, string>(key, value));
+			m_xmlString = null;
 		}
 
 		/// <summary>
