@@ -82,9 +82,9 @@ namespace Evvovik.DeviceManager.API.Internal
         {
             var devManCulture = cultureInfo;
 
-            // Recursion ends at a neutral culture or at the invariant culture, which counts as
-            // neutral; for example, de-AT gives de.
-            if (!devManCulture.IsNeutralCulture)
+            // Recursion ends at a neutral culture or at the invariant culture, which is its own
+            // parent; for example, de-AT gives de.
+            if (!devManCulture.IsNeutralCulture && !devManCulture.Equals(CultureInfo.InvariantCulture))
             {
                 devManCulture = FindParentNeutralCulture(devManCulture.Parent);
             }
