@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using System.Threading;
 using Prism.Events;
 
@@ -58,9 +59,20 @@ namespace Evvovik.DeviceManager.API.Internal.Events
         {
             lock (_syncAccess)
             {
-                // Null for an event type never obtained through GetEvent, so the casts in Publish
-                // and Subscribe then throw on null.
-                return _eventMapping.ContainsKey(dmEvent.GetType()) ? _eventMapping[dmEvent.GetType()].PrismEvent : null;
+                // An event type never obtained through GetEvent is mapped here on first use.
+                var dmType = dmEvent.GetType();
+                if (!_eventMapping.ContainsKey(dmType))
+                {
+                    EventPair eventPair;
+                    eventPair.DmEvent = dmEvent;
+                    eventPair.PrismEvent = (EventBase)typeof(EventMapper)
+                        .GetMethod(nameof(CreateMappedEvent), BindingFlags.NonPublic | BindingFlags.Static)
+                        .MakeGenericMethod(dmType)
+                        .Invoke(null, new object[] { SynchronizationContext.Current });
+                    _eventMapping.Add(dmType, eventPair);
+                }
+
+                return _eventMapping[dmType].PrismEvent;
             }
         }
 
