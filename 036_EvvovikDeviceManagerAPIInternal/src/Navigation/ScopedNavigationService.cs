@@ -42,7 +42,7 @@ namespace Evvovik.DeviceManager.API.Internal.Navigation
                 // OldItems holds only the removed regions for a Remove action.
                 foreach (IRegion region in e.OldItems)
                 {
-                    ClearNavigationRegion(region.Name);
+                    region.RemoveAll();
                 }
             }
         }
