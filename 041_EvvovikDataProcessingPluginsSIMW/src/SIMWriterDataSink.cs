@@ -272,11 +272,12 @@ namespace Evvovik.DataProcessing.Plugins.SIMWriterDataSink
             string materialInformation = null;
             if (materialInformationMetaDataIndex != -1)
             {
-                // A missing or empty value leaves an empty string. That is not null, so it would
-                // still reach XElement.Parse further down and fail there.
+                // A missing or empty value leaves an empty string. It is reset to null so that it
+                // is skipped instead of reaching XElement.Parse further down.
                 materialInformation = GetMetaData<string>(materialInformationMetaDataKey, materialInformationMetaDataIndex, string.Empty);
                 if (string.IsNullOrEmpty(materialInformation))
                 {
+                    materialInformation = null;
                     Logger.Debug("Material information of wrong type, will not be added to volume");
                 }
             }
@@ -483,8 +484,11 @@ namespace Evvovik.DataProcessing.Plugins.SIMWriterDataSink
         /// <param name="imagestack">the pipeline object in question</param>
         protected int StoreSimData<T, TSliceType>(IImageStack<T, TSliceType> imagestack)
         {
+            // The stack already advanced _counter once; each slice takes its own number.
+            Interlocked.Decrement(ref _counter);
             foreach (var slice in imagestack.GetSlices())
             {
+                Interlocked.Increment(ref _counter);
                 // Each slice is dispatched dynamically, so a slice goes through the image or
                 // volume path according to its runtime type.
                 StoreSimData((dynamic)slice);
