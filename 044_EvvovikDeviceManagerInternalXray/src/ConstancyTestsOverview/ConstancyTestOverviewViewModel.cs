@@ -49,6 +49,7 @@ namespace Evvovik.DeviceManager.Internal.XrayModule.ConstancyTestsOverview
         /// </summary>
         private ICollectionView _devices;
         private bool _isErrorState;
+        private bool _subscriptionsSuspended;
         private bool _showOnlyEnabledItems;
         /// <summary>
         /// Starts true so the first render shows the loading state before LoadData has ever run.
@@ -158,17 +159,26 @@ namespace Evvovik.DeviceManager.Internal.XrayModule.ConstancyTestsOverview
             // the next visit.
             ShowOnlyEnabledItems = true;
 
+            if (_subscriptionsSuspended && KeepAlive)
+            {
+                _workflowJournal.WorkflowStepTerminated += OnWorkflowStepTerminated;
+                _constancyIntervalSettingsService.SubscribeSettingsChanged(OnConstancyIntervalSettingsChanged);
+                _settingsService.SubscribeSettingsChanged<SidexisSettings>(OnSidexisSettingsChanged);
+            }
+            _subscriptionsSuspended = false;
+
             // Not awaited; errors are caught inside LoadData, and navigation returns before
             // loading completes.
             LoadData();
         }
 
         /// <summary>
-        /// Stops all subscriptions. Navigating back to this kept-alive instance does not
-        /// re-subscribe them, because that only happens in the constructor.
+        /// Stops all subscriptions. Navigating back to this kept-alive instance re-subscribes
+        /// them in OnNavigatedTo.
         /// </summary>
         public void OnNavigatedFrom()
         {
+            _subscriptionsSuspended = true;
             _workflowJournal.WorkflowStepTerminated -= OnWorkflowStepTerminated;
             _constancyIntervalSettingsService.UnSubscribeSettingsChanged(OnConstancyIntervalSettingsChanged);
             _settingsService.UnsubscribeSettingsChanged<SidexisSettings>(OnSidexisSettingsChanged);
@@ -203,6 +213,7 @@ namespace Evvovik.DeviceManager.Internal.XrayModule.ConstancyTestsOverview
 
                 RaisePropertyChanged(nameof(HasItems));
                 Devices.Refresh();
+                IsErrorState = false;
             }
             catch (Exception ex)
             {
