@@ -257,7 +257,7 @@ namespace Evvovik.DeviceManager.Internal.XrayModule.ReportExport
             var models = itemsToExport.Select(it => it.ToExportModel());
             // ConfigureAwait(false) means the code after this may run off the UI thread;
             // ShowExportStatus switches back before touching bound properties.
-            await _qualityCheckExporter.Export(models, new Progress<ExportProgress>(ReportProgress), cancellationToken)
+            await _qualityCheckExporter.Export(models, new DispatcherProgress(ReportProgress), cancellationToken)
                 .ConfigureAwait(false);
 
             // FailedExports holds the list from the last progress report, so the result counts
@@ -368,6 +368,21 @@ namespace Evvovik.DeviceManager.Internal.XrayModule.ReportExport
         private void FailedExportsOnCollectionChanged(object sender, NotifyCollectionChangedEventArgs notifyCollectionChangedEventArgs)
         {
             RaisePropertyChanged(nameof(HasFailedExports));
+        }
+
+        private class DispatcherProgress : IProgress<ExportProgress>
+        {
+            private readonly Action<ExportProgress> _handler;
+
+            public DispatcherProgress(Action<ExportProgress> handler)
+            {
+                _handler = handler;
+            }
+
+            public void Report(ExportProgress value)
+            {
+                Application.Current.Dispatcher.Invoke(() => _handler(value));
+            }
         }
     }
 }
