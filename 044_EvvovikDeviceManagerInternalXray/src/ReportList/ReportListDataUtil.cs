@@ -404,7 +404,8 @@ namespace Evvovik.DeviceManager.Internal.XrayModule.ReportList
                 devices.Add(qualityCheckSummary.DeviceGuid, newViewItem);
                 // A device whose DeviceLocation is not among the parent locations is still
                 // returned but has no parent set.
-                if (parentLocations.ContainsKey(qualityCheckSummary.DeviceLocation))
+                if (qualityCheckSummary.DeviceLocation != null &&
+                    parentLocations.ContainsKey(qualityCheckSummary.DeviceLocation))
                 {
                     newViewItem.ParentLocationViewItem = parentLocations[qualityCheckSummary.DeviceLocation];
                 }
