@@ -617,7 +617,7 @@ namespace Evvovik.DeviceManager.Internal.XrayModule.ReportList
 
                 // Select the geometric constancy test for the given sensor.
                 // same as above but there ist just one geometric constancy test
-                QualityCheckSummary qry = _qualityCheckSummariesCt
+                QualityCheckSummary qry = _qualityCheckSummariesCtComplete
                     .Where(it => it.HardwareSetGuid == sensorGuid && it.Interval == 365)
                     .OrderByDescending(it => it.CreationDate)
                     .FirstOrDefault();
