@@ -153,9 +153,9 @@ namespace Evvovik.DeviceManager.Internal.XrayModule.ReportList.ViewItems
 
                         if (ct2Sort.ExecutionDate > ctItems[i + 1].ExecutionDate)
                         {
-                            // This is the difference of the two orders, not a midpoint: neighbours
-                            // at 2 and 3 give 1.
-                            sortOrder = ctItems[i + 1].SortOrder - ctItems[i].SortOrder;
+                            // This is the midpoint of the two orders: neighbours at 2 and 3
+                            // give 2.5.
+                            sortOrder = (ctItems[i].SortOrder + ctItems[i + 1].SortOrder) / 2.0;
                             break;
                         }
                     }
