@@ -117,8 +117,8 @@ namespace Evvovik.DeviceManager.Internal.XrayModule.ReportListNew
             {
                 var at = GetOrCreateAcceptanceTestViewModel(atSummary);
                 at.SortOrder = sortOrder++;
-                // Dictionary.Add throws on a duplicate guid, which can happen if overlapping
-                // downloads return the same constancy test twice.
+                // Dictionary.Add throws on a duplicate guid, so constancy tests from overlapping
+                // downloads are added to the cache only once.
                 orderedList.Add(atSummary.Guid, at);
                 if (ctDict.TryGetValue(atSummary.Guid, out var ctSummaryGroup))
                 {
@@ -196,8 +196,8 @@ namespace Evvovik.DeviceManager.Internal.XrayModule.ReportListNew
                 _downloadedDataMin = DateFrom < _downloadedDataMin ? DateFrom : _downloadedDataMin;
                 _downloadedDataMax = DateTo > _downloadedDataMax ? DateTo : _downloadedDataMax;
 
-                _constancyTests.AddRange(ctsEarlier);
-                _constancyTests.AddRange(ctsLater);
+                _constancyTests.AddRange(ctsEarlier.Where(ct => !_constancyTests.Any(x => x.Guid == ct.Guid)).ToList());
+                _constancyTests.AddRange(ctsLater.Where(ct => !_constancyTests.Any(x => x.Guid == ct.Guid)).ToList());
 
                 _qualityCheckViewModels = CreateStackedListWithSortInfo(_acceptanceTests, _constancyTests);
             }
