@@ -608,6 +608,7 @@ namespace Evvovik.DeviceManager.Internal.XrayModule.ReportListNew
             finally
             {
                 IsFilterLoading = false; 
+                UpdateCommands();
             }
         }
 
