@@ -134,7 +134,7 @@ namespace Evvovik.DeviceManager.Internal.XrayModule.Settings
   {
     public static readonly DependencyProperty IntervalSettingsUnitProperty =
       DependencyProperty.Register(nameof(IntervalSettingsUnit), typeof(IntervalSettingsUnit),
-        typeof(IntervalSettingsUnitWrapper), new FrameworkPropertyMetadata(null));
+        typeof(IntervalSettingsUnitWrapper), new FrameworkPropertyMetadata(default(IntervalSettingsUnit)));
 
     public IntervalSettingsUnit IntervalSettingsUnit
     {
