@@ -159,6 +159,7 @@ namespace Evvovik.DeviceManager.Internal.XrayModule.Settings
         try
         {
           _constancyIntervalSettingsProvider.SaveSettings(SettingsObject);
+          SettingsObjectOriginal = _constancyIntervalSettingsProvider.GetSettingsObject();
           // IsDirty is cleared only after a successful save. On failure the page stays dirty, and
           // the error is logged and shown to the user.
           IsDirty = false;
