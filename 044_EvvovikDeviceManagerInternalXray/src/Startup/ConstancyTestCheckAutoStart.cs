@@ -24,8 +24,8 @@ namespace Evvovik.DeviceManager.Internal.XrayModule.Startup
         {
             var path = GetDevManPath();
             var key = GetKey();
-            // The path is written unquoted, so a path with spaces is stored as is.
-            key.SetValue(AutoRunValueName, path + " check-constancy-tests --background");
+            // The path is written quoted, so a path with spaces stays one argument.
+            key.SetValue(AutoRunValueName, "\"" + path + "\" check-constancy-tests --background");
             _logger.Info("Registered {path} for current user's auto start", path);
         }
 
