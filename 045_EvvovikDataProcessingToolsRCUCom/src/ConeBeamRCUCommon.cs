@@ -234,7 +234,6 @@ namespace Evvovik.DataProcessing.Tools.RCUCommon
                 case P2K_EO_FCTID_TYPE.F_EO_JR_MANDIBULA_L45:
                 case P2K_EO_FCTID_TYPE.F_EO_JR_MANDIBULA_R3:
                 case P2K_EO_FCTID_TYPE.F_EO_JR_MANDIBULA_R45:
-                case P2K_EO_FCTID_TYPE.F_EO_JR_MAXILLA_R3:
                 case P2K_EO_FCTID_TYPE.F_EO_JR_MANDIBULA_L:
                     origin[2] = -50.0f;
                     break;
