@@ -192,7 +192,7 @@ namespace Evvovik.DataProcessing.Plugins.TelviRio
                         var varReadFromCam = frameWidth * frameHeight * 2;
                         var loadedData = br.ReadBytes(varReadFromCam);
 
-                        Buffer.BlockCopy(loadedData, 0, retData, 0, frameWidth * frameHeight * 2);
+                        Buffer.BlockCopy(loadedData, 0, retData, 0, loadedData.Length);
 
                     } break;
             }
@@ -279,12 +279,12 @@ namespace Evvovik.DataProcessing.Plugins.TelviRio
                 // SCET time stamp
                 uint part1SCET = ByteSwap.Swap(br.ReadUInt32()); // the significant part of the time stamp
                 uint part2SCET = ByteSwap.Swap(br.ReadUInt32()); // the less significant part ot the time stamp
-                ulong scetTimeStamp = (part1SCET << 4) + part2SCET;
+                ulong scetTimeStamp = ((ulong) part1SCET << 32) + part2SCET;
 
                 // EET time stamp
                 uint part1EET = ByteSwap.Swap(br.ReadUInt32()); // the significant part of the time stamp
                 uint part2EET = ByteSwap.Swap(br.ReadUInt32()); // tie less significant part ot the time stamp
-                ulong eetTimeStamp = (part1EET << 4) + part2EET;
+                ulong eetTimeStamp = ((ulong) part1EET << 32) + part2EET;
 
                 if (_minBlockID == ulong.MaxValue)
                     _minBlockID = eetTimeStamp;
