@@ -28,9 +28,14 @@ namespace Evvovik.DPEvaluation.PhantomDIN.Steps.SlicingAlgorithms
             where T : IComparable, IComparable<T>, IConvertible, IEquatable<T>, IFormattable
         {
             // Floor means the slab is never thicker than 1 mm. Example: voxel 0.3 gives 3 layers
-            // (0.9 mm). A voxel larger than 1 mm gives 0 layers, and the division below then
-            // yields NaN.
+            // (0.9 mm). A voxel larger than 1 mm gives 0 layers, which cannot be averaged.
             var numSlicesToAverage = (int)Math.Floor(AveragedSliceThicknessMM / volume.VolParameter.VoxelSizeZ);
+            if (numSlicesToAverage < 1)
+            {
+                var thicknessMessage = $"Could not generate averaged axial slice from volume (voxelSizeZ = {volume.VolParameter.VoxelSizeZ})";
+                Log.Error(thicknessMessage);
+                throw new VolumeSlicingException(thicknessMessage);
+            }
             var axialSlice = new VolumeSlice<float>(volume.VolSizeX, volume.VolSizeY, 0, VolumeSliceOrientation.Axial)
             {
                 PixelSize = new PixelSize(volume.VolParameter.VoxelSizeX, volume.VolParameter.VoxelSizeY),
