@@ -220,7 +220,7 @@ namespace Evvovik.DPEvaluation.Shared.IO
         {
             // Each non-empty line is split at '=' and both sides have commas removed. A line
             // without '=' throws IndexOutOfRangeException. Anything after a second '=' is dropped.
-            foreach (var mhdLine in new StreamReader(s, Encoding.UTF8).ReadToEnd().Split(new[] { "\n" }, StringSplitOptions.None).Where(x => !string.IsNullOrEmpty(x)).ToArray())
+            foreach (var mhdLine in new StreamReader(s, Encoding.UTF8).ReadToEnd().Split(new[] { "\n" }, StringSplitOptions.None).Where(x => !string.IsNullOrEmpty(x.TrimEnd('\r'))).ToArray())
             {
                 var keyAndValueSplit = mhdLine.Split('=');
                 var key = keyAndValueSplit[0].Trim(' ', '\r', '\n');
