@@ -54,33 +54,35 @@ namespace Evvovik.DPEvaluation.Shared.InspectionImages
             
             var finalImageList = new List<IImage<float>>();
             bool isFirstImage = true;
+            int position = 0;
 
             // Normalize and Flip
             foreach (var image in imageList)
             {
                 IImage<float> processedImg;
+                position++;
 
                 // Only ushort and float images are combined; any other pixel type is logged and
                 // skipped, so it adds neither width nor height.
                 if (image.Image is IImage<ushort> ushortImg)
                 {
+                    processedImg = ImageGenericConverter.ConvertImage<ushort, float>(ushortImg);
+
                     if (image.FlipHorizontally)
                     {
-                        FlipUpDown(ref ushortImg);
+                        FlipUpDown(ref processedImg);
                     }
-
-                    processedImg = ImageGenericConverter.ConvertImage<ushort, float>(ushortImg);
                 }
                 else if (image.Image is IImage<float> floatImg)
                 {
-                    if (image.FlipHorizontally)
-                    {
-                        FlipUpDown(ref floatImg);
-                    }
-
                     // Copies the float image through its type's copy constructor so normalizing
                     // does not change the caller's image data.
                     processedImg = (IImage<float>)Activator.CreateInstance(floatImg.GetType(), floatImg);
+
+                    if (image.FlipHorizontally)
+                    {
+                        FlipUpDown(ref processedImg);
+                    }
                 }
                 else
                 {
@@ -136,7 +138,7 @@ namespace Evvovik.DPEvaluation.Shared.InspectionImages
 
                 // The border column is reserved for every entry except the last list element, so a
                 // skipped last element still leaves a trailing border in the width.
-                if (image.Image != imageList.Last().Image && settings.AddBorder)
+                if (position != imageList.Count && settings.AddBorder)
                 {
                     totalWidth++;
                 }
