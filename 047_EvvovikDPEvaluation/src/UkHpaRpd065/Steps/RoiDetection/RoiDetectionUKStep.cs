@@ -46,7 +46,7 @@ namespace Evvovik.DPEvaluation.UkHpaRpd065.Steps.RoiDetection
                 rois.Noise.WidthMM = imageWidthMM * 0.4;
                 rois.Noise.HeightMM = imageWidthMM * 0.4;
                 rois.Noise.XPosMM = imageWidthMM / 2f - rois.Noise.WidthMM / 2 + slice.VolumeParameter.Origin[0];
-                rois.Noise.YPosMM = imageHeightMM / 2f - rois.Noise.HeightMM / 2 + slice.VolumeParameter.Origin[0];
+                rois.Noise.YPosMM = imageHeightMM / 2f - rois.Noise.HeightMM / 2 + slice.VolumeParameter.Origin[1];
                 
                 // Without an axial kernel, only the noise and default material regions are
                 // returned, with no kernel regions.
