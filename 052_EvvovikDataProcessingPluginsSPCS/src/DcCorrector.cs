@@ -277,9 +277,16 @@ namespace Evvovik.DataProcessing.Plugins.SPCSFrameCorrections
                 result.Add(temp);
             }
 
-            return new BasicImageStack<float, ProjectionImage<float>, IProjectionImage<float>>(
+            var stack = new BasicImageStack<float, ProjectionImage<float>, IProjectionImage<float>>(
                 result, true
             );
+
+            foreach (var image in result)
+            {
+                image.Release(nameof(ConvertShallowAsStack));
+            }
+
+            return stack;
         }
 
         private static BasicImageStack<float, ProjectionImage<float>, IProjectionImage<float>> ConvertAsStack(
