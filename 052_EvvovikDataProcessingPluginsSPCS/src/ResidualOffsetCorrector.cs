@@ -223,6 +223,11 @@ namespace Evvovik.DataProcessing.Plugins.SPCSFrameCorrections
             }
 
             var outStack = new BasicImageStack<ushort, PanProjectionImage<ushort>, IProjectionImage<ushort>>(imageList, true);
+
+            foreach (var processedImage in imageList)
+            {
+                processedImage.Release(nameof(ProcessAndForwardStack));
+            }
             // All slices are assumed to share the first slice's ValueOffset; an empty segment
             // would make GetSlice(0) throw, which sends that segment to fallback mode.
             var valueOffset = imageStack.GetSlice(0).Offset;
