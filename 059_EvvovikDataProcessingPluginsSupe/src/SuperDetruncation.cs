@@ -138,6 +138,9 @@ namespace Evvovik.DataProcessing.Plugins.SuperDetruncation
                     // To enhance readability, iterate over the rows!
                     for (int rows = 0; rows < projDeLeft.Height; rows++)
                     {
+                        // Rows with an empty span in the row mask carry no valid data and stay untouched.
+                        if (rowMask[rows, 0] >= rowMask[rows, 1])
+                            continue;
                         double meanDeLeft = 0;
                         double meanDerRight = 0;
                         float[] subdeLeft = projDeLeft.Data;
