@@ -45,6 +45,7 @@ namespace Evvovik.DeviceManager.Startup
             {
                 _notifyIcon.Visible = false;
                 _notifyIcon.Dispose();
+                _notifyIcon = null;
             }
         }
 
@@ -105,7 +106,7 @@ namespace Evvovik.DeviceManager.Startup
             void BalloonTipClicked(object sender, EventArgs args)
             {
                 onClick.Invoke();
-                _notifyIcon.BalloonTipClicked -= BalloonTipClicked;
+                ((WinForms.NotifyIcon)sender).BalloonTipClicked -= BalloonTipClicked;
                 ShowWindow();
             }
 
