@@ -212,8 +212,8 @@ namespace Evvovik.DataProcessing.Plugins.DiaphragmCorrector
             {
                 for (int x = 0; x < width; x++)
                 {
-                    // The view offset is added to the index here, but the row sums in the edge
-                    // search do not add it.
+                    // The view offset is added to the index here, as in the row and column sums
+                    // of the edge search.
                     int pos = y * width + x + imagedata.Offset;
 
                     // Mask everything outside the radiated area
@@ -315,12 +315,12 @@ namespace Evvovik.DataProcessing.Plugins.DiaphragmCorrector
                     var imageData = image.DataView;
                     for (int j = -2; j <= 2; j++)
                     {
-                        // This offset assumes rows are stored contiguously from index 0 of the
-                        // array, with no DataView.Offset. It is only valid for j from -2 to 2
+                        // This offset assumes rows are stored contiguously from the
+                        // DataView.Offset of the array. It is only valid for j from -2 to 2
                         // around positions that are at least 2 rows inside the image.
-                        int heightBaseOffsetLeft = (heightPos.Item1 + j) * images.Width;
-                        int heightBaseOffsetMiddle = (heightPos.Item2 + j) * images.Width;
-                        int heightBaseOffsetRight = (heightPos.Item3 + j) * images.Width;
+                        int heightBaseOffsetLeft = (heightPos.Item1 + j) * images.Width + imageData.Offset;
+                        int heightBaseOffsetMiddle = (heightPos.Item2 + j) * images.Width + imageData.Offset;
+                        int heightBaseOffsetRight = (heightPos.Item3 + j) * images.Width + imageData.Offset;
                         for (int i = 0; i < images.Width; i++)
                         {
                             leftSums[i] += imageData.Array[heightBaseOffsetLeft + i];
@@ -337,9 +337,9 @@ namespace Evvovik.DataProcessing.Plugins.DiaphragmCorrector
                     var imageData = image.DataView;
                     for (int j = -2; j <= 2; j++)
                     {
-                        int heightBaseOffsetLeft = (heightPos.Item1 + j) * images.Width;
-                        int heightBaseOffsetMiddle = (heightPos.Item2 + j) * images.Width;
-                        int heightBaseOffsetRight = (heightPos.Item3 + j) * images.Width;
+                        int heightBaseOffsetLeft = (heightPos.Item1 + j) * images.Width + imageData.Offset;
+                        int heightBaseOffsetMiddle = (heightPos.Item2 + j) * images.Width + imageData.Offset;
+                        int heightBaseOffsetRight = (heightPos.Item3 + j) * images.Width + imageData.Offset;
                         for (int i = 0; i < images.Width; i++)
                         {
                             leftSums[i] += imageData.Array[heightBaseOffsetLeft + i];
@@ -375,7 +375,7 @@ namespace Evvovik.DataProcessing.Plugins.DiaphragmCorrector
                     {
                         // Each sample is the sum of 5 neighbouring columns in every row, so every
                         // position must lie at least 2 columns away from the image border.
-                        int heightBaseOffset = j * images.Width;
+                        int heightBaseOffset = j * images.Width + imageData.Offset;
                         int leftOffset = heightBaseOffset + widthPos.Item1;
                         int middleOffset = heightBaseOffset + widthPos.Item2;
                         int rightOffset = heightBaseOffset + widthPos.Item3;
@@ -395,7 +395,7 @@ namespace Evvovik.DataProcessing.Plugins.DiaphragmCorrector
                     var imageData = image.DataView;
                     for (int j = 0; j < images.Height; j++)
                     {
-                        int heightBaseOffset = j * images.Width;
+                        int heightBaseOffset = j * images.Width + imageData.Offset;
                         int leftOffset = heightBaseOffset + widthPos.Item1;
                         int middleOffset = heightBaseOffset + widthPos.Item2;
                         int rightOffset = heightBaseOffset + widthPos.Item3;
