@@ -70,8 +70,9 @@ namespace Evvovik.DeviceManager.Common.Tools.IO.FileSystem
 
 		private Stream CreateOrOpenFile()
 		{
-			// Exists is cached by FileInfo from first access, so a file created or removed since
-			// then may take the other branch.
+			// Exists is cached by FileInfo from first access, so it is refreshed before the branch
+			// is chosen.
+			_fileInfo.Refresh();
 			return _fileInfo.Exists ? _fileInfo.Open(FileMode.OpenOrCreate) : _fileInfo.Create();
 		}
 	}
