@@ -97,8 +97,14 @@ namespace Evvovik.DeviceManager.Common.Tools.IO.FileSystem
 
 		private bool IsUnderneathRoot(string fullPath)
 		{
-			// Prefix test without separator check: with Root "C:\data", "C:\data2\x" also passes.
-			return fullPath.StartsWith(Root, StringComparison.OrdinalIgnoreCase);
+			// Prefix test with separator check, so with Root "C:\data", "C:\data2\x" does not pass.
+			var root = Root.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
+			if (string.Equals(fullPath.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar), root, StringComparison.OrdinalIgnoreCase))
+			{
+				return true;
+			}
+
+			return fullPath.StartsWith(root + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase);
 		}
 
 		public override string ToString()
