@@ -53,12 +53,17 @@ namespace Evvovik.DeviceManager.Internal.CoreModule.WorkflowSteps
         /// <inheritdoc />
         public bool CanPerform()
         {
-            return true;
+            return _deviceActionModel != null;
         }
 
         /// <inheritdoc />
         public void Perform()
         {
+            if (_deviceActionModel == null)
+            {
+                return;
+            }
+
             Perform(_deviceActionModel);
         }
 
