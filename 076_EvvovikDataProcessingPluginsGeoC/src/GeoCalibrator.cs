@@ -278,8 +278,8 @@ namespace Evvovik.DataProcessing.Plugins.GeoCalibrator
             RectangleF expectedRect = RectangleF.FromLTRB(
                     p.ExpectedBorderLeft,
                     p.ExpectedBorderTop,
-                    _imageHeight * pixToMm - p.ExpectedBorderRight,
-                    _imageWidth * pixToMm - p.ExpectedBorderBottom);
+                    _imageWidth * pixToMm - p.ExpectedBorderRight,
+                    _imageHeight * pixToMm - p.ExpectedBorderBottom);
             // The wrapper returns the rectangle in pixels. It is scaled below into the same units
             // as the expected borders before the two are compared.
             RectangleF calculatedRect = _wrapper.GetDiaphragmRect();
