@@ -279,9 +279,9 @@ namespace Evvovik.DataProcessing.Tools.CalibrationFileHandler
 			}
 
 			/// <summary>
-			/// This scans backwards in 2-byte steps while both bytes are zero and returns the index
-			/// of the last non-zero pair. For a buffer of length 10 whose bytes 6 to 9 are zero, it
-			/// returns 4, so the length used is 4. The loop has no lower bound, so an all-zero
+			/// This scans backwards in 2-byte steps while both bytes are zero and returns the length
+			/// up to and including the last non-zero byte. For a buffer of length 10 whose bytes 6 to
+			/// 9 are zero, it returns 6, or 5 if byte 5 is zero too. The loop has no lower bound, so an all-zero
 			/// buffer runs past index 0.
 			/// </summary>
 			private static int GetDataLength(byte[] input)
@@ -291,7 +291,7 @@ namespace Evvovik.DataProcessing.Tools.CalibrationFileHandler
 				{
 					idx = idx - 2;
 				}
-				return idx;
+				return input[idx + 1] == 0x00 ? idx + 1 : idx + 2;
 			}
 
 			public class CSensorInfo
