@@ -527,7 +527,7 @@ namespace Evvovik.DataProcessing.Tools.CalibrationFileHandler
             // The tag after the shading data selects the optional blemish block. Only 0xA001 is
             // recognised, and any other tag is ignored. The blemish block is read only while bytes
             // remain, so files that end after the shading data stay valid.
-            uint offsetBlockHead = br.ReadUInt32();     // Is always of type SM10 for now
+            uint offsetBlockHead = br.BaseStream.Position < br.BaseStream.Length ? br.ReadUInt32() : 0u;     // Is always of type SM10 for now
             if (br.PeekChar() >= 0)
             {
                 if (offsetBlockHead == 0xA001)           // SM10
