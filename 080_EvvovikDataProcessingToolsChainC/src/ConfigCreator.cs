@@ -103,11 +103,11 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
 
             var preRco = reorderSteps.Append(sensorProcessing);
 
-            // Without reconstruction the chain ends after sensor processing, and image storage
-            // steps are not attached.
+            // Without reconstruction the chain ends after sensor processing, with the image
+            // storage steps as leaves.
             if (!dpConfig.ApplyReconstruction)
             {
-                return preRco;
+                return preRco.AppendLeafs(imageStorage);
             }
 
             var recoConfig = DPConfigCreatorFactory.CreateRecoConfiguration(recordingBeginV2, dpConfig, systemOptions);
