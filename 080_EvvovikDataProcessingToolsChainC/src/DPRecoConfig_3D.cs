@@ -72,9 +72,8 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
 
         public IChainBlock CreatePostProcessingSteps()
         {
-            // With no outputs configured, FirstOrDefault returns a default struct rather than
-            // null. It is therefore not treated as missing and is not resolved.
-            return CreatePostProcessingSteps("", DpConfig.VolumeOutput.FirstOrDefault());
+            // With no outputs configured, null is passed, so a default output is built and resolved.
+            return CreatePostProcessingSteps("", DpConfig.VolumeOutput.Select(v => (VolumeInformation?)v).FirstOrDefault());
         }
 
         public IChainBlock CreateReconstructionSteps()
@@ -283,9 +282,8 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
                     else
                     {
                         volRecoOutChain = volRecoOutChain.Append(CreatePostProcessingSteps(localprefix, volOutInfo));
-                        // This uses an empty prefix rather than localprefix. Two MAR outputs would
-                        // therefore produce writer and DICOM components with the same names.
-                        volRecoOutChain = volRecoOutChain.AppendLeafs(CreateStorageSteps(string.Empty, volOutInfo), true);
+                        // The per-output prefix keeps writer and DICOM component names unique.
+                        volRecoOutChain = volRecoOutChain.AppendLeafs(CreateStorageSteps(localprefix, volOutInfo), true);
                     }
                     #endregion
 
