@@ -200,8 +200,8 @@ namespace Evvovik.DataProcessing.Plugins.VolumeCropPostFilter
                 for (var y = 0; y < volume.VolSizeY; y++) {
                     for (var x = 0; x < volume.VolSizeX; x++) {
                         // Only indices inside the slice's view window are written; for a view with
-                        // Offset 0 and Count equal to Width*Height this covers the whole slice.
-                        if (y*slice.Width+x >= buffer.Offset && y*slice.Width+x < buffer.Offset+buffer.Count)
+                        // Count equal to Width*Height this covers the whole slice.
+                        if (y*slice.Width+x < buffer.Count)
                         {
                             var xPos = (volume.Origin[0] + (x + 0.5) * volume.VoxelSizeX);
                             var yPos = (volume.Origin[1] + (y + 0.5) * volume.VoxelSizeY);
@@ -210,7 +210,7 @@ namespace Evvovik.DataProcessing.Plugins.VolumeCropPostFilter
                             // position, so mask and volume can differ in size and voxel spacing.
                             // The +0.5 samples the voxel centre; a mask value of 0 blanks the
                             // voxel and 1 keeps it.
-                            buffer.Array[y*slice.Width+x] *= GetValueAtPosition<ushort>(maskVolume, xPos, yPos, zPos);
+                            buffer.Array[buffer.Offset + y*slice.Width+x] *= GetValueAtPosition<ushort>(maskVolume, xPos, yPos, zPos);
                         }
                     }
                 }
