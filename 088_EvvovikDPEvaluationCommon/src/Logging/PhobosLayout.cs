@@ -32,11 +32,11 @@ namespace Evvovik.DPEvaluation.Common.Logging
                 string message;
                 // A message that already contains a quote is left as it is and not wrapped, so
                 // embedded quotes are not escaped.
-                if (!logEvent.Message.Contains("\""))
-                    message = "\"" + logEvent.Message + "\"";
+                if (!logEvent.FormattedMessage.Contains("\""))
+                    message = "\"" + logEvent.FormattedMessage + "\"";
                 else
                 {
-                    message = logEvent.Message;
+                    message = logEvent.FormattedMessage;
                 }
 
                 // sufficient number of chars '|' to have at least one empty cell in Excel
