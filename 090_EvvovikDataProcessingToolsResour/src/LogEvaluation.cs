@@ -110,7 +110,11 @@ namespace Evvovik.DataProcessing.Tools.ResourceMonitor
 
         public void WriteCsv(string path)
         {
-            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            var directory = Path.GetDirectoryName(path);
+            if (!string.IsNullOrEmpty(directory))
+            {
+                Directory.CreateDirectory(directory);
+            }
             var file = new StreamWriter(path);
             foreach (var line in _completeLines)
             {
@@ -233,7 +237,7 @@ namespace Evvovik.DataProcessing.Tools.ResourceMonitor
         {
             // take out the unnecessary strings
             var columns = line.Split(' ');
-            if (columns.Length < 8)
+            if (columns.Length < 11)
             {
                 return;
             }
