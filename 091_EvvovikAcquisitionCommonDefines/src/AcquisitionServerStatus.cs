@@ -614,7 +614,7 @@ namespace Evvovik.Acquisition.Common.Defines
         /// <returns></returns>
         public AcquisitionServerInfo GetInfoByName(string name)
         {
-            if ((_infoList == null) || (_infoList.Count == 0))
+            if (_infoList == null)
             {
                 return null;
             }
