@@ -20,7 +20,7 @@ namespace Evvovik.Acquisition.Common.Defines
         protected readonly System.Collections.Queue ObjectQueue = new Queue();
         private readonly System.Threading.ManualResetEvent _workEvent = new ManualResetEvent(false);
         private Thread _workerThread;
-        protected bool StopRequested = false;
+        protected bool StopRequested = true;
         protected int Timeout = -1;
         protected string Name = "ActiveObjectthread";
 
@@ -59,6 +59,7 @@ namespace Evvovik.Acquisition.Common.Defines
         private void DoWork()
         {
             StopRequested = false;
+            _requestReset = false;
 
             while (!StopRequested)
             {
