@@ -54,6 +54,8 @@ namespace Evvovik.Acquisition.Common.Defines
             }
             SerialNumber = copyDevice.SerialNumber;
             MigratedFromVersion = copyDevice.MigratedFromVersion;
+            ExclusivelyBoundMachineNames = copyDevice.ExclusivelyBoundMachineNames;
+            deviceVariant = copyDevice.deviceVariant;
         }
 
         public Device() : base()
