@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.Serialization;
 
 namespace Evvovik.Acquisition.Common.Defines.Exceptions
 {
@@ -10,5 +11,8 @@ namespace Evvovik.Acquisition.Common.Defines.Exceptions
 	{
 		public AcquisitionServerBusyException(int errorCode, string message, string details) : 
 											 base(errorCode, message, details) { }
+
+		protected AcquisitionServerBusyException(SerializationInfo info, StreamingContext context) :
+											 base(info, context) { }
 	}
 }
