@@ -78,7 +78,7 @@ namespace Evvovik.Acquisition.Common.Defines.Media
             var did = new MemoryStream(128);
             using (var bw = new BinaryWriter(did, Encoding.UTF8))
             {
-                bw.Write(_magic);
+                bw.Write(_magic ?? _staticMagic);
                 bw.Write((int)ImageStorageFormat);
                 bw.Write(NumberOfFramesInFile);
                 bw.Write(TablePos);
@@ -86,7 +86,7 @@ namespace Evvovik.Acquisition.Common.Defines.Media
                 bw.Write(FirstFramePos);
                 bw.Write(MetaDataOffset);
                 bw.Write(MetaDataLen);
-                bw.Write(_padding);
+                bw.Write(_padding ?? _staticPadding);
                 bw.Flush();
 
                 var buffer = did.GetBuffer();
