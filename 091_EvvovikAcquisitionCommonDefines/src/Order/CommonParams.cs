@@ -6,6 +6,7 @@ namespace Evvovik.Acquisition.Common.Defines.Order
   using System.Xml.Serialization;
   using System.IO;
   using System.Xml;
+  using System.Collections.Concurrent;
 
   /// <summary>
   /// XmlInclude lists the derived types the serializer may meet here; a new exposure parameter type
@@ -165,6 +166,8 @@ namespace Evvovik.Acquisition.Common.Defines.Order
       return new XmlAttributeOverrides();
     }
 
+    private static readonly ConcurrentDictionary<Type, XmlSerializer> s_logSerializers = new ConcurrentDictionary<Type, XmlSerializer>();
+
     /// <summary>
     /// Serializes the runtime type with the overrides applied. On any failure it returns an error
     /// text instead of throwing, so logging can never break order handling.
@@ -178,7 +181,7 @@ namespace Evvovik.Acquisition.Common.Defines.Order
       {
         using (StringWriter sw = new StringWriter())
         {
-          XmlSerializer sx = new XmlSerializer(this.GetType(), xAttrOverrides);
+          XmlSerializer sx = s_logSerializers.GetOrAdd(this.GetType(), t => new XmlSerializer(t, xAttrOverrides));
           sx.Serialize(sw, this);
           result = sw.ToString();
         }
