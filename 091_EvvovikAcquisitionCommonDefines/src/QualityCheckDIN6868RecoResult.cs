@@ -318,7 +318,7 @@ namespace Evvovik.Acquisition.Common.Defines
                 {
                     ParamBaseClass param = prop.GetValue(this, null) as ParamBaseClass;
 
-                    if (param.Passed != null)
+                    if (param != null && param.Passed != null)
                     {
                         if(!(bool)param.Passed)
                             return false;
