@@ -82,8 +82,10 @@ namespace Evvovik.Acquisition.Common.Defines
         public QualityCheckEvvovik3DRecoResultFDA(QualityCheckEvvovik3DRecoResultFDA copyFrom)
         {
             // Sets every field itself instead of calling the base copy constructor, so the base
-            // default constructor runs first; MTF and FreqSamp are not copied and stay null.
+            // default constructor runs first; MTF and FreqSamp are copied into new lists.
             if (copyFrom == null) throw new ArgumentNullException("copyFrom");
+            this.MTF = copyFrom.MTF == null ? null : new List<float>(copyFrom.MTF);
+            this.FreqSamp = copyFrom.FreqSamp == null ? null : new List<float>(copyFrom.FreqSamp);
             this.CheckProjImageNo = copyFrom.CheckProjImageNo;
             this.ProjImageRoi = copyFrom.ProjImageRoi;
             this.ProjImageQualityParam = copyFrom.ProjImageQualityParam;
@@ -112,14 +114,14 @@ namespace Evvovik.Acquisition.Common.Defines
         public QualityCheckEvvovik3DRecoResultFDA() { }
 
         /// <summary>
-        /// MTF and FreqSamp must both be set, as ToArray throws on a null list; values are joined
+        /// An unset MTF or FreqSamp is printed as empty; values are joined
         /// with "\n" in the current culture.
         /// </summary>
         public override string ToString()
         {
             var MTFMatrix = string.Format("MTF:{0}\r\nFreqSamp:{1}\r\n",
-string.Join("\n", MTF.ToArray().Select(f => f.ToString(CultureInfo.CurrentCulture))),
-string.Join("\n", FreqSamp.ToArray().Select(f => f.ToString(CultureInfo.CurrentCulture))));
+string.Join("\n", (MTF ?? new List<float>()).ToArray().Select(f => f.ToString(CultureInfo.CurrentCulture))),
+string.Join("\n", (FreqSamp ?? new List<float>()).ToArray().Select(f => f.ToString(CultureInfo.CurrentCulture))));
             // The MTF block goes in at index 19, between the MTF50 entries and SNR_ROI; argument
             // order must match the indices.
             return string.Format("GWImageNo: {0}\r\nGWRoi: \r\n{1}\r\nGW:\r\n{2}\r\nSlicePosX: {3}\r\nSlicePosY: {4}\r\nSlicePosZ: {5}\r\nContrastROI1:\r\n{6}\r\nContrastROI2:\r\n{7}\r\nLow Contrast:\r\n{8}\r\nContrastScaleROI1:\r\n{9}\r\nContrastScaleROI2:\r\n{10}\r\nContrastScale:\r\n{11}\r\nNoise:\r\n{12}\r\nMeanCTRefMaterial1:\r\n{13}\r\nMeanCTRefMaterial2:\r\n{14}\r\nMTF10_ROI:\r\n{15}\r\nMTF10QualityParam:\r\n{16}\r\nMTF50_ROI:\r\n{17}\r\nMTF50QualityParam:\r\n{18}\r\nModulationTransferFunction:\r\n{19}\r\nSNR_ROI:\r\n{20}\r\nSNRQualityParam:\r\n{21}\r\nLengthMeasurementQualityParam:\r\n{22}\r\nDoseMeasurementQualityParam:\r\n{23}\r\n", CheckProjImageNo, ProjImageRoi, ProjImageQualityParam, SlicePosX, SlicePosY, SlicePosZ, ContrastROI1, ContrastROI2, ContrastQualityParam, ContrastScaleROI1, ContrastScaleROI2, ContrastScaleQualityParam, NoiseQualityParam, MeanRefMaterial1Param, MeanRefMaterial2Param, MTF10_ROI, MTF10QualityParam, MTF50_ROI, MTF50QualityParam, MTFMatrix, SNR_ROI, SNRQualityParam, LengthMeasurementQualityParam, DoseMeasurementQualityParam);
