@@ -62,6 +62,8 @@ namespace Evvovik.Acquisition.Common.Defines
         /// </summary>
         public SensorData(SensorData sensorData)
         {
+            ListIndex = sensorData.ListIndex;
+            SensorID = sensorData.SensorID;
             CodeNumberEvvovik = sensorData.CodeNumberEvvovik;
             FWVersion = sensorData.FWVersion;
             HWVersion = sensorData.HWVersion;
