@@ -287,7 +287,8 @@ namespace Evvovik.DataProcessing.DPManagerServer
 
             HandleStatusChanged(this, DataProcessingStatus.Ready());
 
-            _inputBufferConsumingTask = Task.Run(() => ConsumeInputBufferAsync(isInitial: true));
+            if (_inputBufferConsumingTask == null || _inputBufferConsumingTask.IsCompleted)
+                _inputBufferConsumingTask = Task.Run(() => ConsumeInputBufferAsync(isInitial: true));
 
             // Waits only if a recording begin was already queued. Otherwise the chain is built
             // later, when the begin arrives.
@@ -318,7 +319,8 @@ namespace Evvovik.DataProcessing.DPManagerServer
             // DP_READY.
             HandleStatusChanged(this, DataProcessingStatus.Ready());
 
-            _inputBufferConsumingTask = Task.Run(() => ConsumeInputBufferAsync(isInitial: false));
+            if (_inputBufferConsumingTask == null || _inputBufferConsumingTask.IsCompleted)
+                _inputBufferConsumingTask = Task.Run(() => ConsumeInputBufferAsync(isInitial: false));
             try
             {
                 _stopWatch.Start();
@@ -383,7 +385,7 @@ namespace Evvovik.DataProcessing.DPManagerServer
 
                 var chain = new ChainConfig(_chainBuilder.ConfigCreator.GetOrder(imageBegin, dpconfig, sysConfig));
 
-                _statusHandler.SetTotalComponents(this._chainBuilder.Chain.Count);
+                _statusHandler.SetTotalComponents(chain.ComponentList.Count());
                 this._chainBuilder.Reset(chain);
 
                 var data = new DataAvailableEventArguments(chain.XMLString, DataObjectResultType.CHAIN_CONFIG_XML, "");
