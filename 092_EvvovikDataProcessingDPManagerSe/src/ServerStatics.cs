@@ -41,14 +41,17 @@ namespace Evvovik.DataProcessing.DPManagerServer
         }
 
         /// <summary>
-        /// Searches by the certificate's FriendlyName used as a subject-name filter, so a
-        /// certificate whose friendly name differs from its subject may be reported as absent.
+        /// Searches by the certificate's FriendlyName used as a subject-name filter (or by thumbprint
+        /// when the friendly name is empty), so a certificate whose friendly name differs from its
+        /// subject may be reported as absent.
         /// </summary>
         public static bool CertificateExistsInStore(StoreLocation storeLocation, X509Certificate2 certificate)
         {
             try
             {
-                LoadCertificate(storeLocation, certificate.FriendlyName, X509FindType.FindBySubjectName);
+                var useThumbprint = string.IsNullOrEmpty(certificate.FriendlyName);
+                LoadCertificate(storeLocation, useThumbprint ? certificate.Thumbprint : certificate.FriendlyName,
+                    useThumbprint ? X509FindType.FindByThumbprint : X509FindType.FindBySubjectName);
                 return true;
             } catch (InvalidOperationException)
             {
