@@ -155,7 +155,7 @@ namespace Evvovik.DataProcessing.DPManagerServer
         {
             var state = GenerateStatus(ref _datacompleteComponents, DPState.DP_DATACOMPLETE);
 
-            _logger.Debug($"Component {(sender as IDPComponent).GetUniqueName()} _dataCompleteCount {_datacompleteComponents} _totalCount {_totalComponents}");
+            _logger.Debug($"Component {(sender as IDPComponent)?.GetUniqueName() ?? sender?.GetType().Name} _dataCompleteCount {_datacompleteComponents} _totalCount {_totalComponents}");
 
             SetCurrentStatus(state);
         }
