@@ -69,6 +69,7 @@ namespace Evvovik.Acquisition.Common.DataStorage.Internal
                 {
                     // Matching is exact, with no Unknown wildcard here.
                     _entries.RemoveAll(it => it.FileType == fileType);
+                    fileStream.SetLength(0);
                     var serializationWrapper = new FileListSerializationWrapper(_entries);
                     XmlFileSerializer.Serialize(fileStream, serializationWrapper);
                 }
