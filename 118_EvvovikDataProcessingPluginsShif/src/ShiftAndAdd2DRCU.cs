@@ -245,8 +245,8 @@ namespace Evvovik.DataProcessing.Plugins.ShiftAndAdd2DRCU
         /// <summary>
         /// With manual chunking, full chunks were already emitted in ProcessImagePreCheck, so only
         /// a partial remainder is emitted here. For example, 25 frames with FramesToAdd 10 leave
-        /// rest 5. If the count divides evenly, nothing more is sent, because the last full chunk
-        /// is only flushed when the next frame arrives.
+        /// rest 5. If the count divides evenly, the last full chunk is emitted here, because a full
+        /// chunk is otherwise only flushed when the next frame arrives.
         /// </summary>
         protected override void FinishAction()
         {
@@ -257,6 +257,10 @@ namespace Evvovik.DataProcessing.Plugins.ShiftAndAdd2DRCU
                 if (_scanType == ScanType.MANUAL_SETTINGS && _parameter.FramesToAdd != 0)
                 {
                     int rest = _inputImageCount % _parameter.FramesToAdd;
+                    if (rest == 0 && _inputImageCount != 0)
+                    {
+                        rest = _parameter.FramesToAdd;
+                    }
                     if (rest != 0)
                     {
                         FinishPanImage(_panImage, _gapMaskImage, rest, _minX, _maxX);
@@ -977,13 +981,12 @@ namespace Evvovik.DataProcessing.Plugins.ShiftAndAdd2DRCU
                 maxX,
                 y =>
                     {
-                        // The target offset is relative to minX, and the same offset is also used
-                        // to read the source.
+                        // The target offset is relative to minX. The source is read at buffer row y.
                         int pos = (y - minX) * _ffPanRCUCommon.SensorHeightPx;
                         for (int x = pos; x < pos + _ffPanRCUCommon.SensorHeightPx; x++)
                         {
                             // Accumulated weights are truncated to ushort.
-                            finalGapImageDataPointer[x] = (ushort)gapImageData[x];
+                            finalGapImageDataPointer[x] = (ushort)gapImageData[x + minX * _ffPanRCUCommon.SensorHeightPx];
                         }
                     });
         }
