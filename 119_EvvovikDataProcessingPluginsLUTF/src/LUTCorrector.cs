@@ -218,10 +218,13 @@ namespace Evvovik.DataProcessing.Plugins.LUTFilter
                         {
                             // This only ever widens the range: the minimum can only go down and
                             // the maximum only up. Image 100..900 with stored 50..1000 becomes
-                            // 50..1000; with stored 200..800 it stays 100..900. It runs after
-                            // NormalizeMaximum has been set, so here it affects only the minimum
-                            // that is kept.
+                            // 50..1000; with stored 200..800 it stays 100..900. The merged
+                            // maximum then replaces NormalizeMaximum.
                             ApplyLimitedNormalize(ref imageInMinValue, ref imageInMaxValue);
+                            if (imageInMaxValue != 0)
+                            {
+                                _lutBase.Parameter.NormalizeMaximum = imageInMaxValue;
+                            }
                         }
 
                         if (_lutBase.Parameter.LUTMode == LUTFilterParameter.LUTModeEnum.NormalizeMaxValue)
@@ -313,7 +316,7 @@ namespace Evvovik.DataProcessing.Plugins.LUTFilter
                         if (_lutBase.Parameter.LUTMode == LUTFilterParameter.LUTModeEnum.NormalizeMaxValue)
                         {
                             // force the NormalizeMiniumum to be <= 0
-                            _lutBase.Parameter.NormalizeMinimum = Math.Min(0.0f, imageInMinValue);
+                            _lutBase.Parameter.NormalizeMinimum = Math.Min(0.0f, float.IsNaN(imageInMinValue) ? 0.0f : imageInMinValue);
                         }
                         else
                         {
