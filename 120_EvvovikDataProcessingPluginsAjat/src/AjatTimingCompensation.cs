@@ -154,6 +154,9 @@ namespace Evvovik.DataProcessing.Plugins.AjatTimingCompensation
                                 GetTranslator().GENERAL_INTERNALERROR);
             }
 
+            foreach (IImageInfo frame in _frameQueue)
+                ((IDPDataObject)frame).Release("ProcessImage");
+
             _weights = null;
             _frameQueue = null;
         }
