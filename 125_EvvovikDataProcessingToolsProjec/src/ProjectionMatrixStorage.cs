@@ -119,8 +119,8 @@ namespace Evvovik.DataProcessing.Tools.ProjectionMatrixStorage
 				_original.Add(time, proj);
 			}
 
-			StartTimeStamp = 0;
-			EndTimeStamp = pmats.Count - 1;
+			StartTimeStamp = _original.Keys.FirstOrDefault() / 100000.0;
+			EndTimeStamp = _original.Keys.LastOrDefault() / 100000.0;
 
 		}
 
@@ -245,11 +245,16 @@ namespace Evvovik.DataProcessing.Tools.ProjectionMatrixStorage
 			FitPlane(out Vector<double> normalVec, out var _, out var angle);
 			var unitZVec = new DenseVector(new[] { 0.0, 0.0, 1.0 });
 			var w = new DenseVector(3);
-			// w is the cross product normal × z, used as the rotation axis in the Rodrigues form
+			// w is the normalized cross product normal × z, used as the rotation axis in the Rodrigues form
 			// cos·I + (1 - cos)·w·wᵀ + sin·[w]×.
 			w[0] = normalVec[1] * unitZVec[2] - normalVec[2] * unitZVec[1];
 			w[1] = normalVec[2] * unitZVec[0] - normalVec[0] * unitZVec[2];
 			w[2] = normalVec[0] * unitZVec[1] - normalVec[1] * unitZVec[0];
+			var wNorm = w.Norm(2);
+			if (wNorm > 0)
+			{
+				w.Divide(wNorm, w);
+			}
 			var sin = Math.Sin(angle);
 			var cos = Math.Cos(angle);
 			DenseMatrix rotMat = new DenseMatrix(3);
