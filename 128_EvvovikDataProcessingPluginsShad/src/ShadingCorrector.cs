@@ -551,9 +551,13 @@ namespace Evvovik.DataProcessing.Plugins.ShadingCorrector
                     }
                     else
                     {
-                        // Only the local variable changes here; a map found only through the
-                        // calibration-file lookup is not written back to metadata.
+                        // A map found only through the calibration-file lookup is stored in
+                        // metadata; one already there is not stored again.
                         defPixelMap = blemishMap;
+                        if (defPixelMap != null && GetMetaData<BlemishMap>("BlemishMap") == null)
+                        {
+                            SetMetaData("BlemishMap", defPixelMap);
+                        }
                     }
                 }
                 catch (InvalidDataException)
