@@ -34,6 +34,7 @@ namespace Evvovik.DataProcessing.Plugins.TiffWriterDataSink
         private const TiffTag TIFFTAG_EVVOVIK_XML = (TiffTag)65001;
         private static int _countTagExtender = 0;
 
+        [ThreadStatic]
         private static bool _inTagExtender;
         private static Tiff.TiffExtendProc _parentExtender;
         private static bool _setTagExtenderCalled;
@@ -512,7 +513,7 @@ namespace Evvovik.DataProcessing.Plugins.TiffWriterDataSink
             SetTifFieldWithCheck(ref outTif, TIFFTAG_EVVOVIK_XML, siroMetaData.ToString());
 
             //Write the whole image data into one Stripe, so no access per row has to be done...
-            if (outTif.WriteEncodedStrip(0, imageIn.GetDataAsByteArray(), imageIn.Width * imageIn.Height * Marshal.SizeOf(typeof(T))) == 0)
+            if (outTif.WriteEncodedStrip(0, imageIn.GetDataAsByteArray(), imageIn.Width * imageIn.Height * Marshal.SizeOf(typeof(T))) <= 0)
             {
                 Logger.Warn("Could not create Tiff from Image");
                 return false;
