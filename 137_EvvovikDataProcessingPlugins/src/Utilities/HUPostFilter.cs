@@ -191,9 +191,9 @@ namespace Evvovik.DataProcessing.Plugins.Utilities
                         var hoVal = (((double) Convert.ChangeType(inValue, TypeCode.Double)*_slope + _offset) - _muwater)/
                                     _muwater*1000.0;
                         // Adding |minHUval| moves the volume minimum to about 0. When minHUval is
-                        // positive, the shift also adds that amount. Results above 65535 are not
-                        // clipped by the cast.
-                        outSlice.Data[j] = (ushort) (hoVal + Math.Abs(minHUval) + 0.5);
+                        // positive, the shift also adds that amount. Results above 65535 are
+                        // capped at 65535 before the cast.
+                        outSlice.Data[j] = (ushort) Math.Min(hoVal + Math.Abs(minHUval) + 0.5, ushort.MaxValue);
                     }
                     catch (Exception)
                     {
