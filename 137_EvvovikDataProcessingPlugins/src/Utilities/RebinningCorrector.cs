@@ -278,7 +278,7 @@ namespace Evvovik.DataProcessing.Plugins.Utilities
           }
         }
 
-        // The row mask is read with output row y, so only its first result.Height rows are used;
+        // The row mask is read at the block's first input row y*BinningY;
         // columns are scaled like the region, start rounded and end floored minus one.
         if (rowMask != null)
         {
@@ -287,8 +287,8 @@ namespace Evvovik.DataProcessing.Plugins.Utilities
             resultMask = new int[result.Height, 2];
           }
 
-          resultMask[y, 0] = (int) ((rowMask[y, 0]*xscale) + 0.5);
-          resultMask[y, 1] = (int) Math.Floor((rowMask[y, 1]*(xscale))) - 1;
+          resultMask[y, 0] = (int) ((rowMask[y*_params.BinningY, 0]*xscale) + 0.5);
+          resultMask[y, 1] = (int) Math.Floor((rowMask[y*_params.BinningY, 1]*(xscale))) - 1;
         }
       }
 
