@@ -84,6 +84,7 @@ namespace Evvovik.DataProcessing.Plugins.TrackDataAppender
             Logger.Info("Init TrackDataAppender {0}", _initCounter);
             _xrayCount = 0;
             _projectionCounter = 0;
+            _trackPartCountWritten = -1;
             // double.MinValue marks "no first pan timestamp yet" for the CompareExchange in
             // AppendIPanProjectionImageData.
             _firstTimeStamp = double.MinValue;
