@@ -139,6 +139,8 @@ namespace Evvovik.DataProcessing.Base.DataTypes
 
             Width = rhs.Width;
             Height = rhs.Height;
+            OriginalWidth = rhs.OriginalWidth;
+            OriginalHeight = rhs.OriginalHeight;
             CheckSize();
 
             if (rhs.Roi == null)
