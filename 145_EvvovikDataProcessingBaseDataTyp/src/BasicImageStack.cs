@@ -33,8 +33,8 @@ namespace Evvovik.DataProcessing.Base.DataTypes
         /// <param name="sliceCount"></param>
         public BasicImageStack(int width, int height, int sliceCount)
         {
-            // Slots start as null. Some callers (At, Set, GetSlice, NeedsCopy) do not skip null
-            // slots, while the enumerators do.
+            // Slots start as null. Some callers (At, Set, GetSlice) do not skip null
+            // slots, while the enumerators and NeedsCopy do.
             Width = width;
             Height = height;
             SliceCount = sliceCount;
@@ -47,7 +47,7 @@ namespace Evvovik.DataProcessing.Base.DataTypes
             // it needs a copy if it needs a copy (c'mon) or if the image data is not contiguous and
             // any of the slices allocated its data
             base.NeedsCopy ||
-            (!IsContiguous && _imageSlices.Any(slice => slice.Allocated));
+            (!IsContiguous && _imageSlices.Any(slice => slice != null && slice.Allocated));
 
         /// <summary>
         /// </summary>
