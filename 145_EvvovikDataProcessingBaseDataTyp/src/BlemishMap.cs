@@ -338,17 +338,22 @@ namespace Evvovik.DataProcessing.Base.DataTypes
                 long sensorSize = (long)baseWidth * baseHeight;
                 for (int i = 0; i < bmis.Length; i++)
                 {
-                    int offset = bmis[i].Offset;
-                    if (offset < 0 || offset >= sensorSize)
-                        continue;
-                    if (upsampling)
+                    int step = bmis[i].BlemishType == BlemishMapItem.BlemishTypes.ColBlemish ? baseWidth : 1;
+                    int len = Math.Max(bmis[i].Len, 1);
+                    for (int j = 0; j < len; j++)
                     {
-                        int moduloCol = offset % baseWidth;
-                        int moduloRow = offset / baseWidth;
-                        moduloCol = (moduloCol * width) / baseWidth;
-                        offset = ((moduloRow * height) / baseHeight) * width + moduloCol;
+                        int offset = bmis[i].Offset + j * step;
+                        if (offset < 0 || offset >= sensorSize)
+                            continue;
+                        if (upsampling)
+                        {
+                            int moduloCol = offset % baseWidth;
+                            int moduloRow = offset / baseWidth;
+                            moduloCol = (moduloCol * width) / baseWidth;
+                            offset = ((moduloRow * height) / baseHeight) * width + moduloCol;
+                        }
+                        offsets.Add(offset);
                     }
-                    offsets.Add(offset);
                 }
             }
 
