@@ -118,11 +118,10 @@ namespace Evvovik.DataProcessing.Base.DataTypes
             }
 
             _volParameter = new VolumeParameter(rhs.VolParameter);
-            // Reading slice 0 takes the orientation from the source. A source with a Custom
-            // orientation throws inside SliceCount instead of reaching the Custom fallback.
-            if (rhs.SliceCount > 0)
+            // The orientation is taken directly from the source volume, including Custom.
+            if (rhs is BlobVolume<T>)
             {
-                _sliceOrientation = rhs.GetSlice(0).Orientation;
+                _sliceOrientation = (rhs as BlobVolume<T>)._sliceOrientation;
             }
             else
             {
@@ -549,8 +548,8 @@ namespace Evvovik.DataProcessing.Base.DataTypes
             {
 
                 case VolumeSliceOrientation.Axial:
-                    // The check throws only when both width and height differ.
-                    if (_volParameter.VolSizeX != slice.Width && _volParameter.VolSizeY != slice.Height)
+                    // The check throws when either width or height differs.
+                    if (_volParameter.VolSizeX != slice.Width || _volParameter.VolSizeY != slice.Height)
                     {
                         throw new ArgumentException("Slice has a different size than the volume");
                     }
@@ -631,13 +630,13 @@ namespace Evvovik.DataProcessing.Base.DataTypes
         /// <returns></returns>
         public void VolumeData(T[] existingArray)
         {
-            // The length check ignores DataElementsPerValue. The copy uses the length of the
-            // current array and does not trigger the lazy pointer load.
-            if (existingArray.Length < VolSizeX*VolSizeY*VolSizeZ)
+            // The length check includes DataElementsPerValue. The copy uses the length of the
+            // current array and triggers the lazy pointer load if needed.
+            if (existingArray.Length < VolSizeX*VolSizeY*VolSizeZ*DataElementsPerValue)
             {
                 throw new InsufficientMemoryException("Not enough memory in ref existing Array");
             }
-            Array.Copy(_volumeData, existingArray, _volumeData.Length);
+            Array.Copy(VolumeDataBlock, existingArray, VolumeDataBlock.Length);
         }
 
         #endregion
@@ -662,11 +661,12 @@ namespace Evvovik.DataProcessing.Base.DataTypes
                 {
                     throw new InvalidOperationException("Something bad has happened while converting an IntPtr to GCHandle", ex);
                 }
-                _volumeData = new T[VolSizeX * VolSizeY * VolSizeZ * DataElementsPerValue];
+                var data = new T[VolSizeX * VolSizeY * VolSizeZ * DataElementsPerValue];
                 // The byte count is elements × sizeof(T) × DataElementsPerValue. Example: 10 x 10
                 // x 10 ushort with 1 element per value copies 2,000 bytes. The byte[] target must
                 // be at least that long.
-                Buffer.BlockCopy( (byte[]) gch.Target, 0, _volumeData, 0, VolSizeX * VolSizeY * VolSizeZ * Marshal.SizeOf(typeof(T)) * DataElementsPerValue );
+                Buffer.BlockCopy( (byte[]) gch.Target, 0, data, 0, VolSizeX * VolSizeY * VolSizeZ * Marshal.SizeOf(typeof(T)) * DataElementsPerValue );
+                Interlocked.CompareExchange(ref _volumeData, data, null);
             }
             else
             {
