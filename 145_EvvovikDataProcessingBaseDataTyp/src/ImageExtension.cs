@@ -833,7 +833,7 @@ namespace Evvovik.DataProcessing.Base.DataTypes
 
         private static bool IsInteger<T>(T value)
         {
-            return value is ushort || value is short || value is uint || value is int || value is ulong || value is long;
+            return value is byte || value is sbyte || value is ushort || value is short || value is uint || value is int || value is ulong || value is long;
         }
 
     }
