@@ -60,7 +60,7 @@ namespace Evvovik.DataProcessing.Base.DataTypes
 			: base(rhs)
 		{
 			// Gives the origin a fresh array first; the assignment below then replaces it with
-			// rhs's array, so both images share the same origin array.
+			// a copy of rhs's array, so each image keeps its own origin array.
 			_pixelcoordinateorigin = new int[2];
 
 			IsPostProcessed = rhs.IsPostProcessed;
@@ -77,7 +77,7 @@ namespace Evvovik.DataProcessing.Base.DataTypes
 
 			// Goes through the setter, so this throws if rhs has a null origin or one whose length
 			// is not 2.
-			PixelCoordinateOrigin = rhs.PixelCoordinateOrigin;
+			PixelCoordinateOrigin = rhs.PixelCoordinateOrigin?.Clone() as int[];
 		}
 
 		/// <inheritdoc/>
