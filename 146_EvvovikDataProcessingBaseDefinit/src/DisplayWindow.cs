@@ -38,7 +38,7 @@ namespace Evvovik.DataProcessing.Base.Definitions
         /// </summary>
         public DisplayWindow(string paramString)
         {
-            Regex reg = new Regex(@"Name:(?<name>\w+);\sC:(?<center>\d+);\sW:(?<window>\d+)");
+            Regex reg = new Regex(@"Name:(?<name>.*?);\sC:(?<center>\d+);\sW:(?<window>\d+)");
 
             Match match = reg.Match(paramString);
             HumanReadableName = match.Groups["name"].Value;
@@ -64,11 +64,11 @@ namespace Evvovik.DataProcessing.Base.Definitions
         }
 
         /// <summary>
-        /// This override relys on the toString() method. No matter which object is called, it always returns the same hashcode for same toStrings
+        /// This override relys on center and window, as Equals does. No matter which object is called, it always returns the same hashcode for equal windows
         /// </summary>
         public override int GetHashCode()
         {
-            return this.ToString().GetHashCode();
+            return (Center << 16) | Window;
         }
 
         public static bool operator ==(DisplayWindow left, DisplayWindow right)
