@@ -388,6 +388,7 @@ namespace Evvovik.DataProcessing.Server.DPManager
             }
             else // Handle WaitForDeviceProgram option
             {
+                CancellationToken token = _cts.Token;
                 // Runs in the background so the caller is not blocked. It polls every 500 ms until
                 // the second init is INITIALIZED and the replay queue is empty. Release cancels
                 // _cts, which ends the loop without sending DataComplete. Exceptions thrown in
@@ -398,14 +399,17 @@ namespace Evvovik.DataProcessing.Server.DPManager
                             bool isInitialized = false;
                             do
                             {
-                                if (_cts.IsCancellationRequested)
+                                if (token.IsCancellationRequested)
                                 {
                                     _logger.Warn("Cancellation requested before Second Initialization finished");
                                     break;
                                 }
 
                                 isInitialized = (this.SecondInitStatus == ESecondInitStatus.INITIALIZED);
-                                isInitialized = isInitialized && (_secondInitQueue.Count == 0);
+                                lock (_secondInitQueue)
+                                {
+                                    isInitialized = isInitialized && (_secondInitQueue.Count == 0);
+                                }
                                 if (!isInitialized)
                                 {
                                     Thread.Sleep(500);
@@ -493,6 +497,7 @@ namespace Evvovik.DataProcessing.Server.DPManager
             // Cancelled first so a pending DataComplete wait loop stops before the chain is
             // released.
             _cts.Cancel();
+            _cts = new CancellationTokenSource();
 
             // Statistics are logged here on the calling thread and again inside ReleaseBlocking.
             LogStatistics();
@@ -578,6 +583,8 @@ namespace Evvovik.DataProcessing.Server.DPManager
                 return;
             }
 
+            lock (_secondInitQueue)
+            {
             switch (this.SecondInitStatus)
             {
                 case ESecondInitStatus.NOT_INITIALIZED:
@@ -612,6 +619,7 @@ namespace Evvovik.DataProcessing.Server.DPManager
                     _logger.Debug("Passing package {0} to chain", dataPackage.FileName);
                     PassPackageToChain(dataPackage);
                     break;
+            }
             }
         }
 
@@ -705,6 +713,8 @@ namespace Evvovik.DataProcessing.Server.DPManager
                     _order = newOrder;
                 }
 
+                lock (_secondInitQueue)
+                {
                 // Set new init status
                 this.SecondInitStatus = ESecondInitStatus.INITIALIZED;
                 (_statusHandler as DPStatusHandler)?.HandleSecondInitStatusChanged(this.SecondInitStatus);
@@ -724,6 +734,7 @@ namespace Evvovik.DataProcessing.Server.DPManager
                 {
                     DataPackage dp = _secondInitQueue.Dequeue();
                     this.ProcessDataPackage(dp);
+                }
                 }
             }
             catch (Exception ex)
