@@ -379,12 +379,19 @@ namespace Evvovik.DataProcessing.Server.DPManager
 
 		public bool DeleteDataObject(string uid)
 		{
-			_logger.Info($"DeleteDataObject \"{uid}\" count={_dataObjects.Count}");
+			// A local copy, because Stop sets the field to null.
+			var ds = _dataObjects;
+			if (ds == null)
+			{
+				_logger.Warn("DeleteDataObject \"{0}\": dataObjects==null", uid);
+				return false;
+			}
+			_logger.Info($"DeleteDataObject \"{uid}\" count={ds.Count}");
 
 			DataAvailableEventArguments args;
 			// Only the call that actually removes the entry disposes its data object. An unknown
 			// UID returns false without a status update.
-			bool result = _dataObjects.TryRemove(uid, out args);
+			bool result = ds.TryRemove(uid, out args);
 
 			if (args != null)
 			{
@@ -398,7 +405,7 @@ namespace Evvovik.DataProcessing.Server.DPManager
 
 			args = null;
 
-			_logger.Info($"DeleteDataObject \"{uid}\" complete count={_dataObjects.Count} found={result}");
+			_logger.Info($"DeleteDataObject \"{uid}\" complete count={ds.Count} found={result}");
 
 			if (!result)
 			{
