@@ -40,7 +40,7 @@ namespace Evvovik.DataProcessing.Tools.CommonUtils
 
         public void CopyTo(string imgFileName)
         {
-            using(var output = File.OpenWrite(imgFileName))
+            using(var output = File.Create(imgFileName))
             {
                 // Rewind first. Writes leave the position at the end, and CopyTo copies from the
                 // current position.
@@ -51,7 +51,8 @@ namespace Evvovik.DataProcessing.Tools.CommonUtils
 
         public void Delete()
         {
-            _stream.Close();
+            if (_stream != null)
+                _stream.Close();
             MiscStaticTools.SafeDispose(ref _stream);
         }
 
