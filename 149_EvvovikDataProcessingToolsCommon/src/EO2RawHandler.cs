@@ -216,6 +216,10 @@ namespace Evvovik.DataProcessing.Tools.CommonUtils
                 {
                     // From revision 2 on, bytes 4 to 7 hold the part counters, so the fixed header
                     // is 8 bytes.
+                    if (dataLength < 8)
+                    {
+                        return null;
+                    }
                     header.PartExposure = data[4];
                     header.TotalPartExposures = data[5];
                     header.PartImage = data[6];
@@ -460,7 +464,7 @@ namespace Evvovik.DataProcessing.Tools.CommonUtils
             if (!GetFrameDataSegment(frameIndex, out var segment))
                 return false;
 
-            var pixelFormat = (GigEVPixelFormat) GetExtendedHeader().PixelFormat;
+            var pixelFormat = (GigEVPixelFormat) (GetExtendedHeader() ?? new ExtendedHeader()).PixelFormat;
 
             switch (pixelFormat)
             {
