@@ -152,21 +152,22 @@ namespace Evvovik.DataProcessing.Tools.DPMetaDataStorage
 
             int result = -1;
             bool duplicate = false;
-            // A key removed between the check and the lookup cannot happen here, because entries
-            // are only ever added or cleared, but ClearMetaData racing with this call can make
-            // dict[key] throw KeyNotFoundException.
-            if (dict.ContainsKey(key))
+            // The list is looked up once and then used through a local reference, so
+            // ClearMetaData racing with this call cannot make a lookup throw
+            // KeyNotFoundException.
+            List<object> existing;
+            if (dict.TryGetValue(key, out existing))
             {
-                lock (dict[key])
+                lock (existing)
                 {
                     // IndexOf uses Equals, so an equal value or string returns its existing index
                     // instead of being appended again. For example, setting 5 twice returns 0 both
                     // times.
-                    result = dict[key].IndexOf(obj);
+                    result = existing.IndexOf(obj);
                     if (result == -1)
                     {
-                        dict[key].Add(obj);
-                        result = dict[key].Count - 1;
+                        existing.Add(obj);
+                        result = existing.Count - 1;
                     }
                     else
                     {
@@ -202,11 +203,11 @@ namespace Evvovik.DataProcessing.Tools.DPMetaDataStorage
 
         private object GetMetaData(string key, ConcurrentDictionary<string, List<object>> dict, int index = -1)
         {
-            if (dict.ContainsKey(key))
+            List<object> list;
+            if (dict.TryGetValue(key, out list))
             {
-                lock (dict[key])
+                lock (list)
                 {
-                    List<object> list = dict[key];
                     // Index -1 means the most recently added value. Any index past the end yields
                     // null rather than throwing.
                     if (index == -1)
