@@ -151,10 +151,10 @@ namespace Evvovik.DataProcessing.Tools.SIMHandler
             {
                 var dirFiles = System.IO.Directory.GetFiles(directory);
                 Array.Sort(dirFiles);
-                var multiFileRegexPattern = string.Format("{0}{1}", fileParts[0], digitExtensionRegexPattern);
+                var multiFileRegexPattern = string.Format("^{0}{1}", Regex.Escape(fileParts[0]), digitExtensionRegexPattern);
                 foreach (var file in dirFiles)
                 {
-                    if (Regex.IsMatch(file, multiFileRegexPattern))
+                    if (Regex.IsMatch(System.IO.Path.GetFileName(file), multiFileRegexPattern))
                     {
                         simFiles.Add(System.IO.File.ReadAllBytes(System.IO.Path.Combine(directory, file)));
                     }
