@@ -237,7 +237,7 @@ namespace Evvovik.DataProcessing.Tools.SIMHandler
 						_framesInPkg++;
 
 					if (finalize)
-						header.NumberOfFramesInFile = _framesInPkg;
+						header.NumberOfFramesInFile = _outTmpFile != null ? _framesInPkg : 1;
 					break;
 
 				default:
@@ -350,7 +350,7 @@ namespace Evvovik.DataProcessing.Tools.SIMHandler
 				// The reusable buffer only grows, so later smaller frames use its first bytes.
 				if (_databuffer == null || _databuffer.Length < frameHead.DataLength)
 					_databuffer = new byte[frameHead.DataLength];
-				Buffer.BlockCopy(dataIn.Array, dataIn.Offset, _databuffer, 0, (int)frameHead.DataLength);
+				Buffer.BlockCopy(dataIn.Array, dataIn.Offset * (Buffer.ByteLength(dataIn.Array) / dataIn.Array.Length), _databuffer, 0, (int)frameHead.DataLength);
 				_outTmpFile.Stream.Write(_databuffer, 0, (int) frameHead.DataLength);
 			}
 
