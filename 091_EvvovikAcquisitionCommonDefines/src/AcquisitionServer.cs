@@ -208,15 +208,19 @@ namespace Evvovik.Acquisition.Common.Defines
     }
 
     /// <summary>
-    /// The fields have no DataMember attribute, so data contract serialization writes none of them.
+    /// Every field is a DataMember, so data contract serialization writes all of them.
     /// </summary>
     [Serializable]
     [DataContract]
     public class AcquisitionServerErrorExt
     {
+        [DataMember]
         public AcquisitionServerError Error;
+        [DataMember]
         public string ClientId; // Contains the IP or the name of the client. Can be used to track down the client.
+        [DataMember]
         public String Sender;   // Sender of the failed order.
+        [DataMember]
         public Guid OrderId;	// Id of the failed order.
 
         public AcquisitionServerErrorExt()
@@ -225,7 +229,7 @@ namespace Evvovik.Acquisition.Common.Defines
     }
 
     /// <summary>
-    /// This class has no parameterless constructor, so XmlSerializer cannot deserialize it.
+    /// The parameterless constructor is there for XmlSerializer.
     /// </summary>
     [Serializable]
     public class AcquisitionServerInfo
@@ -241,6 +245,11 @@ namespace Evvovik.Acquisition.Common.Defines
 
         [XmlElement(ElementName = "InfoDetails")]
         public string InfoDetails { get; set; }
+
+        public AcquisitionServerInfo()
+            : this((string)null)
+        {
+        }
 
         public AcquisitionServerInfo(string name)
         {
