@@ -416,7 +416,7 @@ namespace Evvovik.Acquisition.Common.Defines
         /// <returns></returns>
         public AcquisitionServerError GetErrorByName(string name)
         {
-            if ((_errorList == null) || (_errorList.Count == 0))
+            if (_errorList == null)
             {
                 return null;
             }
@@ -460,7 +460,7 @@ namespace Evvovik.Acquisition.Common.Defines
         /// <param name="name"></param>
         public void RemoveErrorByName(string name)
         {
-            if ((_errorList == null) || (_errorList.Count == 0))
+            if (_errorList == null)
             {
                 return;
             }
@@ -656,7 +656,7 @@ namespace Evvovik.Acquisition.Common.Defines
         /// <param name="name"></param>
         public void RemoveInfoByName(string name)
         {
-            if ((_infoList == null) || (_infoList.Count == 0))
+            if (_infoList == null)
             {
                 return;
             }
