@@ -68,6 +68,19 @@ namespace Acquisition.Tests
         }
 
         [Fact]
+        public async Task DataPackages_DeleteAll_KeepsIndexReadable()
+        {
+            var container = new DataContainer(_dir);
+            await container.DataPackages.AddAsync(new DataPackage { Origin = DataPackageOrigin.NetApi, FileName = "a.raw", FileType = FileType.FILE_TYPE_RAWIMAGEDATA, Data = new byte[] { 1 } });
+            await container.DataPackages.AddAsync(new DataPackage { Origin = DataPackageOrigin.NetApi, FileName = "b.raw", FileType = FileType.FILE_TYPE_CALIBDATA, Data = new byte[] { 2 } });
+
+            await container.DataPackages.DeleteAll(DataPackageOrigin.NetApi, FileType.FILE_TYPE_CALIBDATA);
+
+            var packages = new DataContainer(_dir).DataPackages.Get(DataPackageOrigin.NetApi);
+            Assert.Equal("a.raw", Assert.Single(packages).FileName);
+        }
+
+        [Fact]
         public async Task Metadata_MissingKey_ThrowsKeyNotFound()
         {
             var container = new DataContainer(_dir);

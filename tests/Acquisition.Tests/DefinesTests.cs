@@ -1,3 +1,4 @@
+using System.Collections.Concurrent;
 using Evvovik.Acquisition.Common.Defines;
 using Xunit;
 
@@ -14,6 +15,27 @@ namespace Acquisition.Tests
                 new XMLInfo.CalibrationType(CALIB_MAIN_TYPE.CALIB_2D_FP, CALIB_SUB_TYPE.DARKCURRENT).Dependency);
             Assert.Equal(XMLInfo.CalibrationType.EDependency.DEVICE,
                 new XMLInfo.CalibrationType(CALIB_MAIN_TYPE.CALIB_2D_FP, CALIB_SUB_TYPE.GEOMETRY_5x5_FRONT).Dependency);
+        }
+
+        private class Collector : ActiveObject
+        {
+            public readonly BlockingCollection<object> Handled = new BlockingCollection<object>();
+
+            public void Put(object workItem) => Add(workItem);
+
+            protected override void HandleObject(object workItem) => Handled.Add(workItem);
+        }
+
+        [Fact]
+        public void ActiveObject_Start_HandlesQueuedItems()
+        {
+            var collector = new Collector();
+            collector.Start();
+            collector.Put("item");
+
+            Assert.True(collector.Handled.TryTake(out var handled, 5000));
+            Assert.Equal("item", handled);
+            collector.Stop();
         }
     }
 }

@@ -46,12 +46,12 @@ namespace Acquisition.Tests
         /// Writes a one-frame SIM file: 128-byte file header, frame offset table, frame
         /// (128-byte frame header, frame XML, pixels), then the global XML.
         /// </summary>
-        private static byte[] WriteSimFile(ushort[] pixels, int width, int height)
+        private static byte[] WriteSimFile(ushort[] pixels, int width, int height, bool volParamAsText = false)
         {
             var volParam = XmlHelper<VolumeParameter>.SerializeToXml(new VolumeParameter { VolSizeX = width, VolSizeY = height, VolSizeZ = 4, Origin = new double[] { 10, 20, 30, 2 } });
             byte[] frameXml = Encoding.UTF8.GetBytes(new XElement("Frame",
                 new XElement("SliceNumber", 3),
-                new XElement("VolParam", XElement.Parse(volParam.OuterXml)),
+                new XElement("VolParam", volParamAsText ? (object)volParam.OuterXml : XElement.Parse(volParam.OuterXml)),
                 new XElement("RotationCenter", new XAttribute("Count", 3), new XAttribute("DataType", "System.Double"),
                     new XElement("RotationCenter_0", 9), new XElement("RotationCenter_1", 9), new XElement("RotationCenter_2", 9))).ToString());
             byte[] globalXml = Encoding.UTF8.GetBytes(new XElement("Global",
@@ -110,6 +110,15 @@ namespace Acquisition.Tests
             {
                 File.Delete(path);
             }
+        }
+
+        [Fact]
+        public void SIMReaderLight_ReadsVolParamWrittenAsText()
+        {
+            var reader = new SIMReaderLight(WriteSimFile(new ushort[] { 1, 2, 3, 4 }, 2, 2, volParamAsText: true));
+
+            var slice = XmlHelper<VolumeSliceMetaData>.DeserializeFromBlob(reader.GetPart(0).MetaData.Single(m => m.Key == MetaDataKind.VolumeSliceMetaData).Value);
+            Assert.Equal(5.0, slice.OriginX);
         }
 
         [Fact]
