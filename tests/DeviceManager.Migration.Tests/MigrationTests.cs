@@ -71,6 +71,7 @@ namespace DeviceManager.Migration.Tests
         public readonly ConcurrentQueue<string> Calls = new ConcurrentQueue<string>();
         public Guid FailingGuid;
         public bool AcceptanceThrows;
+        public int HardwareSetDelay;
 
         public Task<bool> Start(DeviceInfo device, IMigrationLogger logger)
         {
@@ -78,10 +79,11 @@ namespace DeviceManager.Migration.Tests
             return Task.FromResult(true);
         }
 
-        public Task<bool> Start(HardwareSetInfo hardwareSet, IMigrationLogger log)
+        public async Task<bool> Start(HardwareSetInfo hardwareSet, IMigrationLogger log)
         {
+            await Task.Delay(HardwareSetDelay);
             Calls.Enqueue("hardwareSet");
-            return Task.FromResult(true);
+            return true;
         }
 
         public async Task<bool> Start(AcceptanceQualityCheckInfo acceptance, IMigrationLogger logger)
@@ -148,6 +150,18 @@ namespace DeviceManager.Migration.Tests
             await Assert.ThrowsAsync<InvalidOperationException>(() =>
                 new DataBaseMigrationPipeline(migrations, migrations, migrations, migrations).Process(items, CancellationToken.None));
             Assert.DoesNotContain("constancy", migrations.Calls);
+        }
+
+        [Fact]
+        public async Task Pipeline_HardwareSetsFinishBeforeAcceptanceTests()
+        {
+            var items = new MigrationItemsCreator(Logger()).Create(new List<DeviceInfo> { DeviceTree() });
+            var migrations = new RecordingMigrations { HardwareSetDelay = 200 };
+
+            await new DataBaseMigrationPipeline(migrations, migrations, migrations, migrations).Process(items, CancellationToken.None);
+
+            var calls = migrations.Calls.ToList();
+            Assert.True(calls.IndexOf("hardwareSet") < calls.IndexOf("acceptance"));
         }
 
         [Fact]
