@@ -562,13 +562,15 @@ namespace Evvovik.DeviceManager.Common.Controls.ImageEditor
 			if (ComparisonImage.Format == PixelFormats.Gray16)
 				try
 				{
-					var converter = new BitmapSourceConverter(ComparisonImage);
+					var image = ComparisonImage;
+					var converter = new BitmapSourceConverter(image);
 
 					ComparisonImageBusySpinner.Visibility = Visibility.Visible;
 
 					// The converter is built on the UI thread from the source, and only the
-					// conversion itself runs on the worker thread.
-					ComparisonImageContainer.Source = await Task.Run(() => converter.NormalizeTiffTo8BitImage());
+					// conversion itself runs on the worker thread; a replaced image's result is not shown.
+					var converted = await Task.Run(() => converter.NormalizeTiffTo8BitImage());
+					if (image == ComparisonImage) ComparisonImageContainer.Source = converted;
 				}
 				finally
 				{
