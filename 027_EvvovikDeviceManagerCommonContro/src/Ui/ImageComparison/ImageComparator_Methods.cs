@@ -105,6 +105,8 @@ namespace Evvovik.DeviceManager.Common.Controls.Ui.ImageComparison
 			if (bmpSrc == null) { return; }
 			// The handler is removed before use so that a reused bitmap does not apply twice.
 			bmpSrc.DownloadCompleted -= FirstBitmapSourceDownloadCompleted;
+			// A bitmap replaced or cleared while downloading is not shown.
+			if (bmpSrc != FirstImage) { return; }
 			UpdateFirstImage(bmpSrc);
 		}
 
@@ -140,6 +142,7 @@ namespace Evvovik.DeviceManager.Common.Controls.Ui.ImageComparison
 			var bmpSrc = sender as BitmapSource;
 			if (bmpSrc == null) { return; }
 			bmpSrc.DownloadCompleted -= SecondBitmapSourceDownloadCompleted;
+			if (bmpSrc != SecondImage) { return; }
 			UpdateSecondImage(bmpSrc);
 		}
 
