@@ -178,6 +178,11 @@ namespace Evvovik.DeviceManager.Common.Controls.Ui.Images
 
             // Detaches the handler so that each bitmap triggers only one update.
             newValue.DownloadCompleted -= FirstImageSourceDownloadCompleted;
+            // A bitmap replaced or cleared while downloading is not shown.
+            if (newValue != ImageSource)
+            {
+                return;
+            }
             UpdateFirstImage(newValue);
         }
 
