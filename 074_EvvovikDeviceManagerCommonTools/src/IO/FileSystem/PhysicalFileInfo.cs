@@ -31,6 +31,7 @@ namespace Evvovik.DeviceManager.Common.Tools.IO.FileSystem
 
 		public void Delete()
 		{
+			_fileInfo.Refresh();
 			if (Exists)
 			{
 				_fileInfo.Delete();
@@ -55,6 +56,7 @@ namespace Evvovik.DeviceManager.Common.Tools.IO.FileSystem
 		/// </summary>
 		public byte[] ReadAllBytes()
 		{
+			_fileInfo.Refresh();
 			if (!_fileInfo.Exists)
 			{
 				return new byte[0];
