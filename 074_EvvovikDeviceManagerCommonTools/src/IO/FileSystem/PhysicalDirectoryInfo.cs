@@ -39,6 +39,7 @@ namespace Evvovik.DeviceManager.Common.Tools.IO.FileSystem
 
 		public void Delete()
 		{
+			_info.Refresh();
 			if (Exists)
 			{
 				// Recursive, so all files and subdirectories are removed as well.
