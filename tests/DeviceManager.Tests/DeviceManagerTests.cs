@@ -7,6 +7,7 @@ using Evvovik.DeviceManager.API.Internal.Startup;
 using Evvovik.DeviceManager.API.V1.Common.Workflow;
 using Evvovik.DeviceManager.API.V1.Xray.Settings;
 using Evvovik.DeviceManager.Common.Tools.IO;
+using Evvovik.DeviceManager.Common.Tools.IO.FileSystem;
 using Xunit;
 
 namespace DeviceManager.Tests
@@ -61,6 +62,27 @@ namespace DeviceManager.Tests
         {
             Assert.Null(XmlUtil.FromStreamOrDefault<ConstancyIntervalSettings>(new MemoryStream(new byte[] { 1, 2, 3 }), true));
             Assert.Throws<InvalidOperationException>(() => XmlUtil.FromStreamOrDefault<ConstancyIntervalSettings>(new MemoryStream(new byte[] { 1, 2, 3 })));
+        }
+
+        [Fact]
+        public void FileProvider_OpenOrCreateKeepsAFileCreatedAfterExistsWasRead()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "devman-files-" + Guid.NewGuid().ToString("N"));
+            try
+            {
+                var file = new PhysicalFileProvider(folder).GetFileInfo("journal.xml");
+                Assert.False(file.Exists);
+                Directory.CreateDirectory(folder);
+                File.WriteAllText(Path.Combine(folder, "journal.xml"), "<a/>");
+
+                using (var stream = file.OpenOrCreate())
+                    Assert.Equal(4, stream.Length);
+            }
+            finally
+            {
+                if (Directory.Exists(folder))
+                    Directory.Delete(folder, true);
+            }
         }
 
         [Fact]
