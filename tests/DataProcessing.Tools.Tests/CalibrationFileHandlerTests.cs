@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using Evvovik.Acquisition.Common.Defines;
 using Evvovik.DataProcessing.Base.DataTypes;
+using Evvovik.DataProcessing.Base.Definitions;
 using Evvovik.DataProcessing.Base.Interfaces;
 using Evvovik.DataProcessing.Tools.CalibrationFileHandler;
 using Evvovik.DataProcessing.Tools.SIMHandler;
@@ -42,6 +44,42 @@ namespace DataProcessing.Tools.Tests
             Assert.Equal(2, acq.Version);
             Assert.Equal(8000, acq.Energy);
             Assert.Equal(700, acq.Current);   // not in the file: default
+        }
+
+        [Fact]
+        public void CalibrationFileHandler_ReadsShadingFileEndingAfterTheShadingData()
+        {
+            var file = new MemoryStream();
+            using (var bw = new BinaryWriter(file))
+            {
+                bw.Write("CH01".ToCharArray());
+                bw.Write(2u);
+                bw.Write((ushort)TagP2K_CB_CALIBRATION_TYPE.P2K_CALIBRATION_SHADING);
+                bw.Write("SM10".ToCharArray());
+                bw.Write(0L);
+                bw.Write(2u);
+                bw.Write(1u);
+                bw.Write((ushort)1000);
+                bw.Write((ushort)2000);
+            }
+
+            CalibrationFileHandler.ReadShading(file.ToArray(), out float[] shading, out byte[] blemish, out int width, out int height, out _);
+
+            Assert.Equal((2, 1, 2), (width, height, shading.Length));
+            Assert.Null(blemish);
+        }
+
+        [Fact]
+        public void AjatCalibrationFileHandler_ReadsFactoryArchiveWithoutTrailingNewline()
+        {
+            var archive = new MemoryStream();
+            using (var zip = new ZipArchive(archive, ZipArchiveMode.Create))
+            using (var writer = new StreamWriter(zip.CreateEntry("calib.xml").Open()))
+            {
+                writer.Write("<Calibration><sensorInfo><serialNumber>S1</serialNumber></sensorInfo></Calibration>");
+            }
+
+            Assert.Equal("S1", AjatCalibrationFileHandler.CalibXML.LoadFromAFC(archive.ToArray()).SensorInfo.SerialNumber);
         }
 
         [Fact]
