@@ -34,6 +34,21 @@ namespace Plugins.Managed1.Tests
         }
 
         [Fact]
+        public void SIMWriterDataSink_WritesEachSliceOfAStackToItsOwnFile()
+        {
+            var dir = Directory.CreateTempSubdirectory("simstack").FullName;
+            var parameters = XElement.Parse("<Params><MemoryOnly>false</MemoryOnly><TargetDir>out</TargetDir><ImageBaseName>img</ImageBaseName>" +
+                "<StorageMode>SINGLEFRAME</StorageMode><FrameCount>1</FrameCount><ResultType>PROJECTION</ResultType></Params>");
+            using var chain = new PluginChain(new Dictionary<string, object> { { "baseDirectory", dir } }, ("sim", "SIMWriterDataSink", parameters));
+            var stack = new BasicImageStack<ushort, BasicImage<ushort>, IImage<ushort>>(new[] { new BasicImage<ushort>(1, 1, new ushort[] { 7 }), new BasicImage<ushort>(1, 1, new ushort[] { 9 }) });
+
+            chain.Run(stack);
+
+            var second = (IImage<ushort>)new SIMReader(File.ReadAllBytes(Path.Combine(dir, "out", "img_0001.sim"))).GetPart(0);
+            Assert.Equal(new ushort[] { 9 }, second.Data);
+        }
+
+        [Fact]
         public void SIMWriterDataSink_RejectsDicomdirMode()
         {
             var parameters = XElement.Parse("<Params><StorageMode>DICOMDIR</StorageMode></Params>");
