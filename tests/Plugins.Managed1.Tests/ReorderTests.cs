@@ -95,6 +95,21 @@ namespace Plugins.Managed1.Tests
         }
 
         [Fact]
+        public void TelviRio_JoinsTheTwoHalvesOfTheBlockTimeStamp()
+        {
+            using var chain = new PluginChain(("telvirio", TelviRio, null), ("sink", Echo, null));
+            var ms = new MemoryStream();
+            var w = new BinaryWriter(ms);
+            w.Write(new byte[] { 0x42, 15, 1, 3, 0, 1, 0, 1 });
+            foreach (var v in new uint[] { 0x42, 0, 2, 1, 17, 0, 0, 1, 1, 0, 0x010C0006, 12, 100000, 0xAFFEBAFF, 1, 2, 0, 5 }) BE(w, v);
+            w.Write(new byte[] { 0xAB, 0xCD, 0xEF });
+
+            var frame = (BasicProjectionImage<ushort>)chain.Run(ms.ToArray()).Single().DataObject;
+
+            Assert.Equal((1UL << 32) + 2, frame.TimeStamp);
+        }
+
+        [Fact]
         public void ReorderComponents_DropPacketsOfOtherDevicesOrCorruptFrames()
         {
             var wrongDevice = EO2Package(0x41, 4, 3, 2, 1, 17, (1, new ushort[] { 1, 2 }));
