@@ -38,6 +38,18 @@ namespace Plugins.Corrections1.Tests
         }
 
         [Fact]
+        public void ResidualOffsetCorrectorLeavesItsOutputFramesOwnedByTheStackAlone()
+        {
+            var calibration = new Dictionary<string, object>(new[] { File(CALIB_MAIN_TYPE.DEV_INFO_CALIB, CALIB_SUB_TYPE.SENSOR_CHARACTERISTIC_DATA, Floats(0.5f)) });
+            using var chain = new PluginChain(calibration, ("residual", Ns + "ResidualOffsetCorrector", null), ("sink", Sink, null));
+
+            var results = chain.Run(Frame(100, 100, 100, 100));
+
+            var slice = Assert.IsAssignableFrom<IImageStack<ushort, IProjectionImage<ushort>>>(Assert.Single(results).DataObject).GetSlice(0);
+            Assert.Equal(1, ((IDPDataObject)slice).ReferenceCounter);
+        }
+
+        [Fact]
         public void ResponseCorrectorAppliesGainOffsetAndFillsTileSeams()
         {
             var calibration = new Dictionary<string, object>(new[]
