@@ -72,6 +72,23 @@ namespace Plugins.Corrections1.Tests
         }
 
         [Fact]
+        public void ShadingCorrectorCorrectsBlemishesOfTheCalibrationBlemishFile()
+        {
+            var calibration = new Dictionary<string, object>(Recording())
+            {
+                { DeviceCalibrationFile.GetMetadataKey(CALIB_MAIN_TYPE.CALIB_2D_FP, CALIB_SUB_TYPE.SHADING_B1x1), CalibrationFile(new BasicImage<float>(2, 2, new float[] { 1, 1, 1, 1 })) },
+                { DeviceCalibrationFile.GetMetadataKey(CALIB_MAIN_TYPE.CALIB_2D_FP, CALIB_SUB_TYPE.DEFECTIVE_PIXEL_MAP),
+                    new DeviceCalibrationFile(new XMLInfo(CALIB_MAIN_TYPE.CALIB_2D_FP, CALIB_SUB_TYPE.DEFECTIVE_PIXEL_MAP, VendorDeviceID.AJAT_XS150), new BlemishMap(2, 2, 0, 0, new[] { 3 }).WriteBlemishMap()) },
+            };
+            using var chain = new PluginChain(calibration, ("shading", Ns + "ShadingCorrector.ShadingCorrector", ShadingParams), ("sink", Sink, null));
+
+            var output = Assert.IsAssignableFrom<IImage<float>>(Assert.Single(chain.Run(Frame(2, 4, 6, 100))).DataObject);
+
+            // the defect pixel takes the mean of its three neighbours
+            Assert.Equal(new float[] { 2, 4, 6, 4 }, output.DataView.ToArray());
+        }
+
+        [Fact]
         public void ShadingCorrectorReportsMissingShadingMatrix()
         {
             // both the configured and the default binning key are tried; the chain cannot be built
