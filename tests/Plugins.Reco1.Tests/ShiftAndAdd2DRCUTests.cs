@@ -65,6 +65,17 @@ namespace Plugins.Reco1.Tests
         }
 
         [Fact]
+        public void ShiftAndAdd2DRCUForwardsTheLastFullChunkOfFramesToAdd()
+        {
+            var parameters = Params();
+            parameters.Add(new XElement("FramesToAdd", 3));
+            using var chain = new PluginChain(Meta(true), ("saa", ShiftAndAdd, parameters), ("sink", "EchoDataSink", null));
+
+            // 3 frames in chunks of 3: the one full chunk is sent when the input ends
+            Assert.IsAssignableFrom<IOPGImage<float>>(chain.Run(Frames()).Single().DataObject);
+        }
+
+        [Fact]
         public void ShiftAndAdd2DRCUReportsMissingTrackData()
         {
             using var chain = new PluginChain(Meta(false), ("saa", ShiftAndAdd, Params()), ("sink", "EchoDataSink", null));
