@@ -35,6 +35,14 @@ namespace Tools.Tests
         }
 
         [Fact]
+        public void PhobosConvert_KeepsTheReferenceDigitsOfAPrecisionAboveThree()
+        {
+            var back = PhobosConvert.Deserialize<ParamBaseClass>(PhobosConvert.Serialize(new ParamBaseClass(1.23456, 10, 10, null, 5)));
+
+            Assert.Equal(1.23456, back.Reference);
+        }
+
+        [Fact]
         public void StatusCode_CategoryByteDecidesSuccess()
         {
             StatusCode code = StatusCode.Technical.RoiDetectionException;
