@@ -1,8 +1,10 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Text;
 using System.Xml.Linq;
 using Evvovik.DPEvaluation.CLI;
+using Evvovik.DPEvaluation.Shared.IO;
 using Xunit;
 
 namespace DPEvaluation.Tests
@@ -177,6 +179,14 @@ namespace DPEvaluation.Tests
 
             Assert.Equal(0, Run("datacontainer", dir));
             Assert.True(ResultValue(dir, "NoiseQualityParam") > 0);
+        }
+
+        [Fact]
+        public void MhdHeader_ReadsAWindowsHeaderWithABlankLine()
+        {
+            var header = new MhdHeader(Encoding.UTF8.GetBytes("NDims = 3\r\n\r\nDimSize = 4 3 2\r\n"));
+
+            Assert.Equal((4, 3, 2), (header.FrameWidth, header.FrameHeight, header.FrameDepth));
         }
 
         [Theory]
