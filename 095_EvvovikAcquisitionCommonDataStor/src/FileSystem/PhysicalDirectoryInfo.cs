@@ -41,6 +41,7 @@ namespace Evvovik.Acquisition.Common.DataStorage.FileSystem
 
         public void Delete()
         {
+            _info.Refresh();
             if (Exists)
             {
                 // Recursive, so all contents are removed with the directory.

@@ -42,6 +42,7 @@ namespace Evvovik.Acquisition.Common.DataStorage.FileSystem
 
         public void Delete()
         {
+            _fileInfo.Refresh();
             if (Exists)
             {
                 _fileInfo.Delete();
@@ -64,6 +65,7 @@ namespace Evvovik.Acquisition.Common.DataStorage.FileSystem
         public byte[] ReadAllBytes()
         {
             // A missing file reads as an empty array rather than throwing.
+            _fileInfo.Refresh();
             if (!_fileInfo.Exists)
             {
                 return new byte[0];
@@ -79,6 +81,7 @@ namespace Evvovik.Acquisition.Common.DataStorage.FileSystem
 
         private Stream CreateOrOpenFile()
         {
+            _fileInfo.Refresh();
             if (_fileInfo.Exists)
             {
                 // The existing content is kept, so callers that replace data must truncate the
