@@ -143,6 +143,17 @@ namespace DataProcessing.Server.Tests
             Assert.Throws<XmlSchemaValidationException>(() => new ChainConfig(new DPOrder("echo", noStart, false)));
         }
 
+        [Fact]
+        public void ChainConfig_WithoutTheOptionalGlobalParameter_IsRead()
+        {
+            var xml = TestChains.EchoChain.Replace("<GlobalParameter><DefaultTaskNo>1</DefaultTaskNo></GlobalParameter>", "");
+
+            var read = new ChainConfig(new DPOrder("echo", xml, false));
+
+            Assert.Equal("sink", read.StartComponent.Successors.Single().Name);
+            Assert.Empty(read.GlobalParameter);
+        }
+
         [Theory]
         [InlineData(1e9, 0)]
         [InlineData(0, 1e9)]
