@@ -93,6 +93,17 @@ namespace ChainConfigCreator.Tests
         }
 
         /// <summary>
+        /// Without reconstruction a ceph recording's chain still ends in the sensor's image storage (its metadata sink).
+        /// </summary>
+        [Fact]
+        public void CreatorKeepsTheImageStorage_WithoutReconstruction()
+        {
+            var chain = ClassNames(Order(Creator(), (long)PatientProgram, P2K_SENSOR_TYPE.CEPH, P2K_EO_FCTID_TYPE.P2K_EO_FCTID_RECORD_KIND_CEPH));
+
+            Assert.Contains("Evvovik.DataProcessing.Plugins.MetaDataSink.MetaDataSink", chain);
+        }
+
+        /// <summary>
         /// A patient cone-beam recording of a flat-panel sensor: with the default configuration the creator
         /// resolves the default volume output and builds the reconstruction ending in the volume writer; with slices
         /// requested it ends in the TIFF writer of the slices.
