@@ -42,14 +42,14 @@ namespace Evvovik
         //     the managed resources.
         //
         // Parameters:
-        //   A_0:
+        //   disposing:
         //     True to release both managed and unmanaged resources; false to release only unmanaged
         //     resources.
-        virtual protected void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        virtual protected void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
             // Both branches call Destroy, so the native object is released whether disposal is
             // explicit or comes from finalization.
-            if (A_0)
+            if (disposing)
             {
                 Destroy();
             }
@@ -194,11 +194,11 @@ namespace Evvovik.DataProcessing.Plugins.ImageFilterCorrector
         }
 
         #region IDisposable Members
-        virtual protected void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        virtual protected void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
             // Only explicit disposal releases the handle; on the finalization path the handle is
             // left to its own cleanup.
-            if (A_0)
+            if (disposing)
             {
                 try
                 {
