@@ -55,18 +55,17 @@ namespace Evvovik.Acquisition.SidexisDriver
 
             try
             {
-                string str;
+                string deviceId;
                 // With a device program, its ProgramId is sent as the order's DeviceId. Otherwise
                 // the DeviceId from the parameters is sent.
                 if (deviceProgram == null)
-                    str = orderParams.DeviceId;
+                    deviceId = orderParams.DeviceId;
                 else
-                    str = deviceProgram.ProgramId;
-                string str1 = str;
+                    deviceId = deviceProgram.ProgramId;
                 OrderUpdateInfo request = new OrderUpdateInfo
                 {
                     AccessionNumber = orderParams.AccessionNumber,
-                    DeviceId = str1,
+                    DeviceId = deviceId,
                     Patient = new OrderPatientSnapshot
                     {
                         Birthdate = orderParams.Patient.Birthdate,
