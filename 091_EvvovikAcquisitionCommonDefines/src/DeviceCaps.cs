@@ -42,8 +42,8 @@ namespace Evvovik.Acquisition.Common.Defines
 
         public override string ToString()
         {
-            string str0 = string.Format("DeviceCaps dump: \r\nAppearance: {0}\r\n", Appearance);
-            string str1 = "";
+            string header = string.Format("DeviceCaps dump: \r\nAppearance: {0}\r\n", Appearance);
+            string technologies = "";
 
             // Replacing a null list here changes the struct's own field, so calling ToString
             // mutates the instance.
@@ -54,11 +54,11 @@ namespace Evvovik.Acquisition.Common.Defines
 
             foreach (var v in TechnologyList)
             {
-                str1 += string.Format("{0}\r\n", v);
+                technologies += string.Format("{0}\r\n", v);
             }
-            str1 += "----------------------";
+            technologies += "----------------------";
 
-            return string.Format("{0}Technologies:\r\n{1}\r\n===============================", str0, str1);
+            return string.Format("{0}Technologies:\r\n{1}\r\n===============================", header, technologies);
         }
         /// <summary>
         /// Throws if TechnologyList is null, because the list is not created on demand here as it

@@ -103,24 +103,24 @@ namespace Evvovik.Acquisition.Common.Defines
 
         public override string ToString()
         {
-            string str0 = string.Format("Program: {0}\r\nOptions:", Program);
-            string str1 = string.Empty;
+            string header = string.Format("Program: {0}\r\nOptions:", Program);
+            string options = string.Empty;
 
             // A null list is printed as a marker rather than throwing.
             if (OptionList == null)
             {
-                str1 += "(list is null)";
+                options += "(list is null)";
             }
             else
             {
                 foreach (var v in OptionList)
                 {
-                    str1 += string.Format("{0}\r\n", v);
+                    options += string.Format("{0}\r\n", v);
                 }
             }
-            str1 += "----------------------";
+            options += "----------------------";
 
-            return string.Format("{0}\r\n{1}", str0, str1);
+            return string.Format("{0}\r\n{1}", header, options);
         }
 
         /// <summary>

@@ -80,23 +80,23 @@ namespace Evvovik.Acquisition.Common.Defines
         /// </summary>
         public override string ToString()
         {
-            string str0 = string.Format("Technology: {0}\r\nPrograms:", TechnologyDesc);
-            string str1 = "";
+            string header = string.Format("Technology: {0}\r\nPrograms:", TechnologyDesc);
+            string programs = "";
 
             foreach (var v in ProgramList)
             {
-                str1 += string.Format("{0}\r\n", v);
+                programs += string.Format("{0}\r\n", v);
             }
-            str1 += "----------------------";
+            programs += "----------------------";
 
-            string str2 = "";
+            string servicePrograms = "";
             foreach (var v in ServiceProgramList)
             {
-                str2 += string.Format("{0}\r\n", v);
+                servicePrograms += string.Format("{0}\r\n", v);
             }
-            str2 += "----------------------";
+            servicePrograms += "----------------------";
 
-            return string.Format("{0}\r\n{1}\r\n{2}", str0, str1, str2);
+            return string.Format("{0}\r\n{1}\r\n{2}", header, programs, servicePrograms);
         }
     
         #region Equality functions
