@@ -201,12 +201,12 @@ namespace Evvovik.Acquisition.Common.Defines
                 // from the first value, in case order 0 to 5. Any other value is cast directly.
                 get
                 {
-                    long weg = TechnologyLong;
+                    long rawTechnology = TechnologyLong;
                     // Both bounds are inclusive. For example, the first value plus 3 gives
                     // P2K_CEPH_TECHNOLOGY_FIRST.
-                    if ((weg >= 16777456L) && (weg <= 16777461L))
+                    if ((rawTechnology >= 16777456L) && (rawTechnology <= 16777461L))
                     {
-                        switch (weg - 16777456L)
+                        switch (rawTechnology - 16777456L)
                         {
                             case 0: return DEVICE_TECHNOLOGY_DESCRIPTION.P2K_PAN_TECHNOLOGY_FIRST;
                             case 1: return DEVICE_TECHNOLOGY_DESCRIPTION.P2K_PAN_TECHNOLOGY_FP_HAMAMATSU_TYPE1;
