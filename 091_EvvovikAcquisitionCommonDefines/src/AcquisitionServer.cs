@@ -60,12 +60,12 @@ namespace Evvovik.Acquisition.Common.Defines
         /// </summary>
         public string GetIpAddressPort()
         {
-            string url = IpAddress;
+            string ipAddressPort = IpAddress;
             if (Port > 0)
             {
-                url = string.Format("{0}:{1}", IpAddress, Port);
+                ipAddressPort = string.Format("{0}:{1}", IpAddress, Port);
             }
-            return url;
+            return ipAddressPort;
         }
 
         /// <summary>
@@ -74,16 +74,16 @@ namespace Evvovik.Acquisition.Common.Defines
         /// </summary>
         public string GetNameIpAddressPort()
         {
-            string url = Name;
-            if (string.IsNullOrEmpty(url))
+            string nameIpAddressPort = Name;
+            if (string.IsNullOrEmpty(nameIpAddressPort))
             {
-                url = GetIpAddressPort();
+                nameIpAddressPort = GetIpAddressPort();
             }
             else
             {
-                url = string.Format("{0} ({1})", Name, GetIpAddressPort());
+                nameIpAddressPort = string.Format("{0} ({1})", Name, GetIpAddressPort());
             }
-            return url;
+            return nameIpAddressPort;
         }
 
         public override string ToString()
