@@ -670,14 +670,14 @@ namespace Evvovik.DeviceManager.Internal.XrayModule.ReportList
 
                     // Gets both the full and the filtered lists, so the tree can be built from the
                     // filtered tests while still resolving data from the complete sets.
-                    var list = _reportListDataUtil.ConvertToTreeViewItems(ReportViewType.Report, _qualityCheckSummariesAt,
+                    var locationItems = _reportListDataUtil.ConvertToTreeViewItems(ReportViewType.Report, _qualityCheckSummariesAt,
                         qualityCheckSummariesAt, _qualityCheckSummariesCt, _qualityCheckSummariesCtComplete);
 
 
                     // Rebuilds the report tree on every update, which drops all IsSelected flags
                     // and export markers. The two calls below restore a consistent state from the
                     // export list.
-                    Locations = new ObservableCollection<LocationViewItem>(list.OrderBy(it => it.DeviceLocation));
+                    Locations = new ObservableCollection<LocationViewItem>(locationItems.OrderBy(it => it.DeviceLocation));
                     ResetIsSelected();
                     SyncReportsFromExportReports();
                 }
