@@ -53,9 +53,9 @@ namespace Evvovik.DeviceManager.Internal.XrayModule.ReportListNew
             _downloadedDataMin = DateFrom;
             _downloadedDataMax = DateTo;
 
-            var sw1 = Stopwatch.StartNew();
+            var sortStopwatch = Stopwatch.StartNew();
             _qualityCheckViewModels = CreateStackedListWithSortInfo(_acceptanceTests, _constancyTests);
-            _logger.Info("Loaded {count} quality checks in {ellapsed}ms, took {ellapsed1} ms to sort.", _qualityCheckViewModels.Count, sw.ElapsedMilliseconds, sw1.ElapsedMilliseconds);
+            _logger.Info("Loaded {count} quality checks in {ellapsed}ms, took {ellapsed1} ms to sort.", _qualityCheckViewModels.Count, sw.ElapsedMilliseconds, sortStopwatch.ElapsedMilliseconds);
             return _qualityCheckViewModels.Values;
         }
 
