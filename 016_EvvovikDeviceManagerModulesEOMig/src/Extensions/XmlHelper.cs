@@ -39,8 +39,7 @@ namespace Evvovik.DeviceManager.Modules.EO.MigrationModule.Extensions
                         try
                         {
                             var xs = new XmlSerializer(typeof(T));
-                            var result = (T)xs.Deserialize(xr);
-                            return result;
+                            return (T)xs.Deserialize(xr);
 
                         }
                         catch (InvalidOperationException)
@@ -94,8 +93,7 @@ namespace Evvovik.DeviceManager.Modules.EO.MigrationModule.Extensions
                         try
                         {
                             var xs = new XmlSerializer(typeof(T));
-                            var result = (T)xs.Deserialize(xr);
-                            return result;
+                            return (T)xs.Deserialize(xr);
                         }
                         catch (InvalidOperationException)
                         {
@@ -135,8 +133,7 @@ namespace Evvovik.DeviceManager.Modules.EO.MigrationModule.Extensions
                                 // Deserializes as T, not as type; type only decides which
                                 // serializer is built above.
                                 var xs = new XmlSerializer(typeof(T));
-                                var result = (T)xs.Deserialize(xr);
-                                return result;
+                                return (T)xs.Deserialize(xr);
                             }
                             catch (InvalidOperationException)
                             {
@@ -328,8 +325,7 @@ namespace Evvovik.DeviceManager.Modules.EO.MigrationModule.Extensions
                 using (stream)
                 {
                     var xs = new XmlSerializer(typeof(T));
-                    var result = (T)xs.Deserialize(xr);
-                    return result;
+                    return (T)xs.Deserialize(xr);
                 }
             }
         }
