@@ -86,8 +86,7 @@ namespace Evvovik.DeviceManager.Internal.XrayModule.ReportListNew
         private static IEnumerable<IGrouping<Guid, IQualityCheckViewModel>> GetGroupedHardwareSets(
             IEnumerable<IQualityCheckViewModel> data)
         {
-            var groupedData = data.GroupBy(it => it.QualityCheckSummary.HardwareSetGuid);
-            return groupedData;
+            return data.GroupBy(it => it.QualityCheckSummary.HardwareSetGuid);
         }
     }
 }
