@@ -196,15 +196,15 @@ namespace Evvovik.DeviceManager.Internal.CoreModule.Views.DeviceActionList
                 }
 
                 // Action types without a built-in model are dropped from the list.
-                if (!_models.TryGetValue(deviceAction.DeviceActionType, out var model_))
+                if (!_models.TryGetValue(deviceAction.DeviceActionType, out var builtInModel))
                 {
                     continue;
                 }
 
                 // If two actions share a built-in type, the same model is added twice and both
                 // rows run the last delegate assigned.
-                model_.DeviceActionExecute = deviceAction.DeviceActionExecute;
-                models.Add(model_);
+                builtInModel.DeviceActionExecute = deviceAction.DeviceActionExecute;
+                models.Add(builtInModel);
             }
             return models;
         }
