@@ -901,12 +901,11 @@ namespace Evvovik.DeviceManager.Internal.XrayModule.ReportList
                     if (sensor is null)
                         continue;
 
-                    var vi = sensor;
-                    if (vi.Value != null)
+                    if (sensor.Value != null)
                     {
-                        if (vi.Value != Guid.Empty)
+                        if (sensor.Value != Guid.Empty)
                         {
-                            sensorGuids.Add(vi.Value.Value);
+                            sensorGuids.Add(sensor.Value.Value);
                         }
                     }
                 }
@@ -925,12 +924,12 @@ namespace Evvovik.DeviceManager.Internal.XrayModule.ReportList
                 {
                     var exportLocations = ExportLocations.ToList();
                     countExportItems = queryQC.Count();
-                    int cnt = 0;
+                    int sortOrder = 0;
                     foreach (var item in queryQC)
                     {
                         // Passes a running index along with each summary. The index grows in the
                         // order the preselection yields its tests.
-                        _reportListDataUtil.AddToExport(exportLocations, item, cnt++);
+                        _reportListDataUtil.AddToExport(exportLocations, item, sortOrder++);
                     }
                     ExportLocations = new ObservableCollection<LocationViewItem>(
                         exportLocations.OrderBy(it => it.DeviceLocation));
