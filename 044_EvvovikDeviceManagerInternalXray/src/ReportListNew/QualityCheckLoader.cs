@@ -145,11 +145,11 @@ namespace Evvovik.DeviceManager.Internal.XrayModule.ReportListNew
         private AcceptanceQualityCheckViewModel GetOrCreateAcceptanceTestViewModel(QualityCheckSummary summary)
         {
             if (_qualityCheckViewModels != null &&
-                _qualityCheckViewModels.TryGetValue(summary.Guid, out var iqi))
+                _qualityCheckViewModels.TryGetValue(summary.Guid, out var cachedViewModel))
             {
-                if (iqi is AcceptanceQualityCheckViewModel qi)
+                if (cachedViewModel is AcceptanceQualityCheckViewModel acceptanceViewModel)
                 {
-                    return qi;
+                    return acceptanceViewModel;
                 }
             }
 
