@@ -92,7 +92,7 @@ namespace Evvovik.DeviceManager.Common.Controls.Ui
             if (!IsPointOnCanvas(endPoint))
                 return;
 
-            var l = new Line
+            var line = new Line
             {
                 X1 = _startPoint.X,
                 Y1 = _startPoint.Y,
@@ -107,7 +107,7 @@ namespace Evvovik.DeviceManager.Common.Controls.Ui
             double length = ComputeLineLengthInInch(_startPoint.X, _startPoint.Y, endPoint.X, endPoint.Y, _dpiX, _dpiY, _resizingFactor);
             ConvertInchToMillimeter(length);
 
-            var t = new TextBlock
+            var label = new TextBlock
             {
                 Text = GenerateLineLabelText(length, _unit),
                 FontSize = 16,
@@ -121,13 +121,13 @@ namespace Evvovik.DeviceManager.Common.Controls.Ui
                 }
             };
             // The label sits at the start point, so it stays put while the end point moves.
-            Canvas.SetLeft(t, _startPoint.X);
-            Canvas.SetTop(t, _startPoint.Y);
+            Canvas.SetLeft(label, _startPoint.X);
+            Canvas.SetTop(label, _startPoint.Y);
 
             // Clearing first keeps at most one line and one label on the canvas.
             _canvas.Children.Clear();
-            _canvas.Children.Add(l);
-            _canvas.Children.Add(t);
+            _canvas.Children.Add(line);
+            _canvas.Children.Add(label);
         }
 
         #region Private Methods
