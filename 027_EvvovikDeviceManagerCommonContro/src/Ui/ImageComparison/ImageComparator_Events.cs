@@ -125,8 +125,8 @@ namespace Evvovik.DeviceManager.Common.Controls.Ui.ImageComparison
 			double oldValue = ResizingFactor;
 			// Each notch scales by 5%. The ratio is taken after clamping, so at a limit the
 			// offsets do not move.
-			double newVal = (e.Delta >= 0) ? 1.05 : 0.95;
-			this.ResizingFactor *= newVal;
+			double factor = (e.Delta >= 0) ? 1.05 : 0.95;
+			this.ResizingFactor *= factor;
 			double ratio = ResizingFactor / oldValue;
 
 			// This shifts the offset so the point under the cursor stays fixed. For example, a
