@@ -131,7 +131,7 @@ namespace Evvovik.DataProcessing.Tools.IMGHandler
         /// </summary>
         public double GetProjectionTimeStamp()
         {
-            return GetTimeStampOffset() + (double)TimeStamp * 2e-05;
+            return GetTimeStampOffset() + TimeStamp * 2e-05;
         }
 
         public double GetStartTimeStamp()
@@ -140,21 +140,21 @@ namespace Evvovik.DataProcessing.Tools.IMGHandler
             // below is skipped.
             if (StartAngle > 0)
             {
-                return GetTimeStampOffset() + (double)StartAngle;
+                return GetTimeStampOffset() + StartAngle;
             }
             if (AngleFactor > 0)
             {
-                double num = 1.0;
+                double weight = 1.0;
                 // When PartImageNo equals NoOfPartImages the weight stays 1 and the result is the
                 // offset plus AngleFactor; otherwise the denominator is nonzero.
                 if (NoOfPartImages != PartImageNo)
                 {
                     // Weight is (1 - PartImageNo) / (NoOfPartImages - PartImageNo); for image 1 it
                     // is 0, so the result is that image's own projection time.
-                    num = (1.0 - (double)(uint)PartImageNo) / (double)(NoOfPartImages - PartImageNo);
+                    weight = (1.0 - PartImageNo) / (double)(NoOfPartImages - PartImageNo);
                 }
-                double num2 = GetTimeStampOffset() + (double)TimeStamp * 2e-05;
-                return (GetTimeStampOffset() + (double)(uint)AngleFactor) * num + (1.0 - num) * num2;
+                double projectionTimeStamp = GetTimeStampOffset() + TimeStamp * 2e-05;
+                return (GetTimeStampOffset() + AngleFactor) * weight + (1.0 - weight) * projectionTimeStamp;
             }
             // Zero is returned when neither StartAngle nor AngleFactor is set.
             return 0.0;
@@ -162,15 +162,15 @@ namespace Evvovik.DataProcessing.Tools.IMGHandler
 
         public double GetEndTimeStamp()
         {
-            return GetTimeStampOffset() + (double)(uint)AngleFactor;
+            return GetTimeStampOffset() + AngleFactor;
         }
 
         public double GetTimeStampOffset()
         {
-            double num;
+            double partImageInterval;
             if (XrayPulseWidth < 500)
             {
-                num = 71.43;
+                partImageInterval = 71.43;
                 ushort noOfPartImages;
                 if ((noOfPartImages = NoOfPartImages) > 1)
                 {
@@ -180,18 +180,18 @@ namespace Evvovik.DataProcessing.Tools.IMGHandler
                     {
                         // Per-image interval is the AngleFactor to StartAngle span divided by the
                         // gaps between part images, e.g. (1500 - 100) / (15 - 1) = 100.
-                        num = (double)(angleFactor - startAngle) / (double)(noOfPartImages - 1);
+                        partImageInterval = (double)(angleFactor - startAngle) / (double)(noOfPartImages - 1);
                         // Intervals outside 10 to 142.86 fall back to the 71.43 default, so a bad
                         // header cannot produce an extreme offset.
-                        if (num > 142.86 || num < 10.0)
+                        if (partImageInterval > 142.86 || partImageInterval < 10.0)
                         {
-                            num = 71.43;
+                            partImageInterval = 71.43;
                         }
                     }
                 }
                 // With the default interval this is 71.43 - 71.43 - 35.715 + width * 0.05, so a
                 // pulse width of 100 gives -30.715.
-                return 71.43 - num - num * 0.5 + (double)XrayPulseWidth * 0.05;
+                return 71.43 - partImageInterval - partImageInterval * 0.5 + XrayPulseWidth * 0.05;
             }
             // Pulse widths of 500 or more use a fixed offset, with no dependence on image count or
             // angles.
