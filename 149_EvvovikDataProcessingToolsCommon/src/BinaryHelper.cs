@@ -11,8 +11,7 @@ namespace Evvovik.DataProcessing.Tools.CommonUtils
         {
             using (MemoryStream memStream = new MemoryStream(blob))
             {
-                T obj = DeserializeFromStream(memStream);
-                return obj;
+                return DeserializeFromStream(memStream);
             }
         }
 
@@ -27,8 +26,7 @@ namespace Evvovik.DataProcessing.Tools.CommonUtils
             // read file content
             using (FileStream fileStream = File.OpenRead(filePath))
             {
-                T obj = DeserializeFromStream(fileStream);
-                return obj;
+                return DeserializeFromStream(fileStream);
             }
         }
 
