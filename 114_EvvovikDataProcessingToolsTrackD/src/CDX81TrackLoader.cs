@@ -42,7 +42,7 @@ namespace Evvovik.DataProcessing.Tools.TrackDataStorage {
             m_rCycleTime = rCycleTime;
             // Start time is the start index times the cycle time, e.g. index 5 with a 0.02 cycle
             // gives 0.1.
-            m_rStartTime = (float) (double) udwStartIndex * rCycleTime;
+            m_rStartTime = (float) udwStartIndex * rCycleTime;
             m_pSensorTrackLoader = pSensorTrackLoader;
             // A null sensor loader is accepted and left alone.
             if (pSensorTrackLoader != null) pSensorTrackLoader.SetConnection(false);
