@@ -19,9 +19,9 @@ namespace Log
     /// <summary>
     /// This function is a callback used by the .NET framework to handle the type loader exception
     /// </summary>
-    /// <param name="unnamed">the sender</param>
+    /// <param name="sender">the sender</param>
     /// <param name="args">the ResovleEventArgs</param>
-    public Assembly ResolveAssembly(object unnamed, ResolveEventArgs args)
+    public Assembly ResolveAssembly(object sender, ResolveEventArgs args)
     {
       // This is a prefix match, so any requested assembly whose full name starts with this text is
       // loaded from the one configured path.
