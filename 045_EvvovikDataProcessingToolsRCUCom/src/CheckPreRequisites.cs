@@ -81,8 +81,8 @@ namespace Evvovik.DataProcessing.Tools.RCUCommon
                 if (recordingBeginV2.Diaphragm.CollShiftOffsHor == 0 && recordingBeginV2.Diaphragm.CollShiftOffsVer == 0 &&
                     recordingBeginV2.Diaphragm.CollOpenOffsHor == 0 && recordingBeginV2.Diaphragm.CollOpenOffsVer == 0)
                 {
-                    var logger1 = new Logger("CheckPreRequisites");
-                    logger1.Warn("All Collimator Offsets are 0, collimator seems to be uncalibrated");
+                    var logger = new Logger("CheckPreRequisites");
+                    logger.Warn("All Collimator Offsets are 0, collimator seems to be uncalibrated");
                 }
 
                 // The side selection must be made before both axis calculations, because they use
@@ -142,8 +142,8 @@ namespace Evvovik.DataProcessing.Tools.RCUCommon
                         XLeft = sensorWidthMM / 2;
                         break;
                     default:
-                        var logger1 = new Logger("CalculateDiaphragmPosition");
-                        logger1.Error("Unsupported sensor type for calculating diaphragm position.");
+                        var logger = new Logger("CalculateDiaphragmPosition");
+                        logger.Error("Unsupported sensor type for calculating diaphragm position.");
                         break;
                 }
             }
