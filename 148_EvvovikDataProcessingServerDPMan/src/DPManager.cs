@@ -988,10 +988,10 @@ namespace Evvovik.DataProcessing.Server.DPManager
                     var ex = aex.InnerExceptions[0];
                     if (ex is DataProcessingException)
                     {
-                        var ex2 = ex as DataProcessingI18nException;
-                        if (null != ex2)
+                        var i18nException = ex as DataProcessingI18nException;
+                        if (null != i18nException)
                         {
-                            outmsg = ex2.DisplayMessage;
+                            outmsg = i18nException.DisplayMessage;
                         }
                     }
                 }
