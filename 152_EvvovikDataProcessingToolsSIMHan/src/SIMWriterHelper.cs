@@ -369,7 +369,7 @@ namespace Evvovik.DataProcessing.Tools.SIMHandler
                     }
                     break;
                 default:
-                    throw new ArgumentOutOfRangeException("StorageMode", (object)storeMode, "Invalid Storage Mode");
+                    throw new ArgumentOutOfRangeException("StorageMode", storeMode, "Invalid Storage Mode");
             }
 
             // Finalize with nothing open and no data has nothing to close, so null is returned and
