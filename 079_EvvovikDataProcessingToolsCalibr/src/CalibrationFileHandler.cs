@@ -84,10 +84,10 @@ namespace Evvovik.DataProcessing.Tools.CalibrationFileHandler
         {
             SIMReader sim = new SIMReader(devCalibFile.CalibData);
 
-            IImageInfo tmp = sim.GetPart(0);
-            if (tmp is IImage<float>)
+            IImageInfo firstPart = sim.GetPart(0);
+            if (firstPart is IImage<float>)
             {
-                image = tmp as IImage<float>;
+                image = firstPart as IImage<float>;
             }
             else
             {
@@ -97,17 +97,17 @@ namespace Evvovik.DataProcessing.Tools.CalibrationFileHandler
 
             // Unlike the shading parameters, all four edges are required. A missing tag throws
             // InvalidOperationException from First().
-            XElement temp = metaData.Descendants(LEFT_EDGE_STRING).Select(metaDataNode => metaDataNode).First();
-            minX = (int)Convert.ChangeType(temp.Value, typeof(int), CultureInfo.InvariantCulture);
+            XElement edgeNode = metaData.Descendants(LEFT_EDGE_STRING).Select(metaDataNode => metaDataNode).First();
+            minX = (int)Convert.ChangeType(edgeNode.Value, typeof(int), CultureInfo.InvariantCulture);
 
-            temp = metaData.Descendants(RIGHT_EDGE_STRING).Select(metaDataNode => metaDataNode).First();
-            maxX = (int)Convert.ChangeType(temp.Value, typeof(int), CultureInfo.InvariantCulture);
+            edgeNode = metaData.Descendants(RIGHT_EDGE_STRING).Select(metaDataNode => metaDataNode).First();
+            maxX = (int)Convert.ChangeType(edgeNode.Value, typeof(int), CultureInfo.InvariantCulture);
 
-            temp = metaData.Descendants(TOP_EDGE_STRING).Select(metaDataNode => metaDataNode).First();
-            minY = (int)Convert.ChangeType(temp.Value, typeof(int), CultureInfo.InvariantCulture);
+            edgeNode = metaData.Descendants(TOP_EDGE_STRING).Select(metaDataNode => metaDataNode).First();
+            minY = (int)Convert.ChangeType(edgeNode.Value, typeof(int), CultureInfo.InvariantCulture);
 
-            temp = metaData.Descendants(BOTTOM_EDGE_STRING).Select(metaDataNode => metaDataNode).First();
-            maxY = (int)Convert.ChangeType(temp.Value, typeof(int), CultureInfo.InvariantCulture);
+            edgeNode = metaData.Descendants(BOTTOM_EDGE_STRING).Select(metaDataNode => metaDataNode).First();
+            maxY = (int)Convert.ChangeType(edgeNode.Value, typeof(int), CultureInfo.InvariantCulture);
         } 
 
         /// <summary>
@@ -188,8 +188,8 @@ namespace Evvovik.DataProcessing.Tools.CalibrationFileHandler
         /// <param name="sensorParams"></param>
         public static void ReadNVRAM(string filename, out FFPAjatWrapperSensorParams sensorParams)
         {
-            byte[] temp = File.ReadAllBytes(filename);
-            sensorParams = ReadNVRAM(temp);
+            byte[] fileBytes = File.ReadAllBytes(filename);
+            sensorParams = ReadNVRAM(fileBytes);
            
         }
 
@@ -376,20 +376,20 @@ namespace Evvovik.DataProcessing.Tools.CalibrationFileHandler
 
         private static T GetMetaData<T>(XElement metaDataRoot, string key, T defaultValue)
         {
-            IEnumerable<XElement> tempnode = metaDataRoot.Descendants(key).Select(metaDataNode => metaDataNode);
+            IEnumerable<XElement> keyNodes = metaDataRoot.Descendants(key).Select(metaDataNode => metaDataNode);
             try
             {
                 // First() throws when the key is absent. That case, like a parse failure, falls
                 // through to the default value.
-                XElement temp = tempnode.First();
+                XElement keyNode = keyNodes.First();
                 if (typeof(T).IsEnum)
                 {
                     // Enum values are parsed by name and are case-sensitive.
-                    return (T)Enum.Parse(typeof(T), temp.Value);
+                    return (T)Enum.Parse(typeof(T), keyNode.Value);
                 }
                 else
                 {
-                    return (T)Convert.ChangeType(temp.Value, typeof(T), CultureInfo.InvariantCulture);
+                    return (T)Convert.ChangeType(keyNode.Value, typeof(T), CultureInfo.InvariantCulture);
                 }
             }
             catch (Exception) //Use defaut value
@@ -483,14 +483,14 @@ namespace Evvovik.DataProcessing.Tools.CalibrationFileHandler
             shadingData = new float[width * height];
             for (int i = 0; i < width * height; i++)
             {
-                float temp = br.ReadSingle();
-                if (temp <= min)
+                float pixelValue = br.ReadSingle();
+                if (pixelValue <= min)
                 {
                     shadingData[i] = 0;
                 }
                 else
                 {
-                    shadingData[i] = (max / (temp - min)); // Force dead pixels to 0.0f for pixel preservation (no inverse -> always 0.0f in differential mode!)
+                    shadingData[i] = (max / (pixelValue - min)); // Force dead pixels to 0.0f for pixel preservation (no inverse -> always 0.0f in differential mode!)
                 }
             }
         }
