@@ -71,11 +71,11 @@ namespace Evvovik.DataProcessing.Tools.RCUCommon
                 {
                     // Dividing by w homogenises the point, so w becomes 1. Example: (2, 4, 6, 2)
                     // becomes (1, 2, 3, 1). A w of 0 gives infinite or NaN components.
-                    var tmp = 1.0 / value[3];
-                    _origin[0] = value[0] * tmp;
-                    _origin[1] = value[1] * tmp;
-                    _origin[2] = value[2] * tmp;
-                    _origin[3] = value[3] * tmp;
+                    var inverseW = 1.0 / value[3];
+                    _origin[0] = value[0] * inverseW;
+                    _origin[1] = value[1] * inverseW;
+                    _origin[2] = value[2] * inverseW;
+                    _origin[3] = value[3] * inverseW;
                 }
 
                 if (value.Length < 3 || value.Length > 4)
