@@ -161,10 +161,10 @@ namespace Evvovik.DataProcessing.Base.DataTypes
         {
             foreach (var slice in _imageSlices)
             {
-                IImage<T> temp = (IImage<T>)slice;
-                if (temp != null)
+                IImage<T> image = (IImage<T>)slice;
+                if (image != null)
                 {
-                    yield return temp;
+                    yield return image;
                 }
             }
         }
@@ -287,10 +287,10 @@ namespace Evvovik.DataProcessing.Base.DataTypes
                 // the offset, so later slices shift down.
                 if (image.Allocated)
                 {
-                    ArraySegment<T> temp = image.DataView;
+                    ArraySegment<T> dataView = image.DataView;
                     // Copies exactly one slice size from each view, which assumes every slice is
                     // Width by Height.
-                    Array.Copy(temp.Array, temp.Offset, existingArray, lastOffset, singleSliceSize);
+                    Array.Copy(dataView.Array, dataView.Offset, existingArray, lastOffset, singleSliceSize);
                 }
 
                 lastOffset += singleSliceSize;
@@ -363,9 +363,9 @@ namespace Evvovik.DataProcessing.Base.DataTypes
             // now simply reset the array segments to this offset
             foreach (var image in GetISlices())
             {
-                ArraySegment<T> temp = image.DataView;
+                ArraySegment<T> dataView = image.DataView;
                 T[] sliceData = new T[singleSliceSize];
-                Array.Copy(temp.Array, temp.Offset, sliceData, 0, singleSliceSize);
+                Array.Copy(dataView.Array, dataView.Offset, sliceData, 0, singleSliceSize);
                 image.DataView = new ArraySegment<T>(sliceData);
             }
 
