@@ -627,8 +627,7 @@ namespace Evvovik.DataProcessing.Base.DataTypes
         // Writing blemishmaps to buffer
         public static byte[] WriteBlemishMap(BlemishMapItem[] blemishmap, int width, int height, int offsetX = 0, int offsetY = 0, bool ms2Format = false)
         {
-            BlemishMap temp = new BlemishMap(width, height, offsetX, offsetY, blemishmap);
-            return temp.WriteBlemishMap(ms2Format);
+            return new BlemishMap(width, height, offsetX, offsetY, blemishmap).WriteBlemishMap(ms2Format);
         }
 
         // Adds a blemish to the current file, if the offset is not blemished yet
