@@ -129,20 +129,20 @@ namespace Evvovik.DataProcessing.Base.DataTypes
             }
             if (rhs is BlobVolume<T>)
             {
-                var tmp = rhs as BlobVolume<T>;
+                var sourceVolume = rhs as BlobVolume<T>;
                 // Deep-copies the managed array only when the source already holds one. The
                 // pointer is shared, not duplicated, so both volumes convert the same pinned
                 // buffer later.
-                if (tmp.VolumeData() != null)
+                if (sourceVolume.VolumeData() != null)
                 {
-                    _volumeData = new T[tmp.VolumeDataBlock.Length];
+                    _volumeData = new T[sourceVolume.VolumeDataBlock.Length];
                     // This writes into the new _volumeData through the property getter, which
                     // returns the array allocated just above.
-                    Array.Copy(tmp.VolumeDataBlock, VolumeDataBlock, tmp.VolumeDataBlock.Length);
+                    Array.Copy(sourceVolume.VolumeDataBlock, VolumeDataBlock, sourceVolume.VolumeDataBlock.Length);
                 }
-                if (tmp.VolumeDataPtr != IntPtr.Zero)
+                if (sourceVolume.VolumeDataPtr != IntPtr.Zero)
                 {
-                    VolumeDataPtr = tmp.VolumeDataPtr;
+                    VolumeDataPtr = sourceVolume.VolumeDataPtr;
                 }
             }
             // Builds an independent dictionary so metadata changes on the copy do not reach the
