@@ -30,8 +30,7 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
         {
             IChainBlock imageParameterStorage = ConfigCreatorCommon.CreateMetaDataSink("CephParams", DataObjectResultType.MetaProjectionInformation);
 
-            var ret = new List<IChainBlock>() { imageParameterStorage };
-            return ret;
+            return new List<IChainBlock>() { imageParameterStorage };
         }
 
         public IChainBlock CreateProcessingSteps()
