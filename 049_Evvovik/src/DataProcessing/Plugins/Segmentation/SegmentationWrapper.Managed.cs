@@ -35,7 +35,7 @@ namespace Evvovik.DataProcessing.Plugins.Segmentation
             _applyGauss = applyGauss;
         }
 
-        private float[] xv(IPixelAccessor<ushort> accessor, int cluster, SegmentationMethod method)
+        private float[] SegmentUShortData(IPixelAccessor<ushort> accessor, int cluster, SegmentationMethod method)
         {
             var values = new float[(long)accessor.Width * accessor.Height * accessor.SliceCount];
             int plane = accessor.Width * accessor.Height;
@@ -48,7 +48,7 @@ namespace Evvovik.DataProcessing.Plugins.Segmentation
             return MultiLevelOtsu(values, cluster, method);
         }
 
-        private float[] xw(IPixelAccessor<float> accessor, int cluster, SegmentationMethod method)
+        private float[] SegmentFloatData(IPixelAccessor<float> accessor, int cluster, SegmentationMethod method)
         {
             var values = new float[(long)accessor.Width * accessor.Height * accessor.SliceCount];
             int plane = accessor.Width * accessor.Height;

@@ -11,17 +11,17 @@ namespace Evvovik.DataProcessing.Plugins.Segmentation
         private readonly NativeSegmentationHandle m_spSegmentationNative;
 
         /// <summary>
-        /// 16-bit pixel data goes through xv and float data through xw; both overloads return
+        /// 16-bit pixel data goes through SegmentUShortData and float data through SegmentFloatData; both overloads return
         /// floats.
         /// </summary>
         public float[] ProcessData(IPixelAccessor<ushort> accessor, int cluster, SegmentationMethod method)
         {
-            return this.xv(accessor, cluster, method);
+            return this.SegmentUShortData(accessor, cluster, method);
         }
 
         public float[] ProcessData(IPixelAccessor<float> accessor, int cluster, SegmentationMethod method)
         {
-            return this.xw(accessor, cluster, method);
+            return this.SegmentFloatData(accessor, cluster, method);
         }
 
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
