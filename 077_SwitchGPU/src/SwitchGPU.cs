@@ -7,8 +7,8 @@ namespace SwitchGPU
     {
         static void Main(string[] args)
         {
-            var two_lines = "\"GPUReconEnabled\": true,";
-            var three_lines = "\"GPUReconEnabled\": false,";
+            var enabledLine = "\"GPUReconEnabled\": true,";
+            var disabledLine = "\"GPUReconEnabled\": false,";
 
             // Resolved against the working directory, not the executable's folder.
             var Filename = Path.Combine(Directory.GetCurrentDirectory(), "appsettings.json");
@@ -18,15 +18,15 @@ namespace SwitchGPU
                 // Exact text match, including the trailing comma and single space; any other
                 // spacing or a last-property entry without a comma matches neither string, so the
                 // file is rewritten unchanged.
-                if (origin.Contains(two_lines))
+                if (origin.Contains(enabledLine))
                 {
-                    origin = origin.Replace(two_lines, three_lines);
+                    origin = origin.Replace(enabledLine, disabledLine);
                 }
                 else
                 {
                     // Runs when "true" is absent; if "false" is also absent, Replace changes
                     // nothing.
-                    origin = origin.Replace(three_lines, two_lines);
+                    origin = origin.Replace(disabledLine, enabledLine);
                 }
                 File.WriteAllText(Filename, origin);
             }
