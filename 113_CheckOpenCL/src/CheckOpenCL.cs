@@ -36,7 +36,7 @@ namespace CheckOpenCL
 
         private static string GenerateErrorMessage(string errorMessage, out string link)
         {
-            string testString = string.Empty;
+            string searchTerm = string.Empty;
             StringBuilder sb = new StringBuilder();
             sb.AppendLine("Error looking for OpenCL platforms " + errorMessage);
             sb.AppendLine("Found the following GPU Devices:");
@@ -63,23 +63,23 @@ namespace CheckOpenCL
 
                 // The first adapter that resolves to a vendor or processor name wins; later
                 // adapters are still listed but never change the link target.
-                if (string.IsNullOrEmpty(testString))
+                if (string.IsNullOrEmpty(searchTerm))
                 {
-                    testString = CheckVendor(vidProc);
+                    searchTerm = CheckVendor(vidProc);
                 }
 
                 // Falls back to the adapter name when the video processor string names no known
                 // vendor, e.g. "N/A"-style or generic processor strings.
-                if (string.IsNullOrEmpty(testString))
+                if (string.IsNullOrEmpty(searchTerm))
                 {
-                    testString = CheckVendor(name);
+                    searchTerm = CheckVendor(name);
                 }
 
                 // Neither field matched a vendor, so the raw processor text becomes the search
                 // term; with no adapters at all the term stays empty.
-                if (string.IsNullOrEmpty(testString))
+                if (string.IsNullOrEmpty(searchTerm))
                 {
-                    testString = vidProc;
+                    searchTerm = vidProc;
                 }
             }
 
@@ -87,24 +87,24 @@ namespace CheckOpenCL
             sb.AppendLine("Please install a current driver from your GPU vendor for DataProcessing functionality");
             // Default link is a web search; only the three known vendor strings replace it with a
             // vendor site below.
-            link = "https://www.google.com/search?q=" + testString;
+            link = "https://www.google.com/search?q=" + searchTerm;
             sb.AppendLine();
-            switch (testString)
+            switch (searchTerm)
             {
                 case "AMD":
                     link = "https://www.amd.com";
-                    sb.AppendLine("Try to open " + testString + " website now?");
+                    sb.AppendLine("Try to open " + searchTerm + " website now?");
                     break;
                 case "NVIDIA":
                     link = "https://www.nvidia.com";
-                    sb.AppendLine("Try to open " + testString + " website now?");
+                    sb.AppendLine("Try to open " + searchTerm + " website now?");
                     break;
                 case "INTEL":
                     link = "https://downloadcenter.intel.com";
-                    sb.AppendLine("Try to open " + testString + " website now?");
+                    sb.AppendLine("Try to open " + searchTerm + " website now?");
                     break;
                 default:
-                    sb.AppendLine("Try to open Google website looking for " + testString + " now?");
+                    sb.AppendLine("Try to open Google website looking for " + searchTerm + " now?");
                     break;
             }
 
