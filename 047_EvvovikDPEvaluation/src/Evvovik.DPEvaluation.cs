@@ -48,7 +48,7 @@ public sealed class DPEvaluation : IEvaluationModule, IEvaluationModuleConvenien
  
     // Reads the z position of the structure element, in mm, from the rotated volume's metadata. If
     // the key is missing, 0 is used, so the check still runs with the position at zero.
-    var some = rotatedVolume.GetMetaData<double>("QualityCheck3D_ZPosMM_StructureElement", 0d).value;
+    var structureElementOffsetZ = rotatedVolume.GetMetaData<double>("QualityCheck3D_ZPosMM_StructureElement", 0d).value;
 
     // One check instance serves both precision branches, since it depends only on the volume size.
     var acceptanceCheck = new UkHpaRpd065.AcceptanceCheck(definition.VolumeSize);
@@ -57,13 +57,13 @@ public sealed class DPEvaluation : IEvaluationModule, IEvaluationModuleConvenien
     // matches neither branch and ends in the NotSupportedException below.
     if(originalVolume.HasPrecision<ushort>() && rotatedVolume.HasPrecision<ushort>())
     {
-      ExposureData<ushort> exposureData = new ExposureData<ushort>(definition.VolumeSize, rotatedVolume.AsVolume<ushort>(), some, rotatedVolume.MetaDataCache, originalVolume.AsVolume<ushort>());
+      ExposureData<ushort> exposureData = new ExposureData<ushort>(definition.VolumeSize, rotatedVolume.AsVolume<ushort>(), structureElementOffsetZ, rotatedVolume.MetaDataCache, originalVolume.AsVolume<ushort>());
 
       return acceptanceCheck.CalculateAcceptanceCheck<ushort>(exposureData);
     }
     if(originalVolume.HasPrecision<float>() && rotatedVolume.HasPrecision<float>())
     {
-      ExposureData<float> exposureData = new ExposureData<float>(definition.VolumeSize, rotatedVolume.AsVolume<float>(), some, rotatedVolume.MetaDataCache, originalVolume.AsVolume<float>());
+      ExposureData<float> exposureData = new ExposureData<float>(definition.VolumeSize, rotatedVolume.AsVolume<float>(), structureElementOffsetZ, rotatedVolume.MetaDataCache, originalVolume.AsVolume<float>());
 
       return acceptanceCheck.CalculateAcceptanceCheck<float>(exposureData);
     }
@@ -94,13 +94,13 @@ public sealed class DPEvaluation : IEvaluationModule, IEvaluationModuleConvenien
       throw new ArgumentNullException("Parameter previousCheckResult cannot be null.");
     }
 
-    var some = rotatedVolume.GetMetaData<double>("QualityCheck3D_ZPosMM_StructureElement", 0d).value;
+    var structureElementOffsetZ = rotatedVolume.GetMetaData<double>("QualityCheck3D_ZPosMM_StructureElement", 0d).value;
 
     if(originalVolume.HasPrecision<ushort>() && rotatedVolume.HasPrecision<ushort>())
     {
       var constancyCheck = new UkHpaRpd065.ConstancyCheck(definition.VolumeSize);
 
-      var exposureData = new ExposureData<ushort>(definition.VolumeSize, rotatedVolume.AsVolume<ushort>(), some, rotatedVolume.MetaDataCache, originalVolume.AsVolume<ushort>());
+      var exposureData = new ExposureData<ushort>(definition.VolumeSize, rotatedVolume.AsVolume<ushort>(), structureElementOffsetZ, rotatedVolume.MetaDataCache, originalVolume.AsVolume<ushort>());
 
       return constancyCheck.CalculateConstancyCheck<ushort>(exposureData, previousCheckResult);
     }
@@ -108,7 +108,7 @@ public sealed class DPEvaluation : IEvaluationModule, IEvaluationModuleConvenien
     {
       var constancyCheck = new UkHpaRpd065.ConstancyCheck(definition.VolumeSize);
 
-      var exposureData = new ExposureData<float>(definition.VolumeSize, rotatedVolume.AsVolume<float>(), some, rotatedVolume.MetaDataCache, originalVolume.AsVolume<float>());
+      var exposureData = new ExposureData<float>(definition.VolumeSize, rotatedVolume.AsVolume<float>(), structureElementOffsetZ, rotatedVolume.MetaDataCache, originalVolume.AsVolume<float>());
 
       return constancyCheck.CalculateConstancyCheck<float>(exposureData, previousCheckResult);
     }
@@ -129,19 +129,19 @@ public sealed class DPEvaluation : IEvaluationModule, IEvaluationModuleConvenien
             throw new ArgumentNullException("Parameter rotatedVolume cannot be null.");
         }
 
-        var some = rotatedVolume.GetMetaData<double>("QualityCheck3D_ZPosMM_StructureElement", 0d).value;
+        var structureElementOffsetZ = rotatedVolume.GetMetaData<double>("QualityCheck3D_ZPosMM_StructureElement", 0d).value;
 
         var acceptanceCheck = new UkHpaRpd065.AcceptanceCheck(definition.VolumeSize);
 
         if (rotatedVolume.HasPrecision<ushort>())
         {
-            ExposureData<ushort> exposureData = new ExposureData<ushort>(definition.VolumeSize, rotatedVolume.AsVolume<ushort>(), some, rotatedVolume.MetaDataCache);
+            ExposureData<ushort> exposureData = new ExposureData<ushort>(definition.VolumeSize, rotatedVolume.AsVolume<ushort>(), structureElementOffsetZ, rotatedVolume.MetaDataCache);
 
             return acceptanceCheck.CalculateAcceptanceCheck<ushort>(exposureData);
         }
         if (rotatedVolume.HasPrecision<float>())
         {
-            ExposureData<float> exposureData = new ExposureData<float>(definition.VolumeSize, rotatedVolume.AsVolume<float>(), some, rotatedVolume.MetaDataCache);
+            ExposureData<float> exposureData = new ExposureData<float>(definition.VolumeSize, rotatedVolume.AsVolume<float>(), structureElementOffsetZ, rotatedVolume.MetaDataCache);
 
             return acceptanceCheck.CalculateAcceptanceCheck<float>(exposureData);
         }
@@ -167,13 +167,13 @@ public sealed class DPEvaluation : IEvaluationModule, IEvaluationModuleConvenien
             throw new ArgumentNullException("Parameter previousCheckResult cannot be null.");
         }
 
-        var some = rotatedVolume.GetMetaData<double>("QualityCheck3D_ZPosMM_StructureElement", 0d).value;
+        var structureElementOffsetZ = rotatedVolume.GetMetaData<double>("QualityCheck3D_ZPosMM_StructureElement", 0d).value;
 
         if (rotatedVolume.HasPrecision<ushort>())
         {
             var constancyCheck = new UkHpaRpd065.ConstancyCheck(definition.VolumeSize);
 
-            var exposureData = new ExposureData<ushort>(definition.VolumeSize, rotatedVolume.AsVolume<ushort>(), some, rotatedVolume.MetaDataCache);
+            var exposureData = new ExposureData<ushort>(definition.VolumeSize, rotatedVolume.AsVolume<ushort>(), structureElementOffsetZ, rotatedVolume.MetaDataCache);
 
             return constancyCheck.CalculateConstancyCheck<ushort>(exposureData, previousCheckResult);
         }
@@ -181,7 +181,7 @@ public sealed class DPEvaluation : IEvaluationModule, IEvaluationModuleConvenien
         {
             var constancyCheck = new UkHpaRpd065.ConstancyCheck(definition.VolumeSize);
 
-            var exposureData = new ExposureData<float>(definition.VolumeSize, rotatedVolume.AsVolume<float>(), some, rotatedVolume.MetaDataCache);
+            var exposureData = new ExposureData<float>(definition.VolumeSize, rotatedVolume.AsVolume<float>(), structureElementOffsetZ, rotatedVolume.MetaDataCache);
 
             return constancyCheck.CalculateConstancyCheck<float>(exposureData, previousCheckResult);
         }
@@ -349,7 +349,7 @@ public sealed class DPEvaluation : IEvaluationModule, IEvaluationModuleConvenien
       throw new ArgumentNullException("Parameter measuredMeanDose cannot be a negative number.");
     }
 
-    var some = rotatedVolume.GetMetaData<double>("QualityCheck3D_ZPosMM_StructureElement", 0d).value;
+    var structureElementOffsetZ = rotatedVolume.GetMetaData<double>("QualityCheck3D_ZPosMM_StructureElement", 0d).value;
 
     // DIN6868.AcceptanceCheck takes no volume size; the size reaches it through ExposureData
     // instead.
@@ -363,7 +363,7 @@ public sealed class DPEvaluation : IEvaluationModule, IEvaluationModuleConvenien
               definition.VolumeSize,
               rotatedVolume.AsVolume<ushort>(),
               measuredMeanDose,
-              some,
+              structureElementOffsetZ,
               rotatedVolume.MetaDataCache,
               originalVolume.AsVolume<ushort>());
 
@@ -376,7 +376,7 @@ public sealed class DPEvaluation : IEvaluationModule, IEvaluationModuleConvenien
               definition.VolumeSize,
               rotatedVolume.AsVolume<float>(),
               measuredMeanDose,
-              some,
+              structureElementOffsetZ,
               rotatedVolume.MetaDataCache,
               originalVolume.AsVolume<float>());
 
@@ -413,7 +413,7 @@ public sealed class DPEvaluation : IEvaluationModule, IEvaluationModuleConvenien
       throw new ArgumentNullException("Parameter previousQualityCheckResult cannot be null.");
     }
 
-    var some = rotatedVolume.GetMetaData<double>("QualityCheck3D_ZPosMM_StructureElement", 0d).value;
+    var structureElementOffsetZ = rotatedVolume.GetMetaData<double>("QualityCheck3D_ZPosMM_StructureElement", 0d).value;
 
     // As in acceptance, the ushort path also needs a ushort projection image.
     if (originalVolume.HasPrecision<ushort>() && rotatedVolume.HasPrecision<ushort>() && projectionImage is IImage<ushort>)
@@ -425,7 +425,7 @@ public sealed class DPEvaluation : IEvaluationModule, IEvaluationModuleConvenien
               definition.VolumeSize,
               rotatedVolume.AsVolume<ushort>(),
               -1,
-              some,
+              structureElementOffsetZ,
               rotatedVolume.MetaDataCache,
               originalVolume.AsVolume<ushort>());
   
@@ -439,7 +439,7 @@ public sealed class DPEvaluation : IEvaluationModule, IEvaluationModuleConvenien
               definition.VolumeSize,
               rotatedVolume.AsVolume<float>(),
               -1,
-              some,
+              structureElementOffsetZ,
               rotatedVolume.MetaDataCache,
               originalVolume.AsVolume<float>());
 
@@ -476,7 +476,7 @@ public sealed class DPEvaluation : IEvaluationModule, IEvaluationModuleConvenien
       throw new ArgumentNullException("Parameter previousQualityCheckResult cannot be null.");
     }
 
-    var some = rotatedVolume.GetMetaData<double>("QualityCheck3D_ZPosMM_StructureElement", 0d).value;
+    var structureElementOffsetZ = rotatedVolume.GetMetaData<double>("QualityCheck3D_ZPosMM_StructureElement", 0d).value;
 
     // The ushort path needs a ushort projection image. Any other projection type falls through to
     // the float test.
@@ -488,7 +488,7 @@ public sealed class DPEvaluation : IEvaluationModule, IEvaluationModuleConvenien
               definition.VolumeSize,
               rotatedVolume.AsVolume<ushort>(),
               measuredDose,
-              some,
+              structureElementOffsetZ,
               rotatedVolume.MetaDataCache,
               originalVolume.AsVolume<ushort>());
   
@@ -502,7 +502,7 @@ public sealed class DPEvaluation : IEvaluationModule, IEvaluationModuleConvenien
               definition.VolumeSize,
               rotatedVolume.AsVolume<float>(),
               measuredDose,
-              some,
+              structureElementOffsetZ,
               rotatedVolume.MetaDataCache,
               originalVolume.AsVolume<float>());
 
@@ -531,7 +531,7 @@ public sealed class DPEvaluation : IEvaluationModule, IEvaluationModuleConvenien
       throw new ArgumentNullException("Parameter measuredMeanDose cannot be a negative number.");
     }
 
-    var some = rotatedVolume.GetMetaData<double>("QualityCheck3D_ZPosMM_StructureElement", 0d).value;
+    var structureElementOffsetZ = rotatedVolume.GetMetaData<double>("QualityCheck3D_ZPosMM_StructureElement", 0d).value;
 
     var acceptanceCheck = new DIN6868.AcceptanceCheck();
 
@@ -541,7 +541,7 @@ public sealed class DPEvaluation : IEvaluationModule, IEvaluationModuleConvenien
               definition.VolumeSize,
               rotatedVolume.AsVolume<ushort>(),
               measuredMeanDose,
-              some,
+              structureElementOffsetZ,
               rotatedVolume.MetaDataCache);
 
       return acceptanceCheck.CalculateAcceptanceCheck<ushort>(exposureData);
@@ -554,7 +554,7 @@ public sealed class DPEvaluation : IEvaluationModule, IEvaluationModuleConvenien
               definition.VolumeSize,
               rotatedVolume.AsVolume<float>(),
               measuredMeanDose,
-              some,
+              structureElementOffsetZ,
               rotatedVolume.MetaDataCache);
 
       return acceptanceCheck.CalculateAcceptanceCheck<float>(exposureData);
@@ -581,7 +581,7 @@ public sealed class DPEvaluation : IEvaluationModule, IEvaluationModuleConvenien
       throw new ArgumentNullException("Parameter previousQualityCheckResult cannot be null.");
     }
 
-    var some = rotatedVolume.GetMetaData<double>("QualityCheck3D_ZPosMM_StructureElement", 0d).value;
+    var structureElementOffsetZ = rotatedVolume.GetMetaData<double>("QualityCheck3D_ZPosMM_StructureElement", 0d).value;
 
     if (rotatedVolume.HasPrecision<ushort>())
     {
@@ -592,7 +592,7 @@ public sealed class DPEvaluation : IEvaluationModule, IEvaluationModuleConvenien
               definition.VolumeSize,
               rotatedVolume.AsVolume<ushort>(),
               0,
-              some,
+              structureElementOffsetZ,
               rotatedVolume.MetaDataCache);
 
       return constancyCheck.CalculateConstancyCheck(exposureData, previousQualityCheckResult);
@@ -607,7 +607,7 @@ public sealed class DPEvaluation : IEvaluationModule, IEvaluationModuleConvenien
               definition.VolumeSize,
               rotatedVolume.AsVolume<float>(),
               0,
-              some,
+              structureElementOffsetZ,
               rotatedVolume.MetaDataCache);
 
       return constancyCheck.CalculateConstancyCheck<float>(exposureData, previousQualityCheckResult);
@@ -634,7 +634,7 @@ public sealed class DPEvaluation : IEvaluationModule, IEvaluationModuleConvenien
       throw new ArgumentNullException("Parameter previousQualityCheckResult cannot be null.");
     }
 
-    var some = rotatedVolume.GetMetaData<double>("QualityCheck3D_ZPosMM_StructureElement", 0d).value;
+    var structureElementOffsetZ = rotatedVolume.GetMetaData<double>("QualityCheck3D_ZPosMM_StructureElement", 0d).value;
 
     // The ushort test comes first. A volume that reports both precisions therefore takes the
     // ushort path.
@@ -646,7 +646,7 @@ public sealed class DPEvaluation : IEvaluationModule, IEvaluationModuleConvenien
               definition.VolumeSize,
               rotatedVolume.AsVolume<ushort>(),
               measuredDose,
-              some,
+              structureElementOffsetZ,
               rotatedVolume.MetaDataCache);
 
       return constancyCheck.CalculateYearlyConstancyCheck(exposureData, previousQualityCheckResult);
@@ -661,7 +661,7 @@ public sealed class DPEvaluation : IEvaluationModule, IEvaluationModuleConvenien
               definition.VolumeSize,
               rotatedVolume.AsVolume<float>(),
               measuredDose,
-              some,
+              structureElementOffsetZ,
               rotatedVolume.MetaDataCache);
 
       return constancyCheck.CalculateYearlyConstancyCheck<float>(exposureData, previousQualityCheckResult);
