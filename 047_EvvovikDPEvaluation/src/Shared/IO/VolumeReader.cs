@@ -81,9 +81,9 @@ namespace Evvovik.DPEvaluation.Shared.IO
 
                     MhdReader mhdReader = new MhdReader(paths.FirstOrDefault(), null);
 
-                    int bitDepth2 = ExtractBitDepth(mhdReader);
+                    int bitDepth = ExtractBitDepth(mhdReader);
 
-                    switch (bitDepth2)
+                    switch (bitDepth)
                     {
                         case 12:
                         case 16:
@@ -91,7 +91,7 @@ namespace Evvovik.DPEvaluation.Shared.IO
                         case 32:
                             return ReadVolume<float>(mhdReader, 32);
                         default:
-                            throw new NotImplementedException($"[MhdReader] bitDepth {bitDepth2} NOT implemented!");
+                            throw new NotImplementedException($"[MhdReader] bitDepth {bitDepth} NOT implemented!");
                     }
                 }
                 else
