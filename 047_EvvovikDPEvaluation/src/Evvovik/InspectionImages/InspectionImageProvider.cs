@@ -105,8 +105,7 @@ namespace Evvovik.DPEvaluation.Evvovik.InspectionImages
             var inspectionImage = this.ImageCombiner.CombineImages(imageParameters, exposureData.VolumeSize);
             // The exposure metadata is serialized together with the combined image into the
             // returned TIFF buffer.
-            var buffer = this.TiffWriter.SerializeTiffImage(inspectionImage, exposureData.MetaData);
-            return buffer;
+            return this.TiffWriter.SerializeTiffImage(inspectionImage, exposureData.MetaData);
         }
     }
 }
