@@ -494,9 +494,7 @@ namespace Evvovik.DPEvaluation.Shared.IO
         {
             var metaData = mhdReader.GetMetaDataBlock();
 
-            int bitDepth = (int)metaData.XPathSelectElement("BitDepth");
-
-            return bitDepth;
+            return (int)metaData.XPathSelectElement("BitDepth");
         }
 
         /// <summary>
