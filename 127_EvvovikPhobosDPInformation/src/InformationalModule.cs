@@ -496,8 +496,7 @@ namespace Evvovik.Phobos.DPInformation
         private static DeviceProgram InitializeDeviceProgram(ModalityType modality)
         {
             var programType = GetProgramType(modality);
-            var deviceProgram = new DeviceProgram(programType);
-            return deviceProgram;
+            return new DeviceProgram(programType);
         }
 
         /// <summary>
