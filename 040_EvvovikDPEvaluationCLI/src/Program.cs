@@ -575,9 +575,7 @@ namespace Evvovik.DPEvaluation.CLI
                     var taskReadCfrVolume =
                         volumeReader.ReadVolumeAsync(cfrStartupOptions.Volumes).ConfigureAwait(false);
 
-                    var dataCfrMTF = taskReadCfrVolume;
-
-                    result = module.Calculate21CFR1020AcceptanceResult(qualityCheckDefinition, dataCfrMTF.GetAwaiter().GetResult());
+                    result = module.Calculate21CFR1020AcceptanceResult(qualityCheckDefinition, taskReadCfrVolume.GetAwaiter().GetResult());
                     break;
 
                 case CfrConstancyStartupOptions cfrStartupOptions:
