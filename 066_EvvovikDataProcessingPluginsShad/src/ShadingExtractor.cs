@@ -154,9 +154,9 @@ namespace Evvovik.DataProcessing.Plugins.ShadingExtractor
 				{
 					return;
 				}
-				foreach (dynamic slice2 in imageStack.GetSlices())
+				foreach (dynamic slice in imageStack.GetSlices())
 				{
-					IImage<float> image = ImageGenericConverter.ConvertImage<ushort, float>(slice2 as IImage<ushort>);
+					IImage<float> image = ImageGenericConverter.ConvertImage<ushort, float>(slice as IImage<ushort>);
 					ProcessImage(image);
 				}
 			}
@@ -186,16 +186,16 @@ namespace Evvovik.DataProcessing.Plugins.ShadingExtractor
 		{
 			if (_blemishMap != null)
 			{
-				int metaData = GetMetaData("FramePaddingX", -1, 0);
-				int metaData2 = GetMetaData("FramePaddingY", -1, 0);
+				int paddingX = GetMetaData("FramePaddingX", -1, 0);
+				int paddingY = GetMetaData("FramePaddingY", -1, 0);
 				// Padding is read with a default of 0 when absent; the builder takes Y before X,
 				// the reverse of the reads above.
-				BlemishMap.BuildBlemishOffsets(out int[] array, _blemishMap, _width, _height, metaData2, metaData);
+				BlemishMap.BuildBlemishOffsets(out int[] blemishOffsets, _blemishMap, _width, _height, paddingY, paddingX);
 				// An empty offset list means no defect pixels fall inside the frame, so the
 				// wrapper is left without a map.
-				if (array.Length != 0)
+				if (blemishOffsets.Length != 0)
 				{
-					_wrapper.SetBlemishOffsets(array);
+					_wrapper.SetBlemishOffsets(blemishOffsets);
 				}
 			}
 			IImage<float> image = new BasicImage<float>(_width, _height);
@@ -203,8 +203,8 @@ namespace Evvovik.DataProcessing.Plugins.ShadingExtractor
 			image.PixelSize = new PixelSize(_pixelSizeX, _pixelSizeY);
 			// Both lookups block on .Result with a 500 ms limit per call, so finishing can stall
 			// briefly waiting for recording settings and frame rate.
-			RecordingBeginV2 result = this.GetRecordingBeginV2Async(GetCancellationToken(), 500).Result;
-			float result2 = GetMetaDataAsync<float>("FramesPerSecond", GetCancellationToken(), 500).Result;
+			RecordingBeginV2 recordingBegin = this.GetRecordingBeginV2Async(GetCancellationToken(), 500).Result;
+			float framesPerSecond = GetMetaDataAsync<float>("FramesPerSecond", GetCancellationToken(), 500).Result;
 			SetMetaData("ShadingMatrix", image.Data, persistent: false);
 			SetMetaData("ShadingWidth", image.Width, persistent: false);
 			SetMetaData("ShadingHeight", image.Height, persistent: false);
@@ -212,13 +212,13 @@ namespace Evvovik.DataProcessing.Plugins.ShadingExtractor
 			// entries.
 			int index = SetMetaData("ShadingVersion", 2, persistent: false);
 			image.SetMetaDataIndex("ShadingVersion", index);
-			image.SetMetaDataIndex("ShadingAcqKV", SetMetaData("ShadingAcqKV", (int)result.Image.KV, persistent: false));
-			image.SetMetaDataIndex("ShadingAcqMA", SetMetaData("ShadingAcqMA", (int)result.Image.MA, persistent: false));
-			image.SetMetaDataIndex("ShadingAcqPW", SetMetaData("ShadingAcqPW", (int)result.Image.Pulsewidth, persistent: false));
-			image.SetMetaDataIndex("ShadingAcqCu", SetMetaData("ShadingAcqCu", result.Diaphragm.FilterType, persistent: false));
+			image.SetMetaDataIndex("ShadingAcqKV", SetMetaData("ShadingAcqKV", (int)recordingBegin.Image.KV, persistent: false));
+			image.SetMetaDataIndex("ShadingAcqMA", SetMetaData("ShadingAcqMA", (int)recordingBegin.Image.MA, persistent: false));
+			image.SetMetaDataIndex("ShadingAcqPW", SetMetaData("ShadingAcqPW", (int)recordingBegin.Image.Pulsewidth, persistent: false));
+			image.SetMetaDataIndex("ShadingAcqCu", SetMetaData("ShadingAcqCu", recordingBegin.Diaphragm.FilterType, persistent: false));
 			// Frame rate is stored as an integer scaled by 100, so 29.97 fps becomes 2997 and any
 			// further decimals are truncated.
-			image.SetMetaDataIndex("ShadingFPS", SetMetaData("ShadingFPS", (int)(result2 * 100f), persistent: false));
+			image.SetMetaDataIndex("ShadingFPS", SetMetaData("ShadingFPS", (int)(framesPerSecond * 100f), persistent: false));
 			ForwardDataObject(image);
 		}
 	}
