@@ -177,14 +177,13 @@ namespace Evvovik.DataProcessing.Plugins.BlemishCorrector
         protected override bool InitAction(object dataObject)
         {
             _blemishCount = 0;
-            dynamic tmpImage = dataObject as IImageInfo;
+            dynamic firstImage = dataObject as IImageInfo;
             if (!(dataObject is IImageInfo))
             {
                 // For a stack, the size, region of interest and metadata indices are read from its
                 // first slice, and every slice is assumed to share them.
-                tmpImage = MiscStaticTools.ExtractFirstSliceFromStack((dynamic)dataObject);
+                firstImage = MiscStaticTools.ExtractFirstSliceFromStack((dynamic)dataObject);
             }
-            dynamic dataObject2 = tmpImage;
 
             BlemishMap bm = GetMetaData<BlemishMap>("BlemishMap");
             if(bm != null)
@@ -206,17 +205,17 @@ namespace Evvovik.DataProcessing.Plugins.BlemishCorrector
             {
                 // The padding values default to 0 when the metadata is absent. They shift map
                 // coordinates onto the padded frame before the offsets are built.
-                int xOffset = GetMetaData("FramePaddingX", dataObject2.GetMetaDataIndex("FramePaddingX"), 0);
-                int yOffset = GetMetaData("FramePaddingY", dataObject2.GetMetaDataIndex("FramePaddingY"), 0);
-                BlemishMap.BuildBlemishOffsets(out int[] blemishOffsets, _blemishMap, dataObject2.Width, dataObject2.Height, yOffset, xOffset);
+                int xOffset = GetMetaData("FramePaddingX", firstImage.GetMetaDataIndex("FramePaddingX"), 0);
+                int yOffset = GetMetaData("FramePaddingY", firstImage.GetMetaDataIndex("FramePaddingY"), 0);
+                BlemishMap.BuildBlemishOffsets(out int[] blemishOffsets, _blemishMap, firstImage.Width, firstImage.Height, yOffset, xOffset);
                 // The offset count becomes the gate in ProcessDataObjectAction. With zero defects,
                 // images are forwarded without any correction.
                 _blemishCount = blemishOffsets.Length;
 
                 // 255 and 253 are passed as the two marker values for matrix entries. Only the
                 // region of interest bounds, given as start and end per axis, go in as limits.
-                BlemishMap.BuildBlemishMatrix(out blemishMatrix, blemishOffsets, dataObject2.Width, dataObject2.Height, 255, 253,
-                    dataObject2.Roi.X, dataObject2.Roi.X + dataObject2.Roi.Width, dataObject2.Roi.Y, dataObject2.Roi.Y + dataObject2.Roi.Height);
+                BlemishMap.BuildBlemishMatrix(out blemishMatrix, blemishOffsets, firstImage.Width, firstImage.Height, 255, 253,
+                    firstImage.Roi.X, firstImage.Roi.X + firstImage.Roi.Width, firstImage.Roi.Y, firstImage.Roi.Y + firstImage.Roi.Height);
             }
             else
             {
@@ -231,12 +230,12 @@ namespace Evvovik.DataProcessing.Plugins.BlemishCorrector
             // images the ceiling is the largest value for the bit depth. For example, a BitDepth
             // of 12 gives 4095.
             var saltPepperThreshold = float.MaxValue;
-            if (dataObject2 is IImage<ushort>)
+            if (firstImage is IImage<ushort>)
             {
-                saltPepperThreshold = (1 << dataObject2.BitDepth) - 1;
+                saltPepperThreshold = (1 << firstImage.BitDepth) - 1;
             }
             // Any wrapper created earlier is disposed in Initialize and FinishAction, not here.
-            _wrapper = new BlemishCorrectorWrapper(blemishMatrix, saltPepperThreshold, dataObject2.Width, dataObject2.Height,
+            _wrapper = new BlemishCorrectorWrapper(blemishMatrix, saltPepperThreshold, firstImage.Width, firstImage.Height,
                 _params.SaltPepperThreshold, _blemishCount, _params.DoSaltPepperFilter);
             Logger.Debug("DoBlemishCorrection: Initialize complete");
 
