@@ -156,8 +156,8 @@ namespace Evvovik.DataProcessing.Plugins.BlemishExtractor
 
         protected override bool InitAction(object dataObject)
         {
-            var rb = this.GetRecordingBeginV2();
-            if (rb?.Device.SensorType == (P2K_SENSOR_TYPE)13 && _parameter.BlockSize == 48)
+            var recordingBegin = this.GetRecordingBeginV2();
+            if (recordingBegin?.Device.SensorType == P2K_SENSOR_TYPE.P2K_SENSOR_EO_FF_SIRONAPCS && _parameter.BlockSize == 48)
             {
                 _parameter.BlockSize = 1344;
             }
