@@ -190,14 +190,14 @@ namespace Evvovik.DataProcessing.Plugins.FilterCorrector
             var f = imageIn.ProjectionMatrix.GetFocusPoint();
 
             // Distance from the focus to the rotation center.
-            var max3 = Math.Sqrt(
+            var focusCenterDistance = Math.Sqrt(
                 (_rotCenter[0] - f[0]) * (_rotCenter[0] - f[0])
               + (_rotCenter[1] - f[1]) * (_rotCenter[1] - f[1])
               + (_rotCenter[2] - f[2]) * (_rotCenter[2] - f[2]));
 
             // Focus-detector distance over (focus-center distance times pixel width); for 600, 400
             // and 0.1 this gives 600 / 40 = 15.
-            var invVRadVSize = imageIn.ProjectionMatrix.GetFocusDetectorDistance(imageIn.PixelSize.Width) / (max3 * imageIn.PixelSize.Width);
+            var invVRadVSize = imageIn.ProjectionMatrix.GetFocusDetectorDistance(imageIn.PixelSize.Width) / (focusCenterDistance * imageIn.PixelSize.Width);
             return (float)invVRadVSize;
         }
 
