@@ -40,8 +40,8 @@ namespace Evvovik.DataProcessing.Plugins.BlemishCorrector
             }
             // The mode-specific map is read only if the prerequisite check passes. Otherwise it's
             // an error, and OnInitialized is never reached.
-            var tmp = CheckPreRequisites.CheckBlemishMap(GetMetaData, this.GetRecordingBeginV2());
-            if (tmp)
+            var blemishMapAvailable = CheckPreRequisites.CheckBlemishMap(GetMetaData, this.GetRecordingBeginV2());
+            if (blemishMapAvailable)
             {
                 // The map is cleared so that a map from an earlier Initialize can't be merged with
                 // the new sources.
