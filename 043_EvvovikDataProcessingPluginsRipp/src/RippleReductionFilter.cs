@@ -78,14 +78,14 @@ namespace Evvovik.DataProcessing.Plugins.RippleReductionFilter
 			var firstImage = MiscStaticTools.ExtractFirstSliceFromStack(imageStack);
 			if (firstImage is IImage<float>)
 			{
-				using (var access = (IPixelAccessor<float>)(object)imageStack.Lock())
+				using (var access = (IPixelAccessor<float>)imageStack.Lock())
 				{
 					// The wrapper receives each slice's Offset separately from the locked
 					// pixel data, one entry per slice in slice order.
 					float[] offset = new float[imageStack.SliceCount];
 					for (int i = 0; i < imageStack.SliceCount; i++)
 					{
-						var image = (object)imageStack.GetSlice(i) as IImage<float>;
+						var image = imageStack.GetSlice(i) as IImage<float>;
 						offset[i] = image.Offset;
 					}
 					_wrapper.ProcessImageStack(access, offset);
