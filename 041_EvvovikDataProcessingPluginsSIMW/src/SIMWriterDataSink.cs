@@ -161,7 +161,7 @@ namespace Evvovik.DataProcessing.Plugins.SIMWriterDataSink
 
             // Image stacks are passed through as they are. Every other object yields null and is
             // discarded by FilterDataObject.
-            return MiscStaticTools.IsImageStack(dataObject) ? dataObject : (object)null;
+            return MiscStaticTools.IsImageStack(dataObject) ? dataObject : null;
         }
 
         #region FilterDataObject
