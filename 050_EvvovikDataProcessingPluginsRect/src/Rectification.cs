@@ -129,19 +129,19 @@ namespace Evvovik.DataProcessing.Plugins.Rectification
                 rectProjMatrix = _wrapper.Rectify(img as IImage<float>, projMatrix, rowMask, camResponse);
                 // The flag is written only once per component instance, however many images are
                 // processed.
-                if (!_flagSet)
+                if (!_rectificationDoneSet)
                 {
                     SetMetaData("RectificationDone", true, false);
-                    _flagSet = true;
+                    _rectificationDoneSet = true;
                 }
             }
             else if (img is IImage<ushort>)
             {
                 rectProjMatrix = _wrapper.Rectify(img as IImage<ushort>, projMatrix, rowMask, camResponse);
-                if (!_flagSet)
+                if (!_rectificationDoneSet)
                 {
                     SetMetaData("RectificationDone", true, false);
-                    _flagSet = true;
+                    _rectificationDoneSet = true;
                 }
             }
 
@@ -183,7 +183,7 @@ namespace Evvovik.DataProcessing.Plugins.Rectification
             MiscStaticTools.SafeDispose(ref _wrapper);
         }
 
-        private bool _flagSet = false;
+        private bool _rectificationDoneSet = false;
         private RectificationParameter _params;
         private RectificationWrapper _wrapper;
         private int _xRayImages = -1;
