@@ -107,9 +107,9 @@ namespace Evvovik.DataProcessing.Plugins.MetaDataSink
     {
       IDPResult result;
 
-      if (dataObject is IDPResult result1)
+      if (dataObject is IDPResult receivedResult)
       {
-        result = result1;
+        result = receivedResult;
         this.Logger.Debug("received {0} prefix {1}", result.Type, result.Prefix);
       }
       else
