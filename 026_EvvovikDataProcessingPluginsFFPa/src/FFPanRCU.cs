@@ -706,8 +706,8 @@ namespace Evvovik.DataProcessing.Plugins.FFPanRCU
             }
             else
             {
-                panImage.AutoCorrFactorX = (float) 1.0;
-                panImage.AutoCorrFactorY = (float) 1.0;
+                panImage.AutoCorrFactorX = 1.0;
+                panImage.AutoCorrFactorY = 1.0;
                 panImage.PixelSize = new PixelSize(newPixelSizeFactor, newPixelSizeFactor);
             }
         }
