@@ -108,10 +108,10 @@ namespace Evvovik.DataProcessing.Plugins.RippleReductionFilter
 				// This builds the same generic stack type with float slices and calls its static
 				// CreateFromOtherType, closed over the source T and TSliceType, to copy the ushort
 				// stack into a new float stack.
-				var convertedASAP = imageStack.GetType().GetGenericTypeDefinition().MakeGenericType(typeof(float), imageTypeFloat, interfaceTypeFloat).GetMethod("CreateFromOtherType", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static).GetGenericMethodDefinition().MakeGenericMethod(typeof(T), typeof(TSliceType)).Invoke(null, new object[] { imageStack });
+				var floatStack = imageStack.GetType().GetGenericTypeDefinition().MakeGenericType(typeof(float), imageTypeFloat, interfaceTypeFloat).GetMethod("CreateFromOtherType", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static).GetGenericMethodDefinition().MakeGenericMethod(typeof(T), typeof(TSliceType)).Invoke(null, new object[] { imageStack });
 				// The converted stack takes the float branch, which corrects and forwards it. The
 				// ushort original is then released because only the copy travels on.
-				ProcessImageStack((dynamic)convertedASAP);
+				ProcessImageStack((dynamic)floatStack);
 				((IDPDataObject)imageStack).Release(nameof(ProcessImageStack));
 			}
 		}
