@@ -67,12 +67,12 @@ namespace Evvovik.DataProcessing.Plugins.TelviRio
                     return FilterDataObjectResultType.OMIT_OBJECT;
                 }
 
-                var headdr = new byte[8];
+                var headerBytes = new byte[8];
 
                 for (int i = 0; i < 8; i++)
-                    headdr[i] = dataBytes[i];
+                    headerBytes[i] = dataBytes[i];
 
-                var pkgHead = new PKGHeader(headdr);
+                var pkgHead = new PKGHeader(headerBytes);
 
                 if (pkgHead.Revision != 3)
                 {
@@ -105,10 +105,10 @@ namespace Evvovik.DataProcessing.Plugins.TelviRio
         {
             var dataBytes = dataObject as byte[];
 
-            var headdr = new byte[]
+            var headerBytes = new byte[]
                              {dataBytes[0], dataBytes[1], dataBytes[2], dataBytes[3], dataBytes[4], dataBytes[5], dataBytes[6], dataBytes[7]};
 
-            var pkgHead = new PKGHeader(headdr);
+            var pkgHead = new PKGHeader(headerBytes);
 
             if (GetMetaData("VendorDeviceID", -1, VendorDeviceID.UNKNOWN) ==
                 VendorDeviceID.UNKNOWN)
@@ -140,9 +140,9 @@ namespace Evvovik.DataProcessing.Plugins.TelviRio
         {
             var dataBytes = dataObject as byte[];
 
-            var headdr = new byte[] {dataBytes[0], dataBytes[1], dataBytes[2], dataBytes[3], dataBytes[4], dataBytes[5], dataBytes[6], dataBytes[7]};
+            var headerBytes = new byte[] {dataBytes[0], dataBytes[1], dataBytes[2], dataBytes[3], dataBytes[4], dataBytes[5], dataBytes[6], dataBytes[7]};
 
-            var pkgHead = new PKGHeader(headdr);
+            var pkgHead = new PKGHeader(headerBytes);
             return ProcessSPCS(dataBytes, pkgHead);
         }
 
