@@ -115,8 +115,7 @@ namespace Evvovik.DataProcessing.Plugins.ImageFilterCorrector
             imFiltOperParams.Add(new ImageFilterOperationParameter("SigmaSpatial", (float)1.0));
             imFiltOperParams.Add(new ImageFilterOperationParameter("SigmaRange", (float)1.5));
 
-            ImageFilter result = new ImageFilter(FilterOperation.BILATERAL_FILTER_ROUND, imFiltOperParams.ToArray());
-            return result;
+            return new ImageFilter(FilterOperation.BILATERAL_FILTER_ROUND, imFiltOperParams.ToArray());
         }
 
         /// <summary>
@@ -133,8 +132,7 @@ namespace Evvovik.DataProcessing.Plugins.ImageFilterCorrector
             imFiltOperParams.Add(new ImageFilterOperationParameter("DoAnscombe", true));
             imFiltOperParams.Add(new ImageFilterOperationParameter("AttenuationThreshold", (float)65500.0));
 
-            ImageFilter result = new ImageFilter(FilterOperation.GAUSSIAN_ANISOTROP, imFiltOperParams.ToArray());
-            return result;
+            return new ImageFilter(FilterOperation.GAUSSIAN_ANISOTROP, imFiltOperParams.ToArray());
         }
 
         /// <summary>
