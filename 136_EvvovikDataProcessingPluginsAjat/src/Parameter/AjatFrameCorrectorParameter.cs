@@ -188,8 +188,7 @@ namespace Evvovik.DataProcessing.Plugins.AjatCorrections.Interop.Parameter
                 var programType = imageType.ProgramNr;
                 // Calibration recordings never reach the general checks below. Any program not
                 // listed here gives Unknown.
-                // basic-calibration recording kind (no P2K_EO_FCTID_TYPE member yet: NEED_P2K_136_BasicCalibrationRecordingKind.md)
-                if (imageType.RecordingKind == (P2K_EO_FCTID_TYPE)0x01001083)
+                if (imageType.RecordingKind == P2K_EO_FCTID_TYPE.EVVOVIK_GRABLIB_RECORDING_MODE_BASIC_CALIBRATION)
                 {
                     switch (programType)
                     {
