@@ -658,7 +658,7 @@ namespace Evvovik.DataProcessing.Plugins.CalibrationFileDataSink
 
             //The - potentially large - data is submitted to the parent class
             //using the OnDataAvailable mechanism, and is written to a file on disk.
-            OnDataAvailable(Encoding.Default.GetBytes(statsXml.ToString()), (DataObjectResultType)21, "AcquisitionStatistics");
+            OnDataAvailable(Encoding.Default.GetBytes(statsXml.ToString()), DataObjectResultType.XML_DOCUMENT, "AcquisitionStatistics");
 
             if (!_params.MemoryOnly)
             {
