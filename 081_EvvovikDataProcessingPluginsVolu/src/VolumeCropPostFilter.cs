@@ -85,7 +85,7 @@ namespace Evvovik.DataProcessing.Plugins.VolumeCropPostFilter
 			}
 			catch (Exception ex)
 			{
-				Exception usrEx = MiscStaticTools.GetExceptionsWithoutCancellation(ex, (string)null);
+				Exception usrEx = MiscStaticTools.GetExceptionsWithoutCancellation(ex);
 				if (usrEx != null)
 				{
 					this.OnError(usrEx, LogLevel.ERROR, GetTranslator().GENERAL_INITIALIZATION);
