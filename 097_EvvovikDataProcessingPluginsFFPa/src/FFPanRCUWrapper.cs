@@ -51,7 +51,7 @@ namespace Evvovik
         public double* Data {
             get {
                 PixelAccessor<double> accessor = Accessor;
-                if ((object)accessor != null)
+                if (accessor != null)
                 {
                     IntPtr data = accessor.DataPointer;
                     return (double*)data.ToPointer();
