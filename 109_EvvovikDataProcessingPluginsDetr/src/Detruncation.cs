@@ -319,7 +319,7 @@ namespace Evvovik.DataProcessing.Plugins.Detruncation
                 }
             }
 
-            Logger.Info(string.Format("Detruncation Shift {0}", (object)shift));
+            Logger.Info(string.Format("Detruncation Shift {0}", shift));
             ForwardDataObject(newStack);
             imagestack.Release();
         }
