@@ -852,7 +852,7 @@ namespace Evvovik.DataProcessing.Plugins.ShiftAndAdd2DRCU
             finalPanImage.IsGapImage = false;
 
             // workaround to make sure that TypedImage remains allocating memory 
-            var finalPanImageDataPointer = ((BasicImage<float>)finalPanImage).Data;
+            var finalPanImageDataPointer = finalPanImage.Data;
 
             if (_parameter.PostProcessingType == PostProcessingType.NORMALIZE)
             {
