@@ -457,7 +457,7 @@ namespace Evvovik.DataProcessing.Plugins.TiffWriterDataSink
 
             // add custom XML ...
             // Add all metadata ...
-            OutputMetaData.ConvertMetaData((Dictionary<string, object>)imageIn.GetOutputInformation(), siroMetaData);
+            OutputMetaData.ConvertMetaData(imageIn.GetOutputInformation(), siroMetaData);
 
             OutputMetaData.ConvertMetaData(MiscStaticTools.GetVersionList(Assembly.GetExecutingAssembly().AssemblyVersion()), siroMetaData);
 
