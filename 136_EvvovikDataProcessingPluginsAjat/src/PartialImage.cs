@@ -47,11 +47,11 @@ namespace Evvovik.DataProcessing.Plugins.AjatCorrections.Interop
         /// These read metadata from FirstFrame and throw a NullReferenceException when every group
         /// is empty; check HasSomething first.
         /// </summary>
-        public int PartialExposureNumber => ((IProjectionInfo)FirstFrame).PartialExposureNumber;
+        public int PartialExposureNumber => FirstFrame.PartialExposureNumber;
 
-        public int TotalPartImages => ((IProjectionInfo)FirstFrame).TotalPartImages;
+        public int TotalPartImages => FirstFrame.TotalPartImages;
 
-        public int PartialImageNumber => ((IProjectionInfo)FirstFrame).PartialImageNumber;
+        public int PartialImageNumber => FirstFrame.PartialImageNumber;
 
         /// <summary>
         /// Frames are listed as starting darks, then X-ray frames, then final darks.
