@@ -31,7 +31,7 @@ namespace Evvovik.DataProcessing.Plugins.AjatCorrections.Interop
             {
                 if (m_pixelAccessor != null)
                 {
-                    ((IDisposable)m_pixelAccessor).Dispose();
+                    m_pixelAccessor.Dispose();
                     m_pixelAccessor = null;
                 }
                 EmitOnDismiss();
