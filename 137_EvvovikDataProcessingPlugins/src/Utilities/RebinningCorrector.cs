@@ -72,8 +72,8 @@ namespace Evvovik.DataProcessing.Plugins.Utilities
       }
       // Padding is divided by the binning with integer division, so 7 pixels at binning 2 become
       // 3.
-      var farmePaddingX = GetMetaData<int>("FramePaddingX", ((IDPDataObject) inputObj).GetMetaDataIndex("FramePaddingX"));
-      var farmePaddingY = GetMetaData<int>("FramePaddingY", ((IDPDataObject) inputObj).GetMetaDataIndex("FramePaddingY"));
+      var farmePaddingX = GetMetaData<int>("FramePaddingX", inputObj.GetMetaDataIndex("FramePaddingX"));
+      var farmePaddingY = GetMetaData<int>("FramePaddingY", inputObj.GetMetaDataIndex("FramePaddingY"));
 
       farmePaddingX /= _params.BinningX;
       farmePaddingY /= _params.BinningY;
