@@ -99,12 +99,8 @@ namespace Evvovik.DeviceManager.Common.Tools.IO.FileSystem
 		{
 			// Prefix test with separator check, so with Root "C:\data", "C:\data2\x" does not pass.
 			var root = Root.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
-			if (string.Equals(fullPath.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar), root, StringComparison.OrdinalIgnoreCase))
-			{
-				return true;
-			}
-
-			return fullPath.StartsWith(root + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase);
+			return fullPath.Equals(root, StringComparison.OrdinalIgnoreCase)
+				   || fullPath.StartsWith(root + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase);
 		}
 
 		public override string ToString()
