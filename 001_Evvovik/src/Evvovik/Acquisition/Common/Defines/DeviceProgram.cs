@@ -164,25 +164,9 @@ namespace Evvovik.Acquisition.Common.Defines
             {
                 var hashCode = (int)Technology;
                 hashCode = (hashCode * 397) ^ (int)Program;
-                // Hashes the contents of each list in order, matching the item-by-item comparison
-                // in Equals.
-                hashCode = (hashCode * 397) ^ ListHash(OptionList);
-                hashCode = (hashCode * 397) ^ ListHash(PreselectionParamList);
+                // The lists are left out, as in 091's copy, so programs that Equals compares item by
+                // item as equal share a hash code.
                 return hashCode;
-            }
-        }
-
-        private static int ListHash<T>(List<T> list)
-        {
-            if (list == null) return 0;
-            unchecked
-            {
-                int hash = 17;
-                foreach (T item in list)
-                {
-                    hash = (hash * 31) + EqualityComparer<T>.Default.GetHashCode(item);
-                }
-                return hash;
             }
         }
 
