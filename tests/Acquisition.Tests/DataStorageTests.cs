@@ -81,6 +81,17 @@ namespace Acquisition.Tests
         }
 
         [Fact]
+        public async Task DataPackages_DeleteAllUnknown_EmptiesIndex()
+        {
+            var container = new DataContainer(_dir);
+            await container.DataPackages.AddAsync(new DataPackage { Origin = DataPackageOrigin.NetApi, FileName = "a.raw", FileType = FileType.FILE_TYPE_RAWIMAGEDATA, Data = new byte[] { 1 } });
+
+            await container.DataPackages.DeleteAll(DataPackageOrigin.NetApi, FileType.FILE_TYPE_UNKNOWN);
+
+            Assert.Empty(new DataContainer(_dir).DataPackages.Get(DataPackageOrigin.NetApi));
+        }
+
+        [Fact]
         public async Task Metadata_MissingKey_ThrowsKeyNotFound()
         {
             var container = new DataContainer(_dir);

@@ -17,6 +17,13 @@ namespace Acquisition.Tests
                 new XMLInfo.CalibrationType(CALIB_MAIN_TYPE.CALIB_2D_FP, CALIB_SUB_TYPE.GEOMETRY_5x5_FRONT).Dependency);
         }
 
+        [Fact]
+        public void AdjustCalibNode_EndoBlemishAndPanFixWidth_KeepTheirNames()
+        {
+            Assert.Equal("AdjustCalib_3DBlemish_Endo", Evvovik.Acquisition.Common.Defines.Navigation.ADJUST_CALIB_NODE.AdjustCalib_3DBlemish_Endo.ToString());
+            Assert.Equal("AdjustCalib_PanDiaphragmFixWidthAdjust", Evvovik.Acquisition.Common.Defines.Navigation.ADJUST_CALIB_NODE.AdjustCalib_PanDiaphragmFixWidthAdjust.ToString());
+        }
+
         private class Collector : ActiveObject
         {
             public readonly BlockingCollection<object> Handled = new BlockingCollection<object>();

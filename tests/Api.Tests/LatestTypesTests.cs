@@ -32,5 +32,18 @@ namespace Api.Tests
             json.Remove("orderPosition");
             Assert.Throws<JsonSerializationException>(() => json.ToObject<ViewboxTemplateInfo>());
         }
+
+        [Fact]
+        public void FilterParameter_ValueLeftOut_TakesTheDefault()
+        {
+            Assert.Equal(5, new FilterParameter<int>("level", "Level", 5).Value);
+        }
+
+        [Fact]
+        public void AvailableTypes_PatientAndMediaBase_AreNotOrder()
+        {
+            var types = Evvovik.Api.AppServices.Latest.Types.EntitySynchronisation.AvailableTypes.Patient | Evvovik.Api.AppServices.Latest.Types.EntitySynchronisation.AvailableTypes.MediaBase;
+            Assert.Equal("Patient, MediaBase", types.ToString());
+        }
     }
 }

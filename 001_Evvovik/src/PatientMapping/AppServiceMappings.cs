@@ -19,7 +19,7 @@ namespace PatientMapping
                 LastName = p.LastName,
                 MedicalId = p.MedicalId ?? "",
                 Note = p.Note ?? "",
-                BirthDate = DateTime.MinValue,
+                BirthDate = p.Birthdate ?? DateTime.MinValue,
                 Sex = p.Sex == Sex.MALE ? Evvovik.Api.AppServices.Latest.Types.Patient.Sex.M : p.Sex == Sex.FEMALE ? Evvovik.Api.AppServices.Latest.Types.Patient.Sex.F : Evvovik.Api.AppServices.Latest.Types.Patient.Sex.INVALID
             };
             return pat;

@@ -27,11 +27,10 @@ namespace SidexisOrderAccess
             {
                 return await base.GetOrderAsync(orderId);
             }
-            catch
+            catch (global::Api.Errors.ApiException e) when (e.GetStatusCode() == 404)
             {
-                // The bare catch turns every failure of the base lookup, not only a missing order,
-                // into a new order for the placeholder patient, so each failed fetch creates one
-                // more order.
+                // Only a missing order becomes a new order for the placeholder patient; any other
+                // failed lookup is passed on to the caller.
                 return await FindPatientAndCreateOrderAsync();
             }
         }

@@ -72,12 +72,12 @@ namespace Evvovik.Acquisition.Common.Defines.Navigation
         AdjustCalib_3DSensorCalib_LOW, 
         AdjustCalib_3DSensorCalib_17X13, 
         AdjustCalib_AdjustCalib_Factory_PCS, 
-        AdjustCalib_3DBlemish_Endo, 
         /// <summary>
-        /// Explicit 58 follows 3DBlemish_Endo at 57, so later members continue from 58.
+        /// Explicit 58 follows Factory_PCS at 57, so later members continue from 58.
         /// </summary>
         AdjustCalib_PanDiaphragmFixWidthAdjust = 58,
         AdjustCalib_PanFilterAdjust,
+        AdjustCalib_3DBlemish_Endo, 
         /// <summary>
         /// Jumps to 100; the Hpcs members run 100 to 103.
         /// </summary>

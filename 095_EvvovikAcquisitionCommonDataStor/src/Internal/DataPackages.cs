@@ -143,8 +143,8 @@ namespace Evvovik.Acquisition.Common.DataStorage.Internal
                 .Where(it => it.FileType == fileType || fileType == FileType.FILE_TYPE_UNKNOWN)
                 .ToList();
 
-            // With FileType.FILE_TYPE_UNKNOWN only entries of exactly that type are removed from the index,
-            // while the files of every type were collected above and are deleted below.
+            // With FileType.FILE_TYPE_UNKNOWN the index drops the entries of every type, matching the
+            // files collected above and deleted below.
             await _packageIndex.DeleteAll(origin, fileType);
 
             foreach (var entry in entries)

@@ -67,8 +67,8 @@ namespace Evvovik.Acquisition.Common.DataStorage.Internal
             {
                 using (var fileStream = _fileInfo.OpenOrCreate())
                 {
-                    // Matching is exact, with no Unknown wildcard here.
-                    _entries.RemoveAll(it => it.FileType == fileType);
+                    // FileType.FILE_TYPE_UNKNOWN acts as "no filter", as in DataPackages.
+                    _entries.RemoveAll(it => it.FileType == fileType || fileType == FileType.FILE_TYPE_UNKNOWN);
                     fileStream.SetLength(0);
                     var serializationWrapper = new FileListSerializationWrapper(_entries);
                     XmlFileSerializer.Serialize(fileStream, serializationWrapper);

@@ -9,12 +9,11 @@ namespace Evvovik.Api.AppServices.Latest.Types.EntitySynchronisation
     public enum AvailableTypes
     {
         /// <summary>
-        /// Despite Flags, Order is 0x3, the same bits as Patient and MediaBase combined, so these
-        /// values cannot be combined and tested as independent flags.
+        /// Each type has a bit of its own, so the values can be combined and tested as flags.
         /// </summary>
         Patient = 0x1,
         MediaBase = 0x2,
-        Order = 0x3,
+        Order = 0x8,
         Finding = 0x4,
 
         /// <summary>

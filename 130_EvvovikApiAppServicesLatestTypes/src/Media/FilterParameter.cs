@@ -10,9 +10,8 @@ namespace Evvovik.Api.AppServices.Latest.Types.Media
             Key = key;
             DisplayText = displayText;
             DefaultValue = defaultValue;
-            // A null value falls back to the default; for value types a zero value is kept and is
-            // not replaced.
-            Value = parameterValue == null ? defaultValue : parameterValue;
+            // A value left out (equal to default(T)) falls back to the default, for value types too.
+            Value = Equals(parameterValue, default(T)) ? defaultValue : parameterValue;
         }
 
         public string DisplayText { get; set; }

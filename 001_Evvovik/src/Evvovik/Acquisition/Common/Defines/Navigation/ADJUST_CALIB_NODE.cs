@@ -4,7 +4,7 @@ using System.Xml.Serialization;
 namespace Evvovik.Acquisition.Common.Defines.Navigation
 {
   /// <summary>
-  /// Members are implicitly numbered up to AdjustCalib_3DBlemish_Endo, then pinned to 58 and 100.
+  /// Members are implicitly numbered up to AdjustCalib_AdjustCalib_Factory_PCS, then pinned to 58 and 100.
   /// The implicit run must end below 58, or a value would collide with
   /// AdjustCalib_PanDiaphragmFixWidthAdjust. Unknown is 0, and AdjustCalib_3DDose becomes 50 by
   /// counting. The members after it then take 51 to 57.
@@ -71,13 +71,13 @@ namespace Evvovik.Acquisition.Common.Defines.Navigation
     AdjustCalib_3DSensorCalib_LOW,
     AdjustCalib_3DSensorCalib_17X13 ,
     AdjustCalib_AdjustCalib_Factory_PCS ,
-    AdjustCalib_3DBlemish_Endo ,
     /// <summary>
     /// The explicit 58 follows directly from the implicit run ending at 57. Adding a member above
     /// this line makes the previous member 58 as well and creates a duplicate value.
     /// </summary>
     AdjustCalib_PanDiaphragmFixWidthAdjust = 58,
     AdjustCalib_PanFilterAdjust,
+    AdjustCalib_3DBlemish_Endo ,
 
     /// <summary>
     /// The Hpcs nodes start at 100 and run 100 to 103, apart from the rest.

@@ -19,9 +19,9 @@ namespace Evvovik.Api.AppServices.Latest.Types.Media
             this.Key = key;
             this.DisplayText = displayText;
             this.DefaultValue = defaultValue;
-            // A null parameterValue falls back to defaultValue, but for value types it is never
-            // null, so the supplied value is always kept, even when it equals default(T).
-            this.Value = parameterValue != null ? parameterValue : defaultValue;
+            // A parameterValue left out (equal to default(T)) falls back to defaultValue, for
+            // value types too.
+            this.Value = !Equals(parameterValue, default(T)) ? parameterValue : defaultValue;
         }
 
         /// <summary>

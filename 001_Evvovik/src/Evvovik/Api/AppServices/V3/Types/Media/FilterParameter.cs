@@ -25,10 +25,9 @@ namespace Evvovik.Api.AppServices.V3.Types.Media
             Key = key;
             DisplayText = displayText;
             DefaultValue = defaultValue;
-            // Falls back to the default only when the given value is null, which can happen only
-            // for reference or nullable T. For an int T, a passed 0 is kept as it is, and with
-            // defaultValue 5 and no argument Value becomes 0, not 5.
-            Value = parameterValue == null ? defaultValue : parameterValue;
+            // Falls back to the default when no value is given, that is when it equals default(T):
+            // for an int T with defaultValue 5 and no argument Value becomes 5.
+            Value = Equals(parameterValue, default(T)) ? defaultValue : parameterValue;
         }
 
         #endregion

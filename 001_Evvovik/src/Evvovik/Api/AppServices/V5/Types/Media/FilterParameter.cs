@@ -23,10 +23,9 @@ namespace Evvovik.Api.AppServices.V5.Types.Media
 			Key = key;
 			DisplayText = displayText;
 			DefaultValue = defaultValue;
-			// Falls back to the default only when parameterValue is null, which can happen only
-			// for reference or nullable T. For a value type the boxed value is never null, so
-			// FilterParameter<int>("k", "t", 5) gets Value 0, not 5.
-			Value = Equals(parameterValue, null) ? defaultValue : parameterValue;
+			// Falls back to the default when no value is given, that is when parameterValue equals
+			// default(T), so FilterParameter<int>("k", "t", 5) gets Value 5.
+			Value = Equals(parameterValue, default(T)) ? defaultValue : parameterValue;
 		}
 
 		/// <summary>
