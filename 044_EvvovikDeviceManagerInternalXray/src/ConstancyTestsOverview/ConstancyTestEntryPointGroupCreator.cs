@@ -78,7 +78,7 @@ namespace Evvovik.DeviceManager.Internal.XrayModule.ConstancyTestsOverview
 
 			_logger.Debug("Starting data joining by grouping now.");
 			var swJoinGroup = Stopwatch.StartNew();
-			var dataMerger = new ConstancyTestOverviewDataMerger(allConstancySummaries, allAcceptanceSummaries);
+			var dataMerger = new ConstancyTestOverviewDataMerger(allAcceptanceSummaries, allConstancySummaries);
 			_logger.Debug($"Grouping done in {swJoinGroup.ElapsedMilliseconds} ms");
 
 			_logger.Debug("Mapping OwsDevices to ConstancyTestViewModels");

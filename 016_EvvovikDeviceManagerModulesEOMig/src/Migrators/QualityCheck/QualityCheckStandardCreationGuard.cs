@@ -60,12 +60,12 @@ namespace Evvovik.DeviceManager.Modules.EO.MigrationModule.Migrators.QualityChec
                 return QualityCheckStandardCreation.Finished;
             }
             
-            // Removal comes before marking finished, so a caller between the two steps finds
-            // neither entry and may start a second creation.
+            // Marking finished comes before removal, so a caller between the two steps still
+            // finds one of the entries and does not start a second creation.
             return new QualityCheckStandardCreation(() =>
             {
-                _pendingCreations.TryRemove(qualityCheckStandard.Guid, out _);
                 _finishedCreations.Add(qualityCheckStandard.Guid);
+                _pendingCreations.TryRemove(qualityCheckStandard.Guid, out _);
                 
                 // Waiters resume only when this completes; a creation that fails without disposing
                 // leaves them waiting.
