@@ -43,12 +43,11 @@ namespace Evvovik.DataProcessing.Plugins.PerformanceLogger {
         public override void DataComplete(IDPComponent caller) {
             TimeSpan currtime = System.DateTime.Now.TimeOfDay;
             base.Logger.Info("{0}: data complete, time: {1}", GetUniqueName(), currtime.ToString());
-            // Data complete is forwarded on every call, while OnDataCompleted runs only once all
-            // inputs have reported completion.
-            ForwardDataComplete();
-
+            // Data complete is forwarded, and OnDataCompleted runs, only once all inputs have
+            // reported completion.
             // check, if finished
             if (IncrementDataCompleteAndCheckAllCompleted()) {
+                ForwardDataComplete();
                 OnDataCompleted();
             }
         }

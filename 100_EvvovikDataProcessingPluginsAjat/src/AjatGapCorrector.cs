@@ -90,8 +90,8 @@ namespace Evvovik.DataProcessing.Plugins.AjatGapCorrector
 
                     var processedDataObject = ProcessGaps(gapCorrectionWrapper, gapLines);
                     ForwardDataObject(processedDataObject);
-                    // Runs only after a successful forward. If an exception is thrown, the stored
-                    // image and mask are kept and take part in the next call.
+                    // Runs only after a successful forward. If an exception is thrown, the catch
+                    // below forwards the uncorrected image and clears them instead.
                     ClearStoredImages();
                 }
             }
@@ -99,6 +99,8 @@ namespace Evvovik.DataProcessing.Plugins.AjatGapCorrector
             {
                 base.Logger.Error($"Error during GapCorrection: {ex}");
                 OnError(new DataProcessingException("Gap correction initialization failed. Uncorrected image is used"), LogLevel.ERROR, GetTranslator().GENERAL_INTERNALERROR);
+                ForwardDataObject(this._imageOPG);
+                ClearStoredImages();
             }
         }
 

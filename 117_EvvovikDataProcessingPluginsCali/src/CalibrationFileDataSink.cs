@@ -125,28 +125,27 @@ namespace Evvovik.DataProcessing.Plugins.CalibrationFileDataSink
             if (_recordingDataBegin == null)
             {
                 // Blocks for the recording-begin data with a 500 timeout. It is fetched once and
-                // cached for later objects, so the termination check below also runs only for the
-                // first object.
+                // cached for later objects; the termination check below runs for every object.
                 _recordingDataBegin = this.GetRecordingBeginV2Async(GetCancellationToken(), 500).Result;
+            }
 
-                //Check if End of Acquisition is regular
-                //Else result could be broken and should not to be stored by default.
-                var recDataEnd = this.GetRecordingEnd();
-                // A missing RecordingEnd is only logged, and processing goes on.
-                if (recDataEnd == null)
-                {
-                    Logger.Warn("no RecordingDataEnd xml avalaible, no regular termination. Not creating CalibFile");
-                    // info not available, we cannot go on.
-                    // do not take this as an error, because in case of STL hardware failure, no RecDataEnd is sent either.
-                }
-                else if (recDataEnd.Dose.TerminationState != P2K_TAKE_TERMINATION_STATE.P2K_TERMINATION_OK)
-                {
-                    var errMsg = $"Found TerminationState {recDataEnd.Dose.TerminationState}, expected P2K_TERMINATION_OK. Not creating CalibFile";
-                    // An abnormal termination stops this object, and because _recordingDataBegin
-                    // is already set, the check is not repeated for later objects.
-                    OnError(new DataProcessingException(errMsg), LogLevel.ERROR, GetTranslator().ACQ_ABNORMALTERMINATION);
-                    return false;
-                }
+            //Check if End of Acquisition is regular
+            //Else result could be broken and should not to be stored by default.
+            var recDataEnd = this.GetRecordingEnd();
+            // A missing RecordingEnd is only logged, and processing goes on.
+            if (recDataEnd == null)
+            {
+                Logger.Warn("no RecordingDataEnd xml avalaible, no regular termination. Not creating CalibFile");
+                // info not available, we cannot go on.
+                // do not take this as an error, because in case of STL hardware failure, no RecDataEnd is sent either.
+            }
+            else if (recDataEnd.Dose.TerminationState != P2K_TAKE_TERMINATION_STATE.P2K_TERMINATION_OK)
+            {
+                var errMsg = $"Found TerminationState {recDataEnd.Dose.TerminationState}, expected P2K_TERMINATION_OK. Not creating CalibFile";
+                // An abnormal termination stops this object, and each later object of the
+                // recording is stopped the same way.
+                OnError(new DataProcessingException(errMsg), LogLevel.ERROR, GetTranslator().ACQ_ABNORMALTERMINATION);
+                return false;
             }
 
             // Refreshed for every object and read by the handlers when they build XMLInfo.

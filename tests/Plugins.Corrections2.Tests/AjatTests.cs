@@ -52,13 +52,14 @@ namespace Plugins.Corrections2.Tests
         }
 
         [Fact]
-        public void AjatGapCorrectorReportsMissingSensorParameters()
+        public void AjatGapCorrectorReportsMissingSensorParametersAndForwardsTheUncorrectedImage()
         {
             using var chain = new PluginChain(("gap", GapCorrector, LinearGaps), ("sink", Sink, null));
+            var image = new OPGImage<ushort>(2, 11);
 
-            var results = chain.Run(new OPGImage<ushort>(2, 11));
+            var results = chain.Run(image);
 
-            Assert.Empty(results);
+            Assert.Same(image, Assert.Single(results).DataObject);
             Assert.Contains(chain.Errors, e => e.Contains("Gap correction initialization failed"));
         }
     }

@@ -36,6 +36,21 @@ namespace Plugins.Managed1.Tests
         }
 
         [Fact]
+        public void LUTPostfilter_NormalizeMaxValueClipsAtNormalizeMaximum()
+        {
+            var parameters = XElement.Parse("<Params><LUTMode>NormalizeMaxValue</LUTMode><BitDepth>12</BitDepth><NormalizeMaximum>1</NormalizeMaximum></Params>");
+            using var chain = new PluginChain(("lut", "LUTPostfilter", parameters), ("sink", Echo, null));
+            var volume = new Volume<float>(3, 1, 1);
+            volume.Set(1, 0, 0, 1f);
+            volume.Set(2, 0, 0, 2f);
+
+            var result = (IVolume<ushort>)chain.Run(volume).Single().DataObject;
+
+            // 2 lies above NormalizeMaximum and is clipped to the 12-bit maximum
+            Assert.Equal(new ushort[] { 0, 4095, 4095 }, result.GetSlice(0).Data);
+        }
+
+        [Fact]
         public void UpsamplingPostFilter_RepeatsEveryVoxelAndForwardsOthers()
         {
             using var chain = new PluginChain(("up", "UpsamplingPostFilter", XElement.Parse("<Params><UpsamplingFactor>2</UpsamplingFactor></Params>")),
@@ -114,6 +129,18 @@ namespace Plugins.Managed1.Tests
             var results = chain.Run(inputs);
 
             Assert.Equal(inputs, results.Select(r => r.DataObject));
+        }
+
+        [Fact]
+        public void PerformanceLogger_ForwardsDataCompleteOnceAllInputsComplete()
+        {
+            using var chain = new PluginChain(("perf", "PerformanceLogger", null), ("sink", Echo, null));
+            chain.Builder.StartComponent.CountInputChannels(); // a second input
+            chain.Builder.StartComponent.DataComplete(null);
+
+            Assert.False(((Evvovik.DataProcessing.Base.ComponentTypes.BasicDPComponent)chain.Builder.Chain["sink"]).CheckDataCompleteReceived());
+            var image = Projection(1, 1, 0f);
+            Assert.Same(image, chain.Run(image).Single().DataObject);
         }
     }
 }

@@ -50,5 +50,23 @@ namespace Plugins.Managed2.Tests
             Assert.Equal(1, (int)stats.Element("Class1Defects"));
             Assert.Equal(2, (int)stats.Element("Class2Defects"));
         }
+
+        [Fact]
+        public void AbnormalTerminationRejectsEveryObject()
+        {
+            var end = new RecordingEnd { Dose = new RecordingEnd.DoseType { TerminationStateLong = (long)P2K_TAKE_TERMINATION_STATE.P2K_TERMINATION_USER_BREAK } };
+            var meta = new Dictionary<string, object>
+            {
+                { "RecordingDataBeginV2Blob", new DPConvertibleBlob<byte[]>(XmlHelper<RecordingBeginV2>.SerializeToBlob(new RecordingBeginV2())) },
+                { "RecordingDataEndBlob", new DPConvertibleBlob<byte[]>(XmlHelper<RecordingEnd>.SerializeToBlob(end)) },
+            };
+            using var chain = new PluginChain(meta, ("calib", Sink, XElement.Parse(
+                "<Params><MainType>CALIB_TYPE_XRAY</MainType><SubType>CALIB_SUB_TYPE_BLEMISH_MAP_CLASS1</SubType><MemoryOnly>true</MemoryOnly></Params>")));
+
+            var results = chain.Run(new BlemishMap(16, 16, 0, 0, new[] { Single(5, 5) }), new BlemishMap(16, 16, 0, 0, new[] { Single(6, 6) }));
+
+            Assert.DoesNotContain(results, r => r.DataType == DataObjectResultType.CALIBRATION_DATA);
+            Assert.Equal(2, chain.Errors.Count(e => e.Contains("Not creating CalibFile")));
+        }
     }
 }

@@ -138,9 +138,9 @@ namespace Evvovik.DataProcessing.Plugins.LUTFilter
                 case LUTFilterParameter.LUTModeEnum.NormalizeMaxValue:
                     norm = (float)Parameter.NormalizeFactor;
                     normbase = -clipmin * norm;
-                    // Out-of-range products wrap or saturate on the ushort cast; the only clipping
-                    // applied is the value < clipmin test in the loop.
-                    lookupFunction = (value) => (ushort)(value * norm + normbase);
+                    // Values above clipmax are pulled down to clipmax; values below clipmin are
+                    // zeroed by the test in the loop.
+                    lookupFunction = (value) => (ushort)(Math.Min(clipmax, value) * norm + normbase);
                     break;
                 case LUTFilterParameter.LUTModeEnum.UshortConversionAndScalingOnlyIfRequired:
                     norm = (float)Parameter.NormalizeFactor;

@@ -186,8 +186,8 @@ namespace Evvovik.DataProcessing.Plugins.AjatCorrections.Interop.Parameter
             private static ProgramType IdentifyProgram(RecordingBeginV2.ImageType imageType)
             {
                 var programType = imageType.ProgramNr;
-                // Calibration recordings never reach the general checks below. Any program not
-                // listed here gives Unknown.
+                // Calibration recordings reach the general checks below only through the continuous
+                // case's preselected program. Any program not listed here gives Unknown.
                 if (imageType.RecordingKind == P2K_EO_FCTID_TYPE.EVVOVIK_GRABLIB_RECORDING_MODE_BASIC_CALIBRATION)
                 {
                     switch (programType)
@@ -211,16 +211,16 @@ namespace Evvovik.DataProcessing.Plugins.AjatCorrections.Interop.Parameter
 
                         case P2K_EO_FCTID_TYPE.FCT_INTRAORAL_BASIC_CALIBRATION_ONLY_V5_9600:
                             // With sequence 39600 this program counts as Apkp. Otherwise the
-                            // preselected program is read but discarded, and the result is
-                            // Unknown.
+                            // preselected program is classified by the general checks below.
                             if (imageType.SequenceID == 39600)
                             {
                                 return ProgramType.Apkp;
                             }
                             programType = imageType.PreselProgramNr;
                             break;
+                        default:
+                            return ProgramType.Unknown;
                     }
-                    return ProgramType.Unknown;
                 }
 
                 // Generic programs are classified by their preselected program instead.
