@@ -122,11 +122,12 @@ namespace Evvovik.DataProcessing.Plugins.CephImageBuilder
         protected override void FinishAction()
         {
             // Exactly one image is expected per run: zero or several processed jobs raise an
-            // error, but processing still continues and forwards whatever image was stored last.
+            // error and nothing is forwarded.
             if ((null == _inputImage) || (TaskQ.JobsProcessed != 1))
             {
                 base.OnError(new DataProcessingException("no image data or more than 1"), LogLevel.ERROR,
                     GetTranslator().GENERAL_INTERNALERROR);
+                return;
             }
 
             // CreateComponentInput returns null after reporting its own error, so nothing is

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using System.Xml.Linq;
 using Evvovik.DataProcessing.Base.ComponentTypes;
 using Evvovik.DataProcessing.Base.DataTypes;
@@ -76,6 +78,21 @@ namespace Evvovik.DataProcessing.Plugins.AttenuationCorrector
 
         private void ProcessImageStack<T, TSliceType>(IImageStack<T, TSliceType> imageStack)
         {
+            // Corrected slices are float, so a stack of another pixel type is first copied into the
+            // same stack type with float slices, which takes this path; only the copy travels on.
+            if (typeof(T) != typeof(float))
+            {
+                var stackType = imageStack.GetType();
+                var floatArguments = stackType.GetGenericArguments()
+                    .Select(a => a.IsGenericType ? a.GetGenericTypeDefinition().MakeGenericType(typeof(float)) : typeof(float)).ToArray();
+                var floatStack = stackType.GetGenericTypeDefinition().MakeGenericType(floatArguments)
+                    .GetMethod("CreateFromOtherType", BindingFlags.Public | BindingFlags.Static)
+                    .MakeGenericMethod(typeof(T), typeof(TSliceType)).Invoke(null, new object[] { imageStack });
+                ProcessImageStack((dynamic)floatStack);
+                imageStack.Release("ProcessImageStack");
+                return;
+            }
+
             var slices = new List<TSliceType>();
             foreach (var slice in imageStack.GetSlices())
             {

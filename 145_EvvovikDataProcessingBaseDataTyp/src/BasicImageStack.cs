@@ -280,12 +280,11 @@ namespace Evvovik.DataProcessing.Base.DataTypes
 
             int lastOffset = 0;
             int singleSliceSize = Width * Height;
-            foreach (var image in GetISlices())
+            foreach (IImage<T> image in _imageSlices)
             {
-                // Slices that are not allocated still move the offset forward, so their part of
-                // the target keeps whatever it held before. Null slots are skipped without moving
-                // the offset, so later slices shift down.
-                if (image.Allocated)
+                // Null slots and slices that are not allocated still move the offset forward, so
+                // their part of the target keeps whatever it held before.
+                if (image != null && image.Allocated)
                 {
                     ArraySegment<T> dataView = image.DataView;
                     // Copies exactly one slice size from each view, which assumes every slice is
@@ -321,10 +320,13 @@ namespace Evvovik.DataProcessing.Base.DataTypes
             int lastOffset = 0, singleSliceSize = Width * Height;
 
             // now simply reset the array segments to this offset
-            foreach (var image in GetISlices())
+            foreach (IImage<T> image in _imageSlices)
             {
-                // reset to our bulk array if segment matches our size
-                image.DataView = new ArraySegment<T>(bulkData, lastOffset, singleSliceSize);
+                // reset to our bulk array if segment matches our size; a null slot keeps its part
+                if (image != null)
+                {
+                    image.DataView = new ArraySegment<T>(bulkData, lastOffset, singleSliceSize);
+                }
                 lastOffset += singleSliceSize;
             }
 

@@ -114,6 +114,16 @@ namespace DataProcessing.Base.Tests
         }
 
         [Fact]
+        public void ImageStackContiguousDataKeepsSlicesAtTheirPositionsPastAnUnsetSlot()
+        {
+            var stack = new BasicImageStack<float, ProjectionImage<float>, IProjectionImage<float>>(2, 1, 3);
+            stack.SetSlice(0, new ProjectionImage<float>(2, 1, new float[] { 1, 2 }), false);
+            stack.SetSlice(2, new ProjectionImage<float>(2, 1, new float[] { 5, 6 }), false);
+
+            Assert.Equal(new float[] { 1, 2, 0, 0, 5, 6 }, stack.GetContiguousData());
+        }
+
+        [Fact]
         public void QueueComponentReportsFailingJobAndStillCompletes()
         {
             var meta = new DPMetaDataStorage();

@@ -67,6 +67,24 @@ namespace DataProcessing.Utilities.Tests
         }
 
         [Fact]
+        public void EdgeDetectorForwardsKernelRoiAndReleasesTheVolume()
+        {
+            _meta.SetMetaData("RecordingDataBeginV2Blob", new DPConvertibleBlob<byte[]>(XmlHelper<RecordingBeginV2>.SerializeToBlob(new RecordingBeginV2())));
+            var detector = Chain(new EdgeDetector(), null);
+            // a bright 161 x 161 square: edges 161 voxels of 0.25 mm apart, inside the 38..42 mm of a DIN kernel
+            var volume = new Volume<float>(200, 200, 1);
+            for (int y = 0; y < 200; y++)
+                for (int x = 0; x < 200; x++)
+                    volume.GetSlice(0).Data[y * 200 + x] = x >= 20 && x < 181 && y >= 20 && y < 181 ? 1000 : 100;
+
+            detector.ProcessDataObject(null, volume);
+            Finish(detector);
+
+            Assert.IsAssignableFrom<IRoi>(Assert.Single(_received));
+            Assert.Equal(0, volume.ReferenceCounter);
+        }
+
+        [Fact]
         public void ObjectTaggerTagsDataObjectsAndPassesOthersOn()
         {
             var tagger = Chain(new ObjectTagger(), "<Params><MetaDataKey>IsTagged</MetaDataKey></Params>");

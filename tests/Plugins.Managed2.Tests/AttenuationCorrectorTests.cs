@@ -27,6 +27,18 @@ namespace Plugins.Managed2.Tests
         }
 
         [Fact]
+        public void AttenuationCorrectorTurnsUshortStackIntoCorrectedFloatStack()
+        {
+            using var chain = new PluginChain(("att", Corrector, XElement.Parse("<Params><Factor>2</Factor></Params>")), ("sink", Sink, null));
+            var stack = new BasicImageStack<ushort, ProjectionImage<ushort>, IProjectionImage<ushort>>(new IProjectionImage<ushort>[]
+                { new ProjectionImage<ushort>(2, 1, new ushort[] { 1, 2 }), new ProjectionImage<ushort>(2, 1, new ushort[] { 3, 4 }) }, false);
+
+            var result = Assert.IsAssignableFrom<IImageStack<float, IProjectionImage<float>>>(Assert.Single(chain.Run(stack)).DataObject);
+            Assert.Equal(new float[] { 2, 4, 6, 8 }, result.GetContiguousData());
+            Assert.Empty(chain.Errors);
+        }
+
+        [Fact]
         public void AttenuationCorrectorDropsOtherTypes()
         {
             using var chain = new PluginChain(("att", Corrector, null), ("sink", Sink, null));

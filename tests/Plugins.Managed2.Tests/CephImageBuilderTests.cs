@@ -27,6 +27,16 @@ namespace Plugins.Managed2.Tests
         }
 
         [Fact]
+        public void CephImageBuilderForwardsNothingWhenMoreThanOneImageArrives()
+        {
+            using var chain = new PluginChain(("ceph", Builder, XElement.Parse("<Params><UsePanMode>true</UsePanMode></Params>")),
+                ("sink", "EchoDataSink", null));
+
+            Assert.Empty(chain.Run(new ProjectionImage<ushort>(2, 2, new ushort[4]), new ProjectionImage<ushort>(2, 2, new ushort[4])));
+            Assert.NotEmpty(chain.Errors);
+        }
+
+        [Fact]
         public void CephImageBuilderReportsMissingRecordingDataInCephMode()
         {
             using var chain = new PluginChain(("ceph", Builder, null), ("sink", "EchoDataSink", null));

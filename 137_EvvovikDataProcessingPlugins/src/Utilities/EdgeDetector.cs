@@ -13,7 +13,7 @@ namespace Evvovik.DataProcessing.Plugins.Utilities
 {
     /// <summary>
     /// Finds the DIN kernel region in incoming volumes and forwards it; the volume itself is not
-    /// forwarded.
+    /// forwarded but released.
     /// </summary>
     [DPComponent(ReqVersion = 1, ComponentType = typeof(EdgeDetector), OverwritesInput = false)]
     public class EdgeDetector : BasicDPComponentTQ, IExtractor
@@ -93,6 +93,7 @@ namespace Evvovik.DataProcessing.Plugins.Utilities
 
             //forward kernel roi
             ForwardDataObject(kernelRoi);
+            volIn.Release("ProcessVolume");
         }
     }
 }
