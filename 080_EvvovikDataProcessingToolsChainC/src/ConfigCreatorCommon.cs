@@ -257,13 +257,14 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
 
         /// <summary>
         /// Maps the recording's program number to the program type that drives chain selection.
-        /// Ceph recordings are handled on their own and never reach the general rules below.
+        /// Ceph recordings are handled on their own; only the continuous offset calibration goes on to
+        /// the general rules below, with its preselected program.
         /// </summary>
         public static DefsImType IdentifyProgram(P2Img imageType)
         {
             var prog = imageType.ProgramNr;
-            // Ceph branch: every path returns here. The continuous case only updates prog before
-            // break, so it still ends in Unknown unless the sequence id matches.
+            // Ceph branch: every path but the continuous case returns here. The continuous case
+            // takes the preselected program and classifies it by the general rules below.
             if (imageType.RecordingKind == P2K_EO_FCTID_TYPE.P2K_EO_FCTID_RECORD_KIND_CEPH)
             {
                 switch (prog)
@@ -288,8 +289,9 @@ namespace Evvovik.DataProcessing.Tools.ChainConfigCreator
 
                         prog = imageType.PreselProgramNr;
                         break;
+                    default:
+                        return DefsImType.Unknown;
                 }
-                return DefsImType.Unknown;
             }
 
             // Generic programs are classified by their preselected program, as in

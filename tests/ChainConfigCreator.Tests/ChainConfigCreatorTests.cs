@@ -130,6 +130,21 @@ namespace ChainConfigCreator.Tests
             Assert.DoesNotContain("Evvovik.DataProcessing.Plugins.SIMWriterDataSink.SIMWriterDataSink", sliced);
         }
 
+        /// <summary>
+        /// A continuous ceph offset calibration is classified by its preselected program: the pan offset calibration
+        /// is a service program.
+        /// </summary>
+        [Fact]
+        public void CreatorClassifiesAContinuousCephCalibrationByItsPreselectedProgram()
+        {
+            var recording = Recording(P2K_SENSOR_TYPE.CEPH, P2K_EO_FCTID_TYPE.P2K_EO_FCTID_RECORD_KIND_CEPH, (long)P2K_EO_FCTID_TYPE.XRAY_CEPHSCAN_OFFSETCALIB_CONTINUOUS);
+            recording.Image.PreselProgramNrLong = (long)P2K_EO_FCTID_TYPE.XRAY_CEPHSCAN_OFFSETCALIB_PAN;
+
+            var order = Creator().GetOrder(recording, new DataProcessingConfiguration { ApplyReconstruction = false }, new SystemOptions(32, 32));
+
+            Assert.Contains("_Service_", order.ConfigurationName);
+        }
+
         [Fact]
         public void ChainComponentsArePluginsOfThePluginFolder()
         {

@@ -3,7 +3,9 @@ using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Xml.Linq;
+using Evvovik.DataProcessing.Base.DataTypes;
 using Evvovik.DPEvaluation.CLI;
+using Evvovik.DPEvaluation.Shared.InspectionImages;
 using Evvovik.DPEvaluation.Shared.IO;
 using Xunit;
 
@@ -89,6 +91,18 @@ namespace DPEvaluation.Tests
             }
 
             Assert.True(Mtf50("sharp", 0.6) > Mtf50("blurred", 1.5));
+        }
+
+        [Fact]
+        public void Evvovik_CoronalInspectionSliceIsTakenAtTheFractionOfX()
+        {
+            // A coronal slice lies at a fixed x; every voxel holds its x index, and x is shorter than y.
+            var volume = new Volume<float>(4, 8, 2);
+            for (int z = 0; z < 2; z++) for (int y = 0; y < 8; y++) for (int x = 0; x < 4; x++) volume.Set(x, y, z, x);
+
+            var slice = new SlicingAlgorithms().ComputeCoronalSlice(volume, 0.5);
+
+            Assert.All(slice.Data, value => Assert.Equal(2f, value));
         }
 
         [Fact]

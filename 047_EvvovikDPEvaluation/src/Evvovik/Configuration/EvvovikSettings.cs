@@ -28,7 +28,7 @@ namespace Evvovik.DPEvaluation.Evvovik.Configuration
             this.ExportProjection = true;
             this.ExportSagittal = true;
             // The sagittal position is the same for every size. With the slicing step's (int)(0.5
-            // * VolSizeX), a 256-wide volume gives index 128.
+            // * VolSizeY), a volume 256 voxels deep in y gives index 128.
             this.SagittalSlicePosition = 0.5;
 
             // specialized code for specific volume sizes

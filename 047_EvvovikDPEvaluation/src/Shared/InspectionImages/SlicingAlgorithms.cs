@@ -9,9 +9,10 @@ namespace Evvovik.DPEvaluation.Shared.InspectionImages
     {
         public IVolumeSlice<float> ComputeCoronalSlice<T>(IVolume<T> volume, double slicePosition) 
         {
-            // slicePosition is a fraction of the volume extent; 0.5 on 400 slices picks index 200.
+            // slicePosition is a fraction of the volume extent along X, the axis a coronal slice is
+            // fixed on; 0.5 on 400 slices picks index 200.
             // Values at or above 1.0 reach past the last index.
-            IVolumeSlice<T> slice = volume.GetSlice((int)(slicePosition * volume.VolSizeY), VolumeSliceOrientation.Coronal);
+            IVolumeSlice<T> slice = volume.GetSlice((int)(slicePosition * volume.VolSizeX), VolumeSliceOrientation.Coronal);
 
             // A float slice is returned as is; any other type is converted, and the result is cast
             // to VolumeSlice<float>.

@@ -40,9 +40,9 @@ namespace Evvovik.DPEvaluation.PhantomEvvovik.Steps.SagittalSlicing
         {
             try
             {
-                // The slice index is the relative position times VolSizeX, truncated. For example,
-                // 0.4 × 256 = 102.4 gives 102.
-                var slice = volume.GetSlice((int)(slicePosition * volume.VolSizeX), VolumeSliceOrientation.Sagittal);
+                // The slice index is the relative position times VolSizeY, the axis a sagittal
+                // slice is fixed on, truncated. For example, 0.4 × 256 = 102.4 gives 102.
+                var slice = volume.GetSlice((int)(slicePosition * volume.VolSizeY), VolumeSliceOrientation.Sagittal);
                 IVolumeSlice<float> flSlice;
                 // Float slices are used as they are, and other pixel types are converted, so the
                 // result always holds a float slice.
