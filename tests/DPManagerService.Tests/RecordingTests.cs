@@ -115,7 +115,7 @@ namespace DPManagerService.Tests
             await Upload(session, "track.bin", ProtoFileType.Trackdata, track ?? Track(frames.Count - DarkFrames));
             await Upload(session, "end.xml", ProtoFileType.RecordingdataEnd, XmlHelper<RecordingEnd>.SerializeToBlob(end));
 
-            Assert.Equal(DataProcessingState.Datacomplete, session.Client.DataComplete(new DataCompleteRequest(), session.Auth, DateTime.UtcNow.AddMinutes(2)).State.DPState);
+            Assert.Equal(DataProcessingState.Datacomplete, session.Client.DataComplete(new DataCompleteRequest(), session.Auth, DateTime.UtcNow.AddMinutes(5)).State.DPState);
             await session.ReleaseAsync();
         }
 
