@@ -4,7 +4,7 @@ namespace DeviceApi
     public partial class QualityCheckClient : ClientCore.IDeviceServiceClient
     {
         private object baseUrl;
-        private object httpClient;
+        private System.Net.Http.HttpClient httpClient;
         private System.Lazy<Newtonsoft.Json.JsonSerializerSettings> serializerSettings;
         private bool hasCustomSettings;
     

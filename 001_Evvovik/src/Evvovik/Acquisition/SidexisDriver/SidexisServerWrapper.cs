@@ -37,7 +37,7 @@ namespace Evvovik.Acquisition.SidexisDriver
     /// registration with a certificate fingerprint, and uploads. The client is built once in the
     /// constructor and shared by every call.
     /// </summary>
-    public class SidexisServerWrapper : ISidexisServerWrapper
+    public partial class SidexisServerWrapper : ISidexisServerWrapper
     {
         private readonly IConfiguration _configuration;
         private readonly IHostEnvironment _environment;

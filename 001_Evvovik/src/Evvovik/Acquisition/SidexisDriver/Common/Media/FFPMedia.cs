@@ -42,9 +42,8 @@ namespace Evvovik.Acquisition.SidexisDriver.Common.Media
 
 		public void AddCorrectedRawData(byte[] blob)
 		{
-			// This replaces the pixel data in the raw image created by the constructor; it does
-			// not append.
-			RawImageDto.PixelData = blob;
+			// This appends to the corrected raw data of the raw image created by the constructor.
+			RawImageDto.AddCorrectedRawData(blob);
 		}
 
 		public void AddProcessedImage(ImageContainer image)

@@ -72,7 +72,7 @@ namespace Evvovik.Acquisition.SidexisDriver.Common.Media
         public void AddCorrectedRawData(
             byte[] blob)
         {
-            this.RawImageDto.AddDataBlob(blob);
+            this.RawImageDto.AddCorrectedRawData(blob);
         }
 
 
