@@ -86,6 +86,7 @@ namespace Evvovik.DataProcessing.Plugins.SPCSFrameCorrections
 			// This disposes the wrapper from Initialize even when fallback mode skipped creating a
 			// new one.
 			MiscStaticTools.SafeDispose(ref _responseCorrWrapper);
+			base.FinishAction();
 		}
 
 		/// <summary>

@@ -284,6 +284,10 @@ namespace Evvovik.DataProcessing.Plugins.ForwardProjector
                     if (roi == null)
                     {
                         OnError(new DataProcessingException("No Projections received and no ROI set in metadata, unable to do forward projection without information"), LogLevel.FATAL, GetTranslator().GENERAL_METADATA_MISSING);
+                        _wrapper?.Release();
+                        MiscStaticTools.SafeDispose(ref _wrapper);
+                        ReleaseGPULock();
+                        base.FinishAction();
                         return;
                     }
 
@@ -326,8 +330,8 @@ namespace Evvovik.DataProcessing.Plugins.ForwardProjector
                 OnError(new DataProcessingException("No volume received for forward projection"), LogLevel.FATAL, GetTranslator().GENERAL_INTERNALERROR);
             }
 
-            // The wrapper and GPU lock are freed on every path except a missing ROI, which returns
-            // early.
+            // The wrapper and GPU lock are freed on every path; a missing ROI frees them before
+            // its early return.
             _wrapper?.Release();
             MiscStaticTools.SafeDispose(ref _wrapper);
 

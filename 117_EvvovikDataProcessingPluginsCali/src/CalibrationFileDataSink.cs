@@ -685,9 +685,8 @@ namespace Evvovik.DataProcessing.Plugins.CalibrationFileDataSink
             const int frameCount = 1;      //1 Frame
 
             var simWriter = new SIMWriter(Logger);
-            // The cast happens before the multiply, so fractional rates are truncated, e.g. 20.43f
-            // gives 20, which gives 2000, not 2043.
-            var fps = (int)(_recordingDataBegin.Image.RecordingKind == P2kRecordingKind.Svd ? GetMetaData("FramesPerSecond", -1, 14f) : GetMetaData("FramesPerSecond", -1, 20.43f)) * 100;
+            // The rate is stored in hundredths, e.g. 20.43f gives 2043.
+            var fps = (int)((_recordingDataBegin.Image.RecordingKind == P2kRecordingKind.Svd ? GetMetaData("FramesPerSecond", -1, 14f) : GetMetaData("FramesPerSecond", -1, 20.43f)) * 100);
             // The defaults are in hundredths (8500 means 85.00 kV) and are used only when the
             // image has no such metadata.
             var shadingAcqPw = (_recordingDataBegin.Image.RecordingKind == P2kRecordingKind.Svd) ? 160 : 0;

@@ -27,6 +27,19 @@ namespace Plugins.Managed1.Tests
         }
 
         [Fact]
+        public void LUTCorrector_NormalizesEveryUshortImageToItsOwnRange()
+        {
+            var parameters = XElement.Parse("<Params><LUTMode>NormalizeOnly</LUTMode><BitDepth>12</BitDepth></Params>");
+            using var chain = new PluginChain(("lut", "Evvovik.DataProcessing.Plugins.LUTFilter.LUTCorrector", parameters), ("sink", Echo, null));
+
+            var results = chain.Run(new BasicImage<ushort>(2, 1, new ushort[] { 0, 4095 }), new BasicImage<ushort>(3, 1, new ushort[] { 0, 2048, 8190 }));
+
+            // the second image has twice the maximum of the first, so it is scaled by one half
+            var second = results.Select(r => r.DataObject).OfType<IImage<ushort>>().Single(i => i.Width == 3);
+            Assert.Equal(new ushort[] { 0, 1024, 4095 }, second.Data);
+        }
+
+        [Fact]
         public void LUTPostfilter_RejectsLimitedNormalize()
         {
             var parameters = XElement.Parse("<Params><LUTMode>LimitedNormalize</LUTMode></Params>");

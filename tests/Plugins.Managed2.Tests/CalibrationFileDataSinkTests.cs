@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using Evvovik.Acquisition.Common.Defines;
 using Evvovik.DataProcessing.Base.DataTypes;
@@ -49,6 +50,23 @@ namespace Plugins.Managed2.Tests
             Assert.Equal("S123", (string)stats.Attribute("SensorSerialNo"));
             Assert.Equal(1, (int)stats.Element("Class1Defects"));
             Assert.Equal(2, (int)stats.Element("Class2Defects"));
+        }
+
+        [Fact]
+        public void ShadingFileKeepsFractionalDefaultFrameRateInHundredths()
+        {
+            var meta = new Dictionary<string, object>
+            {
+                { "RecordingDataBeginV2Blob", new DPConvertibleBlob<byte[]>(XmlHelper<RecordingBeginV2>.SerializeToBlob(new RecordingBeginV2())) },
+            };
+            using var chain = new PluginChain(meta, ("calib", Sink, XElement.Parse(
+                "<Params><MainType>CALIB_TYPE_XRAY</MainType><SubType>CALIB_SUB_TYPE_XRAY_FiltPost_p2</SubType><MemoryOnly>true</MemoryOnly></Params>")));
+
+            var results = chain.Run(new OPGImage<float>(4, 4));
+
+            var file = Assert.IsType<DeviceCalibrationFile>(results.Single(r => r.DataType == DataObjectResultType.CALIBRATION_DATA).DataObject);
+            // the frame's metadata block is UTF-8 XML; the rate is in hundredths, the default is 20.43 fps
+            Assert.Equal("2043", Regex.Match(Encoding.UTF8.GetString(file.CalibData), "<ShadingFPS[^>]*>([^<]*)<").Groups[1].Value);
         }
 
         [Fact]

@@ -6,6 +6,7 @@ namespace Evvovik.DataProcessing.Plugins.LUTFilter
     {
         private ushort[] _lut;
         private ushort[] _ushortdirectlut;
+        private (float, double, double, double) _ushortdirectlutKey;
         private int _maxOutValue;
 
         public LUTFilterParameter Parameter
@@ -18,6 +19,7 @@ namespace Evvovik.DataProcessing.Plugins.LUTFilter
         public void InitializeLut(LUTFilterParameter lutParams)
         {
             Parameter = lutParams;
+            _ushortdirectlut = null;
 
             // Computed before the clamp below, so this is the only place the output range is
             // fixed; BitDepth 12 gives 4095, 16 gives 65535.
@@ -98,14 +100,16 @@ namespace Evvovik.DataProcessing.Plugins.LUTFilter
         /// surrounding of the sensor.</param>
         public void LutLookup(ArraySegment<ushort> viewin, ArraySegment<ushort> viewout, float magicBorderValue)
         {
-            // Builds a 65536-entry direct table once by running every possible ushort value
-            // through the float path. Later calls reuse it even if magicBorderValue differs.
-            if (_ushortdirectlut == null)
+            // Builds a 65536-entry direct table by running every possible ushort value through the
+            // float path. It is rebuilt when magicBorderValue or the normalize values change.
+            (float, double, double, double) key = (magicBorderValue, Parameter.NormalizeMinimum, Parameter.NormalizeMaximum, Parameter.NormalizeFactor);
+            if (_ushortdirectlut == null || !_ushortdirectlutKey.Equals(key))
             {
                 float[] tmp = new float[65536];
                 for (int i = 0; i < tmp.Length; i++) tmp[i] = i;
                 _ushortdirectlut = new ushort[65536];
                 LutLookup(new ArraySegment<float>(tmp), new ArraySegment<ushort>(_ushortdirectlut), magicBorderValue);
+                _ushortdirectlutKey = key;
             }
             for (int i = 0; i < viewin.Count; i++)
             {
