@@ -189,7 +189,7 @@ namespace Evvovik.Acquisition.Common.Utils
             {
                 metaData = XElement.Parse(xmlMeta);
             }
-            return ReadVolumeSlice(metaData, imageRawData, width, height);
+            return ReadVolumeSlice(metaData, imageRawData, width, height, bytesPerPixel);
         }
 
         public MaterialInformation GetGlobalMetaDataMaterialInformation()
@@ -500,19 +500,19 @@ namespace Evvovik.Acquisition.Common.Utils
             return result;
         }
 
-        private ImageContainer ReadVolumeSlice(XElement metaData, byte[] imageRawData, int width, int height)
+        private ImageContainer ReadVolumeSlice(XElement metaData, byte[] imageRawData, int width, int height, int bytesPerPixel)
         {
             var result = new ImageContainer();
 
             var imageMetaData = new ImageMetaData();
             imageMetaData.PhysicalPixelSizeX = null;
             imageMetaData.PhysicalPixelSizeY = null;
-            // The image is always described as 16-bit grayscale with a stride of width*2, whatever
-            // bytesPerPixel was used to read the pixels.
-            imageMetaData.PixelFormat = PixelFormat.Format16bppGrayScale;
+            // 16-bit frames are described as 16-bit grayscale; float frames (4 bytes per pixel) have
+            // no matching pixel format. The stride is width*bytesPerPixel.
+            imageMetaData.PixelFormat = bytesPerPixel == 2 ? PixelFormat.Format16bppGrayScale : PixelFormat.Undefined;
             imageMetaData.PixelHeight = height;
             imageMetaData.PixelWidth = width;
-            imageMetaData.Stride = width * 2 /*LÃ¤ngeInBytes*/;
+            imageMetaData.Stride = width * bytesPerPixel /*LÃ¤ngeInBytes*/;
 
             // The metadata may be null here, and GetMetaData then throws ArgumentNullException.
             int sliceNumber = GetMetaData(metaData, "SliceNumber", 0);

@@ -81,6 +81,19 @@ namespace Acquisition.Tests
         }
 
         [Fact]
+        public async Task DataPackages_AddOverLongerFile_ReadsOnlyNewData()
+        {
+            var sessionFolder = Path.Combine(_dir, "00000000000000FF_raw");
+            Directory.CreateDirectory(sessionFolder);
+            File.WriteAllBytes(Path.Combine(sessionFolder, "a.raw"), new byte[] { 9, 9, 9, 9 });
+            var container = new DataContainer(_dir);
+
+            await container.DataPackages.AddAsync(new DataPackage { Origin = DataPackageOrigin.NetApi, SessionId = 255, FileName = "a.raw", FileType = FileType.FILE_TYPE_RAWIMAGEDATA, Data = new byte[] { 1 } });
+
+            Assert.Equal(new byte[] { 1 }, Assert.Single(container.DataPackages.Get(DataPackageOrigin.NetApi)).Data);
+        }
+
+        [Fact]
         public async Task DataPackages_DeleteAllUnknown_EmptiesIndex()
         {
             var container = new DataContainer(_dir);

@@ -1,4 +1,5 @@
 using System;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -46,7 +47,7 @@ namespace Acquisition.Tests
         /// Writes a one-frame SIM file: 128-byte file header, frame offset table, frame
         /// (128-byte frame header, frame XML, pixels), then the global XML.
         /// </summary>
-        private static byte[] WriteSimFile(ushort[] pixels, int width, int height, bool volParamAsText = false)
+        private static byte[] WriteSimFile(ushort[] pixels, int width, int height, bool volParamAsText = false, SIMFormat bitDepth = SIMFormat.BIT_16)
         {
             var volParam = XmlHelper<VolumeParameter>.SerializeToXml(new VolumeParameter { VolSizeX = width, VolSizeY = height, VolSizeZ = 4, Origin = new double[] { 10, 20, 30, 2 } });
             byte[] frameXml = Encoding.UTF8.GetBytes(new XElement("Frame",
@@ -58,7 +59,7 @@ namespace Acquisition.Tests
                 new XElement("RotationCenter", new XAttribute("Count", 3), new XAttribute("DataType", "System.Double"),
                     new XElement("RotationCenter_0", 1.5), new XElement("RotationCenter_1", 2), new XElement("RotationCenter_2", 3))).ToString());
 
-            var frameHeader = new SIMFrameHeader(width, height) { BitDepth = SIMFormat.BIT_16, MetaDataLength = frameXml.Length };
+            var frameHeader = new SIMFrameHeader(width, height) { BitDepth = bitDepth, MetaDataLength = frameXml.Length };
             frameHeader.DataPos = SIMFrameHeader.ReservedSize + frameXml.Length;
             frameHeader.DataLength = pixels.Length * 2;
 
@@ -119,6 +120,17 @@ namespace Acquisition.Tests
 
             var slice = XmlHelper<VolumeSliceMetaData>.DeserializeFromBlob(reader.GetPart(0).MetaData.Single(m => m.Key == MetaDataKind.VolumeSliceMetaData).Value);
             Assert.Equal(5.0, slice.OriginX);
+        }
+
+        [Fact]
+        public void SIMReaderLight_FloatFrame_IsDescribedWithFourBytesPerPixel()
+        {
+            // 2 x 2 float pixels are 16 bytes, i.e. 8 ushorts.
+            var reader = new SIMReaderLight(WriteSimFile(new ushort[8], 2, 2, bitDepth: SIMFormat.FLOAT_FORMAT));
+
+            var image = XmlHelper<ImageMetaData>.DeserializeFromBlob(reader.GetPart(0).MetaData.Single(m => m.Key == MetaDataKind.GeneralImageMetaData).Value);
+            Assert.Equal(8, image.Stride);
+            Assert.NotEqual(PixelFormat.Format16bppGrayScale, image.PixelFormat);
         }
 
         [Fact]

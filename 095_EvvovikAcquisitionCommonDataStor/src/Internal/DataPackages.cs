@@ -48,6 +48,7 @@ namespace Evvovik.Acquisition.Common.DataStorage.Internal
         {
             using (var fileStream = fileInfo.OpenOrCreate())
             {
+                fileStream.SetLength(0);
                 await fileStream.WriteAsync(dataPackage.Data, 0, dataPackage.Data.Length)
                     .ConfigureAwait(false);
             }
