@@ -160,8 +160,6 @@ namespace Evvovik.DeviceManager.API.Internal.Navigation
 
                     success = false;
                     _log.Error($"Navigation failed to view {viewType} in region {navigationRegionName}", result.Error);
-                    // A navigation error is logged and then rethrown from the callback.
-                    throw new Exception(result.Error.Message);
                 });
             });
 

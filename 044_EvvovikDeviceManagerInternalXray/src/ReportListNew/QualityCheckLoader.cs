@@ -206,12 +206,12 @@ namespace Evvovik.DeviceManager.Internal.XrayModule.ReportListNew
         }
 
         /// <summary>
-        /// Only an acceptance test whose earliest or latest constancy test date lies inside the
-        /// range qualifies; one whose constancy tests only straddle the range does not.
+        /// An acceptance test qualifies when the span from its earliest to its latest constancy
+        /// test date overlaps the range, also when its constancy tests straddle the range.
         /// </summary>
         private bool IsAcceptanceTestAndCtsInDateRange(IQualityCheckViewModel it)
         {
-            if (it is AcceptanceQualityCheckViewModel at && ((at.MaxCtDate >= DateFrom && at.MaxCtDate <= DateTo) || (at.MinCtDate >= DateFrom && at.MinCtDate <= DateTo)))
+            if (it is AcceptanceQualityCheckViewModel at && at.MinCtDate <= DateTo && at.MaxCtDate >= DateFrom)
             {
                 return true;
             }

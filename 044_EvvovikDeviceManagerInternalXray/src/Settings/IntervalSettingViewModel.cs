@@ -25,7 +25,13 @@ namespace Evvovik.DeviceManager.Internal.XrayModule.Settings
         public IntervalSettingsUnit Unit
         {
             get => _unit;
-            set => SetProperty(ref _unit, value);
+            set
+            {
+                if (SetProperty(ref _unit, value))
+                {
+                    ValidateProperty(Value, nameof(Value));
+                }
+            }
         }
 
         /// <summary>
@@ -61,8 +67,7 @@ namespace Evvovik.DeviceManager.Internal.XrayModule.Settings
         public Guid TypeKey { get; set; }
 
         /// <summary>
-        /// Value is set before Unit, so validation of Value runs with the old Unit; changing Unit
-        /// does not revalidate Value here.
+        /// Value is set before Unit; changing Unit revalidates Value against the new Unit.
         /// </summary>
         public void SetToDefaultValue()
         {
