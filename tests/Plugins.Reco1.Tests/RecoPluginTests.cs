@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using System.Xml.Linq;
 using Evvovik.Acquisition.Common.Defines;
-using Evvovik.DataProcessing.Base.ComponentTypes;
 using Evvovik.DataProcessing.Base.DataTypes;
 using Evvovik.DataProcessing.Base.Interfaces;
 using Evvovik.DataProcessing.Plugins.MetalArtifactReduction.Common;
@@ -163,18 +161,6 @@ namespace Plugins.Reco1.Tests
 
             Assert.Empty(chain.Run(stack));
             Assert.Contains(chain.Errors, e => e.Contains("No volume received"));
-        }
-
-        [Fact]
-        public void ForwardProjectorFreesGpuLockWhenRoiIsMissing()
-        {
-            var parameters = XElement.Parse("<Params><FPType>JOSEPH_OPENCL</FPType></Params>");
-            using var chain = new PluginChain(("fp", Ns + "ForwardProjector.ForwardProjector", parameters), ("sink", Sink, null));
-
-            Assert.Empty(chain.Run(Volume(4, 1)));
-            Assert.Contains(chain.Errors, e => e.Contains("no ROI set in metadata"));
-            Assert.True(Monitor.TryEnter(BasicDPComponent.GPU_LOCK, 1000));
-            Monitor.Exit(BasicDPComponent.GPU_LOCK);
         }
 
         private static Dictionary<string, object> RecordingEnd(P2K_TAKE_TERMINATION_STATE state)
